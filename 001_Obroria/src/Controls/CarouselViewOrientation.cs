@@ -1,0 +1,12 @@
+namespace Obroria.Controls
+{
+    /// <summary>
+    /// Axis along which carousel items are laid out and scrolled.
+    /// </summary>
+    public enum CarouselViewOrientation
+    {
+        Horizontal,
+        Vertical
+
+    }
+}

@@ -1,0 +1,23 @@
+namespace Obroria.Models
+{
+    /// <summary>
+    /// Animation used when navigating between pages.
+    /// </summary>
+    public enum TransitionType
+    {
+        Default,
+        SlideUp,
+        SlideDown,
+        SlideUpFade,
+        SlideDownFade,
+        SlideLeft,
+        FadeIn,
+        CustomSlideLeft,
+        CustomSlideRight,
+        CustomSlideUp,
+        CustomSlideDown,
+        CustomSlideUpFade,
+        CustomSlideDownFade,
+        CustomFadeIn
+    }
+}

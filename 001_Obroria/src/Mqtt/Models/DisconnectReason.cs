@@ -1,0 +1,11 @@
+namespace Obroria.Mqtt.Models
+{
+   /// <summary>
+   /// Anything other than a normal disconnect is OtherError.
+   /// </summary>
+   public enum DisconnectReason
+    {
+        NormalDisconnect,
+        OtherError,
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Obroria.Mqtt.Models
+{
+    /// <summary>
+    /// Outcome of a subscribe request, one result code per listed topic filter.
+    /// </summary>
+    public class ObroriaMqttClientSubscribeResult
+    {
+        public List<ObroriaMqttClientSubscribeResultItem> Items { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Obroria.RobotCore.Content
+{
+    public interface IHtmlFormattingService
+    {
+        /// <summary>
+        /// Takes and returns HTML as plain strings.
+        /// </summary>
+        string FormatHtml(string html);
+    }
+}

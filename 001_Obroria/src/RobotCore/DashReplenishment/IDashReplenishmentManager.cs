@@ -1,0 +1,12 @@
+namespace Obroria.RobotCore.DashReplenishment
+{
+    public interface IDashReplenishmentManager
+    {
+        /// <summary>
+        /// All three open pages from a model number alone, without a thing id.
+        /// </summary>
+        void OpenSettings(string modelNumber);
+        void OpenDartManagementPage(string modelNumber);
+        void OpenInventoryManagementPage(string modelNumber);
+    }
+}

@@ -1,0 +1,23 @@
+using System.Runtime.Serialization;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace Obroria.RobotCore.Models
+{
+    /// <summary>
+    /// Numbers follow declaration order, not speed: Low 0, High 1, Mid 2. Compare by member, not by
+    /// numeric value.
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum FanSpeedType
+    {
+        [EnumMember(Value = "low")]
+        Low,
+
+        [EnumMember(Value = "high")]
+        High,
+
+        [EnumMember(Value = "mid")]
+        Mid
+    }
+}

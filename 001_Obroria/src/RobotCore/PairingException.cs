@@ -1,0 +1,13 @@
+namespace Obroria.RobotCore
+{
+    using System; 
+    /// <summary>
+    /// Message-only exception; no inner exception or extra data kept.
+    /// </summary>
+    public class PairingException : Exception
+    {
+        public PairingException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Obroria.RobotCore.Startup
+{
+    public interface IPushNotificationRegistrationService
+    {
+        Task RegisterForPushNotifications();
+    }
+}

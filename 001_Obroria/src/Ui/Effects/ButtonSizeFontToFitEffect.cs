@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+
+namespace Obroria.Ui.Effects
+{
+    /// <summary>
+    /// Resolves the platform effect registered under this group-qualified id.
+    /// </summary>
+    public class ButtonSizeFontToFitEffect : RoutingEffect
+    {
+        public ButtonSizeFontToFitEffect()
+            : base("Obroria.ButtonSizeFontToFitEffect")
+        {
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Obroria.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Obroria.Ui.ProductControl.Maintenance
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    [ContentProperty(nameof(ConsumableResetContent))]
+    [XamlFilePath("Ui/ProductControl/Maintenance/ConsumableResetModal.xaml")]
+    public partial class ConsumableResetModal : ObroriaPopup
+    {
+        /// <summary>
+        /// Passed content is assigned after InitializeComponent, so loading the XAML cannot replace
+        /// it.
+        /// </summary>
+        public ConsumableResetModal(ConsumableResetContent content)
+        {
+            InitializeComponent();
+
+            PopupContent = content;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Obroria.Ui.ProductControlV2
+{
+    /// <summary>
+    /// The title token is shared with the other history pages. The selector maps this type to
+    /// MappingHistoryTemplate.
+    /// </summary>
+    public class MappingHistoryPageType : IProductControlPageType
+    {
+        public string PageNameToken => "history_label";
+
+        public ProductControlPages GetPageType()
+        {
+            return ProductControlPages.mappingHistory;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Reactive.Disposables;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Obroria.Ui.ProductControlV2.Products.Mapping
+{
+    [XamlFilePath("Ui/ProductControlV2/Products/Mapping/MappingHistoryView.xaml")]
+    public partial class MappingHistoryView : ObroriaContentView<MappingHistoryViewModel>, IProductControllerPage
+    {
+        public MappingHistoryView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,917 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive;
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+using Obroria.Controls;
+using Obroria.Extensions;
+using Obroria.Features;
+using Obroria.HubCode.Cloud;
+using Obroria.Internationalization;
+using Obroria.Redux;
+using Obroria.Redux.Actions.DeviceConnectionErrorAlert;
+using Obroria.Redux.Actions.ErrorAlerts;
+using Obroria.Redux.Actions.FindProductDetailsPage;
+using Obroria.Redux.Actions.FindProductDetailsSelectionPage;
+using Obroria.Redux.Actions.LandingPage;
+using Obroria.Redux.Actions.Loading;
+using Obroria.Redux.Actions.MessageBanners;
+using Obroria.Redux.Actions.ProductControl;
+using Obroria.Redux.Actions.ProductControl.Crosswave;
+using Obroria.Redux.Actions.ProductControl.Mapping;
+using Obroria.Redux.Actions.R5BumperPage;
+using Obroria.Redux.Actions.RobotPairingWarrantyPage;
+using Obroria.Redux.Actions.ScanQRCodePage;
+using Obroria.Redux.Auth;
+using Obroria.Redux.Initialize;
+using Obroria.Redux.Provisioning;
+using Obroria.Redux.ProductControlPage;
+using Obroria.RobotCore;
+using Obroria.RobotCore.CloudPubSub;
+using Obroria.RobotCore.Content.Models;
+using Obroria.RobotCore.DashReplenishment;
+using Obroria.RobotCore.Devices;
+using Obroria.RobotCore.Products;
+using Obroria.Status;
+using Obroria.RobotCore.Status.Connectivity;
+using Obroria.RobotCore.Status.SoftwareFirmware;
+using Obroria.RobotCore.Version;
+using Obroria.Sagas;
+using Obroria.Services;
+using Obroria.Ui.Account;
+using Obroria.Ui.Alerts;
+using Obroria.Ui.Alexa;
+using Obroria.Ui.DashReplenishment;
+using Obroria.Ui.Hamburger;
+using Obroria.Ui.Landing;
+using Obroria.Ui.Loading;
+using Obroria.Ui.Modals;
+using Obroria.Ui.Pairing;
+using Obroria.Ui.Pairing.DeviceConnection;
+using Obroria.Ui.Pairing.Finalizing;
+using Obroria.Ui.Pairing.Finalizing.Alerts;
+using Obroria.Ui.Pairing.TurnOn;
+using Obroria.Ui.Pairing.Wifi;
+using Obroria.Ui.ProductControl;
+using Obroria.Ui.ProductControl.Crosswave;
+using Obroria.Ui.ProductControl.CrosswaveMaintenance;
+using Obroria.Ui.ProductControl.FilterInfoModal;
+using Obroria.Ui.ProductControl.HybridPowerMode;
+using Obroria.Ui.ProductControl.Maintenance;
+using Obroria.Ui.ProductControl.Scheduling;
+using Obroria.Ui.ProductControlV2.Products.Air;
+using Obroria.Ui.ProductControlV2.Products.Mapping;
+using Obroria.Ui.ProductControlV2.Scheduling;
+using Obroria.Ui.Provisioning;
+using Obroria.Ui.Provisioning.QRCodeEntry;
+using Obroria.Ui.Regional;
+using Obroria.Ui.SupportAndLegal;
+using Obroria.Ui.TermsAndConditions;
+using Obroria.Utils;
+using Obroria.ViewModels;
+using Obroria.Views;
+using ReactiveUI;
+using SimpleInjector;
+using StructuredLogging;
+using Xamarin.Forms;
+
+namespace Obroria.VeldeNex
+{
+    public static partial class AppBootstrapper
+    {
+        /// <summary>
+        /// These fields are filled once by Bootstrap from the finished container. The saga reads
+        /// _dashManager when a ToggleDashReplenishment arrives, so the field must be set before the
+        /// saga is subscribed.
+        /// </summary>
+        private static IFeatureStatusService _featureFlagService;
+        private static IDashReplenishmentManager _dashManager;
+        private static IStringProvider _stringProvider;
+
+        /// <summary>
+        /// The container is configured and locked here, and analytics is initialised. Then the
+        /// navigation saga is started, and the returned app owns its subscription.
+        /// </summary>
+        public static ObroriaApp Bootstrap(IList<Action<Container>> moreRegistrations)
+        {
+            StructuredLogger.Debug("Bootstrap the application",
+                StructuredLog.SLogProductFamily.Unknown, StructuredLog.SLogSubComponent.Unknown,
+                StructuredLog.SLogCode.Unknown, "");
+
+            RobotCoreApp robotCoreApp = RobotCoreAppBootstrapper.Bootstrap(
+                mainThreadScheduler: RxApp.MainThreadScheduler,
+                moreRegistrations: container =>
+                {
+                    MethodTimer.Time("AppBootstrapper DI registrations", () =>
+                    {
+                        // Register<T>() with no lifestyle uses SimpleInjector's transient default.
+                        // Every GetInstance of these pages and view models returns a new object.
+                        // Only IModalPresenter is registered as a shared singleton.
+                        container.Register<MenuPage>();
+                        container.Register<LandingPage>();
+                        container.Register<SpinnerViewModel>();
+                        container.Register<SkipSetupViewModel>();
+                        container.Register<SupportViewModel>();
+                        container.Register<SupportProductSelectedViewModel>();
+                        container.Register<SupportProductVideosViewModel>();
+                        container.Register<UploadDebugLogViewModel>();
+                        container.Register<SignInPage>();
+                        container.Register<SpinnerPage>();
+                        container.Register<ProductControlPage>();
+                        container.Register<ManageDurablePage>();
+                        container.Register<UserGuidePage>();
+                        container.Register<SupportPage>();
+                        container.Register<SupportProductSelectedPage>();
+                        container.Register<SupportProductVideosPage>();
+                        container.Register<ContactUsPage>();
+                        container.Register<UploadDebugLogPage>();
+                        container.Register<DebugLogUploadedPage>();
+                        container.Register<ProductFirmwarePage>();
+                        container.Register<WarrantySettingsPage>();
+                        container.Register<RemoveRobotPage>();
+                        container.Register<FactoryResetPage>();
+                        container.Register<ProductControlRobotView>();
+                        container.Register<ProductControlScheduleView>();
+                        container.Register<ProductControlHistoryView>();
+                        container.Register<DurableSettingsModal>();
+                        container.Register<ProductControlPageV2>();
+                        container.Register<AirCareSettingsModal>();
+                        container.Register<AlexaTeaserPage>();
+                        container.Register<AlexaSuccessPage>();
+                        container.Register<AlexaTeaserViewModel>();
+                        container.Register<AlexaSuccessViewModel>();
+                        container.Register<Obroria.Ui.DashReplenishment.ManageDashReplenishmentPage>();
+                        container.Register<ManageDashReplenishmentViewModel>();
+                        container.Register<Obroria.Ui.DashReplenishment.ManageDashReplenishmentSettingsPage>();
+                        container.Register<ManageDashReplenishmentSettingsViewModel>();
+                        container.Register<PairingCarouselPage>();
+                        container.Register<TurnOnRobotWifiInstructionView>();
+                        container.Register<WifiPermissionView>();
+                        container.Register<FirmwareUpdateNeededPage>();
+                        container.Register<UpdatingFirmwareLoadingPage>();
+                        container.Register<ConnectingToRobotLoadingView>();
+                        container.Register<ConnectionSuccessfulView>();
+                        container.Register<WifiSelectNetworkView>();
+                        container.Register<WifiOtherNetworkPage>();
+                        container.Register<WifiPasswordPage>();
+                        container.Register<FinalizingSetupView>();
+                        container.Register<FinalizingCompleteView>();
+                        container.Register<NameRobotView>();
+                        container.Register<RobotPairingWarrantyPage>();
+                        container.Register<SetUpProductPage>();
+                        container.Register<FindProductDetailsSelectionPage>();
+                        container.Register<FindProductDetailsPage>();
+                        container.Register<ScanQRCodePage>();
+                        container.Register<QRCodeManualEntryPage>();
+                        container.Register<DeviceConnectionErrorAlertView>();
+                        container.Register<DeviceConnectionErrorAlertContent>();
+                        container.Register<ErrorAlert>();
+                        container.Register<ErrorAlertContent>();
+                        container.Register<SkipSetupPage>();
+                        container.Register<SkipSetupView>();
+                        container.Register<TurnOnProductPage>();
+                        container.Register<R5BumperPage>();
+                        container.Register<EditSchedulePage>();
+                        container.Register<EditScheduleMapAreaPage>();
+                        container.Register<MappingEditPage>();
+                        container.Register<MappingTargetedCleanPage>();
+                        container.Register<MappingHistoryDetailView>();
+                        container.Register<ProductControlV2ScheduleView>();
+                        container.Register<StopModalPage>();
+                        container.Register<StopModalContent>();
+                        container.Register<FilterInfoModalPage>();
+                        container.Register<FilterInfoModalContent>();
+                        container.Register<CrosswaveMaintenance>();
+                        container.Register<MultisurfaceMaintenance>();
+                        container.Register<CrosswaveMaintenanceInformationModal>();
+                        container.Register<CleanCyclePage>();
+                        container.Register<FloorTypesPage>();
+                        container.Register<FloorTypeSelectedPage>();
+                        container.Register<CrosswaveResetModal>();
+                        container.Register<WelcomePage>();
+                        container.Register<CreateAccountPage>();
+                        container.Register<CreateAccountModalPage>();
+                        container.Register<SignInModalPage>();
+                        container.Register<TermsAndConditionsPage>();
+                        container.Register<EulaPage>();
+                        container.Register<TestPage>();
+                        container.Register<VideoPlayerPage>();
+                        container.Register<HybridWebView>();
+                        container.Register<AccountPage>();
+                        container.Register<MenuButton>();
+                        container.Register<ForgotPasswordPage>();
+                        container.Register<ForgotPasswordModalPage>();
+                        container.Register<ChangePasswordPage>();
+                        container.Register<NotificationPreferencesPage>();
+                        container.Register<ProductControlAirCareViewModel>();
+                        container.Register<ProductControlAirCare280ViewModel>();
+                        container.Register<ProductControlCrosswaveX7ViewModel>();
+                        container.Register<AirCareMaintenanceViewModel>();
+                        container.Register<AirCareHistoryViewModel>();
+                        container.Register<MappingHistoryViewModel>();
+                        container.Register<ProductControlV2ScheduleViewModel>();
+                        container.Register<AirCare280HistoryViewModel>();
+                        container.Register<ProductControlMappingRobotViewModel>();
+                        container.Register<MappingMaintenanceViewModel>();
+                        container.Register<ConsumableInformationModal>();
+                        container.Register<ConsumableInformationContent>();
+                        container.Register<ConsumableResetModal>();
+                        container.Register<ConsumableResetContent>();
+                        container.RegisterSingleton<IModalPresenter, ModalPresenter>();
+
+                        // Caller-supplied registrations run after the built-in ones, inside the
+                        // same timed block and before the container is locked.
+                        foreach (var registration in moreRegistrations)
+                        {
+                            registration(container);
+                        }
+                    });
+
+                    // This is the first GetInstance call on the container. SimpleInjector locks
+                    // the container once it resolves anything, so this line has to stay after
+                    // every Register call, including the caller's extra registrations.
+                    TranslateExtension.StringProviderService = container.GetInstance<IStringProvider>();
+                });
+
+            IAnalyticsService analyticsService = robotCoreApp.Container.GetInstance<IAnalyticsService>();
+            // Analytics is initialised before the saga subscribes, so it is ready before any
+            // action is handled.
+            MethodTimer.Time("analyticsService.Init", () => analyticsService.Init());           
+
+            _featureFlagService = robotCoreApp.Container.GetInstance<IFeatureStatusService>();
+            _stringProvider = robotCoreApp.Container.GetInstance<IStringProvider>();
+            // These resolves happen after RobotCoreAppBootstrapper.Bootstrap has returned, so all
+            // registrations are already in place.
+            _dashManager = robotCoreApp.Container.GetInstance<IDashReplenishmentManager>();
+                        
+
+            // Observable.Empty completes at once and emits nothing. The merged stream therefore
+            // carries exactly what the navigation saga emits, and further sagas can be added as
+            // extra Merge arguments.
+            IObservable<Unit> sagas =  
+            MethodTimer.Time("AppBootstrapper Observable.Merge", () =>           
+                Observable.Merge(
+                    SagaHelpers.WrapSaga("Navigation", NavigationSaga(robotCoreApp.Container)),
+                    Observable.Empty<Unit>()));
+
+            // Nothing reacts to actions until this Subscribe. The returned subscription goes to
+            // ObroriaApp, and disposing it stops the navigation saga.
+            var subscriber = MethodTimer.Time("AppBootstrapper sagas.Subscribe", () => 
+                sagas.Subscribe());
+
+            StructuredLogger.Debug("Bootstrapped the application",
+                StructuredLog.SLogProductFamily.Unknown, StructuredLog.SLogSubComponent.Unknown,
+                StructuredLog.SLogCode.Unknown, "");
+
+            return new ObroriaApp(robotCoreApp, subscriber, robotCoreApp.Container);
+        }
+        
+
+        /// <summary>
+        /// Opening ManageDurablePage requests capabilities only while the repository holds none for
+        /// any device. If one device's capabilities are present, no request is made.
+        /// </summary>
+        public static void RegisterTransitionHandlers(Navigator navigator, Container container)
+        {
+            navigator.RegisterTransitionHandler<ManageDurablePage>(() =>
+            {
+                var deviceCaps = container.GetInstance<IThingCapabilitiesRepository>();
+                var eventSink = container.GetInstance<IThingCapabilitiesEventSink>();
+                var capabilitiesService = container.GetInstance<IThingCapabilitiesService>();
+
+                if (!deviceCaps.Capabilities.Keys.Any())
+                {
+                    capabilitiesService.RequestThingCapabilities(eventSink);
+                }
+            });
+        }
+
+        /// <summary>
+        /// This handler maps store actions to navigation. Actions are observed on the main thread
+        /// because every branch touches Xamarin.Forms pages.
+        /// </summary>
+        private static IObservable<Unit> NavigationSaga(Container container)
+        {
+            var analyticsService = container.GetInstance<IAnalyticsService>();
+            IAppConfiguration appConfiguration = container.GetInstance<IAppConfiguration>();
+
+            var isDrsEnabled = false;
+
+            async Task NavigateToAccountInformation()
+            {
+                await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.Account.AccountInformationPage>(), true);
+            }
+
+            Task NavigateToLandingPage()
+            {
+                var landingPage = container.GetInstance<LandingPage>();
+                return App.Navigator.SetMainPageWithMenu(container, landingPage);
+            }
+
+            void DispatchLoadingComplete()
+            {
+                IAppStore appStore = container.GetInstance<IAppStore>();
+                appStore.Dispatch(new LoadingComplete());
+            }
+
+            void ShowMessageBanner(string message, MessageBannerDataType messageType, Color bannerColor, bool bannerVisible)
+            {
+                IAppStore appStore = container.GetInstance<IAppStore>();
+                appStore.Dispatch(new MessageBanner(message, messageType, bannerColor, bannerVisible));
+            }
+
+            void RequestUserExperienceReview()
+            {
+                IAppStore appStore = container.GetInstance<IAppStore>();
+                appStore.Dispatch(new UserExperienceReviewRequested(true));
+            }
+
+            async void GetProductDetails(bool forceRefresh)
+            {
+                try
+                {
+                    IProductService productDetailsService = container.GetInstance<IProductService>();
+                    await productDetailsService.GetProductDetails(forceRefresh);
+                }
+                catch (Exception ex)
+                {
+                    StructuredLogger.Error($"Exception occurred in getting product details: {ex}",
+                        StructuredLog.SLogProductFamily.Unknown, StructuredLog.SLogSubComponent.Unknown,
+                        StructuredLog.SLogCode.Unknown, "");
+                }
+            }
+
+            return container.GetInstance<IAppStoreForSagas>()
+                .ObserveActions()
+                .ObserveOn(RxApp.MainThreadScheduler)
+                .Do(async tuple =>
+                {
+                    // state is the snapshot that was paired with this action. Blocks that read
+                    // appStore.State instead see the live store, which may already hold later
+                    // changes.
+                    var (state, action) = tuple;
+
+                    // Every check below is a separate if, not an else-if. One action can run
+                    // several blocks, and they run in source order. A return inside a block ends
+                    // the whole handler for that action, so later checks are skipped.
+                    if (action is R5FinalizingComplete)
+                    {
+                        await NavigateToAccountInformation();
+                    }
+
+                    // This action is handled again by the last block in this handler, after the
+                    // pop here.
+                    if (action is DashReplenishmentConnectedSuccess)
+                    {
+                        if(state?.Router?.CurrentRoute == typeof(DashReplenishmentSuccessPage))
+                        {
+                            await App.Navigator.PopAsync();
+                        }
+                            
+                        var page = container.GetInstance<ManageDashReplenishmentSettingsPage>();
+                    }
+
+                    if (action is ToggleDashReplenishment)
+                    {
+                        IAppStore appStore = container.GetInstance<IAppStore>();
+                        // This is true whenever the selected device's dash status is anything
+                        // other than Ready. Setup only starts when it is true and this is the
+                        // first time.
+                        bool isInitiallyEnabled = state.ThingsCapabilities[state.Devices.Selected].DashReplenishment != DashReplenishmentStatus.Ready;
+                        bool isFirstTime = state.RobotSetUpProcess.IsFirstTime;
+
+                        if (isInitiallyEnabled && isFirstTime)
+                        {
+                            // If SetupAsync throws, the finished and first-time-done actions below
+                            // are never dispatched.
+                            appStore.Dispatch(new ConnectingToDashStarted());
+                            await _dashManager.SetupAsync();
+                            appStore.Dispatch(new ConnectingToDashFinished());
+                            appStore.Dispatch(new DashFirstTimeDone());
+
+                            Xamarin.Forms.Page activePage = await App.Navigator.ActivePage();
+
+                            // This check stops a second success page from being pushed when one is
+                            // already on top.
+                            if (!(activePage is DashReplenishmentSuccessPage))
+                            {
+                                MethodTimer.Time("App Navigator Active Page Add", () =>
+                                    App.Navigator.PushAsync(container.GetInstance<DashReplenishmentSuccessPage>(), true));
+                            }
+                        }
+                    }
+
+                    if (action is LandingPageDashNagSkipped)
+                    {
+                        IAppStore appStore = container.GetInstance<IAppStore>();
+                        // This dispatches the same action a completed first-time dash setup
+                        // dispatches.
+                        appStore.Dispatch(new DashFirstTimeDone());
+                    }
+
+                    if (action is DashFactoryResetSuccess || action is DashFactoryResetNoEcho)
+                    {
+                        SetRobotPairingWarrantyPage();
+                    }
+
+                    if (action is DashFactoryResetComplete)
+                    {
+                        await App.Navigator.ClearPagesInStackAsync();
+                    }
+
+                    if (action is UseApp)
+                    {
+                        IAppStore appStore = container.GetInstance<IAppStore>();
+                        // Terms are shown only when both policy agreement and terms acceptance are
+                        // false. Either one being true is enough to skip them.
+                        bool userDidntAgree = state.User.DidAgreeToPolicy == false && state.User.DidAcceptTermsAndConditions == false;
+
+                        if (userDidntAgree)
+                        {
+                            var page = container.GetInstance<TermsAndConditionsPage>();
+                            await App.Navigator.PushModalAsync(page, true);
+                        }
+                        else if (state.User.Email == default)
+                        {
+                            var page = container.GetInstance<Obroria.Views.WelcomePage>();
+                            await App.Navigator.SetMainPage(page, false);
+                        }
+                        else
+                        {
+                            // Authentication is awaited before any device or landing navigation.
+                            await container.GetInstance<IObroriaCloudPubSubClient>().AuthenticateWithToken();
+
+                            if (state.RobotSetUpProcess.WifiNetwork == default)
+                            {
+                                await NavigateToLandingPage();
+                            }
+                            else
+                            {
+                                // Sync devices are loaded and the stack is cleared before a device
+                                // is restored from storage.
+                                appStore.Dispatch(new GettingObroriaSyncDevicesStarted());
+                                IObroriaCloudThingService thingService = container.GetInstance<IObroriaCloudThingService>();
+                                appStore.Dispatch(new AddObroriaSyncDevices(thingService.Things));
+                                appStore.Dispatch(new GettingObroriaSyncDevicesFinished());
+                                await App.Navigator.ClearPageStack();
+
+                                // This tests the snapshot taken when UseApp arrived, not the state
+                                // after the device dispatches above.
+                                if (state.Devices.Selected == default)
+                                {
+                                    var lastSelectedGuid = container.GetInstance<ISelectedDeviceService>().GetLastSelectedDevice();
+
+                                    if (lastSelectedGuid != null)
+                                    {
+                                        appStore.Dispatch(new SelectDevice((Guid)lastSelectedGuid));
+                                        // The wait ends once the restored device reports WiFiEcho
+                                        // or Offline, or when the 10_000 timeout runs out.
+                                        await appStore.WaitForState(appState => appState.Wifi.Notification is WiFiEcho || appState.Wifi.Notification is Offline, 10_000);
+                                    }
+
+                                    await PagePopper(App.Navigator);
+                                }
+                            }
+                        }
+
+                        // UseAppFinished is dispatched on every branch, only after that branch's
+                        // awaited navigation has completed.
+                        appStore.Dispatch(new UseAppFinished());
+                    }
+
+                    if (action is SkipSetupSelected)
+                    {
+                        await App.Navigator.SetMainMenu();
+                        ((IAppStore)container.GetInstance<IAppStoreForSagas>()).Dispatch(new AddDebugProduct());
+                        await PagePopper(App.Navigator);
+                    }
+
+                    if (action is ConnectionSuccessfulTimerElapsed)
+                    {
+                        await PagePopper(App.Navigator, 2);
+                        // The name page is pushed only when a single navigation stack remains
+                        // after popping.
+                        if (App.Navigator.NavigationStacks.Count == 1)
+                        {
+                            var nameRobotPage = container.GetInstance<Obroria.Ui.Provisioning.NameRobotView>();
+                            container.GetInstance<IAppStore>().Dispatch(
+                                new Obroria.Redux.Actions.Provisioning.NameRobotRequested("R5"));
+                            await App.Navigator.PushAsync(nameRobotPage, false);
+                        }
+                    }
+                    
+
+                    if (action is BackTapped backTapped)
+                    {
+                        // Handled reports whether the pop succeeded. The route checks that follow
+                        // use the snapshot taken before this pop, so they test the page the user
+                        // tapped back on.
+                        backTapped.Handled = App.Navigator.Pop();
+
+                        if (state.Router.CurrentRoute == typeof(FindProductDetailsPage))
+                        {
+                            await App.Navigator.ClearPageStack();
+                            container.GetInstance<IAppStore>().Dispatch(new ShowPlugR5Page());
+                        }
+
+                        if (state.Router.CurrentRoute == typeof(ProductControlPageV2))
+                        {
+                            container.GetInstance<IAppStore>().Dispatch(new HideMessageBanner());
+                        }
+
+                        if (state.Router.CurrentRoute == typeof(R5BumperPage))
+                        {
+                            await App.Navigator.ClearPageStack();
+                            container.GetInstance<IAppStore>().Dispatch(new ShowPlugR5Page());
+                        }
+                    }
+
+                    // Both BackTapped blocks run for the same action, in this order. This one
+                    // reads the navigator's current page after the first block has already popped
+                    // or cleared the stack.
+                    if (action is BackTapped backTapped2)
+                    {
+                        var currentPageG = App.Navigator.CurrentPage;
+
+                        if (currentPageG != null)
+                        {
+                            // Type values cannot be case constants, so each case matches on a when
+                            // guard. A page not listed here gets no extra handling.
+                            switch (currentPageG.GetType())
+                            {
+                                case Type type when type == typeof(Obroria.Ui.DashReplenishment.ManageDashReplenishmentSettingsPage):
+                                    await App.Navigator.PopAsync();
+                                    break;
+                                case Type type when type == typeof(Obroria.Ui.DashReplenishment.ManageDashReplenishmentPage):
+                                    await App.Navigator.PopAsync();
+                                    break;
+                                case Type type when type == typeof(WarrantySettingsPage):
+                                    await App.Navigator.PopAsync();
+                                    break;
+                                case Type type when type == typeof(ManageDurablePage):
+                                    await App.Navigator.PopAsync();
+                                    break;
+                                case Type type when type == typeof(RemoveRobotPage):
+                                    await App.Navigator.PopAsync();
+                                    break;
+                                case Type type when type == typeof(FactoryResetPage):
+                                    await App.Navigator.PopAsync();
+                                    break;
+                                case Type type when type == typeof(R5BumperPage):
+                                    await App.Navigator.ClearPageStack();
+                                    container.GetInstance<IAppStore>().Dispatch(new ShowPlugR5Page());
+                                    break;
+                            }
+                        }
+                    }
+
+                    if (action is ShowDurableSettings)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<DurableSettingsModal>(), true);
+                    }
+
+                    if (action is ShowAirCareFanSettings)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>(), true);
+                    }
+
+                    if (action is ResetHealthTimerSucceeded)
+                    {
+                        // The page is resolved before the pop. Pop-then-push replaces the open
+                        // settings modal with a fresh instance.
+                        var page = container.GetInstance<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>();
+                        await App.Navigator.PopAsync();
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is ShowCrosswaveMaintenanceModal)
+                    {
+                        // With no selected device there is no capabilities entry to read, so the
+                        // handler ends here.
+                        if(state.Devices.Selected == default)
+                        {
+                            return;
+                        }
+
+                        ModelType modelType = state.ThingsCapabilities[state.Devices.Selected].ModelType;
+                        var pageType = typeof(CrosswaveMaintenance);
+
+                        // SpinWave2 gets the multisurface page, and every other model gets the
+                        // Crosswave page. The same rule is repeated for the floor-type reset.
+                        if (modelType == ModelType.SpinWave2)
+                        {
+                            pageType = typeof(MultisurfaceMaintenance);
+                        }
+
+                        var page = (Page)container.GetInstance(pageType);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if(action is ShowMaintenanceInformation)
+                    {
+                        var page = container.GetInstance<CrosswaveMaintenanceInformationModal>();
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    // The information modal opens only over these two pages. On any other page
+                    // this action is ignored here.
+                    if (action is ShowMaintenanceTypeInformation && (
+                        (App.Navigator.CurrentPage?.GetType() == typeof(Obroria.Views.CrosswaveMaintenance)) ||
+                        (App.Navigator.CurrentPage?.GetType() == typeof(Obroria.Ui.Landing.VideoPlayerPage))))
+                    {
+                        var consumablePage = container.GetInstance<ConsumableInformationModal>();
+                        await App.Navigator.PushAsync(consumablePage, true);
+                    }
+
+                    if (action is ShowResetHealthPage)
+                    {
+                        var showReportHealthPage = container.GetInstance<ConsumableResetModal>();
+                        await App.Navigator.PushAsync(showReportHealthPage, true);
+                    }
+
+                    if (action is ResetCrosswaveFloorTypesPreferences)
+                    {
+                        // Popping to root first means the maintenance page is then looked up in a
+                        // stack that holds only the root.
+                        await App.Navigator.PopToRootAsync();
+
+                        IAppStore appStore = container.GetInstance<IAppStore>();
+                        DeviceState deviceState = appStore.State.Devices.Items[appStore.State.Devices.Selected];
+                        ModelType modelType = state.ThingsCapabilities[state.Devices.Selected].ModelType;
+                        var pageType = typeof(CrosswaveMaintenance);
+
+                        if (modelType == ModelType.SpinWave2)
+                        {
+                            pageType = typeof(MultisurfaceMaintenance);
+                        }
+
+                        await App.Navigator.GetPageFromStack(pageType);
+                    }
+
+                    if (action is ShowCleanCycle)
+                    {
+                        var page = container.GetInstance<CleanCyclePage>();
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is ShowFloorTypes)
+                    {
+                        var page = container.GetInstance<FloorTypesPage>();
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is ShowSelectedFloorType)
+                    {
+                        var page = container.GetInstance<FloorTypeSelectedPage>();
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is ShowResetModal)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<CrosswaveResetModal>(), true);
+                    }
+
+                    if (action is LandingPageSkipButtonSelected)
+                    {
+                        // When TryNavigateToRobot returns false, the stack is popped down to its
+                        // root instead.
+                        if (!await TryNavigateToRobot(state, container))
+                        {
+                            await PagePopper(App.Navigator);
+                        }
+                    }
+
+                    if (action is ResetStatisticsSucceeded)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryDetailView>(), true);
+                    }
+
+                    if (action is OpenEditPage)
+                    {
+                        var page = container.GetInstance<Obroria.Ui.ProductControlV2.Products.Mapping.MappingEditPage>();
+                        // Popping to root first puts the edit page directly above the root,
+                        // whatever was open before.
+                        await App.Navigator.PopToRootAsync();
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is CloseEditPage closeEditPage)
+                    {
+                        await App.Navigator.PopAsync();
+                    }
+
+                    if (action is OpenTargetedCleanPage)
+                    {
+                        var page = container.GetInstance<Obroria.Ui.ProductControlV2.Products.Mapping.MappingTargetedCleanPage>();
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is CloseTargetedCleanPage closeTargetedCleanPage)
+                    {
+                        await App.Navigator.PopAsync();
+                    }
+
+                    if (action is OpenHistoryDetailPage)
+                    {
+                        var page = container.GetInstance<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryDetailView>();
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is CloseHistoryDetailPage closeHistoryDetailPage)
+                    {
+                        await App.Navigator.PopAsync();
+                    }
+
+                    if (action is ResetMaintenanceSucceeded)
+                    {
+                        await App.Navigator.ClearPagesInStackAsync();
+                    }
+
+                    // Only banner-style alerts are turned into a message banner here.
+                    if (action is ShowErrorAlert showErrorAlert && showErrorAlert.IsBanner)
+                    {
+                        ShowMessageBanner(
+                            showErrorAlert.FormattedString,
+                            MessageBannerDataType.ActiveError,
+                            showErrorAlert.BannerColor,
+                            true);
+                    }
+
+                    if (action is CloseErrorAlert)
+                    {
+                        // A pop is attempted only when a popup modal is actually open.
+                        if (App.Navigator.ModalPopupStack.Count > 0)
+                        {
+                            await App.Navigator.PopPopupModalAsync();
+                        }
+                    }
+
+                    if (action is OpenProductControl)
+                    {
+                        await OpenProductControl(state, container);
+                    }
+
+                    if (action is ProductRegistrationSucceeded)
+                    {
+                        if (!await TryNavigateToRobot(state, container))
+                        {
+                            await PagePopper(App.Navigator);
+                        }
+                    }
+
+                    if (action is ShowSkipSetupPage)
+                    {
+                        container.GetInstance<IAppStore>().Dispatch(new AddDebugProduct());
+                        await TouchRouteAndMaybePopToRoot(typeof(SkipSetupPage));
+                    }
+
+                    // The action must be of both types at once for this block to run.
+                    if (action is ShowSetUpProductAlreadySetupPage && action is ShowSetUpProduct showSetUpProductPage)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(SetUpProductPage), showSetUpProductPage.ShouldPush == false);
+                    }
+
+                    if (action is ShowR5BumperPage)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(R5BumperPage));
+                    }
+
+                    if (action is ShowFindProductDetailsPage)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(FindProductDetailsSelectionPage));
+                    }
+
+                    if (action is OkFoundItSelected)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(FindProductDetailsSelectionPage), maybePop: true);
+                        await TouchRouteAndMaybePopToRoot(typeof(SetUpProductPage));
+                    }
+
+                    if (action is ContinueToManualEntryCommand || action is NavigateToEnterQRCodeManuallyPage)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(QRCodeManualEntryPage));
+                    }
+
+                    if (action is RobotAlreadySetUp)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(ScanQRCodePage));
+                    }
+
+                    if (action is LineOfSight)
+                    {
+                        // The page is resolved before the pop, and then it replaces the current
+                        // top page.
+                        var page = container.GetInstance<TurnOnProductPage>();
+                        await App.Navigator.PopAsync();
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Connected)
+                    {
+                        IAppStore appStore = container.GetInstance<IAppStore>();
+
+                        // This reads the live store, not the snapshot, and indexes items by the
+                        // selected device.
+                        DeviceState deviceState = appStore.State.Devices.Items[appStore.State.Devices.Selected];
+                        DeviceState userDeviceState = appStore.State.Devices.Items[appStore.State.Devices.UserSelected];
+
+                        // Capabilities are requested only on first setup while the base station is
+                        // connecting. Any other Connected action hides the offline banner instead.
+                        if (deviceState.Firmware.PairingStatus == PairingStatus.BaseStationConnect &&
+                            appStore.State.RobotSetUpProcess.IsFirstTime)
+                        {
+                            container.GetInstance<IAppStore>().Dispatch(new GettingCapabilities());
+                        }
+                        else
+                        {
+                            container.GetInstance<IAppStore>().Dispatch(new HideOfflineBanner());
+                        }
+                    }
+
+                    if (action is FirmwareUpdateSucceeded)
+                    {
+                        IAppStore appStore = container.GetInstance<IAppStore>();
+                        User user = appStore.State.User;
+
+                        // Without an email, the name page replaces the top page. With one, the
+                        // robot page is tried first and pairing warranty is the fallback.
+                        if (user.Email == default)
+                        {
+                            var nameRobotPage = container.GetInstance<NameRobotView>();
+                            container.GetInstance<IAppStore>().Dispatch(new NameRobotRequested("R5"));
+
+                            await App.Navigator.PopAsync();
+                            await App.Navigator.PushAsync(nameRobotPage, true);
+                        }
+                        else
+                        {
+                            if (!await TryNavigateToRobot(state, container))
+                            {
+                                await PagePopper(App.Navigator, 2);
+                                var robotPairingWarrantyPage = container.GetInstance<RobotPairingWarrantyPage>();
+                                await App.Navigator.PushAsync(robotPairingWarrantyPage, true);
+                            }
+                        }
+                    }
+
+                    if (action is AlexaSaga.AlexaNameRequested || action is ConnectedDeviceWifiConnectSucceeded)
+                    {
+                        // The stack is cleared before the teaser becomes the main page, so no
+                        // earlier page stays below it.
+                        await App.Navigator.ClearPageStack();
+                        var page = container.GetInstance<AlexaTeaserPage>();
+                        await App.Navigator.SetMainPage(page, true);
+                    }
+
+                    if (action is DashReplenishmentConnectedSuccess dashConnectedSuccessAction)
+                    {   
+                        // None and Connecting leave the navigation untouched. Because this is the
+                        // last block, the return skips nothing else.
+                        if (state.Dash.ConnectedStatus == DashConnectedStatus.None
+                            || state.Dash.ConnectedStatus == DashConnectedStatus.Connecting)
+                        {
+                            return;
+                        }
+
+
+                        // The top page is replaced by a new success page, not pushed over it.
+                        await App.Navigator.PopAsync();
+                        var page = container.GetInstance<Obroria.Ui.DashReplenishment.DashReplenishmentSuccessPage>();
+                        await App.Navigator.PushAsync(page, true);
+                    }
+                })
+                .ToUnit();
+        }
+
+        /// <summary>
+        /// This pops one page at a time until only the root is left, then lets the root clean up.
+        /// With one page or none, nothing is popped, but CleanUp still runs.
+        /// </summary>
+        private static async Task PagePopper(Xamarin.Forms.NavigationPage navigationPage)
+        {
+            // The count is read again after each awaited pop, so a page pushed in between is
+            // popped too.
+            while(navigationPage.Navigation.NavigationStack.Count > 1)
+            {
+                await navigationPage.PopAsync();
+            }
+
+            if(navigationPage.RootPage is ICleanUppable cleanUppable)
+            {
+                cleanUppable.CleanUp();
+            }
+        }
+
+        /// <summary>
+        /// Any air purifier uses V2 regardless of model. CrossWaveX7 and SpinWave2 use it
+        /// regardless of family. For example, a SpinWave2 of any family returns true.
+        /// </summary>
+        internal static bool UsesProductControlV2(ProductFamily productFamily, ModelType modelType)
+        {
+            return productFamily == ProductFamily.AirPurifier
+                || modelType == ModelType.CrossWaveX7
+                || modelType == ModelType.SpinWave2;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using Obroria.Redux;
+
+namespace Obroria.VeldeNex
+{
+    /// <summary>
+    /// State is passed by ref to projections. Observe streams results, while Project reads once.
+    /// </summary>
+    public interface IAppStore
+    {
+        IObservable<TResult> Observe<TResult>(RefFunc<State, TResult> project);
+
+        TResult Project<TResult>(RefFunc<State, TResult> projection);
+
+        void Dispatch(IReduxAction reduxAction);
+    }
+}

@@ -1,0 +1,43 @@
+using Android.Content;
+using Android.Webkit;
+using Obroria.Controls;
+using System.ComponentModel;
+using Xamarin.Forms.Platform.Android;
+
+namespace Obroria.Droid.CustomRenderers
+{
+    public class HybridWebViewRenderer : ViewRenderer<HybridWebView, WebView>
+    {
+        private Context _context;
+
+        public HybridWebViewRenderer(Context context) : base(context)
+        {
+            _context = context;
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // An exact type match is required; subclasses of HybridWebView are ignored.
+            if (sender.GetType() == typeof(HybridWebView))
+            {
+                var view = (HybridWebView)sender;
+                if (!string.IsNullOrEmpty(view.Html) && !string.IsNullOrEmpty(view.Javascript))
+                {
+                    // The native WebView is created lazily, on the first change where both Html
+                    // and Javascript are non-empty.
+                    if (Control == null)
+                    {
+                        var webView = new WebView(_context);
+                        webView.Settings.JavaScriptEnabled = true;
+                        SetNativeControl(webView);
+                    }
+
+                    // The script is placed before the markup, so it runs before the HTML is
+                    // parsed.
+                    var source = "<script>" + view.Javascript + "</script>" + view.Html;
+                    Control.LoadDataWithBaseURL("", source, "text/html", "UTF-8", "");
+                }
+            }
+        }
+    }
+}
