@@ -77,6 +77,9 @@ namespace Android.App
     {
         bool finishing;
 
+        public Activity() { }
+        protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
         public Intent Intent { get; set; }
         public Application Application { get; private set; }
         public Window Window { get; } = new Window();

@@ -12,6 +12,9 @@ namespace Android.Content
 {
     public class Context : Java.Lang.Object
     {
+        public Context() { }
+        protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
         public const string WifiService = "wifi";
         public const string ConnectivityService = "connectivity";
         public const string LocationService = "location";
@@ -36,6 +39,7 @@ namespace Android.Content
     {
         Context baseContext;
         public ContextWrapper() { }
+        protected ContextWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public ContextWrapper(Context @base) { baseContext = @base; }
         public Context BaseContext => baseContext;
         protected virtual void AttachBaseContext(Context @base) { baseContext = @base; }
@@ -48,7 +52,11 @@ namespace Android.Content
         public override void StartActivity(Intent intent) => baseContext?.StartActivity(intent);
     }
 
-    public class ContextThemeWrapper : ContextWrapper { }
+    public class ContextThemeWrapper : ContextWrapper
+    {
+        public ContextThemeWrapper() { }
+        protected ContextThemeWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
 
     public class Intent : Java.Lang.Object
     {

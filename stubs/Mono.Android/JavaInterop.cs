@@ -2,6 +2,7 @@
 // Java VM and loads no Java class, so every lookup of a bound Java class fails the way a missing class fails on a
 // device: with java.lang.NoClassDefFoundError, thrown when a member is first used.
 using System;
+using System.Collections.Generic;
 using Android.Runtime;
 
 namespace Java.Interop
@@ -122,6 +123,39 @@ namespace Java.Interop
         public bool GetBooleanValue(string encodedMember) => throw members.Missing();
         public int GetInt32Value(string encodedMember) => throw members.Missing();
         public long GetInt64Value(string encodedMember) => throw members.Missing();
+    }
+
+    /// <summary>Maps Java class names to the managed types that bind them, package by package.</summary>
+    public static class TypeManager
+    {
+        static readonly Dictionary<string, Converter<string, Type>> packages = new Dictionary<string, Converter<string, Type>>();
+
+        public static void RegisterPackages(string[] packages, Converter<string, Type>[] lookups)
+        {
+            lock (TypeManager.packages)
+                for (int i = 0; i < packages.Length; i++)
+                    TypeManager.packages[packages[i]] = lookups[i];
+        }
+
+        public static string LookupTypeMapping(string[] mappings, string javaType)
+        {
+            foreach (var mapping in mappings)
+            {
+                var colon = mapping.IndexOf(':');
+                if (string.CompareOrdinal(mapping, 0, javaType, 0, colon) == 0 && javaType.Length == colon)
+                    return mapping.Substring(colon + 1);
+            }
+            return null;
+        }
+
+        public static Type GetJavaToManagedType(string javaType)
+        {
+            var slash = javaType.LastIndexOf('/');
+            Converter<string, Type> lookup;
+            lock (packages)
+                packages.TryGetValue(slash < 0 ? "" : javaType.Substring(0, slash), out lookup);
+            return lookup?.Invoke(javaType);
+        }
     }
 
     public static class JavaObjectExtensions

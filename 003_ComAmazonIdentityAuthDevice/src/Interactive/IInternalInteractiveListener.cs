@@ -193,7 +193,7 @@ namespace Com.Amazon.Identity.Auth.Device.Interactive {
 			JValue* __args = stackalloc JValue [3];
 			__args [0] = new JValue (p0 == null ? IntPtr.Zero : ((global::Java.Lang.Object) p0).Handle);
 			__args [1] = new JValue (p1 == null ? IntPtr.Zero : ((global::Java.Lang.Object) p1).Handle);
-			__args [2] = new JValue (p2 == null ? IntPtr.Zero : ((global::Java.Lang.Object) p2).Handle);
+			__args [2] = new JValue (p2 == null ? IntPtr.Zero : p2.Handle);
 			JNIEnv.CallVoidMethod  (((global::Java.Lang.Object) this).Handle, id_onRequestError_Landroid_content_Context_Lcom_amazon_identity_auth_device_interactive_InteractiveRequestRecord_Ljava_lang_Exception_, __args);
 		}
 

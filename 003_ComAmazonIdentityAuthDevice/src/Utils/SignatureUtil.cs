@@ -28,7 +28,7 @@ namespace Com.Amazon.Identity.Auth.Device.Utils {
 		internal SignatureUtil (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
 
 		[Register (".ctor", "()V", "")]
-		public SignatureUtil () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe SignatureUtil () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// A handle already bound means the Java instance exists, so creating another is
 			// skipped.

@@ -184,7 +184,7 @@ namespace Com.Amazon.Identity.Auth.Device.Api.Authorization
             JniArgumentValue* __args = stackalloc JniArgumentValue[3];
             __args[0] = new JniArgumentValue((context == null) ? IntPtr.Zero : ((Java.Lang.Object)context).Handle);
             __args[1] = new JniArgumentValue((request == null) ? IntPtr.Zero : request.Handle);
-            __args[2] = new JniArgumentValue((e == null) ? IntPtr.Zero : ((Java.Lang.Object)e).Handle);
+            __args[2] = new JniArgumentValue((e == null) ? IntPtr.Zero : e.Handle);
             _members.InstanceMethods.InvokeNonvirtualVoidMethod(__id, this, __args);
         }
 
