@@ -2,6 +2,7 @@
 // their properties. The host shows no screen, so nothing measures or draws them; events fire when code raises them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -57,6 +58,7 @@ namespace Android.Views
         public View(Context context) { Context = context; }
 
         public Context Context { get; }
+        public Android.Content.Res.Resources Resources => Context?.Resources;
         public int Id { get; set; }
         public int Width => Right - Left;
         public int Height => Bottom - Top;
@@ -96,7 +98,8 @@ namespace Android.Views
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
         public void SetBackgroundResource(int resid) => Background = Context?.Resources?.GetDrawable(resid);
         public void ClearFocus() => FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
-        public T FindViewById<T>(int id) where T : View => Id == id ? this as T : null;
+        public View FindViewById(int id) => Id == id ? this : (this as ViewGroup)?.FindChild(id);
+        public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
         public void SetWillNotDraw(bool willNotDraw) { }
         public void Invalidate() { }
         public void RequestLayout() { }
@@ -136,6 +139,7 @@ namespace Android.Views
         readonly List<View> children = new List<View>();
         public ViewGroup(Context context) : base(context) { }
 
+        internal View FindChild(int id) => children.Select(c => c.FindViewById(id)).FirstOrDefault(v => v != null);
         public int ChildCount => children.Count;
         public View GetChildAt(int index) => index < children.Count ? children[index] : null;
         public virtual void AddView(View child) { children.Add(child); child.Parent = this; }

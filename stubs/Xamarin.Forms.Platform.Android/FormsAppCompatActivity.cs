@@ -1,0 +1,218 @@
+// Stand-in for Xamarin.Forms.Platform.Android (FormsAppCompatActivity, Platform): the activity that hosts a Forms
+// Application. It makes the application current, shows its MainPage and drives its life cycle as Xamarin.Forms does
+// on a device (SendStart on the first start, SendSleep on stop, SendResume on the next resume). The Platform shows a
+// page the way the Android platform does without drawing it: it sends Appearing and Disappearing as pages come and go
+// (MainPage changes, NavigationPage pushes and pops, modal pages), and it serves the app's modal navigation.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.OS;
+using AndroidX.AppCompat.App;
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public class FormsAppCompatActivity : AppCompatActivity
+    {
+        Application application;
+        Platform platform;
+        bool started, stopped;
+
+        public static int TabLayoutResource { get; set; }
+        public static int ToolbarResource { get; set; }
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+        }
+
+        protected void LoadApplication(Application application)
+        {
+            this.application = application ?? throw new ArgumentNullException(nameof(application));
+            Xamarin.Forms.Application.SetCurrentApplication(application);
+            platform = new Platform(application);
+        }
+
+        protected override void OnStart()
+        {
+            base.OnStart();
+            if (!started)
+            {
+                started = true;
+                application?.SendStart();
+            }
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            if (stopped)
+            {
+                stopped = false;
+                application?.SendResume();
+            }
+        }
+
+        protected override void OnStop()
+        {
+            base.OnStop();
+            stopped = true;
+            application?.SendSleep();
+        }
+
+        protected override void OnDestroy()
+        {
+            platform?.Dispose();
+            base.OnDestroy();
+        }
+
+        public override void OnBackPressed()
+        {
+            if (platform == null || !platform.SendBackButtonPressed())
+                base.OnBackPressed();
+        }
+    }
+
+    /// <summary>What is on screen: the MainPage and the modal pages over it.</summary>
+    class Platform : INavigation, IDisposable
+    {
+        readonly Application application;
+        readonly List<Page> modals = new List<Page>();
+        readonly HashSet<NavigationPage> watched = new HashSet<NavigationPage>();
+        Page shown;
+
+        public Platform(Application application)
+        {
+            this.application = application;
+            application.NavigationProxy.Inner = this;
+            application.PropertyChanged += OnApplicationPropertyChanged;
+            Show(application.MainPage);
+        }
+
+        Page Top => modals.LastOrDefault() ?? application.MainPage;
+
+        void OnApplicationPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(Application.MainPage))
+            {
+                modals.Clear();
+                Show(application.MainPage);
+            }
+        }
+
+        void Show(Page page)
+        {
+            if (page == shown)
+                return;
+            shown?.SendDisappearing();
+            shown = page;
+            if (page == null)
+                return;
+            Watch(page);
+            page.SendAppearing();
+        }
+
+        // A NavigationPage shows its own pushes and pops; a page inside a container is watched through it.
+        void Watch(Page page)
+        {
+            foreach (var navigationPage in Descendants(page).OfType<NavigationPage>())
+            {
+                if (!watched.Add(navigationPage))
+                    continue;
+                navigationPage.Pushed += (s, e) => Changed(navigationPage, e.Page, true);
+                navigationPage.Popped += (s, e) => Changed(navigationPage, e.Page, false);
+                navigationPage.PoppedToRoot += (s, e) => Changed(navigationPage, null, false);
+            }
+        }
+
+        static IEnumerable<Page> Descendants(Page page)
+        {
+            yield return page;
+            var children = page is FlyoutPage flyout ? new[] { flyout.Flyout, flyout.Detail }
+                : page is IPageContainer<Page> container ? new[] { container.CurrentPage }
+                : Array.Empty<Page>();
+            foreach (var child in children.Where(c => c != null))
+                foreach (var d in Descendants(child))
+                    yield return d;
+        }
+
+        void Changed(NavigationPage navigationPage, Page page, bool pushed)
+        {
+            if (!IsOnScreen(navigationPage))
+                return;
+            if (pushed)
+            {
+                var previous = navigationPage.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault();
+                previous?.SendDisappearing();
+            }
+            else
+                page?.SendDisappearing();
+            var current = navigationPage.CurrentPage;
+            if (current != null)
+            {
+                Watch(current);
+                current.SendAppearing();
+            }
+        }
+
+        bool IsOnScreen(Page page) => Descendants(Top).Contains(page);
+
+        public bool SendBackButtonPressed()
+        {
+            var top = modals.LastOrDefault();
+            if (top != null)
+            {
+                if (!top.SendBackButtonPressed())
+                    PopModalAsync();
+                return true;
+            }
+            return application.MainPage?.SendBackButtonPressed() ?? false;
+        }
+
+        public IReadOnlyList<Page> ModalStack => modals.ToList();
+        public IReadOnlyList<Page> NavigationStack => new List<Page>();
+
+        public Task PushModalAsync(Page page) => PushModalAsync(page, true);
+
+        public Task PushModalAsync(Page page, bool animated)
+        {
+            Top?.SendDisappearing();
+            modals.Add(page);
+            shown = page;
+            Watch(page);
+            page.SendAppearing();
+            return Task.CompletedTask;
+        }
+
+        public Task<Page> PopModalAsync() => PopModalAsync(true);
+
+        public Task<Page> PopModalAsync(bool animated)
+        {
+            var page = modals.LastOrDefault();
+            if (page == null)
+                return Task.FromResult<Page>(null);
+            modals.RemoveAt(modals.Count - 1);
+            page.SendDisappearing();
+            shown = Top;
+            Top?.SendAppearing();
+            return Task.FromResult(page);
+        }
+
+        const string Unsupported = "PushAsync is not supported globally on Android, please use a NavigationPage.";
+        public void InsertPageBefore(Page page, Page before) => throw new InvalidOperationException(Unsupported);
+        public Task<Page> PopAsync() => throw new InvalidOperationException(Unsupported);
+        public Task<Page> PopAsync(bool animated) => throw new InvalidOperationException(Unsupported);
+        public Task PopToRootAsync() => throw new InvalidOperationException(Unsupported);
+        public Task PopToRootAsync(bool animated) => throw new InvalidOperationException(Unsupported);
+        public Task PushAsync(Page page) => throw new InvalidOperationException(Unsupported);
+        public Task PushAsync(Page page, bool animated) => throw new InvalidOperationException(Unsupported);
+        public void RemovePage(Page page) => throw new InvalidOperationException(Unsupported);
+
+        public void Dispose()
+        {
+            application.PropertyChanged -= OnApplicationPropertyChanged;
+            if (application.NavigationProxy.Inner == this)
+                application.NavigationProxy.Inner = null;
+        }
+    }
+}
