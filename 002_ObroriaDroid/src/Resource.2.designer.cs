@@ -1589,6 +1589,16 @@ namespace Obroria.Droid
 			public const int voc_indicator_poor_icon = 2131165984;
 			
 			public const int welcome_background = 2131165985;
+			
+			public const int elipseshadow = 2131165986;
+			
+			public const int eyeIconHidden = 2131165987;
+			
+			public const int eyeIconVisible = 2131165988;
+			
+			public const int ic_cancel_circle = 2131165989;
+			
+			public const int ic_Logo = 2131165990;
 		}
 	}
 }

@@ -82,7 +82,7 @@ namespace Android.App
 
         public Intent Intent { get; set; }
         public Application Application { get; private set; }
-        public Window Window { get; } = new Window();
+        public Android.Views.Window Window { get; } = new Android.Views.Window();
         public Android.Views.View CurrentFocus => null;
         public Android.Views.IWindowManager WindowManager { get; } = new Android.Views.WindowManagerImpl();
         public bool IsFinishing => finishing;
@@ -156,16 +156,6 @@ namespace Android.App
         public static void CallActivityOnPause(Activity activity) => activity.PerformPause();
         public static void CallActivityOnStop(Activity activity) => activity.PerformStop();
         public static void CallActivityOnDestroy(Activity activity) => activity.PerformDestroy();
-    }
-
-    public class Window : Java.Lang.Object
-    {
-        public Android.Views.WindowManagerFlags Flags { get; private set; }
-        public Android.Views.View DecorView { get; } = new Android.Views.View(null);
-        public void AddFlags(Android.Views.WindowManagerFlags flags) => Flags |= flags;
-        public void ClearFlags(Android.Views.WindowManagerFlags flags) => Flags &= ~flags;
-        public void SetStatusBarColor(Android.Graphics.Color color) { }
-        public void SetNavigationBarColor(Android.Graphics.Color color) { }
     }
 
     public class Service : ContextWrapper { }

@@ -275,10 +275,16 @@ namespace Android.Content.Res
         public Configuration Configuration { get; } = new Configuration();
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = Android.Util.DisplayMetrics.Default();
 
+        // The platform's own resources that apps look up by name, at their stock values (24dp status bar).
+        const int StatusBarHeight = 0x01050000;
+
         public int GetIdentifier(string name, string defType, string defPackage)
         {
+            if (resourceClass == null)
+                return defType == "dimen" && name == "status_bar_height" ? StatusBarHeight : 0;
+            // aapt names are the file names in lower case.
             foreach (var (type, field) in Ids())
-                if (field.Name == name && string.Equals(type, defType, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(field.Name, name, StringComparison.OrdinalIgnoreCase) && string.Equals(type, defType, StringComparison.OrdinalIgnoreCase))
                     return (int)field.GetValue(null);
             return 0;
         }
@@ -291,8 +297,12 @@ namespace Android.Content.Res
             return Android.App.Application.Context?.PackageName;
         }
 
-        // Dimensions the app asks by id: android's system ones (status bar, action bar), at their stock dp size.
-        public int GetDimensionPixelSize(int id) => (int)(24 * DisplayMetrics.Density);
+        public int GetDimensionPixelSize(int id)
+        {
+            if (id != StatusBarHeight)
+                throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
+            return (int)Math.Round(24 * DisplayMetrics.Density);
+        }
 
         public Android.Graphics.Drawables.Drawable GetDrawable(int id) => GetDrawable(id, null);
         public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme)

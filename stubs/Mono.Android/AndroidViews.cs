@@ -35,6 +35,16 @@ namespace Android.Views
         public void GetMetrics(Android.Util.DisplayMetrics outMetrics) => outMetrics.SetTo(Android.Util.DisplayMetrics.Default());
     }
 
+    public class Window : Java.Lang.Object
+    {
+        public WindowManagerFlags Flags { get; private set; }
+        public View DecorView { get; } = new View(null);
+        public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
+        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
+        public void SetStatusBarColor(Color color) { }
+        public void SetNavigationBarColor(Color color) { }
+    }
+
     public class MotionEvent : Java.Lang.Object
     {
         public MotionEventActions Action { get; set; }
