@@ -1,0 +1,150 @@
+// Stand-in for the cloud's and the robots' state: one in-memory store behind the REST routes, the MQTT broker and the
+// robot's access-point routes. It starts empty; every record in it comes from what the app sent.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace Obroria.Stubs.Cloud
+{
+    public class User
+    {
+        public string Id, Email, Password, AcceptedTermsId;
+        public JsonObject Data = new JsonObject();          // the /users/self document (UserDataRaw shape)
+        public JsonObject ContactProfile, NotificationPreferences, Drs;
+        public JsonArray Registrations = new JsonArray(), Feedback = new JsonArray(), Incidents = new JsonArray(),
+            NotificationUpdates = new JsonArray(), LogBatches = new JsonArray();
+    }
+
+    public class Session
+    {
+        public string UserId, AccessToken, RefreshToken;
+        public DateTime ExpiresAt;
+    }
+
+    public class CleanSession
+    {
+        public DateTime Start, End;
+        public string Nav;
+    }
+
+    public class Thing
+    {
+        public string Name, Serial, Sku, Mac, OwnerId, RequesterId, Token, HomeSsid, HomePassword, HomeSecurity;
+        public int? HomeChannel;
+        public bool PairingCompleted;
+        public JsonObject UserConfig = new JsonObject();
+        public JsonObject Reported = new JsonObject();
+        public long Version;
+        public List<CleanSession> Sessions = new List<CleanSession>();
+        public List<JsonObject> Commands = new List<JsonObject>();
+        public JsonObject OtaRequest;                        // what /ota/start named, installed when /ota/status is read
+        public long OtaReceived, OtaSize;                    // bytes pushed through /mapi/ota_upgrade
+        public JsonObject Job;                               // the last cloud firmware job
+        public Dictionary<string, string> Firmware = new Dictionary<string, string>(); // installed version by type
+        public JsonObject PairingLog;
+    }
+
+    public class Store
+    {
+        public const int ExpiresIn = 3600;
+        public readonly object Gate = new object();
+        public readonly Dictionary<string, User> Users = new Dictionary<string, User>();
+        public readonly Dictionary<string, Session> Sessions = new Dictionary<string, Session>();
+        public readonly Dictionary<string, string> SignedTokens = new Dictionary<string, string>();
+        public readonly Dictionary<string, Thing> Things = new Dictionary<string, Thing>();
+        public readonly HashSet<string> KnownNetworks = new HashSet<string>();
+        /// <summary>The robot whose access point the phone is on: the last one the app asked a pairing token for.</summary>
+        public Thing ApRobot;
+        /// <summary>Set by the broker: publishes a message to every subscriber.</summary>
+        public Action<string, JsonNode> Publish = (topic, payload) => { };
+        public string Stage = "dev";
+
+        public User UserByEmail(string email) =>
+            Users.Values.FirstOrDefault(u => string.Equals(u.Email, email, StringComparison.OrdinalIgnoreCase));
+
+        public Session NewSession(User user)
+        {
+            var session = new Session
+            {
+                UserId = user.Id,
+                AccessToken = Guid.NewGuid().ToString("N"),
+                RefreshToken = Guid.NewGuid().ToString("N"),
+                ExpiresAt = DateTime.UtcNow.AddSeconds(ExpiresIn)
+            };
+            Sessions[session.AccessToken] = session;
+            return session;
+        }
+
+        public JsonObject TokenAnswer(Session s) => new JsonObject
+        {
+            ["access_token"] = s.AccessToken,
+            ["refresh_token"] = s.RefreshToken,
+            ["identity_token"] = s.UserId,
+            ["expires_in"] = ExpiresIn
+        };
+
+        public User UserForAccessToken(string token)
+        {
+            if (token == null || !Sessions.TryGetValue(token, out var s) || s.ExpiresAt < DateTime.UtcNow) return null;
+            return Users.TryGetValue(s.UserId, out var u) ? u : null;
+        }
+
+        public IEnumerable<Thing> ThingsOf(User user) => Things.Values.Where(t => t.OwnerId == user.Id);
+
+        public void RemoveUser(User user)
+        {
+            foreach (var t in ThingsOf(user).ToList()) Things.Remove(t.Name);
+            foreach (var k in Sessions.Where(p => p.Value.UserId == user.Id).Select(p => p.Key).ToList()) Sessions.Remove(k);
+            Users.Remove(user.Id);
+        }
+
+        /// <summary>The full shadow document as the device shadow service answers it.</summary>
+        public JsonObject ShadowDocument(Thing t) => new JsonObject
+        {
+            ["state"] = new JsonObject { ["reported"] = t.Reported.DeepClone() },
+            ["version"] = t.Version,
+            ["timestamp"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
+        };
+
+        /// <summary>
+        /// Acts as the robot: merges what was asked into its reported state, then runs the command it names
+        /// (command.state becomes the operating state, a clean opens a history session and a stop closes it),
+        /// and announces the new document on both the classic and the named "robot" shadow.
+        /// </summary>
+        public void ApplyToRobot(Thing t, JsonObject desired)
+        {
+            Json.Merge(t.Reported, desired);
+            if (desired["userConfig"] is JsonObject uc) Json.Merge(t.UserConfig, uc);
+            var command = desired["command"] as JsonObject;
+            var state = Json.Str(command, "state");
+            if (command != null)
+            {
+                var record = (JsonObject)command.DeepClone();
+                record["receivedTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                t.Commands.Add(record);
+            }
+            if (state != null) SetOperatingState(t, state, Json.Str(command, "nav"));
+            t.Version++;
+            Announce(t);
+        }
+
+        public void SetOperatingState(Thing t, string state, string nav = null)
+        {
+            var holder = t.Reported["sv"] != null ? "state" : "status";
+            if (t.Reported[holder] is not JsonObject status) t.Reported[holder] = status = new JsonObject();
+            status["state"] = state;
+            var open = t.Sessions.LastOrDefault(s => s.End == default);
+            var cleaning = state.StartsWith("clean", StringComparison.OrdinalIgnoreCase) || state.Equals("spot", StringComparison.OrdinalIgnoreCase);
+            if (cleaning && open == null) t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow, Nav = nav });
+            if (!cleaning && open != null) open.End = DateTime.UtcNow;
+        }
+
+        public void Announce(Thing t)
+        {
+            var doc = ShadowDocument(t);
+            Publish($"$aws/things/{t.Name}/shadow/update/accepted", doc);
+            Publish($"$aws/things/{t.Name}/shadow/name/robot/update/accepted", doc);
+        }
+    }
+}

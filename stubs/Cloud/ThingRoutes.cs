@@ -1,0 +1,192 @@
+// Stand-in for the cloud REST API's product routes (pairing tokens and sessions, things, robot updates, schedules,
+// usage, history, firmware) and GET /connection, as the app's ObroriaApiClient calls them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+
+namespace Obroria.Stubs.Cloud
+{
+    public static class ThingRoutes
+    {
+        static JsonObject ThingRaw(Thing t) => new JsonObject
+        {
+            ["thingName"] = t.Name,
+            ["sku"] = t.Sku,
+            ["baseSku"] = t.Sku,
+            ["serialNumber"] = t.Serial,
+            ["friendlyName"] = Json.Str(t.UserConfig, "friendlyName"),
+            ["userConfig"] = t.UserConfig.DeepClone(),
+            ["schedule"] = Cleanings(t)?.DeepClone() ?? new JsonObject()
+        };
+
+        static JsonObject Cleanings(Thing t) => (t.Reported["settings"] as JsonObject)?["cleanings"] as JsonObject;
+
+        /// <summary>History bounds arrive in seconds or in milliseconds (DateTime bounds are sent as milliseconds).</summary>
+        static DateTime Bound(string value, DateTime fallback) =>
+            double.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v)
+                ? DateTimeOffset.FromUnixTimeMilliseconds((long)(v > 1e11 ? v : v * 1000)).UtcDateTime : fallback;
+
+        static long Ms(DateTime d) => new DateTimeOffset(d).ToUnixTimeMilliseconds();
+
+        static IResult History(Store store, Req r, string namesKey, Func<Thing, List<CleanSession>, JsonObject> device)
+        {
+            var names = (r.Query(namesKey) ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries);
+            var from = Bound(r.Query("startDate"), DateTime.MinValue);
+            var to = Bound(r.Query("endDate"), DateTime.MaxValue);
+            var things = store.ThingsOf(r.User).Where(t => names.Length == 0 || names.Contains(t.Name) || names.Contains(t.Serial));
+            return Json.Ok(new JsonObject
+            {
+                ["devices"] = Json.Array(things, t => device(t, t.Sessions.Where(s => s.Start >= from && s.Start <= to).ToList()))
+            });
+        }
+
+        static double Minutes(CleanSession s) => ((s.End == default ? DateTime.UtcNow : s.End) - s.Start).TotalMinutes;
+
+        public static void Map(WebApplication app, Store store)
+        {
+            Thing Owned(Req r) => store.Things.TryGetValue(r.Route("t") ?? "", out var t) && t.OwnerId == r.User.Id ? t : null;
+
+            app.On(store, "GET", "/connection", r =>
+            {
+                var token = Guid.NewGuid().ToString("N");
+                store.SignedTokens[token] = r.User.Id;
+                return Json.Ok(new JsonObject { ["signedUrl"] = $"ws://{r.Context.Request.Host}/mqtt", ["signedToken"] = token, ["authorizerName"] = "stand-in" });
+            });
+
+            // Pairing: the app asks a token for the robot named in its QR code, hands it to the robot on its access
+            // point, the robot joins the home network and completes the session for the user who asked.
+            app.On(store, "POST", "/robot-cert-tokens", r =>
+            {
+                var serial = Json.Str(r.Body, "serialNumber");
+                if (string.IsNullOrEmpty(serial)) return Json.Error(400, "serialNumber is required");
+                if (!store.Things.TryGetValue(serial, out var t)) store.Things[serial] = t = new Thing { Name = serial, Serial = serial };
+                t.Sku = Json.Str(r.Body, "sku") ?? t.Sku;
+                t.Mac = Json.Str(r.Body, "macAddress") ?? t.Mac;
+                t.RequesterId = r.User.Id;
+                t.Token = Guid.NewGuid().ToString("N");
+                t.PairingCompleted = false;
+                store.ApRobot = t;
+                return Json.Ok(new JsonObject { ["token"] = t.Token, ["thingName"] = t.Name });
+            });
+            app.On(store, "GET", "/users/self/pairing-sessions/completed", r => Json.Ok(Json.Array(
+                store.Things.Values.Where(t => t.PairingCompleted && t.OwnerId == r.User.Id && t.Name == r.Query("thingName") && t.Token == r.Query("pairingToken")),
+                t => new JsonObject { ["thingName"] = t.Name })));
+
+            app.On(store, "GET", "/things", r => Json.Ok(Json.Array(store.ThingsOf(r.User), ThingRaw)));
+            app.On(store, "PATCH", "/things/{t}/userConfig", r =>
+            {
+                var t = Owned(r);
+                if (t == null) return Json.Error(404, "No such thing");
+                store.ApplyToRobot(t, new JsonObject { ["userConfig"] = r.Body.DeepClone() });
+                return Results.Ok();
+            });
+            app.On(store, "PATCH", "/robot/{t}", r =>
+            {
+                var t = Owned(r);
+                if (t == null || r.Body is not JsonObject body) return Json.Error(404, "No such thing");
+                store.ApplyToRobot(t, body);
+                return Results.Ok();
+            });
+            // Removing a product; a factory reset also wipes the robot and its history.
+            app.On(store, "DELETE", "/robot/{t}", r =>
+            {
+                var t = Owned(r);
+                if (t == null) return Json.Error(404, "No such thing");
+                t.OwnerId = null;
+                if (Json.Bool(r.Body, "deleteHistory") == true) store.Things.Remove(t.Name);
+                return Results.Ok();
+            });
+            app.On(store, "DELETE", "/schedules/{t}/{id}", r =>
+            {
+                var t = Owned(r);
+                var cleanings = t == null ? null : Cleanings(t);
+                if (cleanings == null || !cleanings.Remove(r.Route("id"))) return Json.Error(404, "No such schedule");
+                t.Version++;
+                store.Announce(t);
+                return Results.Ok();
+            });
+            // Consumable usage: no consumable lifetimes are known here, so none is reported.
+            app.On(store, "GET", "/things/{t}/usage", r => Owned(r) == null ? Json.Error(404, "No such thing") : Json.Ok(new JsonObject()));
+
+            // History, from the clean sessions the robot ran (a command into a cleaning state opens one, leaving it closes it).
+            app.On(store, "GET", "/history/summaries", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
+            {
+                ["thingName"] = t.Name,
+                ["serial"] = t.Serial,
+                ["baseSku"] = t.Sku,
+                ["days"] = Json.Array(sessions.GroupBy(s => s.Start.Date), d => new JsonObject { ["date"] = d.Key.ToString("yyyy-MM-ddT00:00:00Z"), ["value"] = Math.Round(d.Sum(Minutes), 1) })
+            }));
+            app.On(store, "GET", "/history/sessions", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
+            {
+                ["thingName"] = t.Name,
+                ["baseSku"] = t.Sku,
+                ["days"] = Json.Array(sessions.GroupBy(s => s.Start.Date), d => new JsonObject
+                {
+                    ["date"] = d.Key.ToString("yyyy-MM-dd"),
+                    ["sessions"] = Json.Array(d, s => new JsonObject
+                    {
+                        ["receivedTime"] = Ms(s.Start),
+                        ["startTime"] = Ms(s.Start),
+                        ["endTime"] = s.End == default ? null : Ms(s.End),
+                        ["runTime"] = Math.Round(Minutes(s) * 60),
+                        ["distance"] = 0,
+                        ["cycles"] = 1,
+                        ["commands"] = new JsonArray()
+                    })
+                })
+            }));
+            app.On(store, "GET", "/history/commands", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
+            {
+                ["thingName"] = t.Name,
+                ["serial"] = t.Serial,
+                ["commands"] = Json.Array(t.Commands, c => c.DeepClone())
+            }));
+            app.On(store, "GET", "/history/lifetimes", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
+            {
+                ["thingName"] = t.Name,
+                ["serial"] = t.Serial,
+                ["baseSku"] = t.Sku,
+                ["runTime"] = Math.Round(sessions.Sum(Minutes), 1),
+                ["sessions"] = sessions.Count
+            }));
+            app.On(store, "GET", "/history/crossWaveCycles", r => History(store, r, "thingNames", (t, sessions) => new JsonObject
+            {
+                ["serial"] = t.Serial,
+                ["days"] = Json.Array(sessions.GroupBy(s => s.Start.Date), d => new JsonObject
+                {
+                    ["dateStamp"] = d.Key.ToString("yyyy-MM-dd"), ["mins"] = Math.Round(d.Sum(Minutes)), ["formula"] = 0, ["dirtyTanks"] = 0
+                })
+            }));
+
+            // Firmware: there is no firmware catalogue here, so the versions the robots run are the latest ones.
+            app.On(store, "GET", "/firmware/latest", r =>
+            {
+                var type = r.Query("type") ?? "wifi";
+                var robots = store.Things.Values.Where(t => t.Name == r.Query("serialNumber") || (t.Sku != null && t.Sku == r.Query("sku")));
+                var version = robots.Select(t => t.Firmware.GetValueOrDefault(type)).Where(v => v != null).OrderBy(v => v).LastOrDefault();
+                if (version == null) return Json.Error(404, "No firmware known");
+                return Json.Ok(new JsonObject { ["firmwareId"] = $"{type}-{version}", ["firmwareVersion"] = version, ["firmwareBinaryUrl"] = null });
+            });
+            app.On(store, "GET", "/firmware/updates", r => Json.Ok(new JsonObject { ["updates"] = new JsonArray() }));
+            app.On(store, "GET", "/firmware/available-language-packs", r => Json.Ok(Json.Array(
+                store.Things.Values.Where(t => t.Sku == r.Query("sku")).Select(t => t.Firmware.GetValueOrDefault("language")).Where(l => l != null).Distinct(),
+                l => JsonValue.Create(l))));
+            // A cloud update job: the robot installs what was named and reports it.
+            app.On(store, "POST", "/firmware/update/{t}", r =>
+            {
+                var t = Owned(r);
+                if (t == null) return Json.Error(404, "No such thing");
+                var type = Json.Str(r.Body, "fwType") ?? "main";
+                t.Firmware[type] = Json.Str(r.Body, "toVersion") ?? Json.Str(r.Body, "locale") ?? "";
+                if (type == "language") store.ApplyToRobot(t, new JsonObject { ["settings"] = new JsonObject { ["ui"] = new JsonObject { ["language"] = Json.Str(r.Body, "locale") } } });
+                var jobId = Guid.NewGuid().ToString("N");
+                t.Job = new JsonObject { ["date"] = DateTime.UtcNow.ToString("o"), ["status"] = "SUCCEEDED", ["jobId"] = jobId, ["progress"] = "100" };
+                return Json.Ok(new JsonObject { ["jobId"] = jobId });
+            });
+            app.On(store, "GET", "/firmware/update/{t}", r => Owned(r) is Thing t ? Json.Ok(t.Job ?? new JsonObject()) : Json.Error(404, "No such thing"));
+        }
+    }
+}
