@@ -58,7 +58,7 @@ namespace Obroria.Stubs.Cloud
             {
                 if (topic.StartsWith("$aws/things/") && parts.Length > 3)
                 {
-                    var shadow = string.Join('/', parts.Take(parts[4] == "name" ? 7 : 4));
+                    var shadow = string.Join('/', parts.Take(parts.Length > 6 && parts[4] == "name" ? 6 : 4));
                     var action = topic.Substring(shadow.Length);
                     if (action != "/get" && action != "/update") return;
                     if (!store.Things.TryGetValue(parts[2], out var t) || t.OwnerId == null)
@@ -79,12 +79,12 @@ namespace Obroria.Stubs.Cloud
                 // {stage}/{thing}/cmd/req and {stage}/{thing}/mapcontrol[/req]: the robot runs the command and answers on mapcontrol/resp.
                 var at = Array.FindIndex(parts, p => p == "cmd" || p == "mapcontrol");
                 if (at < 1 || topic.EndsWith("/resp") || !store.Things.TryGetValue(parts[at - 1], out var robot) || robot.OwnerId == null) return;
-                var desiredState = new JsonObject();
+                // The command is the message itself (or its "command" object); a map command names the state it puts the robot in.
+                var command = (message["command"] as JsonObject ?? message).DeepClone().AsObject();
+                var named = Json.Str(command, "state") ?? MapCommandState(Json.Str(message, "command", "cmd"));
+                if (named != null) command["state"] = named;
+                var desiredState = new JsonObject { ["command"] = command };
                 if (parts[at] == "mapcontrol") desiredState["mapcontrol"] = message.DeepClone();
-                else foreach (var p in message) desiredState[p.Key] = p.Value?.DeepClone();
-                var command = desiredState["command"] as JsonObject ?? (desiredState["command"] = new JsonObject()).AsObject();
-                var named = Json.Str(message, "state") ?? MapCommandState(Json.Str(message, "command", "cmd"));
-                if (named != null) command["state"] ??= named;
                 store.ApplyToRobot(robot, desiredState);
                 store.Publish(string.Join('/', parts.Take(at - 1).Append(robot.Name).Append("mapcontrol").Append("resp")), new JsonObject
                 {

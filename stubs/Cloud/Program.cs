@@ -70,6 +70,9 @@ namespace Obroria.Stubs.Cloud
             return builder;
         }
 
+        /// <summary>Blocks until Ctrl+C or SIGTERM stops either server.</summary>
+        public void WaitForShutdown() => System.Threading.WaitHandle.WaitAny(new[] { _cloud.Lifetime.ApplicationStopping.WaitHandle, _robot.Lifetime.ApplicationStopping.WaitHandle });
+
         public void Dispose()
         {
             Task.WaitAll(_cloud.StopAsync(), _robot.StopAsync());
@@ -81,10 +84,7 @@ namespace Obroria.Stubs.Cloud
             var config = new ConfigurationBuilder().AddEnvironmentVariables("OBRORIA_STUB_").AddCommandLine(args).Build();
             using var server = Start(config.GetValue("CloudPort", 5080), config.GetValue("RobotPort", 5081));
             Console.WriteLine($"Cloud {server.CloudUrl} (MQTT {server.MqttUrl}), robot access point {server.RobotUrl}. Ctrl+C stops.");
-            var done = new TaskCompletionSource();
-            Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.TrySetResult(); };
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => done.TrySetResult();
-            done.Task.Wait();
+            server.WaitForShutdown();
         }
     }
 }
