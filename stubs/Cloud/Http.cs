@@ -1,5 +1,5 @@
-// Stand-in plumbing for the cloud and robot stand-ins: one way to declare a route that reads the body, checks the
-// bearer token the app sends (403 when it is missing or expired, which makes the app refresh) and runs under the
+// Stand-in for the cloud and robot servers (route plumbing): one way to declare a route that reads the body, checks
+// the bearer token the app sends (403 when it is missing or expired, which makes the app refresh) and runs under the
 // store's lock.
 using System;
 using System.Text.Json.Nodes;

@@ -1,4 +1,4 @@
-// Stand-in helpers for the cloud and robot stand-ins: reading the JSON the app sends and answering it.
+// Stand-in for the cloud and robot servers (helpers): reading the JSON the app sends and answering it.
 using System;
 using System.IO;
 using System.Linq;
