@@ -63,7 +63,7 @@ namespace Obroria.Stubs.Cloud
         public static IResult Error(int status, string message) => Results.Text(new JsonObject
         {
             ["code"] = status,
-            ["message"] = new JsonObject { ["statusCode"] = status, ["message"] = message }
+            ["message"] = new JsonObject { ["statusCode"] = status, ["message"] = message, ["error"] = new JsonArray(JsonValue.Create(message)) }
         }.ToJsonString(), "application/json", Encoding.UTF8, status);
 
         public static JsonArray Array<T>(System.Collections.Generic.IEnumerable<T> items, Func<T, JsonNode> map) =>
