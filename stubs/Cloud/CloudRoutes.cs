@@ -72,12 +72,6 @@ namespace Obroria.Stubs.Cloud
                 return Json.Ok(store.TokenAnswer(store.NewSession(user)));
             }, anonymous: true);
             app.On(store, "GET", "/users/self", r => Json.Ok(r.User.Data));
-            app.On(store, "PATCH", "/users/self", r =>
-            {
-                if (r.Body is JsonObject patch) Json.Merge(r.User.Data, patch);
-                r.User.Email = Json.Str(r.User.Data, "email") ?? r.User.Email;
-                return Results.Ok();
-            });
             app.On(store, "DELETE", "/users/self", r => { store.RemoveUser(r.User); return Results.Ok(); });
             app.On(store, "GET", "/users/self/contact-profile", r => Json.Ok(r.User.ContactProfile ?? new JsonObject()));
             app.On(store, "PUT", "/users/self/contact-profile", r => { r.User.ContactProfile = r.Body as JsonObject; return Results.Ok(); });
@@ -110,7 +104,6 @@ namespace Obroria.Stubs.Cloud
                 ["status"] = "Success",
                 ["record"] = new JsonObject { ["tandcId"] = TermsId(r.Query("country")), ["version"] = "1", ["country"] = r.Query("country"), ["content"] = "" }
             }), anonymous: true);
-            app.On(store, "GET", "/users/{id}/terms", r => Json.Ok(new JsonObject { ["region"] = Json.Str(r.User.Data, "country") }));
             app.On(store, "GET", "/users/self/terms", r => Json.Ok(new JsonObject
             {
                 ["status"] = r.User.AcceptedTermsId != null && r.User.AcceptedTermsId == TermsId(Json.Str(r.User.Data, "country")) ? "Success" : "Pending"
@@ -141,14 +134,9 @@ namespace Obroria.Stubs.Cloud
             }), anonymous: true);
             app.On(store, "GET", "/mobile-features", r => Json.Ok(new JsonObject { ["items"] = new JsonObject { ["Items"] = new JsonArray() } }), anonymous: true);
             app.On(store, "GET", "/languages/{code}/versions/latest", r => Json.Error(404, "No newer strings"));
-            app.On(store, "GET", "/content/latest", r => Json.Ok(new JsonObject
-            {
-                ["meta"] = new JsonObject { ["languageCode"] = r.Query("language") },
-                ["items"] = new JsonArray()
-            }));
             // Product content for the SKUs this user's products carry.
             app.On(store, "GET", "/content/product", r => Json.Ok(Json.Array(store.ThingsOf(r.User).Select(t => t.Sku).Where(s => s != null).Distinct(),
-                sku => new JsonObject { ["sku"] = sku, ["details"] = new JsonObject() })));
+                sku => new JsonObject { ["sku"] = sku })));
 
             // Support: the stores and support languages of a country come from .NET's region and culture data.
             app.On(store, "GET", "/international-countries/stores", r => Json.Ok(new JsonObject { ["stores"] = new JsonArray() }));
@@ -215,7 +203,7 @@ namespace Obroria.Stubs.Cloud
             });
 
             // Diagnostic logs: each upload is kept and gets its own link.
-            foreach (var kind in new[] { "", "/mobile", "/robot" })
+            foreach (var kind in new[] { "/mobile", "/robot" })
                 app.On(store, "POST", "/log-batches" + kind, r =>
                 {
                     r.User.LogBatches.Add(new JsonObject { ["kind"] = kind.TrimStart('/'), ["bytes"] = r.Raw.Length });

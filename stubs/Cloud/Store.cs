@@ -58,7 +58,6 @@ namespace Obroria.Stubs.Cloud
         public Thing ApRobot;
         /// <summary>Set by the broker: publishes a message to every subscriber.</summary>
         public Action<string, JsonNode> Publish = (topic, payload) => { };
-        public string Stage = "dev";
 
         public User UserByEmail(string email) =>
             Users.Values.FirstOrDefault(u => string.Equals(u.Email, email, StringComparison.OrdinalIgnoreCase));
