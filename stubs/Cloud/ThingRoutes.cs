@@ -138,7 +138,7 @@ namespace Obroria.Stubs.Cloud
                     {
                         ["receivedTime"] = Ms(s.Start),
                         ["startTime"] = Ms(s.Start),
-                        ["endTime"] = s.End == default ? null : Ms(s.End),
+                        ["endTime"] = Ms(s.End == default ? DateTime.UtcNow : s.End),
                         ["runTime"] = Math.Round(Minutes(s) * 60),
                         ["distance"] = 0,
                         ["cycles"] = 1,
