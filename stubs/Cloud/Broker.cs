@@ -79,18 +79,24 @@ namespace Obroria.Stubs.Cloud
                 // {stage}/{thing}/cmd/req and {stage}/{thing}/mapcontrol[/req]: the robot runs the command and answers on mapcontrol/resp.
                 var at = Array.FindIndex(parts, p => p == "cmd" || p == "mapcontrol");
                 if (at < 1 || topic.EndsWith("/resp") || !store.Things.TryGetValue(parts[at - 1], out var robot) || robot.OwnerId == null) return;
-                // The command is the message itself (or its "command" object); a map command names the state it puts the robot in.
-                var command = (message["command"] as JsonObject ?? message).DeepClone().AsObject();
-                var named = Json.Str(command, "state") ?? MapCommandState(Json.Str(message, "command", "cmd"));
-                if (named != null) command["state"] = named;
-                var desiredState = new JsonObject { ["command"] = command };
+                // On cmd/req the command is the message itself (or its "command" object); on mapcontrol it is a map control.
+                // A map command names the state it puts the robot in.
+                var desiredState = new JsonObject();
                 if (parts[at] == "mapcontrol") desiredState["mapcontrol"] = message.DeepClone();
+                else desiredState["command"] = (message["command"] as JsonObject ?? message).DeepClone();
+                var named = Json.Str(desiredState["command"], "state") ?? MapCommandState(Json.Str(message, "command", "cmd"));
+                if (named != null)
+                {
+                    var command = desiredState["command"] as JsonObject ?? new JsonObject { ["id"] = Json.Find(message, "id")?.DeepClone() };
+                    command["state"] = named;
+                    desiredState["command"] = command;
+                }
                 store.ApplyToRobot(robot, desiredState);
                 store.Publish(string.Join('/', parts.Take(at - 1).Append(robot.Name).Append("mapcontrol").Append("resp")), new JsonObject
                 {
                     ["id"] = Json.Find(message, "id", "commandId")?.DeepClone(),
-                    ["result"] = "accepted",
-                    ["state"] = store.ShadowDocument(robot)["state"]?.DeepClone()
+                    ["commandId"] = Json.Find(message, "id", "commandId")?.DeepClone(),
+                    ["errors"] = new JsonArray()
                 });
             }
         }

@@ -113,6 +113,8 @@ namespace Obroria.Stubs.Cloud
         /// </summary>
         public void ApplyToRobot(Thing t, JsonObject desired)
         {
+            foreach (var replaced in new[] { "command", "mapcontrol" })
+                if (desired[replaced] != null) t.Reported.Remove(replaced);     // a new command replaces the last one
             Json.Merge(t.Reported, desired);
             if (desired["userConfig"] is JsonObject uc) Json.Merge(t.UserConfig, uc);
             var command = desired["command"] as JsonObject;
@@ -124,8 +126,26 @@ namespace Obroria.Stubs.Cloud
                 t.Commands.Add(record);
             }
             if (state != null) SetOperatingState(t, state, Json.Str(command, "nav"));
+            if (desired["mapcontrol"] is JsonObject map) ApplyMapControl(t, map);
             t.Version++;
             Announce(t);
+        }
+
+        /// <summary>The zone commands of a map control: createArea keeps the area the app sent, deleteArea drops one or all.</summary>
+        void ApplyMapControl(Thing t, JsonObject map)
+        {
+            var commands = (map["cmd"] as JsonArray)?.Select(c => c?.ToString()).ToList() ?? new List<string>();
+            if (!commands.Contains("createArea") && !commands.Contains("deleteArea")) return;
+            var mapId = Json.Str(map, "mapid") ?? "0";
+            if (t.Reported["areas"] is not JsonObject areas) t.Reported["areas"] = areas = new JsonObject();
+            if (areas[mapId] is not JsonObject onMap) areas[mapId] = onMap = new JsonObject();
+            var areaId = Json.Str(map, "areaid");
+            if (commands.Contains("createArea")) onMap[areaId ?? Json.Str(map, "id") ?? onMap.Count.ToString()] = map["data"]?.DeepClone();
+            if (commands.Contains("deleteArea"))
+            {
+                if (areaId != null) onMap.Remove(areaId);
+                else onMap.Clear();
+            }
         }
 
         public void SetOperatingState(Thing t, string state, string nav = null)
