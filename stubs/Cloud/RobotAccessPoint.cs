@@ -61,7 +61,6 @@ namespace Obroria.Stubs.Cloud
                 t.PairingLog = new JsonObject { ["homeNetworkFound"] = joined ? 1 : -1, ["connect"] = joined, ["ssid"] = ssid };
                 if (!joined) return Json.Ok(new JsonObject { ["errors"] = new JsonArray(new JsonObject { ["id"] = 1, ["desc"] = "ssid is required" }) });
                 t.HomeSsid = ssid;
-                t.HomePassword = Json.Str(r.Body, "password");
                 t.HomeSecurity = Json.Str(r.Body, "security");
                 t.HomeChannel = int.TryParse(Json.Str(r.Body, "channel"), out var ch) ? ch : null;
                 store.KnownNetworks.Add(ssid);
@@ -116,10 +115,8 @@ namespace Obroria.Stubs.Cloud
                 long.TryParse(r.Query("filesize"), out var size);
                 if (offset == 0) t.OtaReceived = 0;
                 if (offset != t.OtaReceived) return Json.Error(400, $"Expected offset {t.OtaReceived}");
-                t.OtaReceived = offset + r.Raw.Length >= size ? 0 : offset + r.Raw.Length;
-                t.OtaSize = size;
-                var done = offset + r.Raw.Length >= size;
-                return Json.Ok(new JsonObject { ["received"] = offset + r.Raw.Length, ["filesize"] = size, ["state"] = done ? "done" : "downloading" });
+                t.OtaReceived = offset + r.Raw.Length;
+                return Json.Ok(new JsonObject { ["received"] = t.OtaReceived, ["filesize"] = size, ["state"] = t.OtaReceived >= size ? "done" : "downloading" });
             });
         }
     }

@@ -25,12 +25,11 @@ namespace Obroria.Stubs.Cloud
     public class CleanSession
     {
         public DateTime Start, End;
-        public string Nav;
     }
 
     public class Thing
     {
-        public string Name, Serial, Sku, Mac, OwnerId, RequesterId, Token, HomeSsid, HomePassword, HomeSecurity;
+        public string Name, Serial, Sku, Mac, OwnerId, RequesterId, Token, HomeSsid, HomeSecurity;
         public int? HomeChannel;
         public bool PairingCompleted;
         public JsonObject UserConfig = new JsonObject();
@@ -38,8 +37,8 @@ namespace Obroria.Stubs.Cloud
         public long Version;
         public List<CleanSession> Sessions = new List<CleanSession>();
         public List<JsonObject> Commands = new List<JsonObject>();
-        public JsonObject OtaRequest;                        // what /ota/start named, installed when /ota/status is read
-        public long OtaReceived, OtaSize;                    // bytes pushed through /mapi/ota_upgrade
+        public JsonObject OtaRequest;                        // progress of each part /ota/start named
+        public long OtaReceived;                             // bytes pushed through /mapi/ota_upgrade
         public JsonObject Job;                               // the last cloud firmware job
         public Dictionary<string, string> Firmware = new Dictionary<string, string>(); // installed version by type
         public JsonObject PairingLog;
@@ -125,7 +124,7 @@ namespace Obroria.Stubs.Cloud
                 record["receivedTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 t.Commands.Add(record);
             }
-            if (state != null) SetOperatingState(t, state, Json.Str(command, "nav"));
+            if (state != null) SetOperatingState(t, state);
             if (desired["mapcontrol"] is JsonObject map) ApplyMapControl(t, map);
             t.Version++;
             Announce(t);
@@ -148,14 +147,14 @@ namespace Obroria.Stubs.Cloud
             }
         }
 
-        public void SetOperatingState(Thing t, string state, string nav = null)
+        public void SetOperatingState(Thing t, string state)
         {
             var holder = t.Reported["sv"] != null ? "state" : "status";
             if (t.Reported[holder] is not JsonObject status) t.Reported[holder] = status = new JsonObject();
             status["state"] = state;
             var open = t.Sessions.LastOrDefault(s => s.End == default);
             var cleaning = state.StartsWith("clean", StringComparison.OrdinalIgnoreCase) || state.Equals("spot", StringComparison.OrdinalIgnoreCase);
-            if (cleaning && open == null) t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow, Nav = nav });
+            if (cleaning && open == null) t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow });
             if (!cleaning && open != null) open.End = DateTime.UtcNow;
         }
 
