@@ -10,13 +10,7 @@ namespace FFImageLoading.Forms
     {
         public EmbeddedResourceImageSource(string resourceName, Assembly assembly)
         {
-            ResourceName = resourceName;
-            Assembly = assembly;
             Stream = token => Task.FromResult<Stream>(assembly.GetManifestResourceStream(resourceName));
         }
-
-        public string ResourceName { get; }
-
-        public Assembly Assembly { get; }
     }
 }
