@@ -11,7 +11,7 @@ namespace Obroria.VeldeNex
     /// </summary>
     public class AppStore : Store<State, IReduxAction>, IAppStore, IAppStoreForSagas
     {
-        public AppStore(State start, ReducerFunc<State, IReduxAction> reducerFunc, IScheduler observeStateScheduler = null)
+        public AppStore(State start, RefAction<State, IReduxAction> reducerFunc, IScheduler observeStateScheduler = null)
             : base(start, reducerFunc, observeStateScheduler)
         {
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Obroria.Redux;
 
 namespace Obroria.VeldeNex
@@ -13,5 +14,11 @@ namespace Obroria.VeldeNex
         TResult Project<TResult>(RefFunc<State, TResult> projection);
 
         void Dispatch(IReduxAction reduxAction);
+
+        State State { get; }
+
+        IObservable<State> Observable { get; }
+
+        Task WaitForState(Func<State, bool> predicate, int timeoutMilliseconds);
     }
 }

@@ -45,6 +45,13 @@ namespace Obroria.VeldeNex
             CurrentProductRegistrationInfo = new ProductRegistrationInfo(),
             PairingTimeStamp = null,
             PositiveExperience = false,
+            Devices = new DevicesState(),
+            ThingsCapabilities = new Dictionary<System.Guid, DeviceCapabilities>(),
+            RobotSetUpProcess = new RobotSetUpProcessState(),
+            User = new User(),
+            Router = new RouterState(),
+            Wifi = new WifiState(),
+            Dash = new DashState(),
 
         };
 
@@ -143,5 +150,21 @@ namespace Obroria.VeldeNex
         public string SelectedVideoUrl;
         
         public long? PairingTimeStamp;
+
+        public NotificationPreferences NotificationPreferences;
+
+        public DevicesState Devices;
+
+        public Dictionary<System.Guid, DeviceCapabilities> ThingsCapabilities;
+
+        public RobotSetUpProcessState RobotSetUpProcess;
+
+        public User User;
+
+        public RouterState Router;
+
+        public WifiState Wifi;
+
+        public DashState Dash;
     }
 }

@@ -1,0 +1,23 @@
+
+namespace Obroria.Redux.Actions.AppStart
+{
+    public class AccountInformationSelected : ReduxAction
+    {
+    }
+
+    public class AccountPreferencesSelected : ReduxAction
+    {
+    }
+
+    public class DeleteAccountSelected : ReduxAction
+    {
+    }
+
+    public class OpenAlexaTeaserPage : ReduxAction
+    {
+    }
+
+    public class OpenNotificationPreferencesPage : ReduxAction
+    {
+    }
+}

@@ -1,0 +1,7 @@
+
+namespace Obroria.Redux.Actions.DashReplenishment
+{
+    public class NextSelected : ReduxAction
+    {
+    }
+}

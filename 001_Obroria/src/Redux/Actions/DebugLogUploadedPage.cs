@@ -1,0 +1,7 @@
+
+namespace Obroria.Redux.Actions.DebugLogUploadedPage
+{
+    public class CloseModalSelected : ReduxAction
+    {
+    }
+}

@@ -1,0 +1,11 @@
+
+namespace Obroria.Redux.Actions.DeviceConnectionErrorAlert
+{
+    public class NavigateToEnterQRCodeManuallyPage : ReduxAction
+    {
+    }
+
+    public class NavigateToQRCodeScanningPage : ReduxAction
+    {
+    }
+}

@@ -1,0 +1,7 @@
+
+namespace Obroria.Redux.Actions.FirmwarePage
+{
+    public class UpdateFirmwareComplete : Firmware.UpdateFirmwareComplete
+    {
+    }
+}

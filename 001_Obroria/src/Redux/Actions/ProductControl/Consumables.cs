@@ -1,0 +1,7 @@
+
+namespace Obroria.Redux.Actions.ProductControl.Consumables
+{
+    public class CloseConsumableInformationModal : ReduxAction
+    {
+    }
+}

@@ -1,0 +1,11 @@
+
+namespace Obroria.Redux.Actions.SetUpProductPage
+{
+    public class GetProductDetails : ReduxAction
+    {
+    }
+
+    public class SkipPairingSelected : ReduxAction
+    {
+    }
+}

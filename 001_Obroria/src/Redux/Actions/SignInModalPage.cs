@@ -1,0 +1,7 @@
+
+namespace Obroria.Redux.Actions.SignInModalPage
+{
+    public class ObroriaLoginSelected : ReduxAction
+    {
+    }
+}

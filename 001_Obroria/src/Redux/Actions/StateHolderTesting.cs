@@ -1,0 +1,77 @@
+using Obroria.RobotCore.Api.Client.Models;
+using System.Collections.Generic;
+
+namespace Obroria.Redux.Actions.StateHolderTesting
+{
+    public class FirmwareObjectForNameRetrieved : ReduxAction
+    {
+        public FirmwareObjectForNameRetrieved(FirmwareObject currentFirmwareObject)
+        {
+            CurrentFirmwareObject = currentFirmwareObject;
+        }
+
+        public FirmwareObject CurrentFirmwareObject { get; }
+    }
+
+    public class HideUnableToRetrieveContentView : ReduxAction
+    {
+    }
+
+    public class ProductCleanHistoryReceived : ReduxAction
+    {
+        public ProductCleanHistoryReceived(List<DeviceHistory> productHistoryResult)
+        {
+            ProductHistoryResult = productHistoryResult;
+        }
+
+        public List<DeviceHistory> ProductHistoryResult { get; }
+    }
+
+    public class ProductHistoryReceived : ReduxAction
+    {
+        public ProductHistoryReceived(ProductHistoryResult productHistoryResult)
+        {
+            ProductHistoryResult = productHistoryResult;
+        }
+
+        public ProductHistoryResult ProductHistoryResult { get; }
+    }
+
+    public class ProductHistoryRequestFailed : ReduxAction
+    {
+    }
+
+    public class ProductRegistrationInfoRetrieved : ReduxAction
+    {
+        public ProductRegistrationInfoRetrieved(ProductRegistrationInfo productRegistrationInfo)
+        {
+            ProductRegistrationInfo = productRegistrationInfo;
+        }
+
+        public ProductRegistrationInfo ProductRegistrationInfo { get; }
+    }
+
+    public class QRCodeScanned : ReduxAction
+    {
+        public QRCodeScanned(DurableInfo durableInfo)
+        {
+            DurableInfo = durableInfo;
+        }
+
+        public DurableInfo DurableInfo { get; }
+    }
+
+    public class ShowUnableToRetrieveContentView : ReduxAction
+    {
+    }
+
+    public class ValueChanged : ReduxAction
+    {
+        public ValueChanged(double value)
+        {
+            Value = value;
+        }
+
+        public double Value { get; }
+    }
+}

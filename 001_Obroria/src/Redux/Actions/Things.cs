@@ -1,0 +1,7 @@
+
+namespace Obroria.Redux.Actions.Things
+{
+    public class UpdateFirmwareCanceled : ReduxAction
+    {
+    }
+}

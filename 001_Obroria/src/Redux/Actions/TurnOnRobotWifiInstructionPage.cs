@@ -1,0 +1,14 @@
+using Obroria.RobotCore.Content.Models;
+
+namespace Obroria.Redux.Actions.TurnOnRobotWifiInstructionPage
+{
+    public class ShowPairingHelpModal : ReduxAction
+    {
+        public ShowPairingHelpModal(ModelType modelType)
+        {
+            ModelType = modelType;
+        }
+
+        public ModelType ModelType { get; }
+    }
+}

@@ -1,0 +1,7 @@
+
+namespace Obroria.Redux.Actions.UploadDebugLogPage
+{
+    public class DebugLogUploaded : ReduxAction
+    {
+    }
+}

@@ -1,0 +1,7 @@
+
+namespace Obroria.Redux.Actions.UserExperienceRequest
+{
+    public class CloseModalSelected : ReduxAction
+    {
+    }
+}
