@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Obroria.Internationalization.Models;
-using Obroria.NLog;
 using Obroria.RobotCore.Api.Client;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Content.Models;

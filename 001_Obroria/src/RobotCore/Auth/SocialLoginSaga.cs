@@ -10,7 +10,7 @@ using Obroria.RobotCore.Api;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.TermsAndConditions;
 using Obroria.Utils;
-using IdentityModel.OidcClient3;
+using IdentityModel.OidcClient;
 using StructuredLogging;
 using System;
 using System.Collections.Generic;

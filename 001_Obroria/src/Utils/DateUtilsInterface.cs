@@ -1,0 +1,7 @@
+namespace Obroria.Utils
+{
+    public interface DateUtilsInterface
+    {
+        string GetDeviceTimeFormat();
+    }
+}

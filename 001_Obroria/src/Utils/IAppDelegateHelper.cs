@@ -1,0 +1,9 @@
+using System;
+
+namespace Obroria.Utils
+{
+    public interface IAppDelegateHelper
+    {
+        IObservable<string> NotificationToken { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Obroria.Utils
+{
+    public interface IAppVersion
+    {
+        string GetVersion();
+        int GetBuild();
+        string GetVersionAndBuild();
+    }
+}

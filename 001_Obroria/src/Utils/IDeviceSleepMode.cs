@@ -1,0 +1,8 @@
+namespace Obroria.Utils
+{
+    public interface IDeviceSleepMode
+    {
+        void DisableSleepMode();
+        void EnableSleepMode();
+    }
+}

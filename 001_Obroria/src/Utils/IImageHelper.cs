@@ -1,0 +1,7 @@
+namespace Obroria.Utils
+{
+    public interface IImageHelper
+    {
+        bool ImageExists(string imageName);
+    }
+}

@@ -1,0 +1,16 @@
+namespace Obroria.Utils
+{
+    public interface IPlatformService
+    {
+        PlatformOS GetPlatform();
+        string GetPlatformDefaultFontFamily();
+        float GetPlatformFontScale();
+    }
+
+    public enum PlatformOS
+    {
+        Unknown,
+        iOS,
+        Android
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obroria.Utils
+{
+    public interface IRandomGenerator
+    {
+        int GetRandomInt(int seed = -1);
+    }
+}
