@@ -43,6 +43,12 @@ namespace Obroria.Utils
         }
 
         /// <summary>
+        /// Leaves out the null values.
+        /// </summary>
+        public static IObservable<T> Compact<T>(this IObservable<T> source) =>
+            source.Where(value => value != null);
+
+        /// <summary>
         /// Emits each task's own result.
         /// </summary>
         public static IObservable<T> LatestCompletedTask<T>(this IObservable<Task<T>> source) =>

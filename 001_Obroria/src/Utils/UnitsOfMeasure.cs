@@ -1,0 +1,9 @@
+namespace Obroria.Utils
+{
+    public enum UnitsOfMeasure
+    {
+        NotSet,
+        Imperial,
+        Metric
+    }
+}
