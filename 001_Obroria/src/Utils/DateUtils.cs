@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Obroria.Internationalization;
+
+namespace Obroria.Utils
+{
+    /// <summary>
+    /// Date helpers: period starts, Unix times, and names in the user's culture. Weeks start on
+    /// Sunday.
+    /// </summary>
+    public static class DateUtils
+    {
+        private static CultureInfo Culture(ICultureService cultureService) => cultureService?.GetCultureInfo() ?? CultureInfo.CurrentCulture;
+
+        public static DateTime GetStartOfWeek(DateTime date) => date.Date.AddDays(-(int)date.DayOfWeek);
+
+        public static DateTimeOffset GetStartOfWeek(DateTimeOffset date) => new DateTimeOffset(date.Date, date.Offset).AddDays(-(int)date.DayOfWeek);
+
+        public static DateTime GetStartOfMonth(DateTime date) => new DateTime(date.Year, date.Month, 1, 0, 0, 0, date.Kind);
+
+        public static DateTimeOffset GetStartOfMonth(DateTimeOffset date) => new DateTimeOffset(date.Year, date.Month, 1, 0, 0, 0, date.Offset);
+
+        public static DateTime GetStartOfYear(DateTime date) => new DateTime(date.Year, 1, 1, 0, 0, 0, date.Kind);
+
+        public static DateTimeOffset GetStartOfYear(DateTimeOffset date) => new DateTimeOffset(date.Year, 1, 1, 0, 0, 0, date.Offset);
+
+        /// <summary>
+        /// Milliseconds since the Unix epoch; with toUniversal a local time is converted to UTC first.
+        /// </summary>
+        public static double ConvertDateTimeToMilliseconds(DateTime date, bool toUniversal)
+            => (toUniversal ? date.ToUniversalTime() : DateTime.SpecifyKind(date, DateTimeKind.Utc)) .Subtract(DateTime.UnixEpoch).TotalMilliseconds;
+
+        /// <summary>
+        /// Milliseconds since the Unix epoch as the device's time formatter takes them; null for an
+        /// unset date.
+        /// </summary>
+        public static long? ConvertDateTimeToDeviceTimeFormat(DateTime date, bool toUniversal)
+            => date == default ? (long?)null : (long)ConvertDateTimeToMilliseconds(date, toUniversal);
+
+        /// <summary>
+        /// Seconds (or, for values too large to be seconds, milliseconds) since the epoch, as local time.
+        /// </summary>
+        public static DateTime ConvertUnixTimeStamp(long timeStamp)
+            => (timeStamp > 100000000000 ? DateTimeOffset.FromUnixTimeMilliseconds(timeStamp) : DateTimeOffset.FromUnixTimeSeconds(timeStamp)).LocalDateTime;
+
+        public static long GetUnixTimeSeconds() => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+        /// <summary>
+        /// Round-trip text of a UTC time, read back by ParseUtc.
+        /// </summary>
+        public static string Serialize(DateTime date) => date.ToUniversalTime().ToString("o", CultureInfo.InvariantCulture);
+
+        public static DateTime ParseUtc(string text)
+            => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
+
+        public static string GetMonthName(ICultureService cultureService, DateTime date) => date.ToString("MMMM", Culture(cultureService));
+
+        public static string GetShortenedMonthName(ICultureService cultureService, DateTime date) => date.ToString("MMM", Culture(cultureService));
+
+        public static string GetShortenedMonthName(ICultureService cultureService, DateTimeOffset date) => GetShortenedMonthName(cultureService, date.DateTime);
+
+        public static string GetFormattedDay(ICultureService cultureService, DateTime date) => date.Day.ToString(Culture(cultureService));
+
+        public static string GetFormattedDayWithShortenedMonth(ICultureService cultureService, DateTime date)
+            => $"{GetShortenedMonthName(cultureService, date)} {GetFormattedDay(cultureService, date)}";
+
+        /// <summary>
+        /// Sunday first.
+        /// </summary>
+        public static string[] GetAbbreviatedDaysNames(ICultureService cultureService) => Culture(cultureService).DateTimeFormat.AbbreviatedDayNames;
+
+        /// <summary>
+        /// The days are numbers, 0 for Sunday; the result lists their abbreviated names.
+        /// </summary>
+        public static string ConvertDaysToString(IEnumerable<string> daysOfWeek, ICultureService cultureService)
+        {
+            var names = GetAbbreviatedDaysNames(cultureService);
+            return string.Join(", ", (daysOfWeek ?? Enumerable.Empty<string>()).Select(day => names[Convert.ToInt32(day) % 7]));
+        }
+
+        /// <summary>
+        /// The short name of the day of the week, 0 for Sunday, from the app's strings.
+        /// </summary>
+        public static string GetShortDayOfWeekName(IStringProvider stringProvider, int day)
+            => stringProvider.GetString("day_short_" + ((DayOfWeek)(day % 7)).ToString().ToLowerInvariant());
+
+        public static string GetFormattedTimeMilitary(TimeSpan time) => $"{time.Hours:00}:{time.Minutes:00}";
+
+        public static string GetFormattedTimeMilitary(DateTime time) => time.ToString("HH:mm", CultureInfo.InvariantCulture);
+
+        /// <summary>
+        /// A time sent by the cloud, shown as local date and short time; the text itself when it
+        /// can't be read.
+        /// </summary>
+        public static string GetFormattedDateTime(string dateTime)
+            => DateTime.TryParse(dateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out var parsed)
+                ? parsed.ToLocalTime().ToString("g", CultureInfo.CurrentCulture)
+                : dateTime;
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace Obroria.Utils
+{
+    /// <summary>
+    /// Reads enum values from the text the cloud and the robots send.
+    /// </summary>
+    public static class EnumUtils<T> where T : struct, Enum
+    {
+        /// <summary>
+        /// Matches the member name (ignoring case), then the member's Description; otherwise gives
+        /// defaultValue.
+        /// </summary>
+        public static T ConvertToEnum(object value, T defaultValue)
+        {
+            var text = value?.ToString();
+            if (string.IsNullOrEmpty(text))
+                return defaultValue;
+            if (Enum.TryParse(text, true, out T parsed) && Enum.IsDefined(typeof(T), parsed))
+                return parsed;
+            foreach (var member in Enum.GetValues(typeof(T)).Cast<T>())
+            {
+                if (string.Equals(member.GetDescription(), text, StringComparison.OrdinalIgnoreCase))
+                    return member;
+            }
+
+            return defaultValue;
+        }
+
+        /// <summary>
+        /// Reads the value the way JSON.NET reads it, so the enum's own serialization attributes
+        /// apply; otherwise gives defaultValue.
+        /// </summary>
+        public static T ConvertToEnumViaDeserializing(object value, T defaultValue)
+        {
+            var text = value?.ToString();
+            if (string.IsNullOrEmpty(text))
+                return defaultValue;
+            try
+            {
+                return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(text));
+            }
+            catch (JsonException)
+            {
+                return defaultValue;
+            }
+        }
+    }
+
+    public static class EnumExtensions
+    {
+        /// <summary>
+        /// The member's Description attribute, or its name when it has none.
+        /// </summary>
+        public static string GetDescription(this Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            var attribute = field?.GetCustomAttributes(typeof(DescriptionAttribute), false).FirstOrDefault() as DescriptionAttribute;
+            return attribute?.Description ?? value.ToString();
+        }
+    }
+}
