@@ -40,7 +40,6 @@ namespace Obroria.ModelExtensions { }
 namespace Obroria.ModelExtensions.Robot { }
 namespace Obroria.Navigation { }
 namespace Obroria.Network { }
-namespace Obroria.ObroriaCloud { }
 namespace Obroria.OtaEvents { }
 namespace Obroria.Platform { }
 namespace Obroria.Platform.Formatting { }
@@ -100,8 +99,6 @@ namespace Obroria.RobotCore.Session.MobileApp { }
 namespace Obroria.RobotCore.SharedMqtt { }
 namespace Obroria.RobotCore.Sound.Models { }
 namespace Obroria.RobotCore.SpotClean { }
-namespace Obroria.RobotCore.Status.Connectivity { }
-namespace Obroria.RobotCore.Status.SoftwareFirmware { }
 namespace Obroria.RobotCore.TermsAndConditions { }
 namespace Obroria.RobotCore.Time { }
 namespace Obroria.RobotCore.Ui { }
@@ -117,9 +114,6 @@ namespace Obroria.Ros.RosBridge { }
 namespace Obroria.Ros.Serialization { }
 namespace Obroria.RosbridgeClient { }
 namespace Obroria.Sagas { }
-namespace Obroria.Service.Configuration { }
-namespace Obroria.Service.Configuration.Data { }
-namespace Obroria.Service.Mqtt { }
 namespace Obroria.Services { }
 namespace Obroria.Services.IoT { }
 namespace Obroria.Services.Logging.Interfaces { }

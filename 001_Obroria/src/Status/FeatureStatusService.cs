@@ -8,7 +8,6 @@ using Obroria.RobotCore.Api;
 using static StructuredLogging.StructuredLogger;
 using System.Reactive;       
 using Obroria.RobotCore.SpotClean;
-using Obroria.ObroriaCloud;
 using Obroria.Cache;
 using Obroria.Status.Models;
 using Obroria.Models;

@@ -1,7 +1,7 @@
 using System;
 using System.Reactive;
 using Obroria.VeldeNex;
-using Obroria.Internationalization.TranslateExtension;
+using static Obroria.Internationalization.TranslateExtension;
 using Obroria.Redux;
 using Obroria.Redux.Actions.ErrorAlerts;
 using Obroria.Redux.Actions.Loading;

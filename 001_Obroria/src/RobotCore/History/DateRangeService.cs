@@ -1,6 +1,6 @@
 using System;
 using Obroria.Internationalization;
-using Obroria.Models.HistoryСhart;
+using static Obroria.Models.HistoryСhart;
 using Obroria.Utils;
 
 namespace Obroria.RobotCore.History

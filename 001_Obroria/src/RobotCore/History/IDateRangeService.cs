@@ -1,5 +1,5 @@
 using System;
-using Obroria.Models.HistoryСhart;
+using static Obroria.Models.HistoryСhart;
 
 namespace Obroria.RobotCore.History
 {

@@ -1,6 +1,6 @@
 using Obroria.Internationalization;
 using Obroria.RobotCore.Content.Models;
-using Obroria.RobotCore.Products.ProductService;
+using static Obroria.RobotCore.Products.ProductService;
 using System;
 
 namespace Obroria.RobotCore.Models

@@ -3,7 +3,7 @@ using AutoMapper;
 using Obroria.RobotCore.Models;
 using Newtonsoft.Json;
 using StructuredLogging;
-using StructuredLogging.StructuredLog;
+using static StructuredLogging.StructuredLog;
 
 namespace Obroria.Utils.ValueConverters
 {

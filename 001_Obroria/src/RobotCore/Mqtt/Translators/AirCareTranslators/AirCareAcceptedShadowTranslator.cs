@@ -5,7 +5,7 @@ using Obroria.Mqtt.Models;
 using Obroria.RobotCore.Models;
 using Newtonsoft.Json;
 using StructuredLogging;
-using StructuredLogging.StructuredLog;
+using static StructuredLogging.StructuredLog;
 using Obroria.RobotCore.Models.Shadows;
 
 namespace Obroria.RobotCore.Mqtt.Translators.AirCareTranslators
