@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Obroria.Controls
+{
+    public class CarouselViewControl : CarouselView
+    {
+    }
+}

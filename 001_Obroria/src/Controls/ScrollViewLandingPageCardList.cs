@@ -1,0 +1,6 @@
+namespace Obroria.Controls
+{
+    public class ScrollViewLandingPageCardList : ItemsScrollView
+    {
+    }
+}
