@@ -1,0 +1,10 @@
+namespace Obroria.Ui.Models
+{
+    public enum CrosswaveMaintenanceType
+    {
+        FILTER,
+        BRUSH,
+        FORMULA,
+        FORMULACLEANHISTORY
+    }
+}

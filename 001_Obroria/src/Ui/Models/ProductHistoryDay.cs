@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using System.Windows.Input;
+using Obroria.Redux.Actions;
+using Obroria.VeldeNex;
+using Xamarin.Forms;
+
+namespace Obroria.Ui.Models
+{
+    /// <summary>
+    /// One day of a history list: its commands and run time (minutes); a tap opens the day's detail.
+    /// </summary>
+    public class ProductHistoryDay
+    {
+        public ProductHistoryDay(string date, List<CleaningCommand> commands, IAppStore store)
+        {
+            Date = date;
+            Commands = commands;
+            DetailedHistoryCommand = new Command(() => store.Dispatch(new OpenHistoryDetailPage()));
+        }
+
+        public string Date { get; }
+
+        public List<CleaningCommand> Commands { get; }
+
+        public int RunTime { get; set; }
+
+        public string RunTimeLabel => $"{RunTime} min";
+
+        public ICommand DetailedHistoryCommand { get; }
+    }
+}
