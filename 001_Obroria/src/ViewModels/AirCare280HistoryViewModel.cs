@@ -10,7 +10,7 @@ using Xamarin.Forms.Xaml;
 using Obroria.Ui.AirCare.Landing;
 using Obroria.Internationalization;
 using Obroria.Models;
-using Obroria.Models.HistoryСhart;
+using static Obroria.Models.HistoryСhart;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.History;

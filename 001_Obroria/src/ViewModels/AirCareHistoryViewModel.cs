@@ -1,7 +1,7 @@
 using Obroria.VeldeNex;
 using Obroria.Internationalization;
 using Obroria.Models;
-using Obroria.Models.HistoryСhart;
+using static Obroria.Models.HistoryСhart;
 using Obroria.Redux.Actions.Loading;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Content.Models;

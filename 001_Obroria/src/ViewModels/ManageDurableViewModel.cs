@@ -41,7 +41,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
 using Obroria.RobotCore.Api;
-using StructuredLogging.StructuredLog;
+using static StructuredLogging.StructuredLog;
 using static StructuredLogging.StructuredLogger;
 
 namespace Obroria.ViewModels

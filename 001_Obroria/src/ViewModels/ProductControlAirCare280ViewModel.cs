@@ -27,7 +27,7 @@ using Unit = System.Reactive.Unit;
 using Obroria.RobotCore.Api;
 using Obroria.Ui.Modals;
 using Obroria.Internationalization;
-using StructuredLogging.StructuredLog;
+using static StructuredLogging.StructuredLog;
 
 namespace Obroria.ViewModels {
 	public class ProductControlAirCare280ViewModel : ReactiveObject {

@@ -20,7 +20,7 @@ using Obroria.Utils;
 using Obroria.RobotCore.Api.Client.Models;
 using Xamarin.Forms;
 using Obroria.Ui.Modals;
-using StructuredLogging.StructuredLog;
+using static StructuredLogging.StructuredLog;
 
 namespace Obroria.ViewModels
 {

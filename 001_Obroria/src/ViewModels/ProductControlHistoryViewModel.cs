@@ -15,7 +15,7 @@ using Obroria.VeldeNex;
 using Obroria.Internationalization;
 using Obroria.Redux;
 using Obroria.RobotCore.Api.Client.Models;
-using Obroria.RobotCore.Api.Client.Models.CrosswaveCleanCyclesResult;
+using static Obroria.RobotCore.Api.Client.Models.CrosswaveCleanCyclesResult;
 using Obroria.RobotCore.Api.Client.Models.ProductsGetLifetimesResult;
 using Obroria.RobotCore.Api.Client.Models.RobotCommandHistory;
 using Obroria.RobotCore.Content.Models;

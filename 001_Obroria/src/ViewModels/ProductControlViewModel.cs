@@ -23,7 +23,7 @@ using Obroria.VeldeNex;
 using Obroria.Persistence;
 using Obroria.RobotCore;
 using Obroria.RobotCore.Absolute.ModelMappers;
-using Obroria.RobotCore.BackgroundManager;
+using static Obroria.RobotCore.BackgroundManager;
 using Obroria.RobotCore.Devices;
 using Obroria.RobotCore.History;
 using Obroria.RobotCore.Models;

@@ -19,7 +19,7 @@ using Obroria.Redux.Actions.Loading;
 using Obroria.Redux.Actions.ProductControl;
 using Obroria.Redux.Actions.ProductControlPage;
 using Obroria.RobotCore;
-using Obroria.RobotCore.BackgroundManager;
+using static Obroria.RobotCore.BackgroundManager;
 using Obroria.RobotCore.Content;
 using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Devices;

@@ -19,7 +19,7 @@ using System;
 using Obroria.Ui.Pairing;
 using Obroria.RobotCore.Devices;
 using Syncfusion.SfChart.XForms;
-using Obroria.Controls.AnimationView;
+using static Obroria.Controls.AnimationView;
 using Obroria.Internationalization;
 using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Internal;

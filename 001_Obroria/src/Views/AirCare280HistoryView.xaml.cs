@@ -8,7 +8,7 @@ using Xamarin.Forms.Xaml;
 using System.Diagnostics.CodeAnalysis;
 using Obroria.ViewModels;
 using Obroria.Controls;
-using Obroria.Models.HistoryСhart;
+using static Obroria.Models.HistoryСhart;
 using Obroria.Ui.ProductControlV2;
 using Obroria.RobotCore.Models;
 using Syncfusion.SfChart.XForms;
@@ -21,7 +21,6 @@ namespace Obroria.Views
     /// Responsible to display the line chart of the VOC level together with the fan speed bars.
     /// Basically handles the UI interactions like panning.
     /// </summary>
-    [XamlFilePath("Ui/ProductControlV2/Products/Air/AirCare280HistoryView.xaml")]
     public partial class AirCare280HistoryView : ObroriaContentView<AirCare280HistoryViewModel>, IProductControllerPage
     {
         private SfChart _historyChart;

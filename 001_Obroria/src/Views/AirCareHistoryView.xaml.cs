@@ -1,6 +1,6 @@
 using Obroria.Controls;
 using Obroria.Models;
-using Obroria.Models.HistoryСhart;
+using static Obroria.Models.HistoryСhart;
 using Obroria.RobotCore.Models;
 using Obroria.Ui;
 using Obroria.Ui.ProductControlV2;

@@ -18,7 +18,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obroria.Views
 {
-    [XamlFilePath("Ui/ProductControlV2/Products/Air/AirCareMaintenanceView.xaml")]
     public partial class AirCareMaintenanceView : ObroriaContentView<AirCareMaintenanceViewModel>
     {
         private readonly IStringProvider stringProvider;

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obroria.Views
 {
-    [XamlFilePath("Ui/ProductControl/CrosswaveMaintenance/CrosswaveMaintenance.xaml")]
     public partial class CrosswaveMaintenance : ReactiveObroriaContentPage<CrosswaveMaintenanceViewModel>
     {
         /// <summary>

@@ -19,7 +19,7 @@ using Obroria.Ui;
 using Obroria.Ui.Support;
 using Obroria.ViewModels;
 using StructuredLogging;
-using StructuredLogging.StructuredLog;
+using static StructuredLogging.StructuredLog;
 using SLogProductFamily = StructuredLogging.StructuredLog.SLogProductFamily;
 using SLogSubComponent = StructuredLogging.StructuredLog.SLogSubComponent;
 using SLogCode = StructuredLogging.StructuredLog.SLogCode;

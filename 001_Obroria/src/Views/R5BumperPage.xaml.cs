@@ -16,7 +16,6 @@ namespace Obroria.Views
     /// Page informing the user that they need to turn on a R5 with a broken Bumper sensor 
     /// before they can search for it.
     /// </summary>
-    [XamlFilePath("Ui/Pairing/R5BumperPage.xaml")]
 
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
         Justification = "R5 shim page has multiple required controls to function")]

@@ -15,7 +15,6 @@ using static Obroria.Controls.AnimationView;
 
 namespace Obroria.Views
 {
-    [XamlFilePath("Ui/ProductControl/Firmware/UpdatingFirmwareLoadingPage.xaml")]
     public partial class UpdatingFirmwareLoadingPage : ObroriaContentPage<UpdatingFirmwareLoadingViewModel>,
         IAppStateAware
     {

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obroria.Ui.Account
 {
-    [XamlFilePath("Ui/Account/AccountPreferences.xaml")]
     public partial class AccountPreferences : ObroriaContentPage<AccountPreferencesViewModel>
     {
         public AccountPreferences(AccountPreferencesViewModel viewModel)

@@ -1,5 +1,5 @@
 using Obroria.VeldeNex;
-using Obroria.Internationalization.TranslateExtension;
+using static Obroria.Internationalization.TranslateExtension;
 using Obroria.Redux.Actions.Menu;
 using Obroria.RobotCore;
 using Obroria.RobotCore.Content;

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obroria.Ui.Pairing.ConnectingHelp
 {
-    [XamlFilePath("Ui/Pairing/ConnectingHelp/ConnectingHelpModalContent.xaml")]
     public partial class ConnectingHelpModalContent : ObroriaContentView<ConnectingHelpModalViewModel>
     {
         public ConnectingHelpModalContent(ConnectingHelpModalViewModel viewModel)

@@ -4,7 +4,6 @@ using Obroria.Ui.Pairing.ConnectingHelp;
 using Xamarin.Forms.Xaml;
 namespace Obroria.Ui.Pairing.ConnectingHelp
 {
-    [XamlFilePath("Ui/Pairing/ConnectingHelp/ConnectingHelpModalPage.xaml")]
     public partial class ConnectingHelpModalPage : ObroriaPopup
     {
         private readonly IAnalyticsService _analyticsService;

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obroria.Ui.ProductControl.CrosswaveMaintenance
 {
-    [XamlFilePath("Ui/ProductControl/CrosswaveMaintenance/CrosswaveMaintenanceInformationContent.xaml")]
     public partial class CrosswaveMaintenanceInformationContent :
         ObroriaContentView<CrosswaveMaintenanceInformationViewModel>
     {

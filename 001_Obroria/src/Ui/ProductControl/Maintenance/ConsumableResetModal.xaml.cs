@@ -6,7 +6,6 @@ namespace Obroria.Ui.ProductControl.Maintenance
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     [ContentProperty(nameof(ConsumableResetContent))]
-    [XamlFilePath("Ui/ProductControl/Maintenance/ConsumableResetModal.xaml")]
     public partial class ConsumableResetModal : ObroriaPopup
     {
         /// <summary>

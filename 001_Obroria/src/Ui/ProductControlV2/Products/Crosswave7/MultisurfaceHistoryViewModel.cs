@@ -16,7 +16,7 @@ using Obroria.RobotCore.Time;
 using StructuredLogging;
 using Xamarin.Forms;
 using Obroria.Models;
-using Obroria.Models.HistoryСhart;
+using static Obroria.Models.HistoryСhart;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.Internationalization;
 using Obroria.RobotCore.Models;

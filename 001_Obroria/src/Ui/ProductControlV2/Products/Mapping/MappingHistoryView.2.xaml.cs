@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obroria.Ui.ProductControlV2.Products.Mapping
 {
-    [XamlFilePath("Ui/ProductControlV2/Products/Mapping/MappingHistoryView.xaml")]
     public partial class MappingHistoryView : ObroriaContentView<MappingHistoryViewModel>, IProductControllerPage
     {
         public MappingHistoryView()

@@ -10,7 +10,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
     using Obroria.Internationalization;
     using Obroria.MessageDefs;
     using Obroria.Models;
-    using Obroria.Models.HistoryСhart;
+    using static Obroria.Models.HistoryСhart;
     using Obroria.Redux.Actions.Loading;
     using Obroria.RobotCore.Api.Client.Models;
     using Obroria.RobotCore.Content.Models;
