@@ -1,0 +1,10 @@
+namespace Obroria.Ui
+{
+    /// <summary>
+    /// A page the navigator tells when the navigation that showed it has completed.
+    /// </summary>
+    public interface INavigationMonitor
+    {
+        void OnNavigationComplete();
+    }
+}

@@ -1,0 +1,8 @@
+using ReactiveUI;
+
+namespace Obroria.Ui
+{
+    public interface IViewModelBase : IActivatableViewModel
+    {
+    }
+}
