@@ -4,11 +4,13 @@ using Plugin.Share.Abstractions;
 
 namespace Plugin.Share.Abstractions
 {
+    public class BrowserOptions
+    {
+    }
+
     public interface IShare
     {
-        /// <summary>The options are an object here: the callers pass none, and a BrowserOptions type in this
-        /// namespace would clash with IdentityModel's where both namespaces are imported.</summary>
-        Task<bool> OpenBrowser(string url, object options = null);
+        Task<bool> OpenBrowser(string url, BrowserOptions options = null);
     }
 }
 
@@ -23,6 +25,6 @@ namespace Plugin.Share
 
     public class ShareImplementation : IShare
     {
-        public Task<bool> OpenBrowser(string url, object options = null) => Task.FromResult(false);
+        public Task<bool> OpenBrowser(string url, BrowserOptions options = null) => Task.FromResult(false);
     }
 }

@@ -4,7 +4,7 @@ using Obroria.Mqtt.Models;
 using Obroria.RobotCore.Api.Client.Models;
 using PCLCrypto;
 using System.Threading;
-using MQTTnet.Client.Options;
+using MQTTnet;
 
 namespace Obroria.Mqtt
 {
@@ -50,6 +50,6 @@ namespace Obroria.Mqtt
         /// <summary>
         /// Exposes MQTTnet options directly, so callers depend on MQTTnet types.
         /// </summary>
-        IMqttClientOptions Options { get; }
+        MqttClientOptions Options { get; }
     }
 }

@@ -11,7 +11,6 @@ using Obroria.RobotCore.Mqtt;
 using Obroria.Utils;
 using MQTTnet;
 using MQTTnet.Adapter;
-using MQTTnet.Client;
 using MQTTnet.Packets;
 using MQTTnet.Protocol;
 using MQTTnet.Server;
@@ -26,7 +25,7 @@ namespace Obroria.Mqtt
     /// </summary>
     public class ObroriaMqttBroker: IDisposable
     {
-        private readonly IMqttServer _broker;
+        private readonly MqttServer _broker;
         private readonly MqttServerOptions _mqttServerOptions;
         private readonly IAppConfiguration _appConfiguration;
         private readonly ObroriaCloud _obroriaCloud;
@@ -38,11 +37,11 @@ namespace Obroria.Mqtt
             _obroriaCloud = obroriaCloud;
             // The server is created here but only listens after Run, on port 9000 of the default
             // endpoint.
-            _broker = new MqttFactory().CreateMqttServer();
             _mqttServerOptions = new MqttServerOptions
             {
-                DefaultEndpointOptions = { Port = 9000 },
+                DefaultEndpointOptions = { IsEnabled = true, Port = 9000 },
             };
+            _broker = new MqttServerFactory().CreateMqttServer(_mqttServerOptions);
         }
 
         private async void ApplicationMessageReceivedHandler(object sender, MqttApplicationMessageReceivedEventArgs e)
@@ -57,7 +56,7 @@ namespace Obroria.Mqtt
 
         public async Task Run()
         {
-            await _broker.StartAsync(_mqttServerOptions);
+            await _broker.StartAsync();
         }
 
         public async Task Stop()
@@ -82,7 +81,7 @@ namespace Obroria.Mqtt
 
             // This is published by the server itself, so subscribed clients receive it without any
             // client publishing it.
-            await _broker.PublishAsync(message);
+            await _broker.InjectApplicationMessage(new InjectedMqttApplicationMessage(message));
         }
 
         public int ConnectionCount()

@@ -1,18 +1,12 @@
 using System;
+using System.Buffers;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MQTTnet;
-using MQTTnet.Client;
-using MQTTnet.Client.Connecting;
-using MQTTnet.Client.Disconnecting;
-using MQTTnet.Client.Options;
-using MQTTnet.Client.Publishing;
-using MQTTnet.Client.Receiving;
-using MQTTnet.Client.Subscribing;
-using MQTTnet.Client.Unsubscribing;
 using MQTTnet.Diagnostics.Logger;
-using MQTTnet.Extensions.WebSocket4Net;
 using MQTTnet.Formatter;
+using MQTTnet.Packets;
 using MQTTnet.Protocol;
 using Obroria.Mqtt.Models;
 using Obroria.RobotCore.Api.Client.Models;
@@ -21,10 +15,10 @@ using System.Collections.Generic;
 namespace Obroria.Mqtt
 {
     /// <summary>
-    /// Registers itself as the library's connected, disconnected and message handler, then forwards
+    /// Registers its handlers on the library's connected, disconnected and message events, then forwards
     /// translated results to the app handlers given through the Set methods.
     /// </summary>
-    public class ObroriaMqttClient : IObroriaMqttClient, IMqttClientConnectedHandler, IMqttClientDisconnectedHandler, IMqttApplicationMessageReceivedHandler
+    public class ObroriaMqttClient : IObroriaMqttClient
     {
         public ObroriaMqttClient()
         {
@@ -32,7 +26,7 @@ namespace Obroria.Mqtt
             // never receives null here.
             IMqttNetLogger logger = new MqttNetEventLogger();
             ObroriaMqttConsoleLogger.ForwardToConsole(logger as MqttNetEventLogger);
-            _client = new MqttFactory().UseWebSocket4Net().CreateMqttClient(logger);
+            _client = new MqttClientFactory().CreateMqttClient(logger);
         }
 
         #region Members
@@ -50,7 +44,7 @@ namespace Obroria.Mqtt
 
         public bool IsConnected => _client.IsConnected;
 
-        public IMqttClientOptions Options => _client.Options;
+        public MqttClientOptions Options => _client.Options;
 
         #endregion
 
@@ -64,7 +58,8 @@ namespace Obroria.Mqtt
         {
             // Connection events reach the app only after this call, and the handler must not be
             // null, because HandleConnectedAsync calls it without a check.
-            _client.ConnectedHandler = this;
+            _client.ConnectedAsync -= HandleConnectedAsync;
+            _client.ConnectedAsync += HandleConnectedAsync;
             _connectedHandler = handler;
         }
         public Task HandleConnectedAsync(MqttClientConnectedEventArgs eventArgs)
@@ -92,7 +87,8 @@ namespace Obroria.Mqtt
         //
         public void SetDisconnectedHandler(IObroriaMqttClientDisconnectedHandler handler)
         {
-            _client.DisconnectedHandler = this;
+            _client.DisconnectedAsync -= HandleDisconnectedAsync;
+            _client.DisconnectedAsync += HandleDisconnectedAsync;
             _disconnectedHandler = handler;
         }
         public Task HandleDisconnectedAsync(MqttClientDisconnectedEventArgs eventArgs)
@@ -119,7 +115,8 @@ namespace Obroria.Mqtt
         //
         public void SetMessageReceivedHandler(IObroriaMqttMessageReceivedHandler handler)
         {
-            _client.ApplicationMessageReceivedHandler = this;
+            _client.ApplicationMessageReceivedAsync -= HandleApplicationMessageReceivedAsync;
+            _client.ApplicationMessageReceivedAsync += HandleApplicationMessageReceivedAsync;
             _messageHandler = handler;
         }
         public Task HandleApplicationMessageReceivedAsync(MqttApplicationMessageReceivedEventArgs eventArgs)
@@ -130,7 +127,7 @@ namespace Obroria.Mqtt
             {
                 Topic = eventArgs.ApplicationMessage.Topic,
                 Payload = eventArgs.ApplicationMessage.ConvertPayloadToString(),
-                BinaryPayload = eventArgs.ApplicationMessage.Payload
+                BinaryPayload = eventArgs.ApplicationMessage.Payload.ToArray()
             };
             return _messageHandler.HandleApplicationMessageReceivedAsync(retVal);
         }
@@ -141,18 +138,17 @@ namespace Obroria.Mqtt
             CancellationTokenSource linkedCts = CancellationTokenSource.CreateLinkedTokenSource(timeoutToken.Token, token);
 
             //builder clean for new connection
-            MqttClientOptionsBuilderWebSocketParameters headers = new MqttClientOptionsBuilderWebSocketParameters();
-            headers.RequestHeaders = new Dictionary<string, string>();
-            headers.RequestHeaders.Add("x-amz-customauthorizer-name", details.AuthorizerName);
-            headers.RequestHeaders.Add("x-amz-customauthorizer-signature", details.SignedToken);
-            headers.RequestHeaders.Add("x-obroria-auth-token", accessToken);
+            Dictionary<string, string> headers = new Dictionary<string, string>();
+            headers.Add("x-amz-customauthorizer-name", details.AuthorizerName);
+            headers.Add("x-amz-customauthorizer-signature", details.SignedToken);
+            headers.Add("x-obroria-auth-token", accessToken);
 
             // With a clean session the broker keeps no subscriptions from earlier sessions, so
             // topics must be subscribed again after every connect.
-            IMqttClientOptions options = new MqttClientOptionsBuilder()
-                                                    .WithWebSocketServer(details.SignedUrl, headers )
+            MqttClientOptions options = new MqttClientOptionsBuilder()
+                                                    .WithWebSocketServer(webSocket => webSocket.WithUri(details.SignedUrl).WithRequestHeaders(headers))
                                                     .WithCleanSession(true)
-                                                    .WithCommunicationTimeout(MqttConnectionKeepAlivePeriod)
+                                                    .WithTimeout(MqttConnectionKeepAlivePeriod)
                                                     .WithProtocolVersion(MqttProtocolVersion.V311)
                                                     .Build();
 
@@ -175,18 +171,18 @@ namespace Obroria.Mqtt
             CancellationTokenSource timeoutToken = new CancellationTokenSource(MQTT_COMMS_TIMEOUT);
 
             CancellationTokenSource linkedCts = CancellationTokenSource.CreateLinkedTokenSource(timeoutToken.Token, token);
-            // QoS is left at the message default of AtMostOnce. Only BinaryPayload is sent, and
-            // the text Payload is ignored.
+            // QoS is left at the message default of AtMostOnce. Only BinaryPayload is sent (none
+            // is sent as empty), and the text Payload is ignored.
             MqttApplicationMessage message = new MqttApplicationMessage()
             {
                 Topic = applicationMessage.Topic,
-                Payload = applicationMessage.BinaryPayload
+                Payload = new ReadOnlySequence<byte>(applicationMessage.BinaryPayload ?? Array.Empty<byte>())
             };
             MqttClientPublishResult publishTask = await _client.PublishAsync( message, linkedCts.Token );
             timeoutToken.Dispose();
             linkedCts.Dispose();
-            // Every reason code other than Success is reported as UnspecifiedError.
-            ObroriaMqttClientPublishReasonCode response = ( publishTask.ReasonCode == MqttClientPublishReasonCode.Success) ? ObroriaMqttClientPublishReasonCode.Success : ObroriaMqttClientPublishReasonCode.UnspecifiedError;
+            // Every reason code other than Success is reported as Failure.
+            ObroriaMqttClientPublishReasonCode response = ( publishTask.ReasonCode == MqttClientPublishReasonCode.Success) ? ObroriaMqttClientPublishReasonCode.Success : ObroriaMqttClientPublishReasonCode.Failure;
             return response;
         }
 
@@ -224,10 +220,7 @@ namespace Obroria.Mqtt
             MqttClientSubscribeResult result = await _client.SubscribeAsync(subscribeOptions, linkedCts.Token);
             timeoutToken.Dispose();
             linkedCts.Dispose();
-            ObroriaMqttClientSubscribeResult retVal = new ObroriaMqttClientSubscribeResult()
-            {
-                Items = new List<ObroriaMqttClientSubscribeResultItem>()
-            };
+            List<ObroriaMqttClientSubscribeResultItem> items = new List<ObroriaMqttClientSubscribeResultItem>();
             // Each returned item is mapped back: any level other than AtMostOnce is reported as
             // One, and a grant at QoS 0, 1 or 2 counts as success.
             foreach ( MqttClientSubscribeResultItem item in result.Items)
@@ -237,33 +230,38 @@ namespace Obroria.Mqtt
                     QoS = (item.TopicFilter.QualityOfServiceLevel == MqttQualityOfServiceLevel.AtMostOnce ) ? QualityOfService.Zero : QualityOfService.One,
                     Topic = item.TopicFilter.Topic
                 };
-                 retVal.Items.Add(new ObroriaMqttClientSubscribeResultItem()
+                 items.Add(new ObroriaMqttClientSubscribeResultItem()
                  {
                      Topic = topic,
                      ResultCode = (item.ResultCode == MqttClientSubscribeResultCode.GrantedQoS0
                      || item.ResultCode == MqttClientSubscribeResultCode.GrantedQoS1
-                     || item.ResultCode == MqttClientSubscribeResultCode.GrantedQoS2) ? ObroriaMqttClientSubscribeResultCode.Success : ObroriaMqttClientSubscribeResultCode.UnspecifiedError
+                     || item.ResultCode == MqttClientSubscribeResultCode.GrantedQoS2) ? ObroriaMqttClientSubscribeResultCode.Granted : ObroriaMqttClientSubscribeResultCode.Error
                  });
             }
-            return retVal;
+            // The whole request counts as granted only when every filter was.
+            List<string> failed = items.Where(i => i.ResultCode != ObroriaMqttClientSubscribeResultCode.Granted).Select(i => i.Topic.Topic).ToList();
+            List<string> added = items.Where(i => i.ResultCode == ObroriaMqttClientSubscribeResultCode.Granted).Select(i => i.Topic.Topic).ToList();
+            return new ObroriaMqttClientSubscribeResult(failed.Count == 0 ? ObroriaMqttClientSubscribeResultCode.Granted : ObroriaMqttClientSubscribeResultCode.Error, added, failed) { Items = items };
         }
         public async Task<ObroriaMqttUnsubscribeResult> UnsubscribeAsync(List<string> filters)
         {
             // Unlike the other operations, this call takes no token and has no five-second limit.
             MqttClientUnsubscribeOptions options = new MqttClientUnsubscribeOptions() { TopicFilters = filters };
             MqttClientUnsubscribeResult result = await _client.UnsubscribeAsync(options);
-            ObroriaMqttUnsubscribeResult retVal = new ObroriaMqttUnsubscribeResult();
-            retVal.Items = new List<ObroriaMqttUnsubscribeResultItems>();
+            List<ObroriaMqttUnsubscribeResultItems> items = new List<ObroriaMqttUnsubscribeResultItems>();
             foreach (MqttClientUnsubscribeResultItem item in result.Items)
             {
-                retVal.Items.Add(
+                items.Add(
                     new ObroriaMqttUnsubscribeResultItems()
                     {
-                        ReasonCode = (item.ReasonCode == MqttClientUnsubscribeResultCode.Success) ? ObroriaMqttClientUnsubscribeResultCode.Success : ObroriaMqttClientUnsubscribeResultCode.UnspecifiedError,
+                        ReasonCode = (item.ResultCode == MqttClientUnsubscribeResultCode.Success) ? ObroriaMqttClientUnsubscribeResultCode.Success : ObroriaMqttClientUnsubscribeResultCode.Failure,
                         Topic = item.TopicFilter
                     });
             }
-            return retVal;
+            // The whole request counts as a success only when every filter was removed.
+            List<string> remaining = items.Where(i => i.ReasonCode != ObroriaMqttClientUnsubscribeResultCode.Success).Select(i => i.Topic).ToList();
+            List<string> removed = items.Where(i => i.ReasonCode == ObroriaMqttClientUnsubscribeResultCode.Success).Select(i => i.Topic).ToList();
+            return new ObroriaMqttUnsubscribeResult(remaining.Count == 0 ? ObroriaMqttClientUnsubscribeResultCode.Success : ObroriaMqttClientUnsubscribeResultCode.Failure, removed, remaining) { Items = items };
         }
 
         #endregion

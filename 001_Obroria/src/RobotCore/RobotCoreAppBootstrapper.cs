@@ -33,7 +33,7 @@ using Obroria.RobotCore.Wizard;
 using Obroria.Status;
 using Obroria.Utils;
 using System;
-using MQTTnet.Client;
+using MQTTnet;
 using Obroria.Cache;
 using System.Net.Http;
 using Obroria.Encryption;
@@ -157,7 +157,7 @@ namespace Obroria.RobotCore
                 container.RegisterSingleton<IMappingService, MappingService>();
 
                 // Transient lifestyle, so each consumer gets a separate MqttClient.
-                container.Register<IMqttClient, MqttClient>();
+                container.Register<IMqttClient>(() => new MqttClientFactory().CreateMqttClient());
                 container.RegisterSingleton<ICryptoService, CryptoService>();
                 container.RegisterSingleton<IObroriaMqttMessageReceiver, ObroriaMqttMessageReceiver>();
                 container.RegisterSingleton<IObroriaMqttClient, ObroriaMqttClient>();

@@ -6,7 +6,7 @@ namespace Obroria.Mqtt.Models
     /// <summary>
     /// Result of a subscribe attempt.
     /// </summary>
-    public readonly struct ObroriaMqttClientSubscribeResult
+    public partial class ObroriaMqttClientSubscribeResult
     {
         /// <summary>
         /// Representation of an MQTTnet ClientSubscribeResult.ResultCode.

@@ -5,7 +5,7 @@ namespace Obroria.Mqtt.Models
     /// <summary>
     /// Outcome of a subscribe request, one result code per listed topic filter.
     /// </summary>
-    public class ObroriaMqttClientSubscribeResult
+    public partial class ObroriaMqttClientSubscribeResult
     {
         public List<ObroriaMqttClientSubscribeResultItem> Items { get; set; }
     }

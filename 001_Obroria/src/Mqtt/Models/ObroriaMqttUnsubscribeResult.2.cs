@@ -5,7 +5,7 @@ namespace Obroria.Mqtt.Models
     /// <summary>
     /// Result of an unsubscribe attempt.
     /// </summary>
-    public readonly struct ObroriaMqttUnsubscribeResult
+    public partial class ObroriaMqttUnsubscribeResult
     {
         /// <summary>
         /// Representation of an MQTTnet ClientUnsubscribeResult.ResultCode.

@@ -5,7 +5,7 @@ namespace Obroria.Mqtt.Models
     /// <summary>
     /// Outcome of an unsubscribe request, holding one entry per reported topic.
     /// </summary>
-    public class ObroriaMqttUnsubscribeResult
+    public partial class ObroriaMqttUnsubscribeResult
     {
         public List<ObroriaMqttUnsubscribeResultItems> Items { get; set; }
     }
