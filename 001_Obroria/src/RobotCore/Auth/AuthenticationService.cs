@@ -15,6 +15,7 @@ using Obroria.Utils;
 using IdentityModel.OidcClient.Browser;
 using Plugin.Share;
 using Plugin.Share.Abstractions;
+using BrowserOptions = Plugin.Share.Abstractions.BrowserOptions;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
