@@ -368,6 +368,8 @@ namespace Android.OS
         }
     }
 
+    public interface IBinder : IJavaObject { }
+
     public interface IParcelable : IJavaObject
     {
         int DescribeContents();

@@ -162,6 +162,7 @@ namespace Android.Graphics.Drawables
         public float CornerRadius { get; private set; }
         public void SetColor(int argb) => Color = argb;
         public void SetStroke(int width, Android.Graphics.Color color) { }
+        public void SetStroke(int width, Android.Content.Res.ColorStateList colorStateList) { }
         public void SetCornerRadius(float radius) => CornerRadius = radius;
     }
 

@@ -89,7 +89,7 @@ namespace Android.Views
         public Drawable Background { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public IViewParent Parent { get; internal set; }
-        public IntPtr WindowToken => IntPtr.Zero;
+        public Android.OS.IBinder WindowToken => null;
 
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
@@ -209,7 +209,7 @@ namespace Android.Views.InputMethods
 
     public class InputMethodManager : Java.Lang.Object
     {
-        public bool HideSoftInputFromWindow(IntPtr windowToken, HideSoftInputFlags flags) => true;
+        public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags) => windowToken != null;
     }
 }
 

@@ -90,6 +90,12 @@ namespace Java.Lang
         public IllegalArgumentException(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
     }
 
+    [Register("java/lang/IllegalStateException", DoNotGenerateAcw = true)]
+    public class IllegalStateException : RuntimeException
+    {
+        public IllegalStateException(string message) : base(message) { }
+    }
+
     [Register("java/lang/NumberFormatException", DoNotGenerateAcw = true)]
     public class NumberFormatException : IllegalArgumentException
     {

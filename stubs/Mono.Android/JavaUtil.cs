@@ -50,6 +50,11 @@ namespace Java.Util
 
 namespace Java.Util.Concurrent
 {
+    public class CancellationException : Java.Lang.IllegalStateException
+    {
+        public CancellationException(string message) : base(message) { }
+    }
+
     public interface IScheduledExecutorService : IJavaObject { }
 }
 

@@ -9,6 +9,8 @@ using StructuredLogging;
 
 namespace Obroria.Droid.Analytics
 {
+    using Analytics = Microsoft.AppCenter.Analytics.Analytics;
+
     /// <summary>
     /// Sends errors, events and page views to App Center, and events and page views also to the
     /// Adobe SDK. Each call starts its own thread, so callers never wait and reporting failures

@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppCompat;
 using Button = Xamarin.Forms.Button;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.AdaptiveButton), typeof(Obroria.Droid.CustomRenderers.AdaptiveButtonRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

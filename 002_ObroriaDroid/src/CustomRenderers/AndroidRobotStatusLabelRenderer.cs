@@ -2,6 +2,7 @@ using System;
 using Android.Content;
 using Android.Runtime;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.RobotStatusLabel), typeof(Obroria.Droid.CustomRenderers.AndroidRobotStatusLabelRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

@@ -9,6 +9,7 @@ using System;
 using System.ComponentModel;
 using Xamarin.Forms.Platform.Android;
 using Uri = Android.Net.Uri;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.AnimationView), typeof(Obroria.Droid.CustomRenderers.AnimationViewRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

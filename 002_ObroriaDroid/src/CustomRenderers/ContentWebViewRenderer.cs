@@ -5,6 +5,7 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.ContentWebView), typeof(Obroria.Droid.CustomRenderers.ContentWebViewRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

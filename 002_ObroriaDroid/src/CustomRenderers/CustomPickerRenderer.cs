@@ -9,6 +9,7 @@ using Obroria.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Color = Xamarin.Forms.Color;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.CustomPicker), typeof(Obroria.Droid.CustomRenderers.CustomPickerRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

@@ -4,6 +4,7 @@ using Android.Runtime;
 using Obroria.Controls;
 using Plugin.CurrentActivity;
 using Rg.Plugins.Popup.Droid.Renderers;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.ObroriaPopup), typeof(Obroria.Droid.CustomRenderers.CustomPopupPageRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

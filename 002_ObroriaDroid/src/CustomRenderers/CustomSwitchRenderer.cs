@@ -5,6 +5,7 @@ using Android.Widget;
 using Obroria.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.CustomSwitch), typeof(Obroria.Droid.CustomRenderers.CustomSwitchRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

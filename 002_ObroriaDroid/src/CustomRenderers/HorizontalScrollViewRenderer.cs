@@ -2,6 +2,7 @@ using Android.Content;
 using Obroria.Controls;
 using System.ComponentModel;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.HorizontalScrollView), typeof(Obroria.Droid.CustomRenderers.HorizontalScrollViewRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

@@ -3,6 +3,7 @@ using Android.Content;
 using Obroria.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.HorizontalSnapScrollView), typeof(Obroria.Droid.CustomRenderers.HorizontalSnapScrollViewRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

@@ -3,6 +3,7 @@ using Android.Webkit;
 using Obroria.Controls;
 using System.ComponentModel;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.HybridWebView), typeof(Obroria.Droid.CustomRenderers.HybridWebViewRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

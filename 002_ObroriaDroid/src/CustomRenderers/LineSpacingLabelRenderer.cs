@@ -2,6 +2,7 @@ using Android.Content;
 using Obroria.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.LineSpacingLabel), typeof(Obroria.Droid.CustomRenderers.LineSpacingLabelRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

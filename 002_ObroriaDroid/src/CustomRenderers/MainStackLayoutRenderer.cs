@@ -4,6 +4,7 @@ using Obroria.Controls;
 using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.MainStackLayout), typeof(Obroria.Droid.CustomRenderers.MainStackLayoutRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

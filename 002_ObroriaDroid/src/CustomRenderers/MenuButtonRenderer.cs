@@ -3,6 +3,7 @@ using Android.Views;
 using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.MenuButton), typeof(Obroria.Droid.CustomRenderers.MenuButtonRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

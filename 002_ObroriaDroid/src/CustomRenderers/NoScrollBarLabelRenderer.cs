@@ -2,6 +2,7 @@ using Android.Content;
 using Xamarin.Forms.Platform.Android;
 
 using Xamarin.Forms.Platform.Android.FastRenderers;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.NoScrollBarLabel), typeof(Obroria.Droid.CustomRenderers.NoScrollBarLabelRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

@@ -8,6 +8,7 @@ using System;
 using Xamarin.Forms.Platform.Android;
 using AAlert = Android.App.AlertDialog;
 using ADatePicker = Android.Widget.DatePicker;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.ObroriaDatePicker), typeof(Obroria.Droid.CustomRenderers.ObroriaDatePickerRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

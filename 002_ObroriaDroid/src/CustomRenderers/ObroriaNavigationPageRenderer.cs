@@ -15,6 +15,7 @@ using StructuredLogging;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Color = Xamarin.Forms.Color;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.ObroriaNavigationPage), typeof(Obroria.Droid.CustomRenderers.ObroriaNavigationPageRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

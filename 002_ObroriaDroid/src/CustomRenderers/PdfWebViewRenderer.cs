@@ -2,6 +2,7 @@ using Android.Content;
 using Obroria.Controls;
 using System.Reactive.Disposables;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.PdfWebView), typeof(Obroria.Droid.CustomRenderers.PdfWebViewRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

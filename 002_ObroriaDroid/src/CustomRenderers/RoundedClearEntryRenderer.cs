@@ -11,6 +11,7 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Color = Xamarin.Forms.Color;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.RoundedClearEntry), typeof(Obroria.Droid.CustomRenderers.RoundedClearEntryRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

@@ -3,6 +3,7 @@ using Android.Content;
 using Obroria.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.TintableImage), typeof(Obroria.Droid.CustomRenderers.TintableImageRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

@@ -3,6 +3,7 @@ using Android.Util;
 using Obroria.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.WebViewNavigationControl), typeof(Obroria.Droid.CustomRenderers.WebViewNavigationControlRenderer))]
 
 namespace Obroria.Droid.CustomRenderers
 {

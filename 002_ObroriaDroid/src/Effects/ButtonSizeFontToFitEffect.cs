@@ -2,6 +2,7 @@ using Android.Runtime;
 using AndroidX.AppCompat.Widget;
 using AndroidX.Core.Widget;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportEffect(typeof(Obroria.Droid.Effects.ButtonSizeFontToFitEffect), "ButtonSizeFontToFitEffect")]
 
 namespace Obroria.Droid.Effects
 {

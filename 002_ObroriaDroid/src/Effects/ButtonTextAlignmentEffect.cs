@@ -4,6 +4,7 @@ using Android.Widget;
 using Obroria.Ui.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportEffect(typeof(Obroria.Droid.Effects.ButtonTextAlignmentEffect), "ButtonTextAlignmentEffect")]
 
 namespace Obroria.Droid.Effects
 {

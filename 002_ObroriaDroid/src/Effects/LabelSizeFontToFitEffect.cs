@@ -2,6 +2,7 @@ using Android.Runtime;
 using Android.Widget;
 using AndroidX.Core.Widget;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportEffect(typeof(Obroria.Droid.Effects.LabelSizeFontToFitEffect), "LabelSizeFontToFitEffect")]
 
 namespace Obroria.Droid.Effects
 {

@@ -5,7 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using PlatformView = Android.Views.View;
 
-[assembly: ResolutionGroupName("Mantis.Maroon")]
+[assembly: ResolutionGroupName("Obroria")]
 [assembly: ExportEffect(typeof(LongPressedEffect), nameof(LongPressedEffect))]
 
 namespace Obroria.Droid.Effects

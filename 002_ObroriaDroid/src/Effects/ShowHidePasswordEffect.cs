@@ -8,6 +8,7 @@ using Obroria.Ui;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AGraphics = Android.Graphics;
+[assembly: Xamarin.Forms.ExportEffect(typeof(Obroria.Droid.Effects.ShowHidePasswordEffect), "ShowHidePasswordEffect")]
 
 namespace Obroria.Droid.Effects
 {

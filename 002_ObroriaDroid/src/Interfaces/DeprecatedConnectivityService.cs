@@ -16,6 +16,7 @@ using Plugin.CurrentActivity;
 using StructuredLogging;
 using Com.Microsoft.Appcenter;
 using Com.Microsoft.Appcenter.Crashes;
+using Java.Util.Concurrent;
 
 using Android.OS;
 

@@ -6,6 +6,11 @@ namespace Obroria.Droid.Utils
     public class PlatformService : BasePlatformService
     {
         #region Abstract implementation
+        public override string GetPlatformDefaultFontFamily()
+        {
+            return "sans-serif";
+        }
+
         public override float GetPlatformFontScale()
         {
             var conf = Resources.System.Configuration;

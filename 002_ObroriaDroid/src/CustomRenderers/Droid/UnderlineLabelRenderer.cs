@@ -3,6 +3,7 @@ using Android.Graphics;
 using StructuredLogging;
 using System;
 using Xamarin.Forms.Platform.Android;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.UnderlineLabel), typeof(Obroria.Droid.CustomRenderers.Droid.UnderlineLabelRenderer))]
 
 namespace Obroria.Droid.CustomRenderers.Droid
 {

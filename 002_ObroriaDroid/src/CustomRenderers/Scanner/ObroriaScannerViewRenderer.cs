@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Gms.Vision;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Obroria.Controls.ObroriaScannerView), typeof(Obroria.Droid.CustomRenderers.Scanner.ObroriaScannerViewRenderer))]
 
 namespace Obroria.Droid.CustomRenderers.Scanner
 {
