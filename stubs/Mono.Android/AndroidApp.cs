@@ -16,6 +16,7 @@ namespace Android.App
         PackageManager packageManager;
         Android.Content.Res.Resources resources;
         readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
+        readonly Dictionary<string, ISharedPreferences> preferences = new Dictionary<string, ISharedPreferences>();
         readonly List<(BroadcastReceiver receiver, IntentFilter filter)> receivers = new List<(BroadcastReceiver, IntentFilter)>();
 
         public Application() { }
@@ -46,6 +47,16 @@ namespace Android.App
         }
 
         public override Java.Lang.Object GetSystemService(string name) => services.TryGetValue(name, out var s) ? s : null;
+
+        public override ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
+        {
+            lock (preferences)
+            {
+                if (!preferences.TryGetValue(name, out var p))
+                    preferences[name] = p = new SharedPreferences(Path.Combine(packageManager.DataDir, "shared_prefs", name + ".xml"));
+                return p;
+            }
+        }
 
         public override Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {

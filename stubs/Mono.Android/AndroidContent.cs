@@ -33,6 +33,73 @@ namespace Android.Content
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => ApplicationContext.UnregisterReceiver(receiver);
         public virtual Context CreateConfigurationContext(Res.Configuration overrideConfiguration) => this;
         public virtual void StartActivity(Intent intent) => ApplicationContext.StartActivity(intent);
+
+        public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => ApplicationContext.GetSharedPreferences(name, mode);
+    }
+
+    public enum FileCreationMode { Private = 0 }
+
+    public interface ISharedPreferences : IJavaObject
+    {
+        bool Contains(string key);
+        string GetString(string key, string defValue);
+        ISharedPreferencesEditor Edit();
+    }
+
+    public interface ISharedPreferencesEditor : IJavaObject
+    {
+        ISharedPreferencesEditor PutString(string key, string value);
+        ISharedPreferencesEditor Remove(string key);
+        bool Commit();
+        void Apply();
+    }
+
+    /// <summary>An app's preferences file (shared_prefs/NAME.xml in its data directory), as Android keeps it.</summary>
+    sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
+    {
+        readonly string path;
+        readonly object gate = new object();
+
+        public SharedPreferences(string path) { this.path = path; }
+
+        Dictionary<string, string> Read()
+        {
+            if (!File.Exists(path))
+                return new Dictionary<string, string>();
+            return XDocument.Load(path).Root.Elements("string").ToDictionary(e => (string)e.Attribute("name"), e => e.Value);
+        }
+
+        public bool Contains(string key) { lock (gate) return Read().ContainsKey(key); }
+        public string GetString(string key, string defValue) { lock (gate) return Read().TryGetValue(key, out var v) ? v : defValue; }
+        public ISharedPreferencesEditor Edit() => new Editor(this);
+
+        sealed class Editor : Java.Lang.Object, ISharedPreferencesEditor
+        {
+            readonly SharedPreferences owner;
+            readonly List<(string key, string value, bool remove)> changes = new List<(string, string, bool)>();
+
+            public Editor(SharedPreferences owner) { this.owner = owner; }
+
+            public ISharedPreferencesEditor PutString(string key, string value) { changes.Add((key, value, false)); return this; }
+            public ISharedPreferencesEditor Remove(string key) { changes.Add((key, null, true)); return this; }
+            public void Apply() => Commit();
+
+            public bool Commit()
+            {
+                lock (owner.gate)
+                {
+                    var values = owner.Read();
+                    foreach (var (key, value, remove) in changes)
+                        if (remove)
+                            values.Remove(key);
+                        else
+                            values[key] = value;
+                    Directory.CreateDirectory(Path.GetDirectoryName(owner.path));
+                    new XDocument(new XElement("map", values.Select(kv => new XElement("string", new XAttribute("name", kv.Key), kv.Value)))).Save(owner.path);
+                }
+                return true;
+            }
+        }
     }
 
     public class ContextWrapper : Context
@@ -50,6 +117,7 @@ namespace Android.Content
         public override Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => baseContext?.RegisterReceiver(receiver, filter);
         public override void UnregisterReceiver(BroadcastReceiver receiver) => baseContext?.UnregisterReceiver(receiver);
         public override void StartActivity(Intent intent) => baseContext?.StartActivity(intent);
+        public override ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => baseContext?.GetSharedPreferences(name, mode);
     }
 
     public class ContextThemeWrapper : ContextWrapper
@@ -145,6 +213,7 @@ namespace Android.Content.PM
     public class ApplicationInfo : Java.Lang.Object
     {
         public string PackageName;
+        public string DataDir;
         public Android.OS.Bundle MetaData;
     }
 
@@ -194,6 +263,9 @@ namespace Android.Content.PM
 
         public PackageManifest Manifest { get; }
 
+        // The app's private data directory: ANDROID_HOST_DATA if set, else under the temp directory.
+        internal string DataDir => Path.Combine(Environment.GetEnvironmentVariable("ANDROID_HOST_DATA") ?? Path.Combine(Path.GetTempPath(), "android-host"), Manifest.PackageName);
+
         public virtual PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
             Check(packageName);
@@ -214,7 +286,7 @@ namespace Android.Content.PM
         public virtual ApplicationInfo GetApplicationInfo(string packageName, PackageInfoFlags flags)
         {
             Check(packageName);
-            return new ApplicationInfo { PackageName = packageName, MetaData = flags.HasFlag(PackageInfoFlags.MetaData) ? Manifest.MetaData() : null };
+            return new ApplicationInfo { PackageName = packageName, DataDir = DataDir, MetaData = flags.HasFlag(PackageInfoFlags.MetaData) ? Manifest.MetaData() : null };
         }
 
         public virtual Permission CheckPermission(string permName, string packageName)

@@ -160,7 +160,8 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>The app's private files directory, as Android gives each app one.</summary>
     class IsolatedStorage : IIsolatedStorageFile
     {
-        static readonly string root = Path.Combine(Path.GetTempPath(), "android-host", global::Android.App.Application.Context?.PackageName ?? "app", "files");
+        static readonly string root = Path.Combine(
+            global::Android.App.Application.Context.PackageManager.GetApplicationInfo(global::Android.App.Application.Context.PackageName, 0).DataDir, "files");
 
         static string Full(string path) => Path.Combine(root, path);
 
