@@ -36,8 +36,7 @@ namespace Android.App
         internal void Attach(PackageManifest manifest, Type resourceClass)
         {
             packageManager = new PackageManager(manifest);
-            var dir = Path.GetDirectoryName(manifest.Path);
-            resources = new Android.Content.Res.Resources(Path.Combine(dir, "..", "Resources"), resourceClass, Path.Combine(dir, "..", "Assets"));
+            resources = new Android.Content.Res.Resources(resourceClass, Path.Combine(Path.GetDirectoryName(manifest.Path), "..", "Assets"));
             services[WifiService] = new Android.Net.Wifi.WifiManager();
             services[ConnectivityService] = new Android.Net.ConnectivityManager();
             services[LocationService] = new Android.Locations.LocationManager();
@@ -350,12 +349,46 @@ namespace Android.OS
         public bool IsCurrentThread => System.Threading.Thread.CurrentThread == thread;
         public System.Threading.Thread Thread => thread;
 
-        /// <summary>Turns the calling thread into the UI thread and runs its queue until Quit.</summary>
+        /// <summary>Turns the calling thread into the UI thread and runs its queue until Quit. As on the device,
+        /// awaits on the UI thread continue on it (the thread's SynchronizationContext posts here).</summary>
         public void Loop()
         {
             thread = System.Threading.Thread.CurrentThread;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(this));
             foreach (var action in queue.GetConsumingEnumerable())
                 action();
+        }
+
+        sealed class LooperSynchronizationContext : System.Threading.SynchronizationContext
+        {
+            readonly Looper looper;
+            public LooperSynchronizationContext(Looper looper) { this.looper = looper; }
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => looper.Post(() => d(state));
+
+            public override void Send(System.Threading.SendOrPostCallback d, object state)
+            {
+                if (looper.IsCurrentThread)
+                {
+                    d(state);
+                    return;
+                }
+                using (var done = new System.Threading.ManualResetEventSlim())
+                {
+                    System.Exception error = null;
+                    looper.Post(() =>
+                    {
+                        try { d(state); }
+                        catch (System.Exception e) { error = e; }
+                        finally { done.Set(); }
+                    });
+                    done.Wait();
+                    if (error != null)
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+                }
+            }
+
+            public override System.Threading.SynchronizationContext CreateCopy() => this;
         }
 
         public void Post(Action action) => queue.Add(action);

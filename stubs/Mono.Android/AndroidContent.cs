@@ -330,18 +330,16 @@ namespace Android.Content.Res
 
     public class Resources : Java.Lang.Object
     {
-        readonly string resourceDir;
         // The app's generated Resource class: its nested classes (Drawable, Layout, ...) hold the ids by name.
         readonly Type resourceClass;
 
-        public Resources(string resourceDir, Type resourceClass, string assetDir)
+        public Resources(Type resourceClass, string assetDir)
         {
-            this.resourceDir = resourceDir;
             this.resourceClass = resourceClass;
-            Assets = new AssetManager(assetDir ?? resourceDir);
+            Assets = new AssetManager(assetDir);
         }
 
-        public static Resources System { get; } = new Resources(null, null, null);
+        public static Resources System { get; } = new Resources(null, null);
 
         public AssetManager Assets { get; }
         public Configuration Configuration { get; } = new Configuration();

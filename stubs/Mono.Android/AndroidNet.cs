@@ -123,7 +123,7 @@ namespace Android.Net
             => ((ConnectivityManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.ConnectivityService)).BindProcessToNetwork(network);
 
         internal static void Broadcast()
-            => ((Android.App.Application)Android.App.Application.Context).SendBroadcast(new Android.Content.Intent(ConnectivityAction));
+            => (Android.App.Application.Context as Android.App.Application)?.SendBroadcast(new Android.Content.Intent(ConnectivityAction));
 
         public class NetworkCallback : Java.Lang.Object
         {
@@ -226,8 +226,7 @@ namespace Android.Net.Wifi
             info.NetworkId = -1;
             info.SupplicantState = SupplicantState.Disconnected;
             info.IpAddress = 0;
-            if (Android.App.Application.Context != null)
-                ConnectivityManager.Broadcast();
+            ConnectivityManager.Broadcast();
             return true;
         }
 
