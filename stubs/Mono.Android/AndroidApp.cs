@@ -96,7 +96,6 @@ namespace Android.App
         public Android.Views.View CurrentFocus => null;
         public Android.Views.IWindowManager WindowManager { get; } = new Android.Views.WindowManagerImpl();
         public bool IsFinishing => finishing;
-        public Android.App.FragmentManager FragmentManager { get; } = new FragmentManager();
 
         internal void Attach(Application application, Intent intent)
         {
@@ -111,7 +110,6 @@ namespace Android.App
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
-        protected virtual void OnNewIntent(Intent intent) { Intent = intent; }
         public virtual void OnBackPressed() => Finish();
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
 
@@ -131,8 +129,6 @@ namespace Android.App
         }
 
         public bool ShouldShowRequestPermissionRationale(string permission) => false;
-
-        public void RunOnUiThread(Action action) => Android.OS.Looper.MainLooper.Post(action);
 
         internal void PerformCreate(Android.OS.Bundle state) => OnCreate(state);
         internal void PerformStart() => OnStart();
@@ -174,8 +170,6 @@ namespace Android.App
     {
         public Activity Activity { get; set; }
     }
-
-    public class FragmentManager : Java.Lang.Object { }
 
     public class Dialog : Java.Lang.Object, IDialogInterface
     {
@@ -238,7 +232,6 @@ namespace Android.App
         public Dictionary<int, Notification> Active { get; } = new Dictionary<int, Notification>();
         public void CreateNotificationChannel(NotificationChannel channel) => Channels[channel.Id] = channel;
         public void Notify(int id, Notification notification) => Active[id] = notification;
-        public void Cancel(int id) => Active.Remove(id);
     }
 
     [Flags]
@@ -393,23 +386,6 @@ namespace Android.OS
 
         public void Post(Action action) => queue.Add(action);
         public void Quit() => queue.CompleteAdding();
-    }
-
-    public class Handler : Java.Lang.Object
-    {
-        readonly Looper looper;
-        public Handler() : this(Looper.MainLooper) { }
-        public Handler(Looper looper) { this.looper = looper; }
-        public bool Post(Action action)
-        {
-            looper.Post(action);
-            return true;
-        }
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            System.Threading.Tasks.Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => looper.Post(action));
-            return true;
-        }
     }
 
     public interface IBinder : IJavaObject { }

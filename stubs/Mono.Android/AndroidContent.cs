@@ -131,7 +131,6 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionMain = "android.intent.action.MAIN";
 
-        public Intent() { }
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context packageContext, Type type) { Component = type; }
@@ -140,21 +139,9 @@ namespace Android.Content
         public Android.Net.Uri Data { get; set; }
         public string DataString => Data?.ToString();
         public Type Component { get; }
-        public ActivityFlags Flags { get; set; }
-        public Android.OS.Bundle Extras { get; private set; }
-
-        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
-        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
-        public Intent PutExtra(string name, string value)
-        {
-            (Extras ??= new Android.OS.Bundle()).PutString(name, value);
-            return this;
-        }
+        // A launch carries no extras; Android gives null then.
+        public Android.OS.Bundle Extras => null;
     }
-
-    [Flags]
-    public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x04000000, SingleTop = 0x20000000 }
 
     public class IntentFilter : Java.Lang.Object
     {
@@ -440,7 +427,6 @@ namespace Android
             public const string Camera = "android.permission.CAMERA";
             public const string Internet = "android.permission.INTERNET";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-            public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
         }
     }
 }

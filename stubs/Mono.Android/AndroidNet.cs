@@ -18,7 +18,6 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Uri(uriString);
         public override string ToString() => text;
-        public string Scheme => text.Contains(':') ? text.Substring(0, text.IndexOf(':')) : null;
 
         public sealed class Builder : Java.Lang.Object
         {

@@ -238,11 +238,6 @@ namespace Android.Widget
         }
     }
 
-    public class LinearLayout : ViewGroup
-    {
-        public LinearLayout(Context context) : base(context) { }
-    }
-
     public class TextView : View
     {
         public TextView(Context context) : base(context) { }

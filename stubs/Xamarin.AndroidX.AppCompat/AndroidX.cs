@@ -54,7 +54,6 @@ namespace AndroidX.Core.Widget
 {
     public class TextViewCompat : Java.Lang.Object
     {
-        public const int AutoSizeTextTypeNone = 0;
         public const int AutoSizeTextTypeUniform = 1;
 
         public static void SetAutoSizeTextTypeWithDefaults(TextView textView, int autoSizeTextType) { }
@@ -70,7 +69,6 @@ namespace AndroidX.Core.View
 {
     public class ViewCompat : Java.Lang.Object
     {
-        public static void SetElevation(Android.Views.View view, float elevation) { }
     }
 }
 

@@ -30,6 +30,5 @@ namespace Firebase.Messaging
     public class FirebaseMessagingService : Service
     {
         public virtual void OnMessageReceived(RemoteMessage message) { }
-        public virtual void OnNewToken(string token) { }
     }
 }

@@ -40,7 +40,6 @@ namespace Xamarin.Forms.Platform.Android
     public static class ContextExtensions
     {
         public static double FromPixels(this Context self, double pixels) => pixels / self.Resources.DisplayMetrics.Density;
-        public static float ToPixels(this Context self, double dp) => (float)Math.Round(dp * self.Resources.DisplayMetrics.Density);
     }
 
     public class FormsViewGroup : ViewGroup

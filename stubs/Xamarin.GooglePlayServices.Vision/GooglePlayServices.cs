@@ -84,7 +84,6 @@ namespace Android.Gms.Vision
             readonly Detector detector;
             public Builder(Context context, Detector detector) { this.detector = detector; }
             public Builder SetAutoFocusEnabled(bool autoFocusEnabled) => this;
-            public Builder SetRequestedPreviewSize(int width, int height) => this;
             public CameraSource Build() => new CameraSource(detector);
         }
     }
@@ -99,7 +98,6 @@ namespace Android.Gms.Vision.Barcodes
     {
         public BarcodeFormat Format;
         public string DisplayValue;
-        public string RawValue;
     }
 
     public sealed class BarcodeDetector : Detector
