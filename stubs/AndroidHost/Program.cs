@@ -48,7 +48,7 @@ namespace AndroidHost
         Application application;
         int exitCode;
 
-        Host(TextWriter output, string manifestPath, Assembly app)
+        Host(TextWriter output, string manifestPath, Assembly app, IReadOnlyDictionary<string, string> settings)
         {
             this.output = output;
             this.app = app;
@@ -57,7 +57,7 @@ namespace AndroidHost
             ui.Start();
             Post(() =>
             {
-                application = Instrumentation.NewApplication(typeof(Application), manifestPath, FindResourceClass());
+                application = Instrumentation.NewApplication(typeof(Application), manifestPath, FindResourceClass(), settings);
                 application.ActivityRequested += intent => Post(() => Deliver(intent));
                 application.OnCreate();
                 var launcher = manifest.Element("application").Elements("activity").First(a => a.Elements("intent-filter")
@@ -66,9 +66,10 @@ namespace AndroidHost
             });
         }
 
-        /// <summary>Starts the app whose assembly is Obroria.Droid, with the manifest copied beside it.</summary>
-        public static Host Start(TextWriter output)
-            => new Host(output, Path.Combine(AppContext.BaseDirectory, "Properties", "AndroidManifest.xml"), Assembly.Load("Obroria.Droid"));
+        /// <summary>Starts the app whose assembly is Obroria.Droid, with the manifest copied beside it. Settings replace the
+        /// manifest's meta-data of the same name (a test points the app at its own servers this way).</summary>
+        public static Host Start(TextWriter output, IReadOnlyDictionary<string, string> settings = null)
+            => new Host(output, Path.Combine(AppContext.BaseDirectory, "Properties", "AndroidManifest.xml"), Assembly.Load("Obroria.Droid"), settings);
 
         public Activity MainActivity => activities.FirstOrDefault();
 

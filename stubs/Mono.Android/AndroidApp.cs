@@ -70,14 +70,15 @@ namespace Android.App
                 receivers.RemoveAll(r => r.receiver == receiver);
         }
 
-        /// <summary>Delivers a broadcast to each receiver whose filter names its action.</summary>
+        /// <summary>Delivers a broadcast to each receiver whose filter names its action, later, on the UI thread, as
+        /// Android does.</summary>
         public void SendBroadcast(Intent intent)
         {
             List<BroadcastReceiver> targets;
             lock (receivers)
                 targets = receivers.Where(r => r.filter.Actions.Contains(intent.Action)).Select(r => r.receiver).ToList();
             foreach (var receiver in targets)
-                receiver.OnReceive(this, intent);
+                Android.OS.Looper.MainLooper.Post(() => receiver.OnReceive(this, intent));
         }
 
         public override void StartActivity(Intent intent) => ActivityRequested?.Invoke(intent);
@@ -142,10 +143,10 @@ namespace Android.App
     public class Instrumentation : Java.Lang.Object
     {
         /// <summary>Creates the application context for the app whose manifest is given; the Resource class holds its ids.</summary>
-        public static Application NewApplication(Type applicationType, string manifestPath, Type resourceClass)
+        public static Application NewApplication(Type applicationType, string manifestPath, Type resourceClass, IReadOnlyDictionary<string, string> settings = null)
         {
             var app = (Application)Activator.CreateInstance(applicationType);
-            app.Attach(new PackageManifest(manifestPath), resourceClass);
+            app.Attach(new PackageManifest(manifestPath, settings), resourceClass);
             return app;
         }
 

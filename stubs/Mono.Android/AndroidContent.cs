@@ -217,10 +217,14 @@ namespace Android.Content.PM
         static readonly XNamespace A = "http://schemas.android.com/apk/res/android";
         readonly XElement root;
 
-        public PackageManifest(string path)
+        readonly IReadOnlyDictionary<string, string> settings;
+
+        /// <param name="settings">meta-data values that replace the manifest's (the host's own settings, such as a test's ports)</param>
+        public PackageManifest(string path, IReadOnlyDictionary<string, string> settings = null)
         {
             root = XDocument.Load(path).Root;
             Path = path;
+            this.settings = settings ?? new Dictionary<string, string>();
         }
 
         public string Path { get; }
@@ -240,6 +244,8 @@ namespace Android.Content.PM
             var bundle = new Android.OS.Bundle();
             foreach (var e in Application?.Elements("meta-data") ?? Enumerable.Empty<XElement>())
                 bundle.PutString(Attribute(e, "name"), Attribute(e, "value"));
+            foreach (var setting in settings)
+                bundle.PutString(setting.Key, setting.Value);
             return bundle;
         }
     }
