@@ -24,6 +24,7 @@ using Obroria.Redux.Actions.ScanQRCodePage;
 using Obroria.Redux.Actions.StateHolderTesting;
 using Obroria.Redux.Actions.SupportProductSelectionPage;
 using Obroria.Redux.Actions.ConnectedDevices;
+using Obroria.Redux.Actions.AccountSettings;
 
 namespace Obroria.Redux
 {
@@ -290,6 +291,11 @@ namespace Obroria.Redux
                     // null.
                     state.CleanHistoryResult = new List<RobotCore.Api.Client.Models.DeviceHistory>();
                     state.LoadingSpinnerVisible = false; //Work around to clear loading spinner for ouput history error state
+                    break;
+
+                // The notification preference toggles follow what was last sent.
+                case UpdateNotificationPreferences action:
+                    state.NotificationPreferences = action.Preferences;
                     break;
 
                 case OpenSupportPageWithSingleModel action:

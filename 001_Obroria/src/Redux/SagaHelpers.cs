@@ -23,7 +23,7 @@ namespace Obroria.Redux
                         {
                             Trace($"\n\n*******************************************\nSaga Exception ({name}): " +
                                   $"{ex}" + "********************************************\n\n",
-                                Unknown, Unknown, Unknown);
+                                StructuredLogging.StructuredLog.SLogProductFamily.Unknown, StructuredLogging.StructuredLog.SLogSubComponent.Unknown, StructuredLogging.StructuredLog.SLogCode.Unknown);
 
                             // Must rethrow: returning an empty sequence would complete the saga,
                             // and Retry would never restart it.
@@ -37,7 +37,7 @@ namespace Obroria.Redux
         /// Concat runs callbacks one at a time in action order. None is cancelled, and a slow
         /// callback delays every later one. The cancellation token is not passed on.
         /// </summary>
-        public static IObservable<Unit> BuildSaga<T>(IAppStoreForSagas appStoreForSagas,
+        public static IObservable<Unit> BuildSaga<T>(this IAppStoreForSagas appStoreForSagas,
             Func<T, Task> callback) where T : IReduxAction
         {
             return appStoreForSagas
@@ -57,7 +57,7 @@ namespace Obroria.Redux
         /// <summary>
         /// Same queueing, but the callback also receives the state paired with the action.
         /// </summary>
-        public static IObservable<Unit> BuildSaga<T>(IAppStoreForSagas appStoreForSagas,
+        public static IObservable<Unit> BuildSaga<T>(this IAppStoreForSagas appStoreForSagas,
             Func<State, T, Task> callback) where T : IReduxAction
         {
             return appStoreForSagas

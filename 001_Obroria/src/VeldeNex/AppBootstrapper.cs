@@ -23,10 +23,6 @@ using Obroria.Redux.Actions.ProductControl.Mapping;
 using Obroria.Redux.Actions.R5BumperPage;
 using Obroria.Redux.Actions.RobotPairingWarrantyPage;
 using Obroria.Redux.Actions.ScanQRCodePage;
-using Obroria.Redux.Auth;
-using Obroria.Redux.Initialize;
-using Obroria.Redux.Provisioning;
-using Obroria.Redux.ProductControlPage;
 using Obroria.RobotCore;
 using Obroria.RobotCore.CloudPubSub;
 using Obroria.RobotCore.Content.Models;
@@ -100,8 +96,8 @@ namespace Obroria.VeldeNex
                 StructuredLog.SLogCode.Unknown, "");
 
             RobotCoreApp robotCoreApp = RobotCoreAppBootstrapper.Bootstrap(
-                mainThreadScheduler: RxApp.MainThreadScheduler,
-                moreRegistrations: container =>
+                observeStateScheduler: RxApp.MainThreadScheduler,
+                moreContainerRegistration: container =>
                 {
                     MethodTimer.Time("AppBootstrapper DI registrations", () =>
                     {
@@ -364,7 +360,7 @@ namespace Obroria.VeldeNex
                     // pop here.
                     if (action is DashReplenishmentConnectedSuccess)
                     {
-                        if(state?.Router?.CurrentRoute == typeof(DashReplenishmentSuccessPage))
+                        if(state.Router?.CurrentRoute == typeof(DashReplenishmentSuccessPage))
                         {
                             await App.Navigator.PopAsync();
                         }
@@ -417,7 +413,7 @@ namespace Obroria.VeldeNex
 
                     if (action is DashFactoryResetComplete)
                     {
-                        await App.Navigator.ClearPagesInStackAsync();
+                        await App.Navigator.PopToRootAsync();
                     }
 
                     if (action is UseApp)
@@ -725,7 +721,7 @@ namespace Obroria.VeldeNex
 
                     if (action is ResetMaintenanceSucceeded)
                     {
-                        await App.Navigator.ClearPagesInStackAsync();
+                        await App.Navigator.PopToRootAsync();
                     }
 
                     // Only banner-style alerts are turned into a message banner here.
@@ -741,15 +737,15 @@ namespace Obroria.VeldeNex
                     if (action is CloseErrorAlert)
                     {
                         // A pop is attempted only when a popup modal is actually open.
-                        if (App.Navigator.ModalPopupStack.Count > 0)
+                        if (App.Navigator.PopupStack.Count > 0)
                         {
-                            await App.Navigator.PopPopupModalAsync();
+                            await App.Navigator.PopPopupAsync();
                         }
                     }
 
-                    if (action is OpenProductControl)
+                    if (action is Redux.Actions.Menu.OpenProductControl openProductControl)
                     {
-                        await OpenProductControl(state, container);
+                        await OpenProductControl(openProductControl, container);
                     }
 
                     if (action is ProductRegistrationSucceeded)
@@ -839,7 +835,7 @@ namespace Obroria.VeldeNex
                         if (user.Email == default)
                         {
                             var nameRobotPage = container.GetInstance<NameRobotView>();
-                            container.GetInstance<IAppStore>().Dispatch(new NameRobotRequested("R5"));
+                            container.GetInstance<IAppStore>().Dispatch(new Obroria.Redux.Actions.Provisioning.NameRobotRequested("R5"));
 
                             await App.Navigator.PopAsync();
                             await App.Navigator.PushAsync(nameRobotPage, true);
@@ -901,6 +897,83 @@ namespace Obroria.VeldeNex
             {
                 cleanUppable.CleanUp();
             }
+        }
+
+        /// <summary>
+        /// Pops count pages off the current stack, one at a time, stopping at the root.
+        /// </summary>
+        private static async Task PagePopper(Navigator navigator, int count)
+        {
+            for (var i = 0; i < count && navigator.Navigation.NavigationStack.Count > 1; i++)
+            {
+                await navigator.PopAsync();
+            }
+        }
+
+        private static Task PagePopper(Navigator navigator) => PagePopper(navigator.CurrentNavigationPage);
+
+        /// <summary>
+        /// Makes pageType the current route: with maybePop the stack is first popped to its root,
+        /// then a new page of that type is pushed unless the top page already is one.
+        /// </summary>
+        private static async Task TouchRouteAndMaybePopToRoot(Type pageType, bool maybePop = false)
+        {
+            if (maybePop)
+            {
+                await App.Navigator.PopToRootAsync();
+            }
+
+            if (App.Navigator.CurrentPage?.GetType() != pageType)
+            {
+                await App.Navigator.PushAsync((Page)ObroriaApp.Current.Container.GetInstance(pageType), true);
+            }
+        }
+
+        /// <summary>
+        /// After a dash factory reset the robot is registered again from the warranty page.
+        /// </summary>
+        private static void SetRobotPairingWarrantyPage()
+        {
+            var page = ObroriaApp.Current.Container.GetInstance<RobotPairingWarrantyPage>();
+            App.Navigator.SetMainPage(page, true);
+        }
+
+        /// <summary>
+        /// With a selected device the robot's page is the root of the stack, so this pops back to
+        /// it. Without one there is no robot to show and false is returned.
+        /// </summary>
+        private static async Task<bool> TryNavigateToRobot(State state, Container container)
+        {
+            if (state.Devices.Selected == default)
+            {
+                return false;
+            }
+
+            await App.Navigator.PopToRootAsync();
+            return true;
+        }
+
+        /// <summary>
+        /// Opens the V2 or the older control page for the tapped product and hands it the
+        /// product's details.
+        /// </summary>
+        private static async Task OpenProductControl(Redux.Actions.Menu.OpenProductControl action, Container container)
+        {
+            Page page;
+            if (UsesProductControlV2(action.ProductFamily, action.ModelType))
+            {
+                var pageV2 = container.GetInstance<ProductControlPageV2>();
+                pageV2.ViewModel.Initialize(action.DurableThingName, action.BaseModelNumber, action.DurableName, action.ModelType, action.ProductFamily);
+                page = pageV2;
+            }
+            else
+            {
+                var pageV1 = container.GetInstance<ProductControlPage>();
+                pageV1.ViewModel.Initialize(action.DurableThingName, action.BaseModelNumber, action.DurableName, action.ModelType);
+                page = pageV1;
+            }
+
+            await App.Navigator.PushAsync(page, true);
         }
 
         /// <summary>

@@ -309,6 +309,89 @@ namespace Obroria.VeldeNex
         }
 
         /// <summary>
+        /// The top page of the current navigation stack, or null when it is empty.
+        /// </summary>
+        public Page CurrentPage => Navigation.NavigationStack.LastOrDefault();
+
+        /// <summary>
+        /// The page the user sees: the top popup, else the top modal, else the current page.
+        /// </summary>
+        public Task<Page> ActivePage()
+        {
+            Page page = PopupStack.LastOrDefault()
+                ?? (Navigation.ModalStack.LastOrDefault() as NavigationPage)?.CurrentPage
+                ?? Navigation.ModalStack.LastOrDefault()
+                ?? CurrentPage;
+            return Task.FromResult(page);
+        }
+
+        /// <summary>
+        /// The main stack first, then the stack of each open modal.
+        /// </summary>
+        public IReadOnlyList<IReadOnlyList<Page>> NavigationStacks =>
+            new[] { Navigation.NavigationStack }
+                .Concat(Navigation.ModalStack.Select(modal => modal.Navigation.NavigationStack))
+                .ToList();
+
+        /// <summary>
+        /// Starts the pop of the top popup, modal or page and reports whether there was one to
+        /// pop; the root page is never popped.
+        /// </summary>
+        public bool Pop()
+        {
+            if (PopupStack.Any())
+            {
+                _ = PopPopupAsync();
+            }
+            else if (Navigation.ModalStack.Any())
+            {
+                _ = PopModalAsync();
+            }
+            else if (Navigation.NavigationStack.Count > 1)
+            {
+                _ = PopAsync();
+            }
+            else
+            {
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Closes every popup and modal and pops the main stack to its root.
+        /// </summary>
+        public async Task ClearPageStack()
+        {
+            await PopAllPopupAsync(false);
+            while (Navigation.ModalStack.Any())
+            {
+                await PopModalAsync(false);
+            }
+
+            await PopToRootAsync(false);
+        }
+
+        /// <summary>
+        /// The last page of that exact type in the current stack, or null.
+        /// </summary>
+        public Task<Page> GetPageFromStack(Type pageType) =>
+            Task.FromResult(Navigation.NavigationStack.LastOrDefault(page => page.GetType() == pageType));
+
+        /// <summary>
+        /// Replaces the main page; with withMenu the page sits under the hamburger menu.
+        /// </summary>
+        public Task<bool> SetMainPage(Page page, bool withMenu) =>
+            withMenu ? SetMainPageWithMenu(ObroriaApp.Current.Container, page) : SetMainPageNoMenu(page);
+
+        /// <summary>
+        /// The landing page under the hamburger menu, as after sign-in.
+        /// </summary>
+        public Task<bool> SetMainMenu() =>
+            SetMainPageWithMenu(ObroriaApp.Current.Container, ObroriaApp.Current.Container.GetInstance<Obroria.Ui.Landing.LandingPage>());
+
+        /// <summary>
         /// Uses the last occurrence of the page. Throws if the page is absent and does nothing if
         /// it is already on top. Example: [A, B, C, D] to B removes C, then pops D.
         /// </summary>

@@ -9,7 +9,6 @@ using Obroria.Utils;
 using Obroria.Internationalization;
 using Obroria.Redux.Actions.Loading;
 using System.Reactive.Linq;
-using Obroria.Redux.State;
 using static Obroria.RobotCore.AnalyticsConstants.Pairing;
 
 namespace Obroria.ViewModels

@@ -10,7 +10,6 @@ using Obroria.RobotCore.Api.Cdf;
 using Obroria.Status;
 using Obroria.Utils;
 using ReactiveUI;
-using AppPages = Obroria.Redux.Actions.AppPages;
 
 namespace Obroria.ViewModels
 {

@@ -110,13 +110,13 @@ namespace Obroria.Redux.Actions.ProductControl
 
     public class UpdateDeviceSchedule : ReduxAction
     {
-        public UpdateDeviceSchedule(UpdateDeviceSchedule.ScheduleUpdate scheduleUpdate, string thingName)
+        public UpdateDeviceSchedule(ScheduleUpdate update, string thingName)
         {
-            ScheduleUpdate = scheduleUpdate;
+            Update = update;
             ThingName = thingName;
         }
 
-        public UpdateDeviceSchedule.ScheduleUpdate ScheduleUpdate { get; }
+        public ScheduleUpdate Update { get; }
 
         public string ThingName { get; }
 

@@ -1,4 +1,5 @@
 using Obroria.RobotCore.Api.Client.Models;
+using Obroria.RobotCore.Pairing;
 using System.Collections.Generic;
 
 namespace Obroria.Redux.Actions.StateHolderTesting
@@ -53,12 +54,12 @@ namespace Obroria.Redux.Actions.StateHolderTesting
 
     public class QRCodeScanned : ReduxAction
     {
-        public QRCodeScanned(DurableInfo durableInfo)
+        public QRCodeScanned(DurableWifiConnectionInfo durableInfo)
         {
             DurableInfo = durableInfo;
         }
 
-        public DurableInfo DurableInfo { get; }
+        public DurableWifiConnectionInfo DurableInfo { get; }
     }
 
     public class ShowUnableToRetrieveContentView : ReduxAction

@@ -6,7 +6,6 @@ using Obroria.Internationalization.TranslateExtension;
 using Obroria.Redux.Actions.HomeWifiConnection;
 using Obroria.Redux.Actions.Pairing;
 using Obroria.Redux.Actions.PairingWizard;
-using Obroria.Redux.State;
 using Obroria.RobotCore;
 using ReactiveUI;
 using Xamarin.Essentials;

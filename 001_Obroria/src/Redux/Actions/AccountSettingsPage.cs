@@ -1,5 +1,5 @@
 
-namespace Obroria.Redux.Actions.AppStart
+namespace Obroria.Redux.Actions.AccountSettingsPage
 {
     public class AccountInformationSelected : ReduxAction
     {
