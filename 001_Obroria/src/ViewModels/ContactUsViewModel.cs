@@ -7,6 +7,7 @@ using System.Reactive.Linq;
 using Obroria.Internationalization;
 using Obroria.Redux.Actions.ContactUsPage;
 using Obroria.Redux;
+using Obroria.VeldeNex;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Internationalization;
 using Obroria.RobotCore.Support;

@@ -1,3 +1,4 @@
+using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Content.Models;
 
 namespace Obroria.Redux.Actions.RobotSettingsWarrantyPage
@@ -39,6 +40,20 @@ namespace Obroria.Redux.Actions.RobotSettingsWarrantyPage
         public string ModelNumber { get; }
     }
 
+    public class HideUnableToRetrieveContentView : ReduxAction
+    {
+    }
+
+    public class ProductRegistrationInfoRetrieved : ReduxAction
+    {
+        public ProductRegistrationInfoRetrieved(ProductRegistrationInfo productRegistrationInfo)
+        {
+            ProductRegistrationInfo = productRegistrationInfo;
+        }
+
+        public ProductRegistrationInfo ProductRegistrationInfo { get; }
+    }
+
     public class RemoveRobotSelected : ReduxAction
     {
         public RemoveRobotSelected(string thingName)
@@ -77,6 +92,10 @@ namespace Obroria.Redux.Actions.RobotSettingsWarrantyPage
         }
 
         public string ThingName { get; }
+    }
+
+    public class ShowUnableToRetrieveContentView : ReduxAction
+    {
     }
 
     public class WarrantySelected : ReduxAction

@@ -14,10 +14,6 @@ namespace Obroria.Redux.Actions.StateHolderTesting
         public FirmwareObject CurrentFirmwareObject { get; }
     }
 
-    public class HideUnableToRetrieveContentView : ReduxAction
-    {
-    }
-
     public class ProductCleanHistoryReceived : ReduxAction
     {
         public ProductCleanHistoryReceived(List<DeviceHistory> productHistoryResult)
@@ -42,16 +38,6 @@ namespace Obroria.Redux.Actions.StateHolderTesting
     {
     }
 
-    public class ProductRegistrationInfoRetrieved : ReduxAction
-    {
-        public ProductRegistrationInfoRetrieved(ProductRegistrationInfo productRegistrationInfo)
-        {
-            ProductRegistrationInfo = productRegistrationInfo;
-        }
-
-        public ProductRegistrationInfo ProductRegistrationInfo { get; }
-    }
-
     public class QRCodeScanned : ReduxAction
     {
         public QRCodeScanned(DurableWifiConnectionInfo durableInfo)
@@ -60,10 +46,6 @@ namespace Obroria.Redux.Actions.StateHolderTesting
         }
 
         public DurableWifiConnectionInfo DurableInfo { get; }
-    }
-
-    public class ShowUnableToRetrieveContentView : ReduxAction
-    {
     }
 
     public class ValueChanged : ReduxAction
