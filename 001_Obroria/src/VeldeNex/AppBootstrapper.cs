@@ -493,7 +493,7 @@ namespace Obroria.VeldeNex
                             var nameRobotPage = container.GetInstance<Obroria.Ui.Provisioning.NameRobotView>();
                             container.GetInstance<IAppStore>().Dispatch(
                                 new Obroria.Redux.Actions.Provisioning.NameRobotRequested("R5"));
-                            await App.Navigator.PushAsync(nameRobotPage, false);
+                            await App.Navigator.PushAsync(new ContentPage { Content = nameRobotPage }, false);
                         }
                     }
                     
@@ -838,7 +838,7 @@ namespace Obroria.VeldeNex
                             container.GetInstance<IAppStore>().Dispatch(new Obroria.Redux.Actions.Provisioning.NameRobotRequested("R5"));
 
                             await App.Navigator.PopAsync();
-                            await App.Navigator.PushAsync(nameRobotPage, true);
+                            await App.Navigator.PushAsync(new ContentPage { Content = nameRobotPage }, true);
                         }
                         else
                         {

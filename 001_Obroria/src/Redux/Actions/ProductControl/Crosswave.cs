@@ -1,6 +1,6 @@
-using Obroria.Models;
 using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Models;
+using Obroria.Ui.Models;
 
 namespace Obroria.Redux.Actions.ProductControl.Crosswave
 {
