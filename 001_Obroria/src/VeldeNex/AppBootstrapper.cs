@@ -10,6 +10,7 @@ using Obroria.Features;
 using Obroria.HubCode.Cloud;
 using Obroria.Internationalization;
 using Obroria.Redux;
+using Obroria.Redux.Actions;
 using Obroria.Redux.Actions.DeviceConnectionErrorAlert;
 using Obroria.Redux.Actions.ErrorAlerts;
 using Obroria.Redux.Actions.FindProductDetailsPage;

@@ -671,7 +671,7 @@ namespace Obroria.ViewModels
                     var modelType = CurrentConnectedDevice.ProductType.ModelType;
                     var body = _stringNameForModelType.GetProductSpecificTextForModelType(
                         StringNameForModelType.StringName.ErrorUpdatingRobotDescription, modelType);
-                    _store.Dispatch(new ErrorAlerts.ShowErrorAlert(title, body, "icon_warning_critical"));
+                    _store.Dispatch(new Redux.Actions.ErrorAlerts.ShowErrorAlert(title, body, "icon_warning_critical"));
                 }
             });
 

@@ -286,7 +286,7 @@ namespace Obroria.ViewModels
                 // Every path must end the spinner. The invalid-input path and an unknown model
                 // number dispatch LoadingComplete; on success the spinner is left to whatever
                 // follows the wizard starting.
-                _store.Dispatch(new Loading.LoadingStarted());
+                _store.Dispatch(new Redux.Actions.Loading.LoadingStarted());
 
                 // From now on, each field setter also shows its own error.
                 startCheckingValidation = true;
@@ -301,7 +301,7 @@ namespace Obroria.ViewModels
                 }
                 else
                 {
-                    _store.Dispatch(new Loading.LoadingComplete());
+                    _store.Dispatch(new Redux.Actions.Loading.LoadingComplete());
                     _analyticsService.TrackEvent(AnalyticsConstants.Pairing.QRCodeManualEntryPage, AnalyticsConstants.Pairing.QRCodeManualEntryNextSelected, "Error Categories", $"ShowRobotModelNumberError:{ShowRobotModelNumberError}, ShowRobotSerialNumberError:{ShowRobotSerialNumberError}, ShowRobotSsidError:{ShowRobotSsidError}, ShowRobotWifiPasswordError:{ShowRobotWifiPasswordError}");
                 }
 
@@ -335,7 +335,7 @@ namespace Obroria.ViewModels
             }
             catch (InvalidModelNumberException)
             {
-                _store.Dispatch(new Loading.LoadingComplete());
+                _store.Dispatch(new Redux.Actions.Loading.LoadingComplete());
                 // The modal is not awaited, so the command finishes while the modal is still open.
                 // The contact choice is handled inside ShowErrorModal.
                 ShowErrorModal();

@@ -69,20 +69,20 @@ namespace Obroria.ViewModels
             // permission modal is requested.
             if (!_permissionService.HasCameraPermission())
             {
-                _store.Dispatch(new Loading.LoadingStarted());
+                _store.Dispatch(new Redux.Actions.Loading.LoadingStarted());
                 _store.Dispatch(new CameraPermissionModal());
             }
 
             CloseModalCommand = ReactiveCommand.Create(() =>
             {
-                _store.Dispatch(new Loading.LoadingStarted());
+                _store.Dispatch(new Redux.Actions.Loading.LoadingStarted());
                 store.Dispatch(new CloseModalSelected());
                 _analyticsService.TrackEvent(AnalyticsConstants.Pairing.ScanQRCodePage, AnalyticsConstants.Pairing.ScanQRModalClosed, null, null);
             });
 
             ContinueToManualEntryCommand = ReactiveCommand.Create(() =>
             {
-                _store.Dispatch(new Loading.LoadingStarted());
+                _store.Dispatch(new Redux.Actions.Loading.LoadingStarted());
                 store.Dispatch(new ContinueToManualEntryCommand());
             });
 

@@ -1,3 +1,4 @@
+using Obroria.Models;
 
 namespace Obroria.Redux.Actions
 {
@@ -13,5 +14,19 @@ namespace Obroria.Redux.Actions
         }
 
         public bool IsConnected { get; }
+    }
+
+    public class OpenHistoryDetailPage : ReduxAction
+    {
+    }
+
+    public class ShowSelectedFloorType : ReduxAction
+    {
+        public ShowSelectedFloorType(FloorType floorType)
+        {
+            FloorType = floorType;
+        }
+
+        public FloorType FloorType { get; }
     }
 }

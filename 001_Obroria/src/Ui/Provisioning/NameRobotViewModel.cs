@@ -128,7 +128,7 @@ namespace Obroria.Ui.Provisioning
 
                 // Read when the command runs, not at construction, so it uses the store's current
                 // thing name.
-                var wifiSSID = _store.Project(x => x.ThingNameForRobot);
+                var wifiSSID = _store.Project((ref State x) => x.ThingNameForRobot);
 
                 bool result = await _thingsService.UpdateFriendlyName(wifiSSID, Name);
                 if (!result)

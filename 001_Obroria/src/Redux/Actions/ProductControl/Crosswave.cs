@@ -77,8 +77,4 @@ namespace Obroria.Redux.Actions.ProductControl.Crosswave
 
         public ConnectedDevice CurrentDevice { get; }
     }
-
-    public class ShowSelectedFloorType : ReduxAction
-    {
-    }
 }

@@ -42,10 +42,6 @@ namespace Obroria.Redux.Actions.ProductControl.Mapping
         public string MapId { get; }
     }
 
-    public class OpenHistoryDetailPage : ReduxAction
-    {
-    }
-
     public class OpenTargetedCleanPage : ReduxAction
     {
         public OpenTargetedCleanPage(MapUpdateData mapUpdateData, MapLocationData dockLocationData, MapLocationData robotLocationData, MapAreaListData areaListData, string mapId)

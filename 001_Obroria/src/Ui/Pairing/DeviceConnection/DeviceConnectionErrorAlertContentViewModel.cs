@@ -177,7 +177,7 @@ namespace Obroria.Ui.Pairing.DeviceConnection
                 // Cancelling first keeps the abandoned attempt from running alongside the new one
                 // started below.
                 _durableWifiConnectionService.CancelConnection();
-                _store.Dispatch(new ErrorAlerts.CloseErrorAlert(false));
+                _store.Dispatch(new Redux.Actions.ErrorAlerts.CloseErrorAlert(false));
 
                 // Info and pairing type are read when the user taps, not when the view model is
                 // built, so the retry uses the wizard's latest values.
@@ -195,16 +195,16 @@ namespace Obroria.Ui.Pairing.DeviceConnection
                 // Every exit from the alert cancels the connection and closes the alert before
                 // navigating.
                 _durableWifiConnectionService.CancelConnection();
-                _store.Dispatch(new ErrorAlerts.CloseErrorAlert(false));
-                _store.Dispatch(new DeviceConnectionErrorAlert.NavigateToQRCodeScanningPage());
+                _store.Dispatch(new Redux.Actions.ErrorAlerts.CloseErrorAlert(false));
+                _store.Dispatch(new Redux.Actions.DeviceConnectionErrorAlert.NavigateToQRCodeScanningPage());
                 _analyticsService.TrackEvent(AnalyticsConstants.Pairing.DeviceConnectionErrorAlertView, AnalyticsConstants.Pairing.DeviceConnectionErrorAlertScanQRCode);
             });
 
             EnterManuallyCommand = ReactiveCommand.Create(() =>
             {
                 _durableWifiConnectionService.CancelConnection();
-                _store.Dispatch(new ErrorAlerts.CloseErrorAlert(false));
-                _store.Dispatch(new DeviceConnectionErrorAlert.NavigateToEnterQRCodeManuallyPage());
+                _store.Dispatch(new Redux.Actions.ErrorAlerts.CloseErrorAlert(false));
+                _store.Dispatch(new Redux.Actions.DeviceConnectionErrorAlert.NavigateToEnterQRCodeManuallyPage());
                 _analyticsService.TrackEvent(AnalyticsConstants.Pairing.DeviceConnectionErrorAlertView, AnalyticsConstants.Pairing.DeviceConnectionErrorAlertEnterManually);
             });
         }

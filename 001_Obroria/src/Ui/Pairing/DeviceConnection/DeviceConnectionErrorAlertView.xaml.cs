@@ -30,7 +30,7 @@ namespace Obroria.Ui.Pairing.DeviceConnection
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
-            _appStore.Dispatch(new PairingWizard.Previous());
+            _appStore.Dispatch(new Redux.Actions.PairingWizard.Previous());
             return base.OnBackButtonPressed();
         }
 
@@ -38,7 +38,7 @@ namespace Obroria.Ui.Pairing.DeviceConnection
         {
             // Dispatched before the popup closes, so the wizard has stepped back before the close
             // is tracked.
-            _appStore.Dispatch(new PairingWizard.Previous());
+            _appStore.Dispatch(new Redux.Actions.PairingWizard.Previous());
 
             base.ClosePopup(sender, e);
             _analyticsService.TrackEvent(AnalyticsConstants.Pairing.DeviceConnectionErrorAlertView, AnalyticsConstants.Pairing.DeviceConnectionErrorAlertViewClosed);
