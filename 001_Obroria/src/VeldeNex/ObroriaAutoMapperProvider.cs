@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AutoMapper;
+using Obroria.VeldeNex.Utils;
 using Obroria.Persistence.RealmModels;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Content.Models;

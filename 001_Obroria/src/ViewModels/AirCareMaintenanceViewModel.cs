@@ -42,6 +42,8 @@ using ReactiveUI.XamForms;
 using Obroria.Redux.Actions.ProductControl.Consumables;
 using StructuredLogging;
 using Obroria.Redux.Actions.LandingPage;
+using Obroria.Redux.Actions.ProductControlV2.SupportSection;
+using Obroria.Redux.Actions.ProductPage;
 using Xamarin.Essentials;
 
 namespace Obroria.ViewModels

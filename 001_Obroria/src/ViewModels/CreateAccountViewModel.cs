@@ -1,10 +1,12 @@
 using Obroria.VeldeNex;
+using Obroria.VeldeNex.Services;
 using Obroria.RobotCore;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.TermsAndConditions;
 using Obroria.Redux;
 using Obroria.Redux.Actions.Loading;
 using Obroria.Redux.Actions.Users;
+using Obroria.Redux.Effects;
 using Obroria.Utils;
 using ReactiveUI;
 using Splat;

@@ -10,6 +10,7 @@ using Obroria.Redux.Actions.Auth;
 using Obroria.Redux.Actions.ErrorAlerts;
 using Obroria.Redux.Actions.Loading;
 using Obroria.Redux.Actions.TermsAndConditions;
+using Obroria.Redux.Effects;
 using Obroria.RobotCore;
 using Obroria.RobotCore.TermsAndConditions;
 using Obroria.RobotCore.User;

@@ -2,6 +2,7 @@ namespace Obroria.ViewModels
 {
     using AutoMapper;
     using Obroria.VeldeNex;
+    using Obroria.VeldeNex.Presentation;
     using Obroria.Internationalization;
     using Obroria.Redux;
     using Obroria.Redux.Actions.ErrorAlerts;

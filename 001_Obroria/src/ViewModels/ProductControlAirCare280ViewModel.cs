@@ -16,6 +16,8 @@ using System.Reactive.Concurrency;
 using Obroria.Redux.Actions.DismissAlert;
 using Obroria.RobotCore.Devices;
 using Obroria.VeldeNex;
+using Obroria.Redux.Actions.SelectDevice;
+using Obroria.Redux.Actions.FetchConsumableUsage;
 using Obroria.RobotCore.Models;
 using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Devices.Updaters;

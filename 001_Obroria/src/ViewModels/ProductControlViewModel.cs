@@ -34,6 +34,7 @@ using Obroria.Redux.Actions.ProductControlPage;
 using Obroria.Redux.Actions.ConnectedDevices;
 using Obroria.Redux.Actions.Loading;
 using Obroria.Redux.Actions.UserExperienceRequest;
+using Obroria.Redux.Actions.ReplenishableThing;
 using Obroria.Status;
 using Obroria.Ui.ProductControl.Crosswave;
 using Obroria.Ui.ProductControlV2;

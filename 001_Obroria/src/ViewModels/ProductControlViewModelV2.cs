@@ -14,6 +14,7 @@ using Obroria.Internationalization;
 using Obroria.Mqtt;
 using Obroria.Redux;
 using Obroria.Redux.Actions;
+using Obroria.Redux.Actions.CommercialPreferences;
 using Obroria.Redux.Actions.Loading;
 using Obroria.Redux.Actions.ProductControl;
 using Obroria.Redux.Actions.ProductControlPage;

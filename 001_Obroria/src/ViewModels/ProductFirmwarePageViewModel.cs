@@ -14,6 +14,7 @@ using Obroria.IoTClient.WebSockets.OtaEvents;
 using Obroria.OtaEvents;
 using Obroria.Redux.Actions.ConnectedDevices;
 using Obroria.Redux.Actions.Loading;
+using Obroria.Redux.Actions.Wifi;
 using static Obroria.Redux.Projections;
 using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Devices;

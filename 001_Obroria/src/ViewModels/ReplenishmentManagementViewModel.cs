@@ -1,6 +1,7 @@
 using System;
 using System.Reactive;
 using System.Threading.Tasks;
+using Obroria.Redux.Actions.ReplenishmentManagement;
 using Obroria.RobotCore;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Content.Models;

@@ -10,6 +10,7 @@ using Obroria.RobotCore.Api.Cdf;
 using Obroria.Status;
 using Obroria.Utils;
 using ReactiveUI;
+using AppPages = Obroria.Redux.Actions.AppPages;
 
 namespace Obroria.ViewModels
 {

@@ -1,6 +1,10 @@
 
 namespace Obroria.Redux.Actions.Alexa
 {
+    public class BackSelected : ReduxAction
+    {
+    }
+
     public class Connected : ReduxAction
     {
         public Connected(bool presentDrsNext, string thingName, string modelNumber)
@@ -24,6 +28,19 @@ namespace Obroria.Redux.Actions.Alexa
     public class NextSelected : ReduxAction
     {
         public NextSelected(string thingName, string modelNumber)
+        {
+            ThingName = thingName;
+            ModelNumber = modelNumber;
+        }
+
+        public string ThingName { get; }
+
+        public string ModelNumber { get; }
+    }
+
+    public class SkipSelected : ReduxAction
+    {
+        public SkipSelected(string thingName, string modelNumber)
         {
             ThingName = thingName;
             ModelNumber = modelNumber;

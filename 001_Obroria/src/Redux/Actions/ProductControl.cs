@@ -100,6 +100,16 @@ namespace Obroria.Redux.Actions.ProductControl
         public string ThingName { get; }
     }
 
+    public class ShowFilterModal : ReduxAction
+    {
+        public ShowFilterModal(ModelType modelType)
+        {
+            ModelType = modelType;
+        }
+
+        public ModelType ModelType { get; }
+    }
+
     public class ShowResetHealthPage : ReduxAction
     {
     }

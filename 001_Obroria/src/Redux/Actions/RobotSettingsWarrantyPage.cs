@@ -94,6 +94,10 @@ namespace Obroria.Redux.Actions.RobotSettingsWarrantyPage
         public string ThingName { get; }
     }
 
+    public class ShowSuccessModal : ReduxAction
+    {
+    }
+
     public class ShowUnableToRetrieveContentView : ReduxAction
     {
     }

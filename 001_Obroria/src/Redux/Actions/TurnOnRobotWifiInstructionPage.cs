@@ -2,6 +2,10 @@ using Obroria.RobotCore.Content.Models;
 
 namespace Obroria.Redux.Actions.TurnOnRobotWifiInstructionPage
 {
+    public class DismissPairingHelpModal : ReduxAction
+    {
+    }
+
     public class ShowPairingHelpModal : ReduxAction
     {
         public ShowPairingHelpModal(ModelType modelType)

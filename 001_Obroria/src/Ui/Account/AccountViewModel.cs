@@ -16,6 +16,7 @@ using Obroria.Redux.Actions.AccountSettings;
 using Obroria.Utils;
 using Obroria.RobotCore;
 using Obroria.Internationalization;
+using Obroria.Redux.JournalState;
 using Obroria.RobotCore.User;
 using Obroria.Redux.Actions.ErrorAlerts;
 using Obroria.Redux.Actions.AccountSettingsPage;
@@ -24,6 +25,7 @@ using Obroria.Redux.Actions.TermsAndConditions;
 using Obroria.Redux.Actions.Loading;
 using Obroria.Redux.Actions.Auth;
 using Obroria.Status;
+using Obroria.Redux.Actions.AppStart;
 
 namespace Obroria.Ui.Account
 {

@@ -5,6 +5,7 @@ using System.Reactive.Disposables;
 using Obroria.VeldeNex;
 using Obroria.Internationalization;
 using Obroria.Redux.Actions.DashReplenishment;
+using Obroria.Redux.States;
 
 namespace Obroria.Ui.DashReplenishment
 {
