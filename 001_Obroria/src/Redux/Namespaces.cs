@@ -12,10 +12,7 @@ namespace Obroria.Redux.Actions.SelectDevice { }
 namespace Obroria.Redux.Actions.Wifi { }
 namespace Obroria.Redux.Auth { }
 namespace Obroria.Redux.Effects { }
-namespace Obroria.Redux.Initialize { }
 namespace Obroria.Redux.JournalState { }
-namespace Obroria.Redux.ProductControlPage { }
-namespace Obroria.Redux.Provisioning { }
 namespace Obroria.Redux.States { }
 namespace Obroria.VeldeNex.Actions { }
 namespace Obroria.VeldeNex.Middleware { }

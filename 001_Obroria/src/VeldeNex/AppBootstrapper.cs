@@ -35,8 +35,6 @@ using Obroria.RobotCore.DashReplenishment;
 using Obroria.RobotCore.Devices;
 using Obroria.RobotCore.Products;
 using Obroria.Status;
-using Obroria.RobotCore.Status.Connectivity;
-using Obroria.RobotCore.Status.SoftwareFirmware;
 using Obroria.RobotCore.Version;
 using Obroria.Sagas;
 using Obroria.Services;

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.AccountModalPage
 {
     public class CloseModalSelected : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.AccountSettingsPage
 {
     public class AccountInformationSelected : ReduxAction

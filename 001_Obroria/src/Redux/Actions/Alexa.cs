@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.Alexa
 {
     public class BackSelected : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.Auth
 {
     public class AccessTokenRefreshFailed : ReduxAction

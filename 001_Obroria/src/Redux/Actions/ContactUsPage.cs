@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.ContactUsPage
 {
     public class CallUsSelected : ReduxAction

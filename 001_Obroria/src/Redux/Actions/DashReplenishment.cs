@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.DashReplenishment
 {
     public class NextSelected : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.DebugLogUploadedPage
 {
     public class CloseModalSelected : ReduxAction

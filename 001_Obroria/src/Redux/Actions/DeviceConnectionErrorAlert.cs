@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.DeviceConnectionErrorAlert
 {
     public class NavigateToEnterQRCodeManuallyPage : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.DismissAlert
 {
     public class DirtbinStatus : ReduxAction

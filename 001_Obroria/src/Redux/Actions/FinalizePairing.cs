@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.FinalizePairing
 {
     public class CancelFinalizing : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.FindProductDetailsPage
 {
     public class OkFoundItSelected : ReduxAction

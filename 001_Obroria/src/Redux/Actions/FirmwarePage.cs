@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.FirmwarePage
 {
     public class UpdateFirmwareComplete : Firmware.UpdateFirmwareComplete

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.FirmwareUpdateNeededPage
 {
     public class FirmwareUpdateCanceled : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.HomeWifiConnection
 {
     public class NetworkSelected : ReduxAction

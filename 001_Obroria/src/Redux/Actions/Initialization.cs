@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.Initialization
 {
     public class InitializationAuthenticationRequired : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.LandingPage
 {
     public class AllVideosSelected : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.Loading
 {
     public class LoadingComplete : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.ManageDashReplenishment
 {
     public class Deregistered : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.ManageDurablePage
 {
     public class ChangeWiFiSuccess : ReduxAction

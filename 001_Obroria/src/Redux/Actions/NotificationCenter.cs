@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.NotificationCenter
 {
     public class CloseErrorPopup : ReduxAction

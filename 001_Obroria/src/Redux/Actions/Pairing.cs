@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.Pairing
 {
     public class CloseWhitelistErrorModal : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.PairingWizard
 {
     public class Next : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.ProductControlPage
 {
     public class ManageDurableSelected : ReduxAction

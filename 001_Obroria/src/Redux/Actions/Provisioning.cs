@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.Provisioning
 {
     public class NameRobotRequested : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.RegisterProductPage
 {
     public class AddAnotherProductSelected : ReduxAction

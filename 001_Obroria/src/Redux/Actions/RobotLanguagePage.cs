@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.RobotLanguagePage
 {
     public class LanguageUpdateStarted : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.ScanQRCodePage
 {
     public class CameraPermissionModal : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.SetUpProductPage
 {
     public class GetProductDetails : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.SignInModalPage
 {
     public class ObroriaLoginSelected : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.SkipSetupPage
 {
     public class ConnectAProductSelected : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.SupportProductSelectedPage
 {
     public class ContactUsSelected : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.Things
 {
     public class UpdateFirmwareCanceled : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.UploadDebugLogPage
 {
     public class DebugLogUploaded : ReduxAction

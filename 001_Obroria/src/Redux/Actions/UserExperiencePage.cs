@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.UserExperiencePage
 {
     public class CloseUserExperienceRequestModalFeedbackSubmitted : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.UserExperienceRequest
 {
     public class CloseModalSelected : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.Users
 {
     public class ChangePassword : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.WelcomePage
 {
     public class Auth0SignInSelected : ReduxAction

@@ -1,4 +1,3 @@
-
 namespace Obroria.Redux.Actions.ProductControl.Consumables
 {
     public class CloseConsumableInformationModal : ReduxAction
