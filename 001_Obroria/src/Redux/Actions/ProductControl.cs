@@ -100,6 +100,16 @@ namespace Obroria.Redux.Actions.ProductControl
         public string ThingName { get; }
     }
 
+    public class ShowFilterModal : ReduxAction
+    {
+        public ShowFilterModal(ModelType modelType)
+        {
+            ModelType = modelType;
+        }
+
+        public ModelType ModelType { get; }
+    }
+
     public class ShowResetHealthPage : ReduxAction
     {
     }
@@ -110,13 +120,13 @@ namespace Obroria.Redux.Actions.ProductControl
 
     public class UpdateDeviceSchedule : ReduxAction
     {
-        public UpdateDeviceSchedule(UpdateDeviceSchedule.ScheduleUpdate scheduleUpdate, string thingName)
+        public UpdateDeviceSchedule(ScheduleUpdate update, string thingName)
         {
-            ScheduleUpdate = scheduleUpdate;
+            Update = update;
             ThingName = thingName;
         }
 
-        public UpdateDeviceSchedule.ScheduleUpdate ScheduleUpdate { get; }
+        public ScheduleUpdate Update { get; }
 
         public string ThingName { get; }
 

@@ -1,4 +1,5 @@
 using Obroria.RobotCore.Api.Client.Models;
+using Obroria.RobotCore.Pairing;
 using System.Collections.Generic;
 
 namespace Obroria.Redux.Actions.StateHolderTesting
@@ -11,10 +12,6 @@ namespace Obroria.Redux.Actions.StateHolderTesting
         }
 
         public FirmwareObject CurrentFirmwareObject { get; }
-    }
-
-    public class HideUnableToRetrieveContentView : ReduxAction
-    {
     }
 
     public class ProductCleanHistoryReceived : ReduxAction
@@ -41,28 +38,14 @@ namespace Obroria.Redux.Actions.StateHolderTesting
     {
     }
 
-    public class ProductRegistrationInfoRetrieved : ReduxAction
-    {
-        public ProductRegistrationInfoRetrieved(ProductRegistrationInfo productRegistrationInfo)
-        {
-            ProductRegistrationInfo = productRegistrationInfo;
-        }
-
-        public ProductRegistrationInfo ProductRegistrationInfo { get; }
-    }
-
     public class QRCodeScanned : ReduxAction
     {
-        public QRCodeScanned(DurableInfo durableInfo)
+        public QRCodeScanned(DurableWifiConnectionInfo durableInfo)
         {
             DurableInfo = durableInfo;
         }
 
-        public DurableInfo DurableInfo { get; }
-    }
-
-    public class ShowUnableToRetrieveContentView : ReduxAction
-    {
+        public DurableWifiConnectionInfo DurableInfo { get; }
     }
 
     public class ValueChanged : ReduxAction
