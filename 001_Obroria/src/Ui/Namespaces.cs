@@ -30,14 +30,11 @@ namespace Obroria.Ui.ProductControlV2.Mapping { }
 namespace Obroria.Ui.Provisioning.QRCodeEntry { }
 namespace Obroria.Ui.ReactiveObjects { }
 namespace Obroria.Ui.Regional { }
-namespace Obroria.Ui.Robot { }
 namespace Obroria.Ui.Services { }
 namespace Obroria.Ui.Services.Alerts { }
 namespace Obroria.Ui.StylingModels { }
 namespace Obroria.Ui.StylingModels.Views { }
 namespace Obroria.Ui.SupportAndLegal { }
 namespace Obroria.Ui.TermsAndConditions { }
-namespace Obroria.Ui.Utils { }
-namespace Obroria.Ui.View { }
 namespace Obroria.ViewModels.Enums { }
-namespace Obroria.ViewModels.Ui { }
+namespace FirmwareUi { }

@@ -19,6 +19,11 @@ namespace Obroria.Ui
             action(_subscriptionDisposable);
         }
 
+        /// <summary>
+        /// The view's main action button, for views that have one.
+        /// </summary>
+        protected virtual Xamarin.Forms.Button OnButton => null;
+
         public void CleanUp()
         {
             // After this, anything added through AutoDispose is disposed right away.

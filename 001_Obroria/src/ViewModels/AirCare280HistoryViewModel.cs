@@ -25,7 +25,6 @@ using Obroria.Redux.Actions.Loading;
 using Obroria.Ui.ProductControlV2;
 using Obroria.RobotCore.SharedMqtt;
 using Obroria.Ui.Landing;
-using Obroria.Ui.Utils;
 using Obroria.Utils;
 
 namespace Obroria.ViewModels

@@ -34,7 +34,6 @@ using Obroria.Ui.ProductControlV2;
 using Obroria.Ui.Support;
 using Obroria.Ui.Models;
 using Obroria.Utils;
-using Obroria.ViewModels.Ui;
 using ReactiveUI;
 using Xamarin.Forms;
 using Obroria.RobotCore.Api.Client.Models;

@@ -26,7 +26,6 @@ using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Devices;
 using Obroria.RobotCore.Models;
 using Obroria.Ui.ProductControl.Robot;
-using Obroria.Ui.Robot;
 using Obroria.Utils;
 using Obroria.Utils.Helpers;
 using ReactiveUI;

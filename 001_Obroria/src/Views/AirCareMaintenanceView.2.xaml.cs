@@ -10,6 +10,27 @@ namespace Obroria.Views
 {
     public partial class AirCareMaintenanceView : ObroriaContentView<AirCareMaintenanceViewModel>
     {
+        RelativeLayout AirCareMaintenanceIdentifier;
+        Image MaintenanceImage;
+        StackLayout ReplenishmentContainer;
+        ReplenishmentCollapsable ReplenishmentEnrollCollapsable;
+        Frame AutoReplenishmentManageButton;
+        TapGestureRecognizer ARManageTapGestureRecognizer;
+        TintableImage ARManageArrowIcon;
+        GridViewList ConsumablesContainer;
+        StackLayout DashReplenishmentLayout;
+        StackLayout SetUpDashReplenishmentLayout;
+        AdaptiveButton SetUpDashReplenishmentButton;
+        StackLayout ManageDashReplenishmentLayout;
+        Label DashReplenishmentStatus;
+        Frame ManageDashReplenishmentFrame;
+        TapGestureRecognizer ManageDashReplenishmentRecognizer;
+        StackLayout SupportVideosContentContainer;
+        HorizontalScrollView VideosScroll;
+        StackLayout UserGuidesContentContainer;
+        GridViewList UserGuidesList;
+        Grid LoadingSpinner;
+
         /// <summary>
         /// Builds the layout in code; the spinner grid is added to the RelativeLayout after the
         /// scroll view, so it draws on top and covers the page.

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obroria.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductControlMaintenanceView : ObroriaContentView<ProductControlMaintenanceViewModel>
     {
         /// <summary>

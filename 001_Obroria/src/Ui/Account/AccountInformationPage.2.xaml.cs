@@ -1,5 +1,4 @@
 using System;
-using Obroria.Ui.View;
 using Obroria.ViewModel;
 using ReactiveUI;
 using Xamarin.Forms;

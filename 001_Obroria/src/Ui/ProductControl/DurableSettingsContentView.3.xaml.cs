@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Obroria.Ui.ProductControl
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DurableSettingsContentView : ObroriaContentView<DurableSettingsContentViewModel>
 	{
 		/// <summary>

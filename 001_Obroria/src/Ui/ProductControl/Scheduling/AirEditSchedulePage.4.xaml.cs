@@ -5,9 +5,29 @@ using Xamarin.Forms.Xaml;
 
 namespace Obroria.Ui.ProductControl.Scheduling
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AirEditSchedulePage : ObroriaContentPage<AirEditSchedulePageViewModel>
     {
+        Label NameRequiredLabel;
+        Label DayRequiredLabel;
+        ToggleButton SundayButton, MondayButton, TuesdayButton, WednesdayButton, ThursdayButton, FridayButton, SaturdayButton;
+        Button BackButton;
+        AdaptiveLabel PageTitleLabel;
+        AdaptiveButton DeleteScheduleButton;
+        AdaptiveStackLayout NavBarLayout;
+        RoundedEntry NameEntry;
+        Grid WeekdayGrid;
+        ObroriaTimePicker TimePicker;
+        CustomSwitch PowerSwitch;
+        TapGestureRecognizer EditFanSpeedGestureRecognizer;
+        Label FanSpeedLabel;
+        Label LightingLabel;
+        StackLayout OffBlockToHide;
+        Label ScheduleDescriptionText;
+        AdaptiveButton SaveButton;
+        MainStackLayout MainContainer;
+        StackLayout LoadingSpinner;
+        GradientContentView Background;
+
         private void InitializeComponent()
         {
             SetValue(ObroriaNavigationPage.TextColorProperty, Color.White);

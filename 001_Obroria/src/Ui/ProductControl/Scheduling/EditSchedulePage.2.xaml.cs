@@ -16,6 +16,9 @@ namespace Obroria.Ui.ProductControl.Scheduling
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class EditSchedulePage : ObroriaContentPage<EditSchedulePageViewModel>
 	{
+		private const uint OPTIONS_UPDATE_ANIMATION_DURATION = 300;
+		private readonly IAnalyticsService _analyticsService;
+
 		public EditSchedulePage(EditSchedulePageViewModel viewModel, IAnalyticsService analyticsService)
 		{
 			InitializeComponent();

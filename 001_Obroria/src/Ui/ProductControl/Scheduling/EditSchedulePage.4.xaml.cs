@@ -12,6 +12,38 @@ namespace Obroria.Ui.ProductControl.Scheduling {
 	/// </summary>
 	public partial class EditSchedulePage : ObroriaContentPage<EditSchedulePageViewModel> {
 		
+		Obroria.Controls.GradientContentView Background;
+		Obroria.Controls.MainStackLayout MainContainer;
+		Obroria.Controls.AdaptiveStackLayout NavBarLayout;
+		Button BackButton;
+		Obroria.Controls.AdaptiveLabel PageTitleLabel;
+		Obroria.Controls.AdaptiveButton DeleteScheduleButton;
+		Label NameRequiredLabel;
+		Obroria.Controls.RoundedEntry NameEntry;
+		Label DayRequiredLabel;
+		Grid WeekdayGrid;
+		Obroria.Controls.ToggleButton SundayButton;
+		Obroria.Controls.ToggleButton MondayButton;
+		Obroria.Controls.ToggleButton TuesdayButton;
+		Obroria.Controls.ToggleButton WednesdayButton;
+		Obroria.Controls.ToggleButton ThursdayButton;
+		Obroria.Controls.ToggleButton FridayButton;
+		Obroria.Controls.ToggleButton SaturdayButton;
+		Obroria.Controls.ObroriaTimePicker TimePicker;
+		StackLayout CleanModeContainer;
+		Obroria.Controls.RadioGroupToggleButtons DurableCleaningModeContainer;
+		StackLayout ScheduleArea;
+		Label ZonesUndefinedText;
+		StackLayout MappingZoneContainer;
+		Label ScheduleWholeMapModeText;
+		Button WholeMapButton;
+		Label ScheduleAreaModeText;
+		Button AreaModeButton;
+		Label WetDryModeDisclaimerText;
+		BoxView WetDryModeDisclaimerTextBoxView;
+		Obroria.Controls.AdaptiveButton SaveButton;
+		StackLayout LoadingSpinner;
+
 		/// <summary>
 		/// Builds the page tree in code; controls are created and registered by name before layout
 		/// so lookups by name resolve to these instances.
