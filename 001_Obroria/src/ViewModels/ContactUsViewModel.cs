@@ -6,7 +6,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Obroria.Internationalization;
 using Obroria.Redux.Actions.ContactUsPage;
-using Obroria.Redux.Projections;
+using static Obroria.Redux.Projections;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Internationalization;
 using Obroria.RobotCore.Support;

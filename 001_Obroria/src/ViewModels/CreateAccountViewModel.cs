@@ -1,5 +1,4 @@
 using Obroria.VeldeNex;
-using Obroria.VeldeNex.Services;
 using Obroria.RobotCore;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.TermsAndConditions;

@@ -2,7 +2,6 @@ namespace Obroria.ViewModels
 {
     using AutoMapper;
     using Obroria.VeldeNex;
-    using Obroria.VeldeNex.Presentation;
     using Obroria.Internationalization;
     using Obroria.Redux;
     using Obroria.Redux.Actions.ErrorAlerts;

@@ -9,7 +9,6 @@ using Obroria.Internationalization;
 
 using System.Linq.Expressions;
 using Obroria.Redux.Actions;
-using Obroria.ReactiveUI;
 using Obroria.Redux;
 using Obroria.Redux.Actions.ManageDurablePage;
 using Obroria.Redux.Actions.RobotSettingsWarrantyPage;

@@ -11,7 +11,7 @@ using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Devices;
 using Obroria.Utils;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 
 namespace Obroria.ViewModels
 {
@@ -19,13 +19,13 @@ namespace Obroria.ViewModels
     /// Offline screen. Retry counts the attempt on the MQTT service, then resyncs things, and the
     /// bool result is the sync outcome.
     /// </summary>
-    public class OfflineViewModel : ReactiveObject, IContainerInitializable<ModelType>
+    public partial class OfflineViewModel : ReactiveObject, IContainerInitializable<ModelType>
     {
         public ReactiveCommand<Unit, Unit> ContactUsCommand;
         public ReactiveCommand<Unit,bool> RetryCommand;
 
         readonly IStringNameForModelType _stringNameForModelType;
-        [Reactive] public string ErrorTitle { get; set; }
+        [Reactive] string _errorTitle;
 
         public IObservable<bool> MainLoadingSpinnerIsNotVisibleObservable { get; }
         public IObservable<bool> IsErrorMessageVisibleObservable { get; }

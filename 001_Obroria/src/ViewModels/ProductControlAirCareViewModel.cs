@@ -6,7 +6,6 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Obroria.VeldeNex;
-using Obroria.VeldeNex.Actions;
 using Obroria.Internationalization;
 using Obroria.RobotCore.Api;
 using Obroria.RobotCore.Content;

@@ -11,21 +11,21 @@ using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Devices;
 using Obroria.Utils;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 
 namespace Obroria.ViewModels
 {
     /// <summary>
     /// Offline screen variant. Retry forces a fresh MQTT connection before resyncing things.
     /// </summary>
-    public class ProductControlOfflineViewModel : ReactiveObject, IContainerInitializable<ModelType>
+    public partial class ProductControlOfflineViewModel : ReactiveObject, IContainerInitializable<ModelType>
     {
         public ReactiveCommand<Unit, Unit> ContactUsCommand;
         public ReactiveCommand<Unit, bool> RetryCommand;
 
         public IObservable<bool> IsLoadingVisibleObservable { get; }
         readonly IStringNameForModelType _stringNameForModelType;
-        [Reactive] public string ErrorTitle { get; set; }
+        [Reactive] string _errorTitle;
 
         public ProductControlOfflineViewModel(IAppStore store, IStringNameForModelType stringNameForModelType, IThingsService thingsService, IMqttService mqttService)
         {

@@ -8,7 +8,6 @@ using System.Reactive.Linq;
 using AutoMapper;
 using Obroria.ApplicationIntents;
 using Obroria.VeldeNex;
-using Obroria.VeldeNex.Middleware;
 using Obroria.Internationalization;
 using Obroria.Migrations;
 using Obroria.ModelExtensions;

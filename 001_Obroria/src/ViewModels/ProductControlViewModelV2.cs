@@ -31,7 +31,6 @@ using Obroria.Utils;
 using ReactiveUI;
 using StructuredLogging;
 using Xamarin.Forms;
-using static Obroria.Utils.Extensions;
 
 namespace Obroria.ViewModels
 {

@@ -7,7 +7,6 @@ using Obroria.Internationalization;
 using Obroria.RobotCore.Api.Client;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Models;
-using Obroria.StructuredLogging;
 using Obroria.Ui;
 using Obroria.ViewModels;
 using ReactiveUI;

@@ -1,5 +1,4 @@
 using System;
-using Obroria.ViewModel;
 using ReactiveUI;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -29,6 +29,8 @@ using Xamarin.Essentials;
 
 namespace Obroria.Ui.Provisioning
 {
+    using Status = Obroria.RobotCore.Pairing.Status;
+
     public class PairingCarouselPageViewModel : ReactiveObject
     {
         readonly IDurableWifiConnectionService _durableWifiConnectionService;

@@ -3,7 +3,6 @@ using ReactiveUI;
 using Obroria.Internationalization;
 using Obroria.RobotCore;
 using Xamarin.Forms;
-using static Obroria.Internationalization.LocalizationHelpers;
 using Xamarin.Forms.Xaml;
 using Obroria.Controls;
 

@@ -21,7 +21,6 @@ using System.Reactive.Subjects;
 using Obroria.Redux.Actions;
 using Obroria.Redux;
 using Obroria.RobotCore.Content.Models;
-using Resx = Obroria.Resources.Resources.Resources;
 using System.Runtime.CompilerServices;
 using DynamicData.Binding;
 
