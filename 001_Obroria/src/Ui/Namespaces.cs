@@ -26,9 +26,7 @@ namespace Obroria.Ui.ProductControl.FilterInfoModal { }
 namespace Obroria.Ui.ProductControl.HybridPowerMode { }
 namespace Obroria.Ui.ProductControl.Scheduling.FanSpeed { }
 namespace Obroria.Ui.ProductControl.Scheduling.Lighting { }
-namespace Obroria.Ui.ProductControlV2.Mapping { }
 namespace Obroria.Ui.Provisioning.QRCodeEntry { }
-namespace Obroria.Ui.ReactiveObjects { }
 namespace Obroria.Ui.Regional { }
 namespace Obroria.Ui.Services { }
 namespace Obroria.Ui.Services.Alerts { }
