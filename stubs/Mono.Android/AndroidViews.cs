@@ -2,6 +2,7 @@
 // their properties. The host shows no screen, so nothing measures or draws them; events fire when code raises them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -34,6 +35,16 @@ namespace Android.Views
         public void GetMetrics(Android.Util.DisplayMetrics outMetrics) => outMetrics.SetTo(Android.Util.DisplayMetrics.Default());
     }
 
+    public class Window : Java.Lang.Object
+    {
+        public WindowManagerFlags Flags { get; private set; }
+        public View DecorView { get; } = new View(null);
+        public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
+        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
+        public void SetStatusBarColor(Color color) { }
+        public void SetNavigationBarColor(Color color) { }
+    }
+
     public class MotionEvent : Java.Lang.Object
     {
         public MotionEventActions Action { get; set; }
@@ -57,6 +68,7 @@ namespace Android.Views
         public View(Context context) { Context = context; }
 
         public Context Context { get; }
+        public Android.Content.Res.Resources Resources => Context?.Resources;
         public int Id { get; set; }
         public int Width => Right - Left;
         public int Height => Bottom - Top;
@@ -96,7 +108,8 @@ namespace Android.Views
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
         public void SetBackgroundResource(int resid) => Background = Context?.Resources?.GetDrawable(resid);
         public void ClearFocus() => FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
-        public T FindViewById<T>(int id) where T : View => Id == id ? this as T : null;
+        public View FindViewById(int id) => Id == id ? this : (this as ViewGroup)?.FindChild(id);
+        public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
         public void SetWillNotDraw(bool willNotDraw) { }
         public void Invalidate() { }
         public void RequestLayout() { }
@@ -136,6 +149,7 @@ namespace Android.Views
         readonly List<View> children = new List<View>();
         public ViewGroup(Context context) : base(context) { }
 
+        internal View FindChild(int id) => children.Select(c => c.FindViewById(id)).FirstOrDefault(v => v != null);
         public int ChildCount => children.Count;
         public View GetChildAt(int index) => index < children.Count ? children[index] : null;
         public virtual void AddView(View child) { children.Add(child); child.Parent = this; }

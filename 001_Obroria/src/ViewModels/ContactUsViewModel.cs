@@ -8,6 +8,7 @@ using Obroria.Internationalization;
 using Obroria.Redux.Actions.ContactUsPage;
 using Obroria.Redux;
 using Obroria.VeldeNex;
+using static Obroria.Redux.Projections;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Internationalization;
 using Obroria.RobotCore.Support;

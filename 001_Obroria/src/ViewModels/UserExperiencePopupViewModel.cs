@@ -8,6 +8,7 @@ using Obroria.RobotCore;
 using ReactiveUI;
 using Xamarin.Forms;
 using Obroria.Redux;
+using static Obroria.Redux.Projections;
 using System.Reactive.Linq;
 using Obroria.Utils;
 using Obroria.RobotCore.User;
