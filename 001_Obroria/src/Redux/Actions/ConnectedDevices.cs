@@ -1,5 +1,6 @@
 using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Models;
+using Obroria.RobotCore.Models.Things;
 
 namespace Obroria.Redux.Actions.ConnectedDevices
 {

@@ -2,6 +2,7 @@ using Obroria.RobotCore.Api.Client;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Pairing;
+using Obroria.Ui.Pairing.DeviceConnection;
 using System.Threading;
 
 namespace Obroria.Redux.Actions.Firmware

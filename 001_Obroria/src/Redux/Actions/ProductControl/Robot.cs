@@ -1,5 +1,5 @@
 using Obroria.RobotCore.Content.Models;
-using Obroria.RobotCore.Models;
+using Obroria.RobotCore.Models.Things;
 
 namespace Obroria.Redux.Actions.ProductControl.Robot
 {
