@@ -1,4 +1,6 @@
+using Obroria.RobotCore.Models;
 using System;
+using System.Collections.Generic;
 
 namespace Obroria.Redux.Initialize
 {
@@ -8,12 +10,12 @@ namespace Obroria.Redux.Initialize
 
     public class AddObroriaSyncDevices : ReduxAction
     {
-        public AddObroriaSyncDevices(object things)
+        public AddObroriaSyncDevices(IReadOnlyList<ConnectedDevice> things)
         {
             Things = things;
         }
 
-        public object Things { get; }
+        public IReadOnlyList<ConnectedDevice> Things { get; }
     }
 
     public class GettingObroriaSyncDevicesFinished : ReduxAction
