@@ -17,8 +17,6 @@ namespace Obroria.VeldeNex
 
         State State { get; }
 
-        IObservable<State> Observable { get; }
-
         Task WaitForState(Func<State, bool> predicate, int timeoutMilliseconds);
     }
 }

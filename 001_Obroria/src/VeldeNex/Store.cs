@@ -44,11 +44,6 @@ namespace Obroria.VeldeNex
             }
         }
 
-        /// <summary>
-        /// Every state after each reduced action, starting with the current one.
-        /// </summary>
-        public IObservable<TState> Observable => _states.AsObservable();
-
         public void Dispatch(TAction action)
         {
             lock (_gate)
@@ -110,7 +105,7 @@ namespace Obroria.VeldeNex
                 .Where(predicate)
                 .Take(1)
                 .Timeout(TimeSpan.FromMilliseconds(timeoutMilliseconds))
-                .Catch<TState, TimeoutException>(_ => System.Reactive.Linq.Observable.Empty<TState>())
+                .Catch<TState, TimeoutException>(_ => Observable.Empty<TState>())
                 .DefaultIfEmpty()
                 .ToTask();
         }
