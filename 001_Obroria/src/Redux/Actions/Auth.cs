@@ -6,13 +6,13 @@ namespace Obroria.Redux.Actions.Auth
 
     public class CreatedAccount : ReduxAction
     {
-        public CreatedAccount(bool isNewAccount = false, string firstName = null)
+        public CreatedAccount(bool hasAcceptedTerms = false, string firstName = null)
         {
-            IsNewAccount = isNewAccount;
+            HasAcceptedTerms = hasAcceptedTerms;
             FirstName = firstName;
         }
 
-        public bool IsNewAccount { get; }
+        public bool HasAcceptedTerms { get; }
 
         public string FirstName { get; }
     }

@@ -84,12 +84,12 @@ namespace Obroria.Redux.Actions.Firmware
 
     public class UpdateFirmwareFailed : ReduxAction
     {
-        public UpdateFirmwareFailed(bool isRetry)
+        public UpdateFirmwareFailed(bool acknowledged)
         {
-            IsRetry = isRetry;
+            Acknowledged = acknowledged;
         }
 
-        public bool IsRetry { get; }
+        public bool Acknowledged { get; }
     }
 
     public class UpdateFirmwareRequest : ReduxAction
