@@ -24,10 +24,6 @@ namespace Obroria.Redux.ProductControlPage
     {
     }
 
-    public class DashReplenishmentConnectedSuccess : ReduxAction
-    {
-    }
-
     public class ToggleDashReplenishment : ReduxAction
     {
     }

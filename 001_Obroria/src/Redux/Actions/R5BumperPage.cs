@@ -7,6 +7,10 @@ namespace Obroria.Redux.Actions.R5BumperPage
         public bool Handled { get; set; }
     }
 
+    public class DashReplenishmentConnectedSuccess : ReduxAction
+    {
+    }
+
     public class ShowPlugR5Page : ReduxAction
     {
     }
