@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Obroria.Ui.Pairing;
+using Obroria.RobotCore.Wizard;
 
 namespace Obroria.RobotCore.Pairing
 {
