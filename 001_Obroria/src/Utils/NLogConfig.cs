@@ -14,6 +14,11 @@ namespace Obroria.Utils
     {
         public const string FileTargetName = "file";
 
+        /// <summary>
+        /// Older log files move here, beside the current one.
+        /// </summary>
+        public const string ArchiveFolderName = "Archived";
+
         public static void InitializeLocalLogging(IAppConfiguration appConfiguration)
         {
             var minLevel = LogLevel.Debug;
@@ -34,6 +39,7 @@ namespace Obroria.Utils
             var fileTarget = new FileTarget(FileTargetName)
             {
                 FileName = Path.Combine(logFolder, "app.log"),
+                ArchiveFileName = Path.Combine(logFolder, ArchiveFolderName, "app.{#}.log"),
                 ArchiveAboveSize = 1024 * 1024,
                 MaxArchiveFiles = 2,
                 Layout = "${longdate}|${level:uppercase=true}|${message}${onexception:${newline}${exception:format=tostring}}"
