@@ -13,6 +13,7 @@ using Obroria.Notifications;
 using Obroria.RobotCore.Devices;
 using Obroria.RobotCore.Products;
 using Obroria.RobotCore.User;
+using Obroria.Status;
 
 namespace Obroria.RobotCore.Auth
 {

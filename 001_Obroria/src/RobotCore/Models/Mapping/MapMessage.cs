@@ -22,7 +22,7 @@ namespace Obroria.RobotCore.Models.Mapping
 	{
 		public MapObroriaHeader ObroriaHeader { get; set; }
 		
-		public WeldeRia.RosClient.Common.MessageTypes.Std.Header RosHeader { get; set; }
+		public Header RosHeader { get; set; }
 
 		public List<sbyte> Map { get; set; }
 		public int Height { get; set; }
@@ -38,7 +38,7 @@ namespace Obroria.RobotCore.Models.Mapping
 	{
 		public MapObroriaHeader ObroriaHeader { get; set; }
 		
-		public WeldeRia.RosClient.Common.MessageTypes.Std.Header RosHeader { get; set; }
+		public Header RosHeader { get; set; }
 
 		public double X { get; set; }
 		public double Y { get; set; }
@@ -48,8 +48,8 @@ namespace Obroria.RobotCore.Models.Mapping
 	{
 		public MapObroriaHeader ObroriaHeader { get; set; }
 		
-		public WeldeRia.RosClient.Common.MessageTypes.Std.Header RosHeader { get; set; }
+		public Header RosHeader { get; set; }
 
-		public List<WeldeRia.RosClient.Common.MessageTypes.GeometryMsgs.Pose> Poses { get; set; }
+		public List<Pose> Poses { get; set; }
 	}
 }
