@@ -4,12 +4,22 @@ using Xamarin.Forms.Xaml;
 
 namespace Obroria.Ui.ProductControlV2.Products.Mapping
 {
-    [XamlFilePath("Ui/ProductControlV2/Products/Mapping/MappingHistoryView.xaml")]
     public partial class MappingHistoryView : ObroriaContentView<MappingHistoryViewModel>, IProductControllerPage
     {
+        private readonly MappingHistoryViewModel _instance;
+
         public MappingHistoryView()
         {
             InitializeComponent();
+            var app = (App)Application.Current;
+            ViewModel = app.GetRegisteredInstance<MappingHistoryViewModel>();
+            _instance = ViewModel;
+
+            // The page joins the product controller like the other history pages, whose
+            // disposable carries its bindings.
+            var controller = app.GetRegisteredInstance<IProductController>();
+            controller.RegisterPage(this);
+            BindData(controller.Disposable);
         }
     }
 }
