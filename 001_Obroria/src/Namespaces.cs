@@ -133,3 +133,9 @@ namespace Obroria.Utils.Helpers { }
 namespace Obroria.Utils.Mapping { }
 namespace Obroria.Validators { }
 namespace StructuredLogging.User { }
+namespace Obroria.RobotCore.Status.Connectivity { }
+namespace Obroria.RobotCore.Status.SoftwareFirmware { }
+namespace Obroria.Service.Configuration { }
+namespace Obroria.Service.Configuration.Data { }
+namespace Obroria.Service.Mqtt { }
+namespace Obroria.Mqtt.Managers { }

@@ -3,6 +3,7 @@ using System.Reactive;
 using System.Reactive.Linq;
 using Obroria.Internationalization;
 using Obroria.Redux;
+using Obroria.VeldeNex;
 using Obroria.Redux.Actions.ErrorAlerts;
 using Obroria.Redux.Actions.Loading;
 using Obroria.Redux.Actions.ManageDurablePage;

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using Obroria.Models;
-using Obroria.RobotCore.Models.Things;
 
-namespace Obroria.RobotCore.Devices
+namespace Obroria.RobotCore.Models.Things
 {
     /// <summary>
     /// The use of each of a product's consumables.
