@@ -15,6 +15,47 @@ namespace Obroria.Views
 {
     public partial class ProductControlHistoryView : ObroriaContentView<ProductControlHistoryViewModel>
     {
+        TapGestureRecognizer WeekTapped;
+        Label WeekButton;
+        TapGestureRecognizer MonthTapped;
+        Label MonthButton;
+        TapGestureRecognizer YearTapped;
+        Label YearButton;
+        Label CurrentDateRangeLabel;
+        Label PrimaryYAxisLabel;
+        Ui.History.HistoryNoDataView HistoryNoDataView;
+        CategoryAxis ChartXAxis;
+        NumericalAxis ChartYAxis;
+        StackingColumnSeries ProductHistoryColumnSeries;
+        StackingColumnSeries ProductHistoryBackgroundColumnSeries;
+        SfChart HistoryChart;
+        StackLayout HistoryChartContainer;
+        Label HistoryChartFailedToLoadLabel;
+        Image ColumnOneIcon;
+        Label ColumnOneValue;
+        Label ColumnOneDescription;
+        Image ColumnTwoIcon;
+        Label ColumnTwoValue;
+        Label ColumnTwoDescription;
+        Image ColumnThreeIcon;
+        Label ColumnThreeValue;
+        Label ColumnThreeDescription;
+        GridViewList MonthsGridListView;
+        Label LifeTimeHistoryDuration;
+        Label LifeTimeHistoryDistance;
+        Label LifeTimeHistoryCleans;
+        Button backDate;
+        Button nextDate;
+        ScrollView historyScroller;
+
+        public static readonly BindableProperty ViewAppearingProperty = BindableProperty.Create(nameof(ViewAppearing), typeof(bool), typeof(ProductControlHistoryView), false, BindingMode.TwoWay);
+
+        public bool ViewAppearing
+        {
+            get => (bool)GetValue(ViewAppearingProperty);
+            set => SetValue(ViewAppearingProperty, value);
+        }
+
         private void InitializeComponent()
         {
             WeekTapped = new TapGestureRecognizer { NumberOfTapsRequired = 1 };

@@ -15,6 +15,8 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
 {
     public partial class MappingEditPage : ObroriaContentPage<MappingEditPageViewModel>
     {
+
+
         /// <summary>
         /// Starts true, so the dock overlap repositioning handler is used unless it is turned off.
         /// </summary>
