@@ -26,7 +26,7 @@ namespace Obroria.Controls
             HasShadow = false;
 
             var image = new Image { WidthRequest = 50, Aspect = Aspect.AspectFit, Margin = new Thickness(0, 0, 10, 0) };
-            image.SetBinding(Image.SourceProperty, new Binding(nameof(Image), source: this));
+            image.SetBinding(Xamarin.Forms.Image.SourceProperty, new Binding(nameof(Image), source: this));
             var name = new Label { AutomationId = "DurableName", LineBreakMode = LineBreakMode.TailTruncation, Style = Find("Text_Subhead") };
             name.SetBinding(Label.TextProperty, new Binding(nameof(AirPurifierFriendlyName), source: this));
             var update = new Label { Text = TranslateExtension.StringProviderService?.GetString("firmware_update_available_status_label"), Style = Find("Menu_Update_Firmware") };

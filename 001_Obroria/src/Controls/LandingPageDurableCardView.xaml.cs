@@ -202,7 +202,7 @@ namespace Obroria.Controls
 
         private void SetBatteryIcon()
         {
-            BatteryIcon.Source = ConnectedDevice.GetBatteryStateImage(ChargingStatus, BatteryStatus, highResImage: true);
+            BatteryIcon.Source = ConnectedDevice.GetBatteryStateImage(ChargingStatus, BatteryStatus, useWhiteIcons: true);
             BatteryIcon.IsVisible = true;
         }
 

@@ -206,8 +206,8 @@ namespace Obroria.Controls
 
         private void MoveDrawerToClose()
         {
-            ClearButton.TranslateTo(translationX: 0, translationY: 0, length: 100, easing: Easing.CubicIn);
-            MessageContainer.TranslateTo(translationX: 0, translationY: 0, length: 100, easing: Easing.CubicIn);
+            ClearButton.TranslateTo(x: 0, y: 0, length: 100, easing: Easing.CubicIn);
+            MessageContainer.TranslateTo(x: 0, y: 0, length: 100, easing: Easing.CubicIn);
 
             // The flag changes at once. TranslateTo is not awaited, so the flag does not wait for
             // the 100 ms slide to finish.
@@ -218,8 +218,8 @@ namespace Obroria.Controls
         {
             var buttonWidth = ClearButton.Width;
 
-            ClearButton.TranslateTo(translationX: -buttonWidth, translationY: 0, length: 100, easing: Easing.CubicIn);
-            MessageContainer.TranslateTo(translationX: -buttonWidth, translationY: 0, length: 100, easing: Easing.CubicIn);
+            ClearButton.TranslateTo(x: -buttonWidth, y: 0, length: 100, easing: Easing.CubicIn);
+            MessageContainer.TranslateTo(x: -buttonWidth, y: 0, length: 100, easing: Easing.CubicIn);
 
             IsDrawerOpen = true;
         }

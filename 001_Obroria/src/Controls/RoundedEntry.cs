@@ -14,7 +14,7 @@ namespace Obroria.Controls
             propertyChanged: (b, o, n) => ((RoundedEntry)b).UpdateStroke());
         public static readonly BindableProperty ShowWarningProperty = BindableProperty.Create(nameof(ShowWarning), typeof(bool), typeof(RoundedEntry), false,
             propertyChanged: (b, o, n) => ((RoundedEntry)b).UpdateStroke());
-        public static readonly BindableProperty ReturnButtonProperty = BindableProperty.Create(nameof(ReturnButton), typeof(ReturnType), typeof(RoundedEntry), ReturnType.Done);
+        public static readonly BindableProperty ReturnButtonProperty = BindableProperty.Create(nameof(ReturnButton), typeof(Controls.ReturnType), typeof(RoundedEntry), Controls.ReturnType.Done);
         public static readonly BindableProperty NextViewProperty = BindableProperty.Create(nameof(NextView), typeof(View), typeof(RoundedEntry));
 
         public event EventHandler<FocusEventArgs> EntryFocusChanged;
@@ -44,9 +44,9 @@ namespace Obroria.Controls
             set => SetValue(ShowWarningProperty, value);
         }
 
-        public ReturnType ReturnButton
+        public Controls.ReturnType ReturnButton
         {
-            get => (ReturnType)GetValue(ReturnButtonProperty);
+            get => (Controls.ReturnType)GetValue(ReturnButtonProperty);
             set => SetValue(ReturnButtonProperty, value);
         }
 

@@ -273,7 +273,7 @@ namespace Obroria.ViewModels
                 _store.Dispatch(new ShowFindProductDetailsPage(CurrentModelType, true))
            );
 
-            this.WhenActivated(disposable =>
+            this.WhenActivated((System.Reactive.Disposables.CompositeDisposable disposable) =>
             {
                 // Runs on every activation, so the options follow whichever model type the wizard
                 // currently holds.

@@ -110,7 +110,7 @@ namespace Obroria.ViewModels
                 _analyticsService.TrackEvent(AnalyticsConstants.StartUp.WelcomePage, AnalyticsConstants.StartUp.WelcomePageSignUpCommand);
             });
 
-            this.WhenActivated(disposable =>
+            this.WhenActivated((System.Reactive.Disposables.CompositeDisposable disposable) =>
             {
                 // This is read again on every activation, so a change to the feature flag shows up
                 // when the screen returns.

@@ -5,6 +5,7 @@ using Obroria.RobotCore.Models;
 using Obroria.Ui;
 using Obroria.Ui.ProductControlV2;
 using Obroria.ViewModels;
+using ReactiveUI;
 using ReactiveUI.XamForms;
 using Syncfusion.SfChart.XForms;
 using System;
@@ -62,7 +63,7 @@ namespace Obroria.Views
 			_historyChart = new SfChart
 			{
 				AutomationId = "HistoryChart",
-				HorizontalOptions = { Expands = true, Alignment = LayoutAlignment.Fill },
+				HorizontalOptions = LayoutOptions.FillAndExpand,
 				HeightRequest = 250,
 				BackgroundColor = Color.Transparent,
 				Margin = new Thickness(2, 0, 8, 0),

@@ -1,6 +1,7 @@
 using System;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using ReactiveUI;
 using Obroria.Controls;
 using Obroria.Internationalization;
 using Xamarin.Forms.Xaml;
