@@ -6,7 +6,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Obroria.Internationalization;
 using Obroria.Redux.Actions.ContactUsPage;
-using static Obroria.Redux.Projections;
+using Obroria.Redux;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Internationalization;
 using Obroria.RobotCore.Support;

@@ -9,6 +9,7 @@ using Obroria.Redux.Actions;
 using Obroria.Redux.Actions.ScanQRCodePage;
 using Obroria.RobotCore;
 using Obroria.RobotCore.Models;
+using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Pairing;
 using Obroria.RobotCore.Products;
 using Obroria.RobotCore.Wizard;

@@ -7,7 +7,7 @@ using Obroria.Redux.Actions.UserExperiencePage;
 using Obroria.RobotCore;
 using ReactiveUI;
 using Xamarin.Forms;
-using static Obroria.Redux.Projections;
+using Obroria.Redux;
 using System.Reactive.Linq;
 using Obroria.Utils;
 using Obroria.RobotCore.User;

@@ -75,7 +75,7 @@ namespace Obroria.Views
         {
             base.OnDisappearing();
             _analyticsService.TrackEvent(
-              eventCategory: AnalyticsConstants.Auth.Category,
+              category: AnalyticsConstants.Auth.Category,
               action: AnalyticsConstants.Auth.LoggedIn,
               label: null,
               value: null);

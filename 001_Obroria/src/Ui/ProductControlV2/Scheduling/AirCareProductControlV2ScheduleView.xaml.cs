@@ -39,7 +39,7 @@ namespace Obroria.Ui.ProductControlV2.Scheduling
 
         private void BindData(CompositeDisposable disposable)
         {
-            Disposable.Create(() => StructuredLogger.Trace(messageTemplate: "Disposing of schedule view model"))
+            Disposable.Create(() => StructuredLogger.Trace(message: "Disposing of schedule view model"))
             .DisposeWith(disposable);
 
             // Subscribing with no handlers runs the observable's pipeline for as long as the
