@@ -7,6 +7,8 @@ using System.Reactive.Linq;
 using Obroria.Internationalization;
 using Obroria.Redux.Actions.ContactUsPage;
 using Obroria.Redux;
+using Obroria.VeldeNex;
+using static Obroria.Redux.Projections;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Internationalization;
 using Obroria.RobotCore.Support;
