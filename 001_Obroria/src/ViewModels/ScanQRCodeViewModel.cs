@@ -9,6 +9,7 @@ using Obroria.Redux.Actions;
 using Obroria.Redux.Actions.ScanQRCodePage;
 using Obroria.RobotCore;
 using Obroria.RobotCore.Models;
+using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Pairing;
 using Obroria.RobotCore.Products;
 using Obroria.RobotCore.Wizard;
@@ -69,20 +70,20 @@ namespace Obroria.ViewModels
             // permission modal is requested.
             if (!_permissionService.HasCameraPermission())
             {
-                _store.Dispatch(new Loading.LoadingStarted());
+                _store.Dispatch(new Redux.Actions.Loading.LoadingStarted());
                 _store.Dispatch(new CameraPermissionModal());
             }
 
             CloseModalCommand = ReactiveCommand.Create(() =>
             {
-                _store.Dispatch(new Loading.LoadingStarted());
+                _store.Dispatch(new Redux.Actions.Loading.LoadingStarted());
                 store.Dispatch(new CloseModalSelected());
                 _analyticsService.TrackEvent(AnalyticsConstants.Pairing.ScanQRCodePage, AnalyticsConstants.Pairing.ScanQRModalClosed, null, null);
             });
 
             ContinueToManualEntryCommand = ReactiveCommand.Create(() =>
             {
-                _store.Dispatch(new Loading.LoadingStarted());
+                _store.Dispatch(new Redux.Actions.Loading.LoadingStarted());
                 store.Dispatch(new ContinueToManualEntryCommand());
             });
 

@@ -1,5 +1,4 @@
-
-namespace Obroria.Redux.Actions.AppStart
+namespace Obroria.Redux.Actions.AccountSettingsPage
 {
     public class AccountInformationSelected : ReduxAction
     {
