@@ -5,6 +5,7 @@
 // browser). On Ctrl+C or at the end of standard input the activity is finished: OnPause, OnStop and OnDestroy run.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -52,6 +53,10 @@ namespace AndroidHost
         {
             this.output = output;
             this.app = app;
+            // A phone always has a locale: the machine's, or en-US where the machine has none.
+            if (CultureInfo.CurrentCulture.Name == "")
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture
+                    = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("en-US");
             manifest = XDocument.Load(manifestPath).Root;
             ui = new Thread(RunLooper) { Name = "main" };
             ui.Start();

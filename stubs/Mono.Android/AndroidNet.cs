@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using Android.Runtime;
 
@@ -81,10 +80,7 @@ namespace Android.Net
 
         Wifi.WifiManager Wifi => (Wifi.WifiManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.WifiService);
 
-        static bool HostOnline() => NetworkInterface.GetIsNetworkAvailable()
-            || NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up);
-
-        public Network ActiveNetwork => HostOnline() && Wifi.ConnectionInfo.NetworkId >= 0 ? new Network(Wifi.ConnectionInfo.NetworkId) : null;
+        public Network ActiveNetwork => Wifi.ConnectionInfo.NetworkId >= 0 ? new Network(Wifi.ConnectionInfo.NetworkId) : null;
         public NetworkInfo ActiveNetworkInfo => ActiveNetwork == null ? null : new NetworkInfo(true);
         public Network BoundNetworkForProcess => bound;
 
