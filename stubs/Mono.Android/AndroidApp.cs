@@ -385,7 +385,19 @@ namespace Android.OS
             public override System.Threading.SynchronizationContext CreateCopy() => this;
         }
 
-        public void Post(Action action) => queue.Add(action);
+        /// <summary>Queues the action for the UI thread; once the looper has quit it is dropped, as Handler.post does.</summary>
+        public bool Post(Action action)
+        {
+            try
+            {
+                queue.Add(action);
+                return true;
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
+            }
+        }
         public void Quit() => queue.CompleteAdding();
     }
 

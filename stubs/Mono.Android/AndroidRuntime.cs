@@ -73,13 +73,15 @@ namespace Android.Runtime
         static readonly Dictionary<IntPtr, object> table = new Dictionary<IntPtr, object>();
         static long next;
 
+        // A managed peer is held weakly, so the table does not keep it alive; a value (string, array) is held until
+        // its reference is deleted or handed over.
         internal static IntPtr Register(object value)
         {
             if (value == null)
                 return IntPtr.Zero;
             var handle = new IntPtr(Interlocked.Increment(ref next));
             lock (table)
-                table[handle] = value;
+                table[handle] = value is IJavaObject ? new WeakReference(value) : value;
             return handle;
         }
 
@@ -88,7 +90,11 @@ namespace Android.Runtime
             if (handle == IntPtr.Zero)
                 return null;
             lock (table)
-                return table.TryGetValue(handle, out var value) ? value : null;
+            {
+                if (!table.TryGetValue(handle, out var value))
+                    return null;
+                return value is WeakReference peer ? peer.Target : value;
+            }
         }
 
         internal static void Release(IntPtr handle)

@@ -16,6 +16,8 @@ namespace Java.Lang
 
         public Object(IntPtr handle, JniHandleOwnership transfer) { this.handle = handle; }
 
+        ~Object() => JNIEnv.Release(handle);
+
         public IntPtr Handle => handle;
         public JniObjectReference PeerReference => new JniObjectReference(handle);
         public virtual JniPeerMembers JniPeerMembers => _members;
