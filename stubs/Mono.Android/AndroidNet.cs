@@ -104,8 +104,12 @@ namespace Android.Net
                 had = requests.Remove(networkCallback);
             if (!had)
                 throw new Java.Lang.IllegalArgumentException("NetworkCallback was not registered");
-            if (Wifi.LeaveRequested())
-                Broadcast();
+            // The phone takes a moment to leave the requested network and rejoin its own.
+            Task.Delay(500).ContinueWith(_ =>
+            {
+                if (Wifi.LeaveRequested())
+                    Broadcast();
+            });
         }
 
         public bool BindProcessToNetwork(Network network)
@@ -229,6 +233,12 @@ namespace Android.Net.Wifi
 
         internal int Join(string ssid)
         {
+            lock (configured)
+                return JoinLocked(ssid);
+        }
+
+        int JoinLocked(string ssid)
+        {
             var quoted = "\"" + ssid + "\"";
             var config = configured.FirstOrDefault(c => c.Ssid == quoted);
             var id = config?.NetworkId ?? AddNetwork(new WifiConfiguration { Ssid = quoted });
@@ -241,6 +251,12 @@ namespace Android.Net.Wifi
         }
 
         internal bool LeaveRequested()
+        {
+            lock (configured)
+                return LeaveRequestedLocked();
+        }
+
+        bool LeaveRequestedLocked()
         {
             if (requested == null)
                 return false;
