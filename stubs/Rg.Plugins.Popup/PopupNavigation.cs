@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Rg.Plugins.Popup.Interfaces.Animations;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 
@@ -23,12 +24,16 @@ namespace Rg.Plugins.Popup.Services
                 throw new InvalidOperationException("The page is already in the popup stack");
             _stack.Add(page);
             page.Parent = Application.Current;
-            var animation = animate ? page.Animation : null;
+            var animation = Animation(page, animate);
             animation?.Preparing(page.Content, page);
             page.SendAppearing();
             if (animation != null)
                 await animation.Appearing(page.Content, page);
         }
+
+        /// <summary>Animations run only on a page that has been given a size, that is one on a screen.</summary>
+        static IPopupAnimation Animation(PopupPage page, bool animate) =>
+            animate && page.Width > 0 && page.Height > 0 ? page.Animation : null;
 
         public Task PopAsync(bool animate = true)
         {
@@ -49,7 +54,7 @@ namespace Rg.Plugins.Popup.Services
         {
             if (!_stack.Contains(page))
                 throw new InvalidOperationException("The page is not in the popup stack");
-            var animation = animate ? page.Animation : null;
+            var animation = Animation(page, animate);
             if (animation != null)
                 await animation.Disappearing(page.Content, page);
             page.SendDisappearing();

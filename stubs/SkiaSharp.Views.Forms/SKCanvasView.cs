@@ -9,17 +9,16 @@ namespace SkiaSharp.Views.Forms
     {
         public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
 
-        /// <summary>The size in pixels of the last surface painted; one pixel a view unit here.</summary>
-        public SKSize CanvasSize { get; private set; }
+        /// <summary>The size in pixels of the surface; one pixel a view unit here.</summary>
+        public SKSize CanvasSize => new SKSize((float)Math.Ceiling(Math.Max(Width, 0)), (float)Math.Ceiling(Math.Max(Height, 0)));
 
         public void InvalidateSurface()
         {
-            var info = new SKImageInfo((int)Math.Ceiling(Width), (int)Math.Ceiling(Height));
+            var info = new SKImageInfo((int)CanvasSize.Width, (int)CanvasSize.Height);
             if (info.Width <= 0 || info.Height <= 0)
                 return;
             using (var surface = SKSurface.Create(info))
             {
-                CanvasSize = new SKSize(info.Width, info.Height);
                 OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
                 surface.Canvas.Flush();
             }
