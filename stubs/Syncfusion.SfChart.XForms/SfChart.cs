@@ -5,6 +5,7 @@ using Xamarin.Forms;
 
 namespace Syncfusion.SfChart.XForms
 {
+    [ContentProperty(nameof(Series))]
     public class SfChart : View
     {
         public ChartAxis PrimaryAxis { get; set; }
