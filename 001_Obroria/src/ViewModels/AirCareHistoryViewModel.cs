@@ -1,7 +1,7 @@
 using Obroria.VeldeNex;
 using Obroria.Internationalization;
 using Obroria.Models;
-using Obroria.Models.HistoryСhart;
+using static Obroria.Models.HistoryСhart;
 using Obroria.Redux.Actions.Loading;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Content.Models;
@@ -497,8 +497,8 @@ namespace Obroria.ViewModels
             if (aircareFamilySensorDataList != null && aircareFamilySensorDataList.Any())
             {
                 // Line colours are derived from the points, so the points must be built first.
-                _airPurifierDataPoints = AircareGraphingUtils.BuildAircareHistoryDataPoints(aircareFamilySensorDataList, true);
-                _aircareColorCollection = AircareGraphingUtils.BuildAircareLineColors(_airPurifierDataPoints);
+                _airPurifierDataPoints = Aircare280GraphingUtils.BuildAircareHistoryDataPoints(aircareFamilySensorDataList, true);
+                _aircareColorCollection = Aircare280GraphingUtils.BuildAircareLineColors(_airPurifierDataPoints);
             }
 
             var airCareHistoryChart = new AircareHistoryChart

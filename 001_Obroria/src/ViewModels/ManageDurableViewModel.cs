@@ -9,7 +9,6 @@ using Obroria.Internationalization;
 
 using System.Linq.Expressions;
 using Obroria.Redux.Actions;
-using Obroria.ReactiveUI;
 using Obroria.Redux;
 using Obroria.Redux.Actions.ManageDurablePage;
 using Obroria.Redux.Actions.RobotSettingsWarrantyPage;
@@ -41,7 +40,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
 using Obroria.RobotCore.Api;
-using StructuredLogging.StructuredLog;
+using static StructuredLogging.StructuredLog;
 using static StructuredLogging.StructuredLogger;
 
 namespace Obroria.ViewModels
@@ -671,7 +670,7 @@ namespace Obroria.ViewModels
                     var modelType = CurrentConnectedDevice.ProductType.ModelType;
                     var body = _stringNameForModelType.GetProductSpecificTextForModelType(
                         StringNameForModelType.StringName.ErrorUpdatingRobotDescription, modelType);
-                    _store.Dispatch(new ErrorAlerts.ShowErrorAlert(title, body, "icon_warning_critical"));
+                    _store.Dispatch(new Redux.Actions.ErrorAlerts.ShowErrorAlert(title, body, "icon_warning_critical"));
                 }
             });
 

@@ -1,0 +1,6 @@
+namespace Obroria.Redux.Actions.DashReplenishment
+{
+    public class NextSelected : ReduxAction
+    {
+    }
+}

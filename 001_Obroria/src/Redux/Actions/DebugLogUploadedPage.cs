@@ -1,0 +1,6 @@
+namespace Obroria.Redux.Actions.DebugLogUploadedPage
+{
+    public class CloseModalSelected : ReduxAction
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Obroria.Redux.Actions.DeviceConnectionErrorAlert
+{
+    public class NavigateToEnterQRCodeManuallyPage : ReduxAction
+    {
+    }
+
+    public class NavigateToQRCodeScanningPage : ReduxAction
+    {
+    }
+}

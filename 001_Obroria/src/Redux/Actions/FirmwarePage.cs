@@ -1,0 +1,6 @@
+namespace Obroria.Redux.Actions.FirmwarePage
+{
+    public class UpdateFirmwareComplete : Firmware.UpdateFirmwareComplete
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Obroria.Redux.Actions.FirmwareUpdateNeededPage
+{
+    public class FirmwareUpdateCanceled : ReduxAction
+    {
+    }
+
+    public class FirmwareUpdateSelected : ReduxAction
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Obroria.Redux.Actions.ProductControl.Consumables
+{
+    public class CloseConsumableInformationModal : ReduxAction
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Obroria.Redux.Actions.SignInModalPage
+{
+    public class ObroriaLoginSelected : ReduxAction
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Obroria.Redux.Actions.Things
+{
+    public class UpdateFirmwareCanceled : ReduxAction
+    {
+    }
+}

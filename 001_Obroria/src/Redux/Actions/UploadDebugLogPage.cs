@@ -1,0 +1,6 @@
+namespace Obroria.Redux.Actions.UploadDebugLogPage
+{
+    public class DebugLogUploaded : ReduxAction
+    {
+    }
+}

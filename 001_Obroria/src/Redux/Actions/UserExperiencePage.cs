@@ -1,0 +1,10 @@
+namespace Obroria.Redux.Actions.UserExperiencePage
+{
+    public class CloseUserExperienceRequestModalFeedbackSubmitted : ReduxAction
+    {
+    }
+
+    public class CloseUserExperienceRequestModalThumbsUp : ReduxAction
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Obroria.Redux.Actions.UserExperienceRequest
+{
+    public class CloseModalSelected : ReduxAction
+    {
+    }
+}
