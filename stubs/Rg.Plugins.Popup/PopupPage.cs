@@ -1,5 +1,5 @@
 // Stand-in for Rg.Plugins.Popup: a popup is a ContentPage shown over the others through PopupNavigation,
-// with the settings its XAML sets and the background-click hook.
+// with the settings its XAML sets; a click on its background closes it unless told not to.
 using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Interfaces.Animations;
@@ -39,13 +39,10 @@ namespace Rg.Plugins.Popup.Pages
             set => SetValue(CloseWhenBackgroundIsClickedProperty, value);
         }
 
-        /// <summary>Returns whether a click on the background closes the popup.</summary>
-        protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
-
         /// <summary>Called by the platform when the area around the content is clicked.</summary>
         public async Task SendBackgroundClick()
         {
-            if (OnBackgroundClicked() && PopupNavigation.Instance.PopupStack.Contains(this))
+            if (CloseWhenBackgroundIsClicked && PopupNavigation.Instance.PopupStack.Contains(this))
                 await PopupNavigation.Instance.RemovePageAsync(this);
         }
     }
