@@ -11,6 +11,7 @@ namespace ReactiveUI.XamForms
 {
     static class Registrations
     {
+#pragma warning disable CA2255 // a library initializer on purpose: the package registered itself as ReactiveUI started
         [ModuleInitializer]
         internal static void Register()
         {
