@@ -11,7 +11,7 @@ namespace ReactiveUI.XamForms
 {
     static class Registrations
     {
-#pragma warning disable CA2255 // a library initializer on purpose: the package registered itself as ReactiveUI started
+#pragma warning disable CA2255 // on purpose: the registrations must be in place before any view calls WhenActivated
         [ModuleInitializer]
         internal static void Register()
         {
