@@ -27,17 +27,18 @@ namespace Obroria.Utils
         public static DateTimeOffset GetStartOfYear(DateTimeOffset date) => new DateTimeOffset(date.Year, 1, 1, 0, 0, 0, date.Offset);
 
         /// <summary>
-        /// Milliseconds since the Unix epoch; with toUniversal a local time is converted to UTC first.
+        /// The time as a whole number of seconds since the Unix epoch, the form the history routes
+        /// take (an int, so it fits the int bounds of those calls). With toUniversal a local time
+        /// is converted to UTC first; otherwise the time is taken as UTC.
         /// </summary>
-        public static double ConvertDateTimeToMilliseconds(DateTime date, bool toUniversal)
-            => (toUniversal ? date.ToUniversalTime() : DateTime.SpecifyKind(date, DateTimeKind.Utc)) .Subtract(DateTime.UnixEpoch).TotalMilliseconds;
+        public static int ConvertDateTimeToMilliseconds(DateTime date, bool toUniversal)
+            => (int)(toUniversal ? date.ToUniversalTime() : DateTime.SpecifyKind(date, DateTimeKind.Utc)).Subtract(DateTime.UnixEpoch).TotalSeconds;
 
         /// <summary>
-        /// Milliseconds since the Unix epoch as the device's time formatter takes them; null for an
-        /// unset date.
+        /// The time in UTC (with toUniversal) or in the device's local time; null for an unset date.
         /// </summary>
-        public static long? ConvertDateTimeToDeviceTimeFormat(DateTime date, bool toUniversal)
-            => date == default ? (long?)null : (long)ConvertDateTimeToMilliseconds(date, toUniversal);
+        public static DateTime? ConvertDateTimeToDeviceTimeFormat(DateTime date, bool toUniversal)
+            => date == default ? (DateTime?)null : toUniversal ? date.ToUniversalTime() : date.ToLocalTime();
 
         /// <summary>
         /// Seconds (or, for values too large to be seconds, milliseconds) since the epoch, as local time.
