@@ -87,7 +87,6 @@ namespace Obroria.RobotCore.Models.Tasks.NavigationTasks.X7.DataBlocks { }
 namespace Obroria.RobotCore.Models.Tasks.NavigationTasks.X8.DataBlocks { }
 namespace Obroria.RobotCore.Models.Tasks.X7 { }
 namespace Obroria.RobotCore.Monitoring { }
-namespace Obroria.RobotCore.Mqtt.Models.Responses { }
 namespace Obroria.RobotCore.Mqtt.State { }
 namespace Obroria.RobotCore.Mqtt.Translators.BeksTranslators { }
 namespace Obroria.RobotCore.Performance { }

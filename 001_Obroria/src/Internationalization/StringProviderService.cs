@@ -31,8 +31,13 @@ namespace Obroria.Internationalization
             _obroriaApi = obroriaApi;
             _cache = cache;
             _cultureService = cultureService;
-            CurrentLanguage = new SupportedLanguage(SupportedLanguageRepository.DefaultLanguageName);
+            CurrentLanguage = DefaultLanguage;
         }
+
+        /// <summary>
+        /// The language used until another is chosen.
+        /// </summary>
+        public static SupportedLanguage DefaultLanguage => new SupportedLanguage(SupportedLanguageRepository.DefaultLanguageName);
 
         public SupportedLanguage CurrentLanguage { get; private set; }
 

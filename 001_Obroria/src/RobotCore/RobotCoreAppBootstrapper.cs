@@ -175,7 +175,7 @@ namespace Obroria.RobotCore
                 container.RegisterSingleton<IAmazonApi, AmazonApi>();
                 container.RegisterSingleton<IMessageChannel, MessageChannel>();
                 container.RegisterSingleton<ITranslator, MappingTranslator>();
-                container.RegisterSingleton<ICache, Cache>();
+                container.RegisterSingleton<ICache, Obroria.Cache.Cache>();
                 container.RegisterSingleton<ILegacyTokenService, LegacyTokenService>();
                 container.RegisterSingleton<IAuth0TokenService, Auth0TokenService>();
 

@@ -35,10 +35,13 @@ namespace Obroria.Utils
             => (int)(toUniversal ? date.ToUniversalTime() : DateTime.SpecifyKind(date, DateTimeKind.Utc)).Subtract(DateTime.UnixEpoch).TotalSeconds;
 
         /// <summary>
-        /// The time in UTC (with toUniversal) or in the device's local time; null for an unset date.
+        /// Milliseconds since the Unix epoch, as the device's time formatting and the history
+        /// routes take them; with toUniversal a local time is converted to UTC first. Null for an
+        /// unset date.
         /// </summary>
-        public static DateTime? ConvertDateTimeToDeviceTimeFormat(DateTime date, bool toUniversal)
-            => date == default ? (DateTime?)null : toUniversal ? date.ToUniversalTime() : date.ToLocalTime();
+        public static long? ConvertDateTimeToDeviceTimeFormat(DateTime date, bool toUniversal)
+            => date == default ? (long?)null
+                : (long)(toUniversal ? date.ToUniversalTime() : DateTime.SpecifyKind(date, DateTimeKind.Utc)).Subtract(DateTime.UnixEpoch).TotalMilliseconds;
 
         /// <summary>
         /// Seconds (or, for values too large to be seconds, milliseconds) since the epoch, as local time.

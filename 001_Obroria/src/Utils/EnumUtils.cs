@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Obroria.Utils
 {
@@ -16,7 +17,7 @@ namespace Obroria.Utils
         /// </summary>
         public static T ConvertToEnum(object value, T defaultValue)
         {
-            var text = value?.ToString();
+            var text = Text(value);
             if (string.IsNullOrEmpty(text))
                 return defaultValue;
             if (Enum.TryParse(text, true, out T parsed) && Enum.IsDefined(typeof(T), parsed))
@@ -36,7 +37,7 @@ namespace Obroria.Utils
         /// </summary>
         public static T ConvertToEnumViaDeserializing(object value, T defaultValue)
         {
-            var text = value?.ToString();
+            var text = Text(value);
             if (string.IsNullOrEmpty(text))
                 return defaultValue;
             try
@@ -48,6 +49,12 @@ namespace Obroria.Utils
                 return defaultValue;
             }
         }
+
+        /// <summary>
+        /// Raw JSON (such as "\"full\"" or 3) is read as the text or number it holds.
+        /// </summary>
+        private static string Text(object value)
+            => value is JRaw raw ? raw.Value?.ToString()?.Trim().Trim('"') : value?.ToString();
     }
 
     public static class EnumExtensions

@@ -43,6 +43,12 @@ namespace Obroria.Utils
         }
 
         /// <summary>
+        /// Keeps only the timing of the values.
+        /// </summary>
+        public static IObservable<System.Reactive.Unit> ToUnit<T>(this IObservable<T> source) =>
+            source.Select(_ => System.Reactive.Unit.Default);
+
+        /// <summary>
         /// Leaves out the null values.
         /// </summary>
         public static IObservable<T> Compact<T>(this IObservable<T> source) =>

@@ -265,7 +265,7 @@ namespace Obroria.RobotCore.Api
         /// <summary>
         /// Both arguments are ISO codes, one for country and one for language.
         /// </summary>
-        Task<SupportedContactLanguageResult> GetPhoneSupportInformation(string countryIso, string languageIso);
+        Task<SupportedContactLanguageResult> GetPhoneSupportInformation(string countryIso, string languageIso = null);
 
         /// <summary>
         /// Usage for one thing, keyed by string.

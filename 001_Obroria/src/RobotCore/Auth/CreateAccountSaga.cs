@@ -8,6 +8,7 @@ using Obroria.Redux.Actions.Users;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Time;
 using StructuredLogging;
+using static StructuredLogging.StructuredLog;
 using System;
 using System.Collections.Generic;
 

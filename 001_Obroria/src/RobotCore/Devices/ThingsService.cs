@@ -171,7 +171,7 @@ namespace Obroria.RobotCore.Devices
         {
             // A null cache result counts as no devices.
             Dictionary<string, ConnectedDevice> thingsDict =
-                _thingsCacheRepository.GetAll(includeFirmwareUpdates: true) ?? InitialThingsDictionary;
+                _thingsCacheRepository.GetAll(markAsConnecting: true) ?? InitialThingsDictionary;
             // A new subject is created here rather than emitting on the existing one.
             _thingsBehaviorSubject = new BehaviorSubject<Dictionary<string, ConnectedDevice>>(thingsDict);
 
@@ -1014,7 +1014,7 @@ namespace Obroria.RobotCore.Devices
                 kvp.Value.IsSubscribedToMqtt = false;
                 kvp.Value.OperationMode = OperationStatusType.Sleep;
                 return kvp;
-            }).ToDictionary();
+            }).ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
 
             _thingsBehaviorSubject.OnNext(thingsDictionary);
         }

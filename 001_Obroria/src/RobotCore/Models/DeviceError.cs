@@ -62,11 +62,11 @@ namespace Obroria.RobotCore.Models
                     return;
                 }
 
-                 BannerText = Internationalization.StringProviderEx.GetErrorCodeBannerText(Internationalization.TranslateExtension.StringProviderService,
+                 BannerText = Obroria.Internationalization.StringProviderEx.GetErrorCodeBannerText(Obroria.Internationalization.TranslateExtension.StringProviderService,
                                      baseModelNumber, code);
-                 Title = Internationalization.StringProviderEx.GetErrorCodeTitleText(Internationalization.TranslateExtension.StringProviderService,
+                 Title = Obroria.Internationalization.StringProviderEx.GetErrorCodeTitleText(Obroria.Internationalization.TranslateExtension.StringProviderService,
                     baseModelNumber, code);
-                Message = Internationalization.StringProviderEx.GetErrorCodeMessage(Internationalization.TranslateExtension.StringProviderService,
+                Message = Obroria.Internationalization.StringProviderEx.GetErrorCodeMessage(Obroria.Internationalization.TranslateExtension.StringProviderService,
                    baseModelNumber, code);
             }
             catch (Exception e)

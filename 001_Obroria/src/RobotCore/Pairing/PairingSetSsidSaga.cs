@@ -35,7 +35,7 @@ namespace Obroria.RobotCore.Pairing
                     {
                         var request = new SetSsidRequest
                         {
-                            Channel = action.Channel,
+                            Channel = action.Channel.ToString(),
                             Password = action.Password,
                             Ssid = action.Ssid,
                             Security = action.Security

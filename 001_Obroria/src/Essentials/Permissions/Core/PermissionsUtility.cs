@@ -10,12 +10,12 @@ namespace Obroria.Essentials.Permissions.Core
     {
         async Task<PermissionStatus> IPermissionsUtility.CheckStatusAsync<TPermission>()
         {
-            return await Permissions.CheckStatusAsync<TPermission>();
+            return await Xamarin.Essentials.Permissions.CheckStatusAsync<TPermission>();
         }
 
         async Task<PermissionStatus> IPermissionsUtility.RequestAsync<TPermission>()
         {
-            return await Permissions.RequestAsync<TPermission>();
+            return await Xamarin.Essentials.Permissions.RequestAsync<TPermission>();
         }
     }
 }

@@ -65,9 +65,9 @@ namespace Obroria.RobotCore.Api.Client
         /// This takes the thing name and the next method takes a SKU. Both send the app's own
         /// version with the request.
         /// </summary>
-        Task<GetFirmwareInfoFromCloudResponse> GetFirmwareInfo(string thingName, string mobileVersion, CancellationToken cancellationToken);
+        Task<GetFirmwareInfoFromCloudResponse> GetFirmwareInfo(string thingName, string mobileVersion = null, CancellationToken cancellationToken = default);
         Task<GetFirmwareInfoFromCloudResponse> GetFirmwareInfoForSku(string sku, string mobileVersion, CancellationToken cancellationToken);
-        Task<FirmwareUpdatesResponse> GetFirmwareUpdates(FirmwareUpdatesRequest firmwareUpdatesRequest, CancellationToken cancellationToken);
+        Task<FirmwareUpdatesResponse> GetFirmwareUpdates(FirmwareUpdatesRequest firmwareUpdatesRequest, CancellationToken cancellationToken = default);
         Task<GetFirmwareInfoByNameResponse> GetFirmwareByName(string firmwareName);
         /// <summary>
         /// One summary card per product family, keyed by the enum.

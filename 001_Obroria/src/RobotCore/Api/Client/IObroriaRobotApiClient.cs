@@ -29,7 +29,7 @@ namespace Obroria.RobotCore.Api.Client
         /// <summary>
         /// useEngineeringEndpoint defaults to false. The progress query takes the same flag.
         /// </summary>
-        Task<ApiClientResult<NotifyRobotOfFirmwareResponse>> NotifyRobotOfFirmwareFile(object request, bool useEngineeringEndpoint = false, TimeSpan timeout = default(TimeSpan));
+        Task<ApiClientResult<NotifyRobotOfFirmwareResponse>> NotifyRobotOfFirmwareFile(object request, bool shouldSkip100 = false, TimeSpan timeout = default(TimeSpan));
         Task<ApiClientResult <FirmwareUpdateProgressResponse>> GetFirmwareUpdateProgress(bool useEngineeringEndpoint = false, TimeSpan timeout = default(TimeSpan));
         Task SendCert(string data);
         Task SendKey(string data);

@@ -22,7 +22,6 @@ using System.Net.Http.Headers;
 using System.Reactive;
 using System.Threading;
 using System.Threading.Tasks;
-using static Obroria.RobotCore.Api.Client.Models.DurableFirmwareUpdateResult;
 
 namespace Obroria.RobotCore.Api.Client
 {

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Obroria.RobotCore.Models.Shadows
 {
@@ -16,8 +17,11 @@ namespace Obroria.RobotCore.Models.Shadows
         [JsonProperty("level")]
         public int? Level { get; set; }
 
+        /// <summary>
+        /// Kept as the robot sent it, a name or a number.
+        /// </summary>
         [JsonProperty("state")]
-        public string State { get; set; }
+        public JRaw State { get; set; }
     }
 
     public class Dirtbin

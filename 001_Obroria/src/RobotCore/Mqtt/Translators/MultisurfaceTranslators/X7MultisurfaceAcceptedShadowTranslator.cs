@@ -3,7 +3,6 @@ using Obroria.Redux;
 using Obroria.RobotCore.Models;
 using Obroria.RobotCore.Models.Shadows;
 using Obroria.RobotCore.Models.Things;
-using Obroria.RobotCore.Mqtt.Models.Responses;
 using Newtonsoft.Json;
 using StructuredLogging;
 using System;
