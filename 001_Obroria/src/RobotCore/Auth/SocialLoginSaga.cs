@@ -12,6 +12,7 @@ using Obroria.RobotCore.TermsAndConditions;
 using Obroria.Utils;
 using IdentityModel.OidcClient;
 using StructuredLogging;
+using static StructuredLogging.StructuredLog;
 using System;
 using System.Collections.Generic;
 namespace Obroria.RobotCore.Auth
@@ -54,9 +55,7 @@ namespace Obroria.RobotCore.Auth
                         Authority = config.IdentityServer(),
                         Scope = "openid profile mobileDALROREL offline_access",
                         RedirectUri = config.SocialLoginRedirectUri(),
-                        Browser = browser,
-                        ResponseMode = OidcClientOptions.AuthorizeResponseMode.Redirect,
-                        Flow = OidcClientOptions.AuthenticationFlow.AuthorizationCode
+                        Browser = browser
                     };
                     var client = new OidcClient(options);
                     var request = new LoginRequest();
@@ -110,7 +109,7 @@ namespace Obroria.RobotCore.Auth
                         AccessToken = result.AccessToken,
                         RefreshToken = result.RefreshToken,
                         IdentityToken = result.IdentityToken,
-                        ExpiresAtDateTime = result.AccessTokenExpiration
+                        ExpiresAtDateTime = result.AccessTokenExpiration.UtcDateTime
                     });
                     //Make decision to ask for T&C or not
                     if (!string.IsNullOrEmpty(action.AcceptedTermsId))
