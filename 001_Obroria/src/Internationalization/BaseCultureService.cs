@@ -43,7 +43,7 @@ namespace Obroria.Internationalization
 
             _selectedCultureInfo = new SelectedCultureInfo
             {
-                LanguageCode = supportedLanguage.LanguageIso,
+                LanguageCode = supportedLanguage.Language,
                 CountryCode = supportedLanguage.Region,
                 CultureInfo = culture,
                 Initialized = true

@@ -59,21 +59,21 @@ namespace Obroria.Utils
         public static DateTime ParseUtc(string text)
             => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
 
-        public static string GetMonthName(ICultureService cultureService, DateTime date) => date.ToString("MMMM", Culture(cultureService));
+        public static string GetMonthName(this ICultureService cultureService, DateTime date) => date.ToString("MMMM", Culture(cultureService));
 
-        public static string GetShortenedMonthName(ICultureService cultureService, DateTime date) => date.ToString("MMM", Culture(cultureService));
+        public static string GetShortenedMonthName(this ICultureService cultureService, DateTime date) => date.ToString("MMM", Culture(cultureService));
 
-        public static string GetShortenedMonthName(ICultureService cultureService, DateTimeOffset date) => GetShortenedMonthName(cultureService, date.DateTime);
+        public static string GetShortenedMonthName(this ICultureService cultureService, DateTimeOffset date) => GetShortenedMonthName(cultureService, date.DateTime);
 
-        public static string GetFormattedDay(ICultureService cultureService, DateTime date) => date.Day.ToString(Culture(cultureService));
+        public static string GetFormattedDay(this ICultureService cultureService, DateTime date) => date.Day.ToString(Culture(cultureService));
 
-        public static string GetFormattedDayWithShortenedMonth(ICultureService cultureService, DateTime date)
+        public static string GetFormattedDayWithShortenedMonth(this ICultureService cultureService, DateTime date)
             => $"{GetShortenedMonthName(cultureService, date)} {GetFormattedDay(cultureService, date)}";
 
         /// <summary>
         /// Sunday first.
         /// </summary>
-        public static string[] GetAbbreviatedDaysNames(ICultureService cultureService) => Culture(cultureService).DateTimeFormat.AbbreviatedDayNames;
+        public static string[] GetAbbreviatedDaysNames(this ICultureService cultureService) => Culture(cultureService).DateTimeFormat.AbbreviatedDayNames;
 
         /// <summary>
         /// The days are numbers, 0 for Sunday; the result lists their abbreviated names.
@@ -87,7 +87,7 @@ namespace Obroria.Utils
         /// <summary>
         /// The short name of the day of the week, 0 for Sunday, from the app's strings.
         /// </summary>
-        public static string GetShortDayOfWeekName(IStringProvider stringProvider, int day)
+        public static string GetShortDayOfWeekName(this IStringProvider stringProvider, int day)
             => stringProvider.GetString("day_short_" + ((DayOfWeek)(day % 7)).ToString().ToLowerInvariant());
 
         public static string GetFormattedTimeMilitary(TimeSpan time) => $"{time.Hours:00}:{time.Minutes:00}";

@@ -22,7 +22,7 @@ namespace Obroria.RobotCore.Internationalization
         /// </summary>
         public string NameToken => "language_" + Name;
 
-        public string LanguageIso => Name?.Split('-')[0];
+        public string Language => Name?.Split('-')[0];
 
         public string Region => Name != null && Name.Contains("-") ? Name.Substring(Name.IndexOf('-') + 1) : null;
 

@@ -48,7 +48,7 @@ namespace Obroria.RobotCore.Internationalization
             var languages = await GetAll(token);
             var languageCode = name?.Split('-', '_')[0];
             return languages.FirstOrDefault(l => string.Equals(l.Name, name, StringComparison.OrdinalIgnoreCase))
-                ?? languages.FirstOrDefault(l => string.Equals(l.LanguageIso, languageCode, StringComparison.OrdinalIgnoreCase))
+                ?? languages.FirstOrDefault(l => string.Equals(l.Language, languageCode, StringComparison.OrdinalIgnoreCase))
                 ?? languages.FirstOrDefault(l => l.Name == DefaultLanguageName)
                 ?? new SupportedLanguage(DefaultLanguageName);
         }

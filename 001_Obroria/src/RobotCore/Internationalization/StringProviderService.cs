@@ -5,11 +5,11 @@ using Obroria.Cache;
 using Obroria.Internationalization.Models;
 using Obroria.RobotCore.Api;
 using Obroria.RobotCore.Content.Models;
-using Obroria.RobotCore.Internationalization;
+using Obroria.Internationalization;
 using Obroria.Utils;
 using StructuredLogging;
 
-namespace Obroria.Internationalization
+namespace Obroria.RobotCore.Internationalization
 {
     /// <summary>
     /// The app's strings in the current language. The latest version comes from the cloud and is
