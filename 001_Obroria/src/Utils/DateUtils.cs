@@ -27,17 +27,21 @@ namespace Obroria.Utils
         public static DateTimeOffset GetStartOfYear(DateTimeOffset date) => new DateTimeOffset(date.Year, 1, 1, 0, 0, 0, date.Offset);
 
         /// <summary>
-        /// Milliseconds since the Unix epoch; with toUniversal a local time is converted to UTC first.
+        /// The time as a whole number of seconds since the Unix epoch, the form the history routes
+        /// take (an int, so it fits the int bounds of those calls). With toUniversal a local time
+        /// is converted to UTC first; otherwise the time is taken as UTC.
         /// </summary>
-        public static double ConvertDateTimeToMilliseconds(DateTime date, bool toUniversal)
-            => (toUniversal ? date.ToUniversalTime() : DateTime.SpecifyKind(date, DateTimeKind.Utc)) .Subtract(DateTime.UnixEpoch).TotalMilliseconds;
+        public static int ConvertDateTimeToMilliseconds(DateTime date, bool toUniversal)
+            => (int)(toUniversal ? date.ToUniversalTime() : DateTime.SpecifyKind(date, DateTimeKind.Utc)).Subtract(DateTime.UnixEpoch).TotalSeconds;
 
         /// <summary>
-        /// Milliseconds since the Unix epoch as the device's time formatter takes them; null for an
+        /// Milliseconds since the Unix epoch, as the device's time formatting and the history
+        /// routes take them; with toUniversal a local time is converted to UTC first. Null for an
         /// unset date.
         /// </summary>
         public static long? ConvertDateTimeToDeviceTimeFormat(DateTime date, bool toUniversal)
-            => date == default ? (long?)null : (long)ConvertDateTimeToMilliseconds(date, toUniversal);
+            => date == default ? (long?)null
+                : (long)(toUniversal ? date.ToUniversalTime() : DateTime.SpecifyKind(date, DateTimeKind.Utc)).Subtract(DateTime.UnixEpoch).TotalMilliseconds;
 
         /// <summary>
         /// Seconds (or, for values too large to be seconds, milliseconds) since the epoch, as local time.
@@ -55,21 +59,21 @@ namespace Obroria.Utils
         public static DateTime ParseUtc(string text)
             => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
 
-        public static string GetMonthName(ICultureService cultureService, DateTime date) => date.ToString("MMMM", Culture(cultureService));
+        public static string GetMonthName(this ICultureService cultureService, DateTime date) => date.ToString("MMMM", Culture(cultureService));
 
-        public static string GetShortenedMonthName(ICultureService cultureService, DateTime date) => date.ToString("MMM", Culture(cultureService));
+        public static string GetShortenedMonthName(this ICultureService cultureService, DateTime date) => date.ToString("MMM", Culture(cultureService));
 
-        public static string GetShortenedMonthName(ICultureService cultureService, DateTimeOffset date) => GetShortenedMonthName(cultureService, date.DateTime);
+        public static string GetShortenedMonthName(this ICultureService cultureService, DateTimeOffset date) => GetShortenedMonthName(cultureService, date.DateTime);
 
-        public static string GetFormattedDay(ICultureService cultureService, DateTime date) => date.Day.ToString(Culture(cultureService));
+        public static string GetFormattedDay(this ICultureService cultureService, DateTime date) => date.Day.ToString(Culture(cultureService));
 
-        public static string GetFormattedDayWithShortenedMonth(ICultureService cultureService, DateTime date)
+        public static string GetFormattedDayWithShortenedMonth(this ICultureService cultureService, DateTime date)
             => $"{GetShortenedMonthName(cultureService, date)} {GetFormattedDay(cultureService, date)}";
 
         /// <summary>
         /// Sunday first.
         /// </summary>
-        public static string[] GetAbbreviatedDaysNames(ICultureService cultureService) => Culture(cultureService).DateTimeFormat.AbbreviatedDayNames;
+        public static string[] GetAbbreviatedDaysNames(this ICultureService cultureService) => Culture(cultureService).DateTimeFormat.AbbreviatedDayNames;
 
         /// <summary>
         /// The days are numbers, 0 for Sunday; the result lists their abbreviated names.
@@ -83,7 +87,7 @@ namespace Obroria.Utils
         /// <summary>
         /// The short name of the day of the week, 0 for Sunday, from the app's strings.
         /// </summary>
-        public static string GetShortDayOfWeekName(IStringProvider stringProvider, int day)
+        public static string GetShortDayOfWeekName(this IStringProvider stringProvider, int day)
             => stringProvider.GetString("day_short_" + ((DayOfWeek)(day % 7)).ToString().ToLowerInvariant());
 
         public static string GetFormattedTimeMilitary(TimeSpan time) => $"{time.Hours:00}:{time.Minutes:00}";
