@@ -43,8 +43,8 @@ namespace Obroria.Ui.Account
                     // is dispatched.
                     if (ShowNewPasswordError && !ShowConfirmPasswordError)
                     {
-                        var title = StringProviderService.GetString("create_account_invalid_password_error_title");
-                        var message = StringProviderService.GetString("create_account_invalid_password_error_message");
+                        var title = TranslateExtension.StringProviderService.GetString("create_account_invalid_password_error_title");
+                        var message = TranslateExtension.StringProviderService.GetString("create_account_invalid_password_error_message");
                         store.Dispatch(new ShowErrorAlert(title, message, "icon_warning_critical"));
                     }
                     else if(!ShowNewPasswordError && passwordMatch)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Reactive;
 using System.Reactive.Linq;
 using Obroria.VeldeNex;
-using static Obroria.Internationalization.TranslateExtension;
+using Obroria.Internationalization;
 using Obroria.Redux.Actions.HomeWifiConnection;
 using Obroria.Redux.Actions.Pairing;
 using Obroria.Redux.Actions.PairingWizard;
