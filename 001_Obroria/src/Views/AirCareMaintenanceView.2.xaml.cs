@@ -32,6 +32,27 @@ namespace Obroria.Views
         Grid LoadingSpinner;
 
         /// <summary>
+        /// Loaders for the item templates of the lists this page builds.
+        /// </summary>
+        class ConsumableItemTemplate
+        {
+            public AirCareMaintenanceView root;
+            public object LoadDataTemplate() => root.LoadMaintenanceItemTemplate();
+        }
+
+        class SupportVideoItemTemplate
+        {
+            public AirCareMaintenanceView root;
+            public object LoadDataTemplate() => MaintenanceItemTemplates.CreateSupportVideoItem();
+        }
+
+        class UserGuideItemTemplate
+        {
+            public AirCareMaintenanceView root;
+            public object LoadDataTemplate() => MaintenanceItemTemplates.CreateUserGuideItem();
+        }
+
+        /// <summary>
         /// Builds the layout in code; the spinner grid is added to the RelativeLayout after the
         /// scroll view, so it draws on top and covers the page.
         /// </summary>
@@ -360,7 +381,7 @@ namespace Obroria.Views
 
             mainLayout.Children.Add(contentLayout);
             scroll.Content = mainLayout;
-            AirCareMaintenanceIdentifier.Children.Add(scroll);
+            ((System.Collections.Generic.ICollection<View>)AirCareMaintenanceIdentifier.Children).Add(scroll);
 
             LoadingSpinner = new Grid
             {
@@ -377,7 +398,7 @@ namespace Obroria.Views
             };
             spinnerImage.Effects.Add(new SpinEffect { Duration = 700 });
             LoadingSpinner.Children.Add(spinnerImage);
-            AirCareMaintenanceIdentifier.Children.Add(LoadingSpinner);
+            ((System.Collections.Generic.ICollection<View>)AirCareMaintenanceIdentifier.Children).Add(LoadingSpinner);
 
             Content = AirCareMaintenanceIdentifier;
         }

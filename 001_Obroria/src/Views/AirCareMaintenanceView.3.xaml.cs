@@ -35,7 +35,7 @@ namespace Obroria.Views
                 WidthRequest = 87d
             };
             // The wheel is added first so the icon is drawn over it.
-            wheelLayout.Children.Add(maintenanceWheel);
+            ((System.Collections.Generic.ICollection<View>)wheelLayout.Children).Add(maintenanceWheel);
             // The icon takes the middle half of the wheel: on the 87-unit square it starts at
             // 21.75 and is 43.5 wide and high, so it stays centred inside the dial.
             wheelLayout.Children.Add(typeIcon,
@@ -168,6 +168,8 @@ namespace Obroria.Views
         /// Looks in the view's own resources first, so a local entry overrides the application one;
         /// the indexer on the fallback throws if the key exists in neither.
         /// </summary>
+        private object LoadConsumableTemplate() => MaintenanceItemTemplates.CreateConsumableWidget();
+
         private object GetResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))

@@ -7,6 +7,7 @@ using Obroria.Internationalization;
 using Obroria.RobotCore.Api.Client;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Models;
+using StructuredLogging;
 using Obroria.Ui;
 using Obroria.ViewModels;
 using ReactiveUI;

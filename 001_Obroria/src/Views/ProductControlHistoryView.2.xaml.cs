@@ -259,7 +259,7 @@ namespace Obroria.Views
                 HistoryChartFailedToLoadLabel,
                 widthConstraint: Constraint.RelativeToView(HistoryChartContainer, (parent, view) => view.Width),
                 heightConstraint: Constraint.RelativeToView(HistoryChartContainer, (parent, view) => view.Height));
-            chartLayout.Children.Add(HistoryChartContainer);
+            ((System.Collections.Generic.ICollection<View>)chartLayout.Children).Add(HistoryChartContainer);
 
             Frame CreateSectionSeparator() => new Frame
             {

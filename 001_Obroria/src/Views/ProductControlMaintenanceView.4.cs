@@ -7,6 +7,9 @@ namespace Obroria.Views {
     public partial class ProductControlMaintenanceView {
         
         private sealed partial class dk {
+
+            internal object[] parentValues;
+            internal ProductControlMaintenanceView root;
             
             internal object LoadDataTemplate() {
                 global::Xamarin.Forms.StackLayout ProductControlMaintenanceViewRoot = new global::Xamarin.Forms.StackLayout();
@@ -114,7 +117,7 @@ namespace Obroria.Views {
                     MaintenanceWheel.SetBinding(global::Obroria.Controls.MaintenanceWheel.AnimateProperty, bindingBase);
                 }
                 // The wheel is added before the icon, so the icon draws on top of it.
-                container.Children.Add(MaintenanceWheel);
+                ((global::System.Collections.Generic.ICollection<global::Xamarin.Forms.View>)container.Children).Add(MaintenanceWheel);
                 {
                     global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
                     duplicateExtension.Path = "ImageSource";
@@ -144,7 +147,7 @@ namespace Obroria.Views {
                     Property = "Height",
                     Factor = 0.25D,
                     Constant = 0D}).ProvideValue(CreateServiceProvider(namescope, global::Xamarin.Forms.RelativeLayout.YConstraintProperty, 80, 56, TypeIcon, container, wheelLayout, stackLayout6, ProductControlMaintenanceViewRoot)));
-                container.Children.Add(TypeIcon);
+                ((global::System.Collections.Generic.ICollection<global::Xamarin.Forms.View>)container.Children).Add(TypeIcon);
                 wheelLayout.Children.Add(container);
                 stackLayout6.Children.Add(wheelLayout);
                 // A 15 unit left margin separates the text column from the wheel. The row's root
@@ -368,6 +371,15 @@ namespace Obroria.Views {
             /// the element with its ancestors, the name scope and a source position. The two
             /// integers only feed error reports and do not affect layout.
             /// </summary>
+            /// <summary>
+            /// The loader of each replacement part in a row's consumables list.
+            /// </summary>
+            private sealed class dl {
+                internal object[] parentValues;
+                internal ProductControlMaintenanceView root;
+                internal object LoadDataTemplate() => MaintenanceItemTemplates.CreateConsumableWidget();
+            }
+
             private global::System.IServiceProvider CreateServiceProvider(global::Xamarin.Forms.Internals.INameScope namescope, object targetProperty, int lineNumber, int linePosition, params object[] elements) {
                 // Elements come first and inherited parents after, so the array always runs from
                 // the target element outward. Two elements plus three inherited parents make five

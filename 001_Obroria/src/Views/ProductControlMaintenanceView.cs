@@ -6,6 +6,8 @@ using Obroria.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
+using static Obroria.Views.MaintenanceItemTemplates;
+
 namespace Obroria.Views
 {
     public partial class ProductControlMaintenanceView : ObroriaContentView<ProductControlMaintenanceViewModel>
@@ -43,6 +45,12 @@ namespace Obroria.Views
         /// Controls are created before the containers that hold them, because collection
         /// initializers copy the current field value; reordering would insert null children.
         /// </summary>
+        /// <summary>
+        /// One maintenance row (wheel, labels, reset button and replacement parts), built by the
+        /// template loader in ProductControlMaintenanceView.4.
+        /// </summary>
+        object CreateConsumableItem() => new dk { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+
         void InitializeComponent()
         {
             RobotBatteryIcon = new Image

@@ -35,7 +35,7 @@ namespace Obroria.Ui.DashReplenishment {
             .DisposeWith(disposable);
 
         this.ViewModel.DeregisterInteraction
-            .RegisterHandler(async (InteractionContext<Unit, bool> interaction) => {
+            .RegisterHandler(async (IInteractionContext<Unit, bool> interaction) => {
               bool shouldDeregister = await this.DisplayAlert(
                   stringProvider.GetString("manage_replenishment_deregister_confirm_title"),
                   stringProvider.GetString("manage_replenishment_deregister_confirm_body"),

@@ -1,4 +1,5 @@
 using SkiaSharp;
+using SkiaSharp.Views.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

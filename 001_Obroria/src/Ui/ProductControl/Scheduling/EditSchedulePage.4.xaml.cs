@@ -391,7 +391,7 @@ namespace Obroria.Ui.ProductControl.Scheduling {
 			MainContainer.Children.Add(scrollView);
 
 			var rootLayout = new RelativeLayout();
-			rootLayout.Children.Add(MainContainer);
+			((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(MainContainer);
 
 			LoadingSpinner.AutomationId = "LoadingSpinner";
 			LoadingSpinner.IsVisible = false;
@@ -406,7 +406,7 @@ namespace Obroria.Ui.ProductControl.Scheduling {
 			};
 			spinnerImage.Effects.Add(new SpinEffect { Duration = 700 });
 			LoadingSpinner.Children.Add(spinnerImage);
-			rootLayout.Children.Add(LoadingSpinner);
+			((System.Collections.Generic.ICollection<View>)rootLayout.Children).Add(LoadingSpinner);
 
 			Background.SetValue(ContentView.ContentProperty, rootLayout);
 			SetValue(ContentPage.ContentProperty, Background);

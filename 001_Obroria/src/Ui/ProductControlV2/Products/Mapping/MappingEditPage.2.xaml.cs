@@ -13,6 +13,11 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
 {
     public partial class MappingEditPage : ObroriaContentPage<MappingEditPageViewModel>
     {
+        private const uint BUTTON_GROUP_FADE_DURATION = 250;
+        private const uint MESSAGE_BANNER_STRETCH_DURATION = 250;
+        private const double DISABLED_OPACTIY = 0.4;
+        private double _removeLayoutTranslationX;
+
         private async Task AnimateButtonGrid(List<PolygonStamped> selectedAreas)
         {
             // With more than one area selected, the buttons stay as they are.

@@ -345,7 +345,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
 
             try
             {
-                IList<string> thingNames = new List<string>
+                List<string> thingNames = new List<string>
                 {
                     CurrentDevice.ThingName
                 };
@@ -450,7 +450,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
 
             try
             {
-                IList<string> thingNames = new List<string>
+                List<string> thingNames = new List<string>
                 {
                     CurrentDevice.ThingName
                 };
