@@ -1,16 +1,20 @@
 using System;
-using System.Globalization;
+using ReactiveUI;
 using Xamarin.Forms;
 
 namespace Obroria.Utils
 {
     /// <summary>
-    /// Shows an HTML string in a web view.
+    /// Binds an HTML string to a web view's Source.
     /// </summary>
-    public class HtmlBindingTypeConverter : IValueConverter
+    public class HtmlBindingTypeConverter : IBindingTypeConverter
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => new HtmlWebViewSource { Html = value as string };
+        public int GetAffinityForObjects(Type fromType, Type toType) => fromType == typeof(string) && typeof(WebViewSource).IsAssignableFrom(toType) ? 100 : 0;
 
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => (value as HtmlWebViewSource)?.Html;
+        public bool TryConvert(object from, Type toType, object conversionHint, out object result)
+        {
+            result = new HtmlWebViewSource { Html = from as string };
+            return true;
+        }
     }
 }

@@ -112,7 +112,7 @@ namespace Obroria.ViewModels
 
             // Each activation resets to the loading state and clears any earlier error until the
             // next list arrives.
-            this.WhenActivated(disposable =>
+            this.WhenActivated((System.Reactive.Disposables.CompositeDisposable disposable) =>
             {
                 IsLoading = true;
                 ErrorLoading = false;

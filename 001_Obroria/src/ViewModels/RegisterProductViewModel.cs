@@ -157,7 +157,7 @@ namespace Obroria.ViewModels
                 // must offer exactly that string as its "other" entry.
                 _otherPurchaseLocationIsSelected = this
                     .WhenAnyValue(vm => vm.SelectedPurchaseLocation, location => location == OtherPurchaseLocationToken)
-                    .ToProperty(this, vm => vm.OtherPurchaseLocationIsSelected, false)
+                    .ToProperty(this, vm => vm.OtherPurchaseLocationIsSelected, initialValue: false)
                     .DisposeWith(disposable);
 
                 // This must come after OtherPurchaseLocationIsSelected is set up, because

@@ -1,5 +1,6 @@
 using System;
 using System.Reactive.Disposables;
+using System.Reactive.Linq;
 using Obroria.ViewModels;
 using ReactiveUI;
 using Xamarin.Forms;

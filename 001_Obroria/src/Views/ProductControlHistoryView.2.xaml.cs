@@ -47,6 +47,8 @@ namespace Obroria.Views
         Button backDate;
         Button nextDate;
         ScrollView historyScroller;
+        double _lastScrollViewHeight;
+        double _lastScrollPosY;
 
         public static readonly BindableProperty ViewAppearingProperty = BindableProperty.Create(nameof(ViewAppearing), typeof(bool), typeof(ProductControlHistoryView), false, BindingMode.TwoWay);
 
@@ -435,6 +437,20 @@ namespace Obroria.Views
         /// <summary>
         /// Throws if the key is missing from the application resources or holds a different type.
         /// </summary>
+        /// <summary>
+        /// Loads one month of the history list, its days built by CreateHistoryDayView.
+        /// </summary>
+        class MonthTemplateLoader
+        {
+            public ProductControlHistoryView root;
+            public object LoadDataTemplate() => new Ui.Models.MonthlyHistoryListItemView(new DataTemplate(root.CreateHistoryDayView));
+        }
+
+        /// <summary>
+        /// Lets the runtime take back the chart data of the summary being replaced.
+        /// </summary>
+        void ReclaimMemory() => GC.Collect();
+
         private static T GetStaticResource<T>(string key) => (T)Application.Current.Resources[key];
 
         /// <summary>
@@ -443,6 +459,9 @@ namespace Obroria.Views
         private static string Translate(string key) =>
             (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
 
+        // The chart refresh below belongs to the Windows head: it reads GraphItems and other members
+        // that this page's view model does not have, so only that build compiles it.
+#if WINDOWS_UWP
         private void DataLoaded()
         {
             if (HistoryChart != null)
@@ -537,6 +556,8 @@ namespace Obroria.Views
                     LifeTimeHistoryCleans.Text = viewModel.LifeTimeHistoryCleans;
                 }).ConfigureAwait(false);
         }
+
+#endif
 
     }
 }

@@ -92,7 +92,7 @@ namespace Obroria.Ui.Landing
 
             // Inverted because if the user sees the main content, the offline view should not be visible
             ViewModel.IsMainContentVisibleObservable
-                .BindTo(this, v => v.LandingPageOfflineViewContainer.IsVisible, new Utils.BindingConverter.BoolInversionConverter())
+                .BindTo(this, v => v.LandingPageOfflineViewContainer.IsVisible, null, new Utils.BindingConverter.BoolInversionConverter())
                 .DisposeWith(disposable);
 
             ViewModel.IsLoadingObservable.BindTo(this, v => v.LandingPageSpinner.IsVisible).DisposeWith(disposable);

@@ -5,11 +5,15 @@ namespace Obroria.Ui.Models
 {
     /// <summary>
     /// The row of a ProductHistoryMonth: the month header, which expands or collapses the list of
-    /// its days; a tap on a day opens its detail.
+    /// its days (by default a tap on a day opens its detail).
     /// </summary>
     public class MonthlyHistoryListItemView : ContentView
     {
-        public MonthlyHistoryListItemView()
+        public MonthlyHistoryListItemView() : this(new DataTemplate(CreateDay))
+        {
+        }
+
+        public MonthlyHistoryListItemView(DataTemplate dayTemplate)
         {
             var month = new Label { Style = Find("Callout_White") };
             month.SetBinding(Label.TextProperty, nameof(ProductHistoryMonth.Month));
@@ -18,7 +22,7 @@ namespace Obroria.Ui.Models
             expand.SetBinding(TapGestureRecognizer.CommandProperty, nameof(ProductHistoryMonth.ExpandCommand));
             header.GestureRecognizers.Add(expand);
 
-            var days = new GridViewList { RowSpacing = 0, ItemTemplate = new DataTemplate(CreateDay) };
+            var days = new GridViewList { RowSpacing = 0, ItemTemplate = dayTemplate };
             days.SetBinding(IsVisibleProperty, nameof(ProductHistoryMonth.Expanded));
             days.SetBinding(GridViewList.ItemsSourceProperty, nameof(ProductHistoryMonth.CleanDates));
             Content = new StackLayout { Spacing = 0, Children = { header, days } };

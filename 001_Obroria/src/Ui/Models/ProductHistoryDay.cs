@@ -24,7 +24,12 @@ namespace Obroria.Ui.Models
 
         public int RunTime { get; set; }
 
-        public string RunTimeLabel => $"{RunTime} min";
+        /// <summary>
+        /// The unit shown after the run time; the history sets the singular for a run time of one.
+        /// </summary>
+        public string runTimeUnits { get; set; }
+
+        public string RunTimeLabel => string.IsNullOrEmpty(runTimeUnits) ? RunTime.ToString() : $"{RunTime} {runTimeUnits}";
 
         public ICommand DetailedHistoryCommand { get; }
     }

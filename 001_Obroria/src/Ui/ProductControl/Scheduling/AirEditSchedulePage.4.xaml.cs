@@ -19,6 +19,7 @@ namespace Obroria.Ui.ProductControl.Scheduling
         ObroriaTimePicker TimePicker;
         CustomSwitch PowerSwitch;
         TapGestureRecognizer EditFanSpeedGestureRecognizer;
+        TapGestureRecognizer EditLightingGestureRecognizer;
         Label FanSpeedLabel;
         Label LightingLabel;
         StackLayout OffBlockToHide;

@@ -185,7 +185,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
             });
 
             MapWidget = new MappingWidget();
-            MapWidget.SetValue(Layout.IsClippedToBoundsProperty, true);
+            MapWidget.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
             MapWidget.AutomationId = "MapWidget";
             MapWidget.SetValue(MappingWidget.IsEditableProperty, true);
             MapWidget.SetValue(MappingWidget.IsMapMovableProperty, true);
