@@ -14,6 +14,8 @@ namespace Obroria.Views
 
     public partial class ManageDurablePage : ObroriaContentPage<ManageDurableViewModel>, IAppStateAware
     {
+        private readonly IAnalyticsService _analyticsService;
+
         private void EditDurableButtonEventHandler(object sender, EventArgs e)
         {
             EditDurableNameEntry.Focus();
