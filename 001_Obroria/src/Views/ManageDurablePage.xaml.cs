@@ -5,6 +5,7 @@ using Obroria.Ui;
 using Obroria.ViewModels;
 using ReactiveUI;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Obroria.RobotCore;
 using System.Reactive.Linq;

@@ -7,6 +7,9 @@ namespace Obroria.Ui.Account
 {
     public partial class AccountInformationPage : ReactiveObroriaContentPage<AccountInformationViewModel>
     {
+        double _lastScrollViewHeight;
+        double _lastScrollPosY;
+
         private void HandleFormErrorEvent(AccountInformationViewModel.FormError error)
         {
             VisualElement errorControl = null;

@@ -28,6 +28,10 @@ namespace Obroria.Ui.Account
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class NotificationPreferencesPage : ReactiveObroriaContentPage<NotificationPreferencesViewModel>
 	{
+        // Left out of the build: this constructor reads Resources.NotificationPreferences and
+        // SetupSuccessErrorBehaviors, which exist nowhere. The page is built through the constructor
+        // in NotificationPreferencesPage.xaml.cs.
+#if false
         public NotificationPreferencesPage()
         {
             InitializeComponent();
@@ -36,6 +40,7 @@ namespace Obroria.Ui.Account
 
             this.SetupSuccessErrorBehaviors();
         }
+#endif
     }
 
 	/// <summary>
