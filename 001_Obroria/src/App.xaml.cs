@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Obroria.Status;
+using Obroria.Utils;
 using Obroria.VeldeNex;
 using Xamarin.Forms;
 
