@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using Android.Runtime;
 
@@ -18,7 +17,6 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Uri(uriString);
         public override string ToString() => text;
-        public string Scheme => text.Contains(':') ? text.Substring(0, text.IndexOf(':')) : null;
 
         public sealed class Builder : Java.Lang.Object
         {
@@ -82,10 +80,7 @@ namespace Android.Net
 
         Wifi.WifiManager Wifi => (Wifi.WifiManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.WifiService);
 
-        static bool HostOnline() => NetworkInterface.GetIsNetworkAvailable()
-            || NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up);
-
-        public Network ActiveNetwork => HostOnline() && Wifi.ConnectionInfo.NetworkId >= 0 ? new Network(Wifi.ConnectionInfo.NetworkId) : null;
+        public Network ActiveNetwork => Wifi.ConnectionInfo.NetworkId >= 0 ? new Network(Wifi.ConnectionInfo.NetworkId) : null;
         public NetworkInfo ActiveNetworkInfo => ActiveNetwork == null ? null : new NetworkInfo(true);
         public Network BoundNetworkForProcess => bound;
 
@@ -123,7 +118,7 @@ namespace Android.Net
             => ((ConnectivityManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.ConnectivityService)).BindProcessToNetwork(network);
 
         internal static void Broadcast()
-            => ((Android.App.Application)Android.App.Application.Context).SendBroadcast(new Android.Content.Intent(ConnectivityAction));
+            => (Android.App.Application.Context as Android.App.Application)?.SendBroadcast(new Android.Content.Intent(ConnectivityAction));
 
         public class NetworkCallback : Java.Lang.Object
         {
@@ -226,8 +221,7 @@ namespace Android.Net.Wifi
             info.NetworkId = -1;
             info.SupplicantState = SupplicantState.Disconnected;
             info.IpAddress = 0;
-            if (Android.App.Application.Context != null)
-                ConnectivityManager.Broadcast();
+            ConnectivityManager.Broadcast();
             return true;
         }
 
