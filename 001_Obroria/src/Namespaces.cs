@@ -126,7 +126,6 @@ namespace Obroria.Theme { }
 namespace Obroria.UserBehavior { }
 namespace Obroria.UserExperience { }
 namespace Obroria.Utilities { }
-namespace Obroria.Utils.BindingConverter { }
 namespace Obroria.Utils.Contracts { }
 namespace Obroria.Utils.Helpers { }
 namespace Obroria.Utils.Mapping { }
