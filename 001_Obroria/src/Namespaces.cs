@@ -90,7 +90,6 @@ namespace Obroria.RobotCore.Monitoring { }
 namespace Obroria.RobotCore.Mqtt.State { }
 namespace Obroria.RobotCore.Mqtt.Translators.BeksTranslators { }
 namespace Obroria.RobotCore.Performance { }
-namespace Obroria.RobotCore.ProductUpdates { }
 namespace Obroria.RobotCore.Repositories { }
 namespace Obroria.RobotCore.Repository.Models.Things { }
 namespace Obroria.RobotCore.Robots.RobotCentricModel { }

@@ -30,7 +30,7 @@ namespace Obroria.RobotCore
         /// <param name="action">The action.</param>
         /// <param name="label">The label.</param>
         /// <param name="value">The value (integer).</param>
-        void TrackEvent(string category, string action, string label = null, long? value = null);
+        void TrackEvent(string eventCategory, string action, string label = null, long? value = null);
 
         /// <summary>
         /// Tracks the event.

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -59,6 +60,16 @@ namespace Obroria.Utils
 
     public static class EnumExtensions
     {
+        /// <summary>
+        /// The member's EnumMember value (its JSON name), or its name when it has none.
+        /// </summary>
+        public static string GetEnumMemberValue(this Enum value)
+        {
+            var field = value.GetType().GetField(value.ToString());
+            var attribute = field?.GetCustomAttributes(typeof(EnumMemberAttribute), false).FirstOrDefault() as EnumMemberAttribute;
+            return attribute?.Value ?? value.ToString();
+        }
+
         /// <summary>
         /// The member's Description attribute, or its name when it has none.
         /// </summary>

@@ -5,40 +5,41 @@ using Obroria.Utils;
 namespace Obroria.RobotCore.Content
 {
     /// <summary>
-    /// Names the image and animation files of each product: the model's name, the picture's name and,
-    /// for a colour variant, the colour, joined by "_" (for example "aircare280_illustration").
+    /// Names the image and animation files of each product. Each picture's description is its file
+    /// name with {0} where the model's name goes (for example "aircare280_illustration"); a colour
+    /// variant adds "_" and the colour.
     /// </summary>
     public class ImageFileForModelNumber : IImageFileForModelNumber
     {
         public enum ImageName
         {
-            [Description("illustration")]
+            [Description("{0}_illustration")]
             LargeDurableImage,
-            [Description("illustration_connecting")]
+            [Description("{0}_illustration_connecting")]
             IllustrationConnecting,
-            [Description("illustration_finalizing_complete")]
+            [Description("{0}_illustration_finalizing_complete")]
             IllustrationFinalizingComplete,
-            [Description("illustration_firmware_update_needed")]
+            [Description("{0}_illustration_firmware_update_needed")]
             IllustrationFirmwareUpdateNeeded,
-            [Description("illustration_firmware_update_success")]
+            [Description("{0}_illustration_firmware_update_success")]
             IllustrationFirmwareUpdateSuccess,
-            [Description("illustration_wifi_connected_success")]
+            [Description("{0}_illustration_wifi_connected_success")]
             IllustrationWifiConnectedSuccess,
-            [Description("maintenance")]
+            [Description("{0}_maintenance")]
             Maintenance,
-            [Description("maintenance_image")]
+            [Description("{0}_maintenance_image")]
             MaintenanceImage,
-            [Description("power_on_switch")]
+            [Description("{0}_power_on_switch")]
             PowerOnSwitchImage,
-            [Description("spot_pattern")]
+            [Description("icon_white_pattern_spot_{0}")]
             SpotPatternImage
         }
 
         public enum AnimationName
         {
-            [Description("firmware_update")]
+            [Description("{0}_firmware_update")]
             FirmwareUpdate,
-            [Description("pairing_finalizing")]
+            [Description("{0}_pairing_finalizing")]
             PairingFinalizing
         }
 
@@ -49,14 +50,13 @@ namespace Obroria.RobotCore.Content
             => FileName(modelType, animationName.GetDescription(), modelColor);
 
         public string GetMessageImageForModelType(ModelType modelType)
-            => FileName(modelType, "message", ModelColor.Unspecified);
+            => FileName(modelType, "{0}_message", ModelColor.Unspecified);
 
-        private static string FileName(ModelType modelType, string name, ModelColor modelColor)
+        private static string FileName(ModelType modelType, string pattern, ModelColor modelColor)
         {
+            var name = string.Format(pattern, modelType.GetDescription());
             var color = modelColor.GetDescription();
-            return string.IsNullOrEmpty(color)
-                ? $"{modelType.GetDescription()}_{name}"
-                : $"{modelType.GetDescription()}_{name}_{color}";
+            return string.IsNullOrEmpty(color) ? name : $"{name}_{color}";
         }
     }
 }
