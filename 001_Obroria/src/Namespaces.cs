@@ -64,7 +64,6 @@ namespace Obroria.RobotCore.Caching { }
 namespace Obroria.RobotCore.CloudPubSub { }
 namespace Obroria.RobotCore.Commands.Models { }
 namespace Obroria.RobotCore.Constants { }
-namespace Obroria.RobotCore.Data { }
 namespace Obroria.RobotCore.Event { }
 namespace Obroria.RobotCore.Event.BeksAppState { }
 namespace Obroria.RobotCore.Event.State { }
@@ -76,7 +75,6 @@ namespace Obroria.RobotCore.Managers { }
 namespace Obroria.RobotCore.Models.BeksModels { }
 namespace Obroria.RobotCore.Models.Context { }
 namespace Obroria.RobotCore.Models.Filters { }
-namespace Obroria.RobotCore.Models.IotDevice.Robot.Properties { }
 namespace Obroria.RobotCore.Models.IotDevice.Things.Properties { }
 namespace Obroria.RobotCore.Models.Shadows.X8 { }
 namespace Obroria.RobotCore.Models.SmartHome { }

@@ -120,7 +120,21 @@ namespace Obroria.RobotCore.Content
             [Description("crosswave_formula_info")]
             MultisurfaceFormulaInfo,
             [Description("wet_dry_schedule_disclaimer")]
-            WetDryScheduleDisclaimer
+            WetDryScheduleDisclaimer,
+            [Description("app_disconnected_from_mqtt")]
+            AppDisconnectedFromMqtt,
+            [Description("connecting")]
+            Connecting,
+            [Description("connecting_error_title")]
+            ConnectingErrorTitle,
+            [Description("device_connecting_to_mqtt")]
+            DeviceConnectingToMqtt,
+            [Description("factory_reset_robot_body")]
+            FactoryResetRobotBody,
+            [Description("general_robot_offline_connecting_message")]
+            GeneralRobotOfflineConnectingMessage,
+            [Description("not_connected")]
+            NotConnected
         }
         /// <summary>
         /// IconPet and SmartClean1 use the bare key. Every other model uses "key_model"; for

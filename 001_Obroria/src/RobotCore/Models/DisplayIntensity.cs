@@ -20,6 +20,9 @@ namespace Obroria.RobotCore.Models
         Dim,
 
         [EnumMember(Value = "bright")]
-        Bright
+        Bright,
+
+        [EnumMember(Value = "mid")]
+        Mid
     }
 }

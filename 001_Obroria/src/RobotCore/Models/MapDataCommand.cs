@@ -34,6 +34,10 @@ namespace Obroria.RobotCore.Models
         [Description("sendDockCoord")]
         SendDockCoord,
 
+        [EnumMember(Value = "sendRobotLocation")]
+        [Description("sendRobotLocation")]
+        SendRobotLocation,
+
         //Create & Delete NoGo Zone
         [EnumMember(Value = "createArea")]
         [Description("createArea")]

@@ -22,6 +22,7 @@ namespace Obroria.RobotCore.Models
         Standby,
         Connecting,
         ConnectedToMqtt,
-        Unknown
+        Unknown,
+        Init
     }
 }

@@ -17,6 +17,15 @@ namespace Obroria.RobotCore.Models
         Soon,
 
         [EnumMember(Value = "fix")]
-        Fix
+        Fix,
+
+        [EnumMember(Value = "normal")]
+        Normal,
+
+        [EnumMember(Value = "need")]
+        Need,
+
+        [EnumMember(Value = "critical")]
+        Critical
     }
 }

@@ -9,6 +9,7 @@ namespace Obroria.RobotCore.Pairing
         Success,
         NotWhitelisted,
         GetTokenFailed,
-        LocalNetworkAccessRequired
+        LocalNetworkAccessRequired,
+        Cancelled
     }
 }

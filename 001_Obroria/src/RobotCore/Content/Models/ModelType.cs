@@ -56,6 +56,42 @@ namespace Obroria.RobotCore.Content.Models
         Air180,
         [Description("readyclean")]
         [EnumMember(Value = "readyclean")]
-        ReadyClean
+        ReadyClean,
+        [Description("virt100")]
+        [EnumMember(Value = "virt100")]
+        Virt100,
+        [Description("spotclean")]
+        [EnumMember(Value = "spotclean")]
+        SpotClean,
+        [Description("icon_spin_dx")]
+        [EnumMember(Value = "icon_spin_dx")]
+        IconSpinDX,
+        [Description("b1_x_c")]
+        [EnumMember(Value = "b1_x_c")]
+        B1_X_C,
+        [Description("vacuum")]
+        [EnumMember(Value = "vacuum")]
+        Vacuum,
+        [Description("dry_vacuum")]
+        [EnumMember(Value = "dry_vacuum")]
+        DryVacuum,
+        [Description("spot")]
+        [EnumMember(Value = "spot")]
+        Spot,
+        [Description("robot")]
+        [EnumMember(Value = "robot")]
+        ROBOT,
+        [Description("crosswave_base")]
+        [EnumMember(Value = "crosswave_base")]
+        Crosswave_base,
+        [Description("unknown")]
+        [EnumMember(Value = "unknown")]
+        Unknown,
+        [Description("other")]
+        [EnumMember(Value = "other")]
+        Other,
+        [Description("icon_wifi")]
+        [EnumMember(Value = "icon_wifi")]
+        IconWifi
     }
 }
