@@ -33,6 +33,73 @@ namespace Android.Content
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) => ApplicationContext.UnregisterReceiver(receiver);
         public virtual Context CreateConfigurationContext(Res.Configuration overrideConfiguration) => this;
         public virtual void StartActivity(Intent intent) => ApplicationContext.StartActivity(intent);
+
+        public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => ApplicationContext.GetSharedPreferences(name, mode);
+    }
+
+    public enum FileCreationMode { Private = 0 }
+
+    public interface ISharedPreferences : IJavaObject
+    {
+        bool Contains(string key);
+        string GetString(string key, string defValue);
+        ISharedPreferencesEditor Edit();
+    }
+
+    public interface ISharedPreferencesEditor : IJavaObject
+    {
+        ISharedPreferencesEditor PutString(string key, string value);
+        ISharedPreferencesEditor Remove(string key);
+        bool Commit();
+        void Apply();
+    }
+
+    /// <summary>An app's preferences file (shared_prefs/NAME.xml in its data directory), as Android keeps it.</summary>
+    sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
+    {
+        readonly string path;
+        readonly object gate = new object();
+
+        public SharedPreferences(string path) { this.path = path; }
+
+        Dictionary<string, string> Read()
+        {
+            if (!File.Exists(path))
+                return new Dictionary<string, string>();
+            return XDocument.Load(path).Root.Elements("string").ToDictionary(e => (string)e.Attribute("name"), e => e.Value);
+        }
+
+        public bool Contains(string key) { lock (gate) return Read().ContainsKey(key); }
+        public string GetString(string key, string defValue) { lock (gate) return Read().TryGetValue(key, out var v) ? v : defValue; }
+        public ISharedPreferencesEditor Edit() => new Editor(this);
+
+        sealed class Editor : Java.Lang.Object, ISharedPreferencesEditor
+        {
+            readonly SharedPreferences owner;
+            readonly List<(string key, string value, bool remove)> changes = new List<(string, string, bool)>();
+
+            public Editor(SharedPreferences owner) { this.owner = owner; }
+
+            public ISharedPreferencesEditor PutString(string key, string value) { changes.Add((key, value, false)); return this; }
+            public ISharedPreferencesEditor Remove(string key) { changes.Add((key, null, true)); return this; }
+            public void Apply() => Commit();
+
+            public bool Commit()
+            {
+                lock (owner.gate)
+                {
+                    var values = owner.Read();
+                    foreach (var (key, value, remove) in changes)
+                        if (remove)
+                            values.Remove(key);
+                        else
+                            values[key] = value;
+                    Directory.CreateDirectory(Path.GetDirectoryName(owner.path));
+                    new XDocument(new XElement("map", values.Select(kv => new XElement("string", new XAttribute("name", kv.Key), kv.Value)))).Save(owner.path);
+                }
+                return true;
+            }
+        }
     }
 
     public class ContextWrapper : Context
@@ -50,6 +117,7 @@ namespace Android.Content
         public override Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => baseContext?.RegisterReceiver(receiver, filter);
         public override void UnregisterReceiver(BroadcastReceiver receiver) => baseContext?.UnregisterReceiver(receiver);
         public override void StartActivity(Intent intent) => baseContext?.StartActivity(intent);
+        public override ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => baseContext?.GetSharedPreferences(name, mode);
     }
 
     public class ContextThemeWrapper : ContextWrapper
@@ -63,7 +131,6 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionMain = "android.intent.action.MAIN";
 
-        public Intent() { }
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context packageContext, Type type) { Component = type; }
@@ -72,21 +139,9 @@ namespace Android.Content
         public Android.Net.Uri Data { get; set; }
         public string DataString => Data?.ToString();
         public Type Component { get; }
-        public ActivityFlags Flags { get; set; }
-        public Android.OS.Bundle Extras { get; private set; }
-
-        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
-        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
-        public Intent PutExtra(string name, string value)
-        {
-            (Extras ??= new Android.OS.Bundle()).PutString(name, value);
-            return this;
-        }
+        // A launch carries no extras; Android gives null then.
+        public Android.OS.Bundle Extras => null;
     }
-
-    [Flags]
-    public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x04000000, SingleTop = 0x20000000 }
 
     public class IntentFilter : Java.Lang.Object
     {
@@ -145,6 +200,7 @@ namespace Android.Content.PM
     public class ApplicationInfo : Java.Lang.Object
     {
         public string PackageName;
+        public string DataDir;
         public Android.OS.Bundle MetaData;
     }
 
@@ -161,10 +217,14 @@ namespace Android.Content.PM
         static readonly XNamespace A = "http://schemas.android.com/apk/res/android";
         readonly XElement root;
 
-        public PackageManifest(string path)
+        readonly IReadOnlyDictionary<string, string> settings;
+
+        /// <param name="settings">meta-data values that replace the manifest's (the host's own settings, such as a test's ports)</param>
+        public PackageManifest(string path, IReadOnlyDictionary<string, string> settings = null)
         {
             root = XDocument.Load(path).Root;
             Path = path;
+            this.settings = settings ?? new Dictionary<string, string>();
         }
 
         public string Path { get; }
@@ -184,6 +244,8 @@ namespace Android.Content.PM
             var bundle = new Android.OS.Bundle();
             foreach (var e in Application?.Elements("meta-data") ?? Enumerable.Empty<XElement>())
                 bundle.PutString(Attribute(e, "name"), Attribute(e, "value"));
+            foreach (var setting in settings)
+                bundle.PutString(setting.Key, setting.Value);
             return bundle;
         }
     }
@@ -193,6 +255,9 @@ namespace Android.Content.PM
         public PackageManager(PackageManifest manifest) { Manifest = manifest; }
 
         public PackageManifest Manifest { get; }
+
+        // The app's private data directory: ANDROID_HOST_DATA if set, else under the temp directory.
+        internal string DataDir => Path.Combine(Environment.GetEnvironmentVariable("ANDROID_HOST_DATA") ?? Path.Combine(Path.GetTempPath(), "android-host"), Manifest.PackageName);
 
         public virtual PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
@@ -214,7 +279,7 @@ namespace Android.Content.PM
         public virtual ApplicationInfo GetApplicationInfo(string packageName, PackageInfoFlags flags)
         {
             Check(packageName);
-            return new ApplicationInfo { PackageName = packageName, MetaData = flags.HasFlag(PackageInfoFlags.MetaData) ? Manifest.MetaData() : null };
+            return new ApplicationInfo { PackageName = packageName, DataDir = DataDir, MetaData = flags.HasFlag(PackageInfoFlags.MetaData) ? Manifest.MetaData() : null };
         }
 
         public virtual Permission CheckPermission(string permName, string packageName)
@@ -258,18 +323,16 @@ namespace Android.Content.Res
 
     public class Resources : Java.Lang.Object
     {
-        readonly string resourceDir;
         // The app's generated Resource class: its nested classes (Drawable, Layout, ...) hold the ids by name.
         readonly Type resourceClass;
 
-        public Resources(string resourceDir, Type resourceClass, string assetDir)
+        public Resources(Type resourceClass, string assetDir)
         {
-            this.resourceDir = resourceDir;
             this.resourceClass = resourceClass;
-            Assets = new AssetManager(assetDir ?? resourceDir);
+            Assets = new AssetManager(assetDir);
         }
 
-        public static Resources System { get; } = new Resources(null, null, null);
+        public static Resources System { get; } = new Resources(null, null);
 
         public AssetManager Assets { get; }
         public Configuration Configuration { get; } = new Configuration();
@@ -370,7 +433,6 @@ namespace Android
             public const string Camera = "android.permission.CAMERA";
             public const string Internet = "android.permission.INTERNET";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-            public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
         }
     }
 }

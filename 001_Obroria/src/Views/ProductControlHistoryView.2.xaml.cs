@@ -15,6 +15,49 @@ namespace Obroria.Views
 {
     public partial class ProductControlHistoryView : ObroriaContentView<ProductControlHistoryViewModel>
     {
+        TapGestureRecognizer WeekTapped;
+        Label WeekButton;
+        TapGestureRecognizer MonthTapped;
+        Label MonthButton;
+        TapGestureRecognizer YearTapped;
+        Label YearButton;
+        Label CurrentDateRangeLabel;
+        Label PrimaryYAxisLabel;
+        Ui.History.HistoryNoDataView HistoryNoDataView;
+        CategoryAxis ChartXAxis;
+        NumericalAxis ChartYAxis;
+        StackingColumnSeries ProductHistoryColumnSeries;
+        StackingColumnSeries ProductHistoryBackgroundColumnSeries;
+        SfChart HistoryChart;
+        StackLayout HistoryChartContainer;
+        Label HistoryChartFailedToLoadLabel;
+        Image ColumnOneIcon;
+        Label ColumnOneValue;
+        Label ColumnOneDescription;
+        Image ColumnTwoIcon;
+        Label ColumnTwoValue;
+        Label ColumnTwoDescription;
+        Image ColumnThreeIcon;
+        Label ColumnThreeValue;
+        Label ColumnThreeDescription;
+        GridViewList MonthsGridListView;
+        Label LifeTimeHistoryDuration;
+        Label LifeTimeHistoryDistance;
+        Label LifeTimeHistoryCleans;
+        Button backDate;
+        Button nextDate;
+        ScrollView historyScroller;
+        double _lastScrollViewHeight;
+        double _lastScrollPosY;
+
+        public static readonly BindableProperty ViewAppearingProperty = BindableProperty.Create(nameof(ViewAppearing), typeof(bool), typeof(ProductControlHistoryView), false, BindingMode.TwoWay);
+
+        public bool ViewAppearing
+        {
+            get => (bool)GetValue(ViewAppearingProperty);
+            set => SetValue(ViewAppearingProperty, value);
+        }
+
         private void InitializeComponent()
         {
             WeekTapped = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
@@ -218,7 +261,7 @@ namespace Obroria.Views
                 HistoryChartFailedToLoadLabel,
                 widthConstraint: Constraint.RelativeToView(HistoryChartContainer, (parent, view) => view.Width),
                 heightConstraint: Constraint.RelativeToView(HistoryChartContainer, (parent, view) => view.Height));
-            chartLayout.Children.Add(HistoryChartContainer);
+            ((System.Collections.Generic.ICollection<View>)chartLayout.Children).Add(HistoryChartContainer);
 
             Frame CreateSectionSeparator() => new Frame
             {
@@ -394,6 +437,20 @@ namespace Obroria.Views
         /// <summary>
         /// Throws if the key is missing from the application resources or holds a different type.
         /// </summary>
+        /// <summary>
+        /// Loads one month of the history list, its days built by CreateHistoryDayView.
+        /// </summary>
+        class MonthTemplateLoader
+        {
+            public ProductControlHistoryView root;
+            public object LoadDataTemplate() => new Ui.Models.MonthlyHistoryListItemView(new DataTemplate(root.CreateHistoryDayView));
+        }
+
+        /// <summary>
+        /// Lets the runtime take back the chart data of the summary being replaced.
+        /// </summary>
+        void ReclaimMemory() => GC.Collect();
+
         private static T GetStaticResource<T>(string key) => (T)Application.Current.Resources[key];
 
         /// <summary>
@@ -402,6 +459,9 @@ namespace Obroria.Views
         private static string Translate(string key) =>
             (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
 
+        // The chart refresh below belongs to the Windows head: it reads GraphItems and other members
+        // that this page's view model does not have, so only that build compiles it.
+#if WINDOWS_UWP
         private void DataLoaded()
         {
             if (HistoryChart != null)
@@ -496,6 +556,8 @@ namespace Obroria.Views
                     LifeTimeHistoryCleans.Text = viewModel.LifeTimeHistoryCleans;
                 }).ConfigureAwait(false);
         }
+
+#endif
 
     }
 }

@@ -2,6 +2,7 @@ using Obroria.RobotCore.Api.Client;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Content.Models;
 using Obroria.RobotCore.Pairing;
+using Obroria.Ui.Pairing.DeviceConnection;
 using System.Threading;
 
 namespace Obroria.Redux.Actions.Firmware
@@ -83,12 +84,12 @@ namespace Obroria.Redux.Actions.Firmware
 
     public class UpdateFirmwareFailed : ReduxAction
     {
-        public UpdateFirmwareFailed(bool isRetry)
+        public UpdateFirmwareFailed(bool acknowledged)
         {
-            IsRetry = isRetry;
+            Acknowledged = acknowledged;
         }
 
-        public bool IsRetry { get; }
+        public bool Acknowledged { get; }
     }
 
     public class UpdateFirmwareRequest : ReduxAction

@@ -8,19 +8,12 @@ namespace Obroria.Utils.BindingConverter
     /// </summary>
     public class BoolInversionConverter : IBindingTypeConverter
     {
-        public int GetAffinityForObjects(Type fromType, Type toType)
-            => fromType == typeof(bool) && toType == typeof(bool) ? 100 : 0;
+        public int GetAffinityForObjects(Type fromType, Type toType) => fromType == typeof(bool) && toType == typeof(bool) ? 100 : 0;
 
         public bool TryConvert(object from, Type toType, object conversionHint, out object result)
         {
-            if (from is bool value)
-            {
-                result = !value;
-                return true;
-            }
-
-            result = null;
-            return false;
+            result = !(bool)from;
+            return true;
         }
     }
 }

@@ -15,6 +15,8 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
 {
     public partial class MappingEditPage : ObroriaContentPage<MappingEditPageViewModel>
     {
+
+
         /// <summary>
         /// Starts true, so the dock overlap repositioning handler is used unless it is turned off.
         /// </summary>
@@ -183,7 +185,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
             });
 
             MapWidget = new MappingWidget();
-            MapWidget.SetValue(Layout.IsClippedToBoundsProperty, true);
+            MapWidget.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
             MapWidget.AutomationId = "MapWidget";
             MapWidget.SetValue(MappingWidget.IsEditableProperty, true);
             MapWidget.SetValue(MappingWidget.IsMapMovableProperty, true);
