@@ -6,7 +6,7 @@ namespace Obroria.RobotCore
     /// </summary>
     public class PairingException : Exception
     {
-        public PairingException(string message) : base(message)
+        public PairingException(string innerExceptionStack) : base(innerExceptionStack)
         {
         }
     }

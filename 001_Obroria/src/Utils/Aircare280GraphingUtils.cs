@@ -8,7 +8,7 @@ using Xamarin.Forms;
 
 namespace Obroria.Utils
 {
-    public static class AircareGraphingUtils
+    public static class Aircare280GraphingUtils
     {
         public static readonly Color POOR_AIR_QUALITY_COLOR = ObroriaColor.RedGradientStart;
         public static readonly Color MODERATE_AIR_QUALITY_COLOR = ObroriaColor.WarnYellow;

@@ -95,12 +95,17 @@ namespace Obroria.Utils
         public static string GetFormattedTimeMilitary(DateTime time) => time.ToString("HH:mm", CultureInfo.InvariantCulture);
 
         /// <summary>
-        /// A time sent by the cloud, shown as local date and short time; the text itself when it
-        /// can't be read.
+        /// A time sent by the cloud, as local time; DateTime.MinValue when it can't be read.
         /// </summary>
-        public static string GetFormattedDateTime(string dateTime)
-            => DateTime.TryParse(dateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out var parsed)
-                ? parsed.ToLocalTime().ToString("g", CultureInfo.CurrentCulture)
-                : dateTime;
+        public static DateTime GetFormattedDateTime(string dateTime)
+            => DateTime.TryParse(dateTime, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out var parsed)
+                ? parsed.ToLocalTime()
+                : DateTime.MinValue;
+
+        /// <summary>
+        /// The culture's short date pattern, for example "M/d/yyyy".
+        /// </summary>
+        public static string GetDateShortFormatPattern(this CultureInfo culture)
+            => (culture ?? CultureInfo.CurrentCulture).DateTimeFormat.ShortDatePattern;
     }
 }

@@ -2,6 +2,6 @@ namespace Obroria.Utils
 {
     public interface IRandomGenerator
     {
-        int GetRandomInt(int seed = -1);
+        int GetRandomInt(int exclusiveMinValue = -1);
     }
 }

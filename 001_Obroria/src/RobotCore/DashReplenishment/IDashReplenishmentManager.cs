@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 namespace Obroria.RobotCore.DashReplenishment
 {
     public interface IDashReplenishmentManager
@@ -8,5 +9,10 @@ namespace Obroria.RobotCore.DashReplenishment
         void OpenSettings(string modelNumber);
         void OpenDartManagementPage(string modelNumber);
         void OpenInventoryManagementPage(string modelNumber);
+
+        /// <summary>
+        /// Prepares the replenishment service for use; runs before the first set up.
+        /// </summary>
+        Task SetupAsync();
     }
 }

@@ -14,12 +14,12 @@ namespace Obroria.RobotCore.Devices
         /// Fan speed and volume are optional and stay null when not passed, so either can be left
         /// out.
         /// </summary>
-        public SettingsDto(string thingName, ModelType modelType, FanSpeedType? fanSpeed = null, int? volume = null)
+        public SettingsDto(string thingName, ModelType modelType, FanSpeedType? fanSpeed = null, int? volumeLevelUpdate = null)
         {
             ThingName = thingName;
             FanSpeed = fanSpeed;
             ModelType = modelType;
-            Volume = volume;
+            Volume = volumeLevelUpdate;
         }
     }
 }

@@ -157,7 +157,7 @@ namespace Obroria.RobotCore.Mqtt
         /// Takes the third segment, e.g. abc from $aws/things/abc/shadow/get. A topic with fewer
         /// than three segments throws IndexOutOfRangeException.
         /// </summary>
-        public static string DeviceSerialFromTopic(string topic)
+        public static string DeviceSerialFromTopic(this string topic)
         {
             var split = topic.Split('/');
             return split[2];
@@ -167,7 +167,7 @@ namespace Obroria.RobotCore.Mqtt
         /// Returns the text after the last occurrence of the serial, e.g. dev/abc/mapping/25 with
         /// abc gives /mapping/25.
         /// </summary>
-        public static string FormattedTopic(string topic, string serialNumber)
+        public static string FormattedTopic(this string topic, string serialNumber)
         {
             var name = topic.Substring(topic.LastIndexOf(serialNumber ?? "", System.StringComparison.Ordinal) + serialNumber.Length);
             return name;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.IO.Compression;
 using System.Text.RegularExpressions;
@@ -15,11 +17,27 @@ namespace Obroria.Utils.Mapping
     ///
     /// On the wire a map message is a 4-byte header (current packet, number of packets, compressed
     /// flag, decode function), then the ROS1 serialization of the message, zlib-compressed when the
-    /// flag is set.
+    /// flag is set. The decode function names the message: an occupancy grid, a stamped pose, a
+    /// polygon array or a pose array. A message too big for one packet is split into packets
+    /// numbered from 1, whose bodies joined in order are the (compressed) message.
     /// </summary>
     public static class MappingUtils
     {
         public const int TemporaryAreaIdMin = 1000;
+
+        public const int OccupancyGridDecode = 0;
+        public const int PoseStampedDecode = 1;
+        public const int PolygonArrayDecode = 2;
+        public const int PoseArrayDecode = 3;
+
+        /// <summary>
+        /// One message: its header and its (possibly compressed) body.
+        /// </summary>
+        public class MapPacket
+        {
+            public MapObroriaHeader Header { get; set; }
+            public byte[] Body { get; set; }
+        }
 
         private static readonly Regex AreaIdPattern = new Regex(@"ai(\d+)");
         private static readonly Regex AreaTypePattern = new Regex(@"at(\d+)");
@@ -131,17 +149,32 @@ namespace Obroria.Utils.Mapping
         /// </summary>
         public static T Decode<T>(RosMessageSerializer serializer, byte[] data, out MapObroriaHeader header)
         {
+            var packet = ReadPacket(data);
+            header = packet.Header;
+            return Deserialize<T>(serializer, packet);
+        }
+
+        public static MapPacket ReadPacket(byte[] data)
+        {
             if (data == null || data.Length < 4)
                 throw new InvalidDataException("A map message needs its 4-byte header");
-            header = new MapObroriaHeader
+            return new MapPacket
             {
-                CurrentPacket = data[0],
-                NumberOfPackets = data[1],
-                IsCompressed = data[2] != 0,
-                DecodeFunction = data[3]
+                Header = new MapObroriaHeader
+                {
+                    CurrentPacket = data[0],
+                    NumberOfPackets = data[1],
+                    IsCompressed = data[2] != 0,
+                    DecodeFunction = data[3]
+                },
+                Body = data.Skip(4).ToArray()
             };
-            Stream body = new MemoryStream(data, 4, data.Length - 4);
-            if (header.IsCompressed)
+        }
+
+        public static T Deserialize<T>(RosMessageSerializer serializer, MapPacket packet)
+        {
+            Stream body = new MemoryStream(packet.Body);
+            if (packet.Header.IsCompressed)
             {
                 var decompressed = new MemoryStream();
                 using (var zlib = new ZLibStream(body, CompressionMode.Decompress))
@@ -151,6 +184,34 @@ namespace Obroria.Utils.Mapping
             }
 
             return serializer.Deserialize<T>(body);
+        }
+
+        /// <summary>
+        /// The messages of a list of packets, the packets of each message joined in order.
+        /// </summary>
+        public static IEnumerable<MapPacket> JoinPackets(IEnumerable<byte[]> buffers)
+        {
+            var pending = new List<MapPacket>();
+            foreach (var packet in (buffers ?? Enumerable.Empty<byte[]>()).Select(ReadPacket))
+            {
+                if (packet.Header.NumberOfPackets <= 1)
+                {
+                    yield return packet;
+                    continue;
+                }
+
+                pending.Add(packet);
+                if (pending.Count == packet.Header.NumberOfPackets)
+                {
+                    var ordered = pending.OrderBy(p => p.Header.CurrentPacket).ToList();
+                    yield return new MapPacket
+                    {
+                        Header = new MapObroriaHeader { CurrentPacket = 1, NumberOfPackets = 1, IsCompressed = packet.Header.IsCompressed, DecodeFunction = packet.Header.DecodeFunction },
+                        Body = ordered.SelectMany(p => p.Body).ToArray()
+                    };
+                    pending.Clear();
+                }
+            }
         }
     }
 }

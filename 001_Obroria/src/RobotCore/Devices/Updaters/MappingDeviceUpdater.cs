@@ -120,7 +120,7 @@ namespace Obroria.RobotCore.Devices.Updaters
                 Polygons = areas,
                 Labels = areas.Select(area => (uint)Math.Max(0, MappingUtils.GetAreaType(area.Header?.Frame_id))).ToList()
             };
-            var header = areaListData?.ObroriaHeader ?? new MapObroriaHeader { CurrentPacket = 1, NumberOfPackets = 1, IsCompressed = true, DecodeFunction = 2 };
+            var header = new MapObroriaHeader { CurrentPacket = 1, NumberOfPackets = 1, IsCompressed = areaListData?.ObroriaHeader?.IsCompressed ?? true, DecodeFunction = MappingUtils.PolygonArrayDecode };
             return Convert.ToBase64String(MappingUtils.Encode(_mappingService.Serializer, polygonArray, header));
         }
 

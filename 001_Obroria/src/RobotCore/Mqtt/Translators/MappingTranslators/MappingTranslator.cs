@@ -69,28 +69,12 @@ namespace Obroria.RobotCore.Mqtt.Translators.MappingTranslators
                         var grid = MappingUtils.Decode<OccupancyGrid>(serializer, message.BinaryPayload, out header);
                         mappingMessage.MessageTopic = MappingMessage.Topic.MapUpdate;
                         mappingMessage.MapId = MappingUtils.GetMapId(grid.Header?.Frame_id);
-                        mappingMessage.MapUpdateData = new MapUpdateData
-                        {
-                            ObroriaHeader = header,
-                            RosHeader = grid.Header,
-                            Map = grid.Data.ToList(),
-                            Width = (int)(grid.Info?.Width ?? 0),
-                            Height = (int)(grid.Info?.Height ?? 0),
-                            OriginX = grid.Info?.Origin?.Position?.X ?? 0,
-                            OriginY = grid.Info?.Origin?.Position?.Y ?? 0,
-                            Resolution = grid.Info?.Resolution ?? 0
-                        };
+                        mappingMessage.MapUpdateData = MapUpdate(grid, header);
                         break;
                     case (int)ROSEventType.DockPose:
                     case (int)ROSEventType.RobotPose:
                         var pose = MappingUtils.Decode<PoseStamped>(serializer, message.BinaryPayload, out header);
-                        var location = new MapLocationData
-                        {
-                            ObroriaHeader = header,
-                            RosHeader = pose.Header,
-                            X = pose.Pose?.Position?.X ?? 0,
-                            Y = pose.Pose?.Position?.Y ?? 0
-                        };
+                        var location = Location(pose, header);
                         mappingMessage.MapId = MappingUtils.GetMapId(pose.Header?.Frame_id);
                         if (number == (int)ROSEventType.DockPose)
                         {
@@ -139,6 +123,74 @@ namespace Obroria.RobotCore.Mqtt.Translators.MappingTranslators
                 return Option<IMessage>.None;
             }
         }
+
+        /// <summary>
+        /// A recorded session's map: each buffer is one message (or one packet of one) in the map
+        /// message layout, its decode function naming the message (see MappingUtils). Packets of a
+        /// message are joined in order; areas go to the lists of their types.
+        /// </summary>
+        public MappingMessage Translate(List<byte[]> buffers)
+        {
+            var mappingMessage = new MappingMessage { MessageTopic = MappingMessage.Topic.MapUpdate };
+            var serializer = _mappingService.Serializer;
+            foreach (var message in MappingUtils.JoinPackets(buffers))
+            {
+                try
+                {
+                    switch (message.Header.DecodeFunction)
+                    {
+                        case MappingUtils.OccupancyGridDecode:
+                            var grid = MappingUtils.Deserialize<OccupancyGrid>(serializer, message);
+                            mappingMessage.MapId = mappingMessage.MapId ?? MappingUtils.GetMapId(grid.Header?.Frame_id);
+                            mappingMessage.MapUpdateData = MapUpdate(grid, message.Header);
+                            break;
+                        case MappingUtils.PoseStampedDecode:
+                            var pose = MappingUtils.Deserialize<PoseStamped>(serializer, message);
+                            if (pose.Header?.Frame_id?.Contains("dock") == true)
+                                mappingMessage.DockLocationData = Location(pose, message.Header);
+                            else
+                                mappingMessage.RobotLocationData = Location(pose, message.Header);
+                            break;
+                        case MappingUtils.PolygonArrayDecode:
+                            var areas = MappingUtils.Deserialize<PolygonArray>(serializer, message);
+                            mappingMessage.AreaListData = mappingMessage.AreaListData ?? new MapAreaListData { ObroriaHeader = message.Header, RosHeader = areas.Header };
+                            foreach (var area in areas.Polygons)
+                                AreaList(mappingMessage.AreaListData, (ROSAreaType)MappingUtils.GetAreaType(area.Header?.Frame_id))?.Add(area);
+                            break;
+                        case MappingUtils.PoseArrayDecode:
+                            var path = MappingUtils.Deserialize<PoseArray>(serializer, message);
+                            mappingMessage.CleaningPathData = new MapCleaningPathData { ObroriaHeader = message.Header, RosHeader = path.Header, Poses = path.Poses.ToList() };
+                            break;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    StructuredLogger.Error($"Error decoding a session map message: {ex}");
+                }
+            }
+
+            return mappingMessage;
+        }
+
+        private static MapUpdateData MapUpdate(OccupancyGrid grid, MapObroriaHeader header) => new MapUpdateData
+        {
+            ObroriaHeader = header,
+            RosHeader = grid.Header,
+            Map = grid.Data.ToList(),
+            Width = (int)(grid.Info?.Width ?? 0),
+            Height = (int)(grid.Info?.Height ?? 0),
+            OriginX = grid.Info?.Origin?.Position?.X ?? 0,
+            OriginY = grid.Info?.Origin?.Position?.Y ?? 0,
+            Resolution = grid.Info?.Resolution ?? 0
+        };
+
+        private static MapLocationData Location(PoseStamped pose, MapObroriaHeader header) => new MapLocationData
+        {
+            ObroriaHeader = header,
+            RosHeader = pose.Header,
+            X = pose.Pose?.Position?.X ?? 0,
+            Y = pose.Pose?.Position?.Y ?? 0
+        };
 
         private static MappingMessage.Topic TopicFor(ROSAreaType areaType)
         {
