@@ -40,7 +40,7 @@ namespace Obroria.Ui.Mapping
         /// Adding the same area type twice in a row therefore needs a different value set in
         /// between.
         /// </summary>
-        public static readonly BindableProperty AddNewAreaProperty = BindableProperty.Create(nameof(AddNewAreaProperty), typeof(MappingTranslator.ROSAreaType), typeof(MappingWidget), MappingTranslator.ROSAreaType.AreaTypeMin, mode: BindingMode.TwoWay, propertyChanging: OnAddNewAreaChanged);
+        public static readonly BindableProperty AddNewAreaProperty = BindableProperty.Create(nameof(AddNewAreaProperty), typeof(MappingTranslator.ROSAreaType), typeof(MappingWidget), MappingTranslator.ROSAreaType.AreaTypeMin, defaultBindingMode: BindingMode.TwoWay, propertyChanging: OnAddNewAreaChanged);
         public static readonly BindableProperty AddNewTemporaryAreaProperty = BindableProperty.Create(nameof(AddNewTemporaryAreaProperty), typeof(MappingTranslator.ROSAreaType), typeof(MappingWidget), MappingTranslator.ROSAreaType.AreaTypeMin, propertyChanging: OnAddNewTemporaryAreaChanged);
 
         /// <summary>
