@@ -8,7 +8,7 @@ namespace Obroria.Controls
     public class RoundedEditor : Editor
     {
         public static readonly BindableProperty StrokeColorProperty = BindableProperty.Create(nameof(StrokeColor), typeof(Color), typeof(RoundedEditor), Color.Transparent, BindingMode.TwoWay);
-        public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(double), typeof(RoundedEditor), 0d);
+        public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(float), typeof(RoundedEditor), 0f);
 
         public Color StrokeColor
         {
@@ -16,9 +16,9 @@ namespace Obroria.Controls
             set => SetValue(StrokeColorProperty, value);
         }
 
-        public double CornerRadius
+        public float CornerRadius
         {
-            get => (double)GetValue(CornerRadiusProperty);
+            get => (float)GetValue(CornerRadiusProperty);
             set => SetValue(CornerRadiusProperty, value);
         }
     }
