@@ -3,13 +3,9 @@ using Xamarin.Forms;
 namespace Obroria.Controls
 {
     /// <summary>
-    /// A label drawn underlined, as a link.
+    /// A label the platform renderer underlines, as a link.
     /// </summary>
     public class UnderlineLabel : Label
     {
-        public UnderlineLabel()
-        {
-            TextDecorations = TextDecorations.Underline;
-        }
     }
 }
