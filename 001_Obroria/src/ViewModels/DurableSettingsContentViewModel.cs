@@ -431,7 +431,7 @@ namespace Obroria.ViewModels
                 // LoadingStarted is paired with a LoadingComplete. The applied event is tracked
                 // even when the update failed.
                 _store.Dispatch(new LoadingComplete());
-                _analyticsService.TrackEvent(DurableSettingsPage, DurableSettingsApplied, null, null);
+                _analyticsService.TrackEvent(DurableSettingsPage, DurableSettingsApplied);
             }
         }
 

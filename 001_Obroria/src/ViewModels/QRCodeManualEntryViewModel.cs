@@ -307,7 +307,7 @@ namespace Obroria.ViewModels
 
                 // Sent on every press, in addition to the error-category event on the invalid
                 // path.
-                _analyticsService.TrackEvent(AnalyticsConstants.Pairing.QRCodeManualEntryPage, AnalyticsConstants.Pairing.QRCodeManualEntryNextSelected, null, null);
+                _analyticsService.TrackEvent(AnalyticsConstants.Pairing.QRCodeManualEntryPage, AnalyticsConstants.Pairing.QRCodeManualEntryNextSelected);
             });
         }
 

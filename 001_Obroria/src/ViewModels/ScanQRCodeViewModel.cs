@@ -78,7 +78,7 @@ namespace Obroria.ViewModels
             {
                 _store.Dispatch(new Redux.Actions.Loading.LoadingStarted());
                 store.Dispatch(new CloseModalSelected());
-                _analyticsService.TrackEvent(AnalyticsConstants.Pairing.ScanQRCodePage, AnalyticsConstants.Pairing.ScanQRModalClosed, null, null);
+                _analyticsService.TrackEvent(AnalyticsConstants.Pairing.ScanQRCodePage, AnalyticsConstants.Pairing.ScanQRModalClosed);
             });
 
             ContinueToManualEntryCommand = ReactiveCommand.Create(() =>
@@ -92,7 +92,7 @@ namespace Obroria.ViewModels
 
         private void ContactUs()
         {
-            _analyticsService.TrackEvent(AnalyticsConstants.Pairing.ScanQRCodePage, AnalyticsConstants.Pairing.QRCodeInvalidContactUsSelected, null, null);
+            _analyticsService.TrackEvent(AnalyticsConstants.Pairing.ScanQRCodePage, AnalyticsConstants.Pairing.QRCodeInvalidContactUsSelected);
             _store.Dispatch(new ContactConsumerCare());
         }
 
@@ -131,7 +131,7 @@ namespace Obroria.ViewModels
             var durableInfo = new DurableWifiConnectionInfo(scanData.Ssid, scanData.Password, scanData.SerialNumber, scanData.ModelNumber, productType);
             _durableWizardService.Start(_durableWizardService.PairingType, durableInfo);
 
-            _analyticsService.TrackEvent(AnalyticsConstants.Pairing.ScanQRCodePage, AnalyticsConstants.Pairing.QRCodeScanned, null, null);
+            _analyticsService.TrackEvent(AnalyticsConstants.Pairing.ScanQRCodePage, AnalyticsConstants.Pairing.QRCodeScanned);
         }
 
         private async Task InvalidQRCode(BarcodeScanResult scanResult)
@@ -167,7 +167,7 @@ namespace Obroria.ViewModels
         /// </summary>
         public void CameraInitFailed()
         {
-            _analyticsService.TrackEvent(AnalyticsConstants.Pairing.ScanQRCodePage, AnalyticsConstants.Pairing.CameraInitFailed, null, null);
+            _analyticsService.TrackEvent(AnalyticsConstants.Pairing.ScanQRCodePage, AnalyticsConstants.Pairing.CameraInitFailed);
             ShowCameraError = true;
         }
     }

@@ -99,7 +99,7 @@ namespace Obroria.ViewModels
             NextCommand = ReactiveCommand.Create(() =>
             {
                 store.Dispatch(new Next());
-                _analyticsService.TrackEvent(AnalyticsConstants.Pairing.TurnOnRobotWifiPage, AnalyticsConstants.Pairing.TurnOnRobotWifiPageNext, null, null);
+                _analyticsService.TrackEvent(AnalyticsConstants.Pairing.TurnOnRobotWifiPage, AnalyticsConstants.Pairing.TurnOnRobotWifiPageNext);
             });
 
             // The help modal receives the model type captured at construction.

@@ -78,7 +78,7 @@ namespace Obroria.Views
               category: AnalyticsConstants.Auth.Category,
               action: AnalyticsConstants.Auth.LoggedIn,
               label: null,
-              value: null);
+              value: (long?)null);
             // The loading state is cleared whenever the page leaves, not only after a sign-in.
             _appStore.Dispatch(new LoadingComplete());
         }

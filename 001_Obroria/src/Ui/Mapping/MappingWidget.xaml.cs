@@ -17,6 +17,8 @@ using StructuredLogging;
 
 namespace Obroria.Ui.Mapping
 {
+    using Point = Xamarin.Forms.Point;
+
     public partial class MappingWidget : ContentView
     {
         public static readonly BindableProperty MapUpdateDataProperty = BindableProperty.Create(nameof(MapUpdateData), typeof(MapUpdateData), typeof(MappingWidget), propertyChanged: OnMapUpdateDataChanged);

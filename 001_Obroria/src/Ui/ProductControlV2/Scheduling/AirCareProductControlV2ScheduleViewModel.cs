@@ -85,7 +85,7 @@ namespace Obroria.Ui.ProductControlV2.Scheduling
                         ScheduleListIsVisible = scheduledCleanings.Count > 0;
                         ScheduleConflictIsVisible = ScheduledCleanings.Any(sc => sc.HasConflict);
                         toggleEnabled = true;
-                        _analyticsService.TrackEvent(AnalyticsConstants.ProductControl.AirSchedulePage, AnalyticsConstants.ProductControl.AirSchedulePage, null, null);
+                        _analyticsService.TrackEvent(AnalyticsConstants.ProductControl.AirSchedulePage, AnalyticsConstants.ProductControl.AirSchedulePage);
                     }
                 }
             });
@@ -172,7 +172,7 @@ namespace Obroria.Ui.ProductControlV2.Scheduling
                             schedule.HasConflict = schedule.DaysWithConflicts != null && schedule.DaysWithConflicts.Count > 0;
                             // This fires for every close pair, even without a shared day, and
                             // fires once from each side of the pair.
-                            _analyticsService.TrackEvent(AnalyticsConstants.ProductControl.AirSchedulePage, AnalyticsConstants.ProductControl.AirSchedulePageConflict, null, null);
+                            _analyticsService.TrackEvent(AnalyticsConstants.ProductControl.AirSchedulePage, AnalyticsConstants.ProductControl.AirSchedulePageConflict);
 
                         }
                     }
