@@ -36,8 +36,7 @@ namespace Android.App
         internal void Attach(PackageManifest manifest, Type resourceClass)
         {
             packageManager = new PackageManager(manifest);
-            var dir = Path.GetDirectoryName(manifest.Path);
-            resources = new Android.Content.Res.Resources(Path.Combine(dir, "..", "Resources"), resourceClass, Path.Combine(dir, "..", "Assets"));
+            resources = new Android.Content.Res.Resources(resourceClass, Path.Combine(Path.GetDirectoryName(manifest.Path), "..", "Assets"));
             services[WifiService] = new Android.Net.Wifi.WifiManager();
             services[ConnectivityService] = new Android.Net.ConnectivityManager();
             services[LocationService] = new Android.Locations.LocationManager();
@@ -71,14 +70,15 @@ namespace Android.App
                 receivers.RemoveAll(r => r.receiver == receiver);
         }
 
-        /// <summary>Delivers a broadcast to each receiver whose filter names its action.</summary>
+        /// <summary>Delivers a broadcast to each receiver whose filter names its action, later, on the UI thread, as
+        /// Android does.</summary>
         public void SendBroadcast(Intent intent)
         {
             List<BroadcastReceiver> targets;
             lock (receivers)
                 targets = receivers.Where(r => r.filter.Actions.Contains(intent.Action)).Select(r => r.receiver).ToList();
             foreach (var receiver in targets)
-                receiver.OnReceive(this, intent);
+                Android.OS.Looper.MainLooper.Post(() => receiver.OnReceive(this, intent));
         }
 
         public override void StartActivity(Intent intent) => ActivityRequested?.Invoke(intent);
@@ -97,7 +97,6 @@ namespace Android.App
         public Android.Views.View CurrentFocus => null;
         public Android.Views.IWindowManager WindowManager { get; } = new Android.Views.WindowManagerImpl();
         public bool IsFinishing => finishing;
-        public Android.App.FragmentManager FragmentManager { get; } = new FragmentManager();
 
         internal void Attach(Application application, Intent intent)
         {
@@ -112,7 +111,6 @@ namespace Android.App
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
-        protected virtual void OnNewIntent(Intent intent) { Intent = intent; }
         public virtual void OnBackPressed() => Finish();
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
 
@@ -133,8 +131,6 @@ namespace Android.App
 
         public bool ShouldShowRequestPermissionRationale(string permission) => false;
 
-        public void RunOnUiThread(Action action) => Android.OS.Looper.MainLooper.Post(action);
-
         internal void PerformCreate(Android.OS.Bundle state) => OnCreate(state);
         internal void PerformStart() => OnStart();
         internal void PerformResume() { Application.CurrentActivity = this; OnResume(); }
@@ -147,10 +143,10 @@ namespace Android.App
     public class Instrumentation : Java.Lang.Object
     {
         /// <summary>Creates the application context for the app whose manifest is given; the Resource class holds its ids.</summary>
-        public static Application NewApplication(Type applicationType, string manifestPath, Type resourceClass)
+        public static Application NewApplication(Type applicationType, string manifestPath, Type resourceClass, IReadOnlyDictionary<string, string> settings = null)
         {
             var app = (Application)Activator.CreateInstance(applicationType);
-            app.Attach(new PackageManifest(manifestPath), resourceClass);
+            app.Attach(new PackageManifest(manifestPath, settings), resourceClass);
             return app;
         }
 
@@ -175,8 +171,6 @@ namespace Android.App
     {
         public Activity Activity { get; set; }
     }
-
-    public class FragmentManager : Java.Lang.Object { }
 
     public class Dialog : Java.Lang.Object, IDialogInterface
     {
@@ -239,7 +233,6 @@ namespace Android.App
         public Dictionary<int, Notification> Active { get; } = new Dictionary<int, Notification>();
         public void CreateNotificationChannel(NotificationChannel channel) => Channels[channel.Id] = channel;
         public void Notify(int id, Notification notification) => Active[id] = notification;
-        public void Cancel(int id) => Active.Remove(id);
     }
 
     [Flags]
@@ -350,33 +343,50 @@ namespace Android.OS
         public bool IsCurrentThread => System.Threading.Thread.CurrentThread == thread;
         public System.Threading.Thread Thread => thread;
 
-        /// <summary>Turns the calling thread into the UI thread and runs its queue until Quit.</summary>
+        /// <summary>Turns the calling thread into the UI thread and runs its queue until Quit. As on the device,
+        /// awaits on the UI thread continue on it (the thread's SynchronizationContext posts here).</summary>
         public void Loop()
         {
             thread = System.Threading.Thread.CurrentThread;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(this));
             foreach (var action in queue.GetConsumingEnumerable())
                 action();
         }
 
+        sealed class LooperSynchronizationContext : System.Threading.SynchronizationContext
+        {
+            readonly Looper looper;
+            public LooperSynchronizationContext(Looper looper) { this.looper = looper; }
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => looper.Post(() => d(state));
+
+            public override void Send(System.Threading.SendOrPostCallback d, object state)
+            {
+                if (looper.IsCurrentThread)
+                {
+                    d(state);
+                    return;
+                }
+                using (var done = new System.Threading.ManualResetEventSlim())
+                {
+                    System.Exception error = null;
+                    looper.Post(() =>
+                    {
+                        try { d(state); }
+                        catch (System.Exception e) { error = e; }
+                        finally { done.Set(); }
+                    });
+                    done.Wait();
+                    if (error != null)
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
+                }
+            }
+
+            public override System.Threading.SynchronizationContext CreateCopy() => this;
+        }
+
         public void Post(Action action) => queue.Add(action);
         public void Quit() => queue.CompleteAdding();
-    }
-
-    public class Handler : Java.Lang.Object
-    {
-        readonly Looper looper;
-        public Handler() : this(Looper.MainLooper) { }
-        public Handler(Looper looper) { this.looper = looper; }
-        public bool Post(Action action)
-        {
-            looper.Post(action);
-            return true;
-        }
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            System.Threading.Tasks.Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => looper.Post(action));
-            return true;
-        }
     }
 
     public interface IBinder : IJavaObject { }
