@@ -17,6 +17,8 @@ using StructuredLogging;
 
 namespace Obroria.Ui.Mapping
 {
+    using Point = Xamarin.Forms.Point;
+
     public partial class MappingWidget : ContentView
     {
         public static readonly BindableProperty MapUpdateDataProperty = BindableProperty.Create(nameof(MapUpdateData), typeof(MapUpdateData), typeof(MappingWidget), propertyChanged: OnMapUpdateDataChanged);
@@ -40,7 +42,7 @@ namespace Obroria.Ui.Mapping
         /// Adding the same area type twice in a row therefore needs a different value set in
         /// between.
         /// </summary>
-        public static readonly BindableProperty AddNewAreaProperty = BindableProperty.Create(nameof(AddNewAreaProperty), typeof(MappingTranslator.ROSAreaType), typeof(MappingWidget), MappingTranslator.ROSAreaType.AreaTypeMin, mode: BindingMode.TwoWay, propertyChanging: OnAddNewAreaChanged);
+        public static readonly BindableProperty AddNewAreaProperty = BindableProperty.Create(nameof(AddNewAreaProperty), typeof(MappingTranslator.ROSAreaType), typeof(MappingWidget), MappingTranslator.ROSAreaType.AreaTypeMin, defaultBindingMode: BindingMode.TwoWay, propertyChanging: OnAddNewAreaChanged);
         public static readonly BindableProperty AddNewTemporaryAreaProperty = BindableProperty.Create(nameof(AddNewTemporaryAreaProperty), typeof(MappingTranslator.ROSAreaType), typeof(MappingWidget), MappingTranslator.ROSAreaType.AreaTypeMin, propertyChanging: OnAddNewTemporaryAreaChanged);
 
         /// <summary>
