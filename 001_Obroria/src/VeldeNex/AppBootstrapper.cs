@@ -308,6 +308,26 @@ namespace Obroria.VeldeNex
                 return App.Navigator.SetMainPageWithMenu(container, landingPage);
             }
 
+            // Air purifiers have their own schedule page; a null scheduleId adds a new schedule.
+            async Task NavigateToEditSchedule(string thingName, string scheduleId)
+            {
+                Page page;
+                if (container.GetInstance<IThingsService>().GetThing(thingName)?.ProductType?.ProductFamily == ProductFamily.AirPurifier)
+                {
+                    var airPage = container.GetInstance<AirEditSchedulePage>();
+                    airPage.ViewModel.Initialize(thingName, scheduleId);
+                    page = airPage;
+                }
+                else
+                {
+                    var robotPage = container.GetInstance<EditSchedulePage>();
+                    robotPage.ViewModel.Initialize(thingName, scheduleId);
+                    page = robotPage;
+                }
+
+                await App.Navigator.PushAsync(page, true);
+            }
+
             void DispatchLoadingComplete()
             {
                 IAppStore appStore = container.GetInstance<IAppStore>();
@@ -861,6 +881,419 @@ namespace Obroria.VeldeNex
                         await App.Navigator.ClearPageStack();
                         var page = container.GetInstance<AlexaTeaserPage>();
                         await App.Navigator.SetMainPage(page, true);
+                    }
+
+                    // Start-up and sign-in routes: signed out, terms still to accept, signed in.
+                    if (action is Redux.Actions.Initialization.InitializationAuthenticationRequired || action is Redux.Actions.Auth.LoggedOut)
+                    {
+                        await App.Navigator.SetMainPage(container.GetInstance<Obroria.Views.WelcomePage>(), false);
+                    }
+
+                    // A new account that has not accepted the terms yet goes on to the landing page
+                    // once they are accepted; a returning user goes through login again.
+                    if (action is Redux.Actions.Initialization.InitializationPendingTermsAndConditionAcceptance || action is Redux.Actions.Auth.CreatedAccount { HasAcceptedTerms: false })
+                    {
+                        var page = container.GetInstance<TermsAndConditionsPage>();
+                        page.ViewModel.IsTermsAndConditionsPendingAfterSignIn = true;
+                        page.ViewModel.ShouldShowLandingPage = action is Redux.Actions.Auth.CreatedAccount;
+                        await App.Navigator.SetMainPage(page, false);
+                    }
+
+                    if (action is Redux.Actions.Initialization.LoginSuccess || action is Redux.Actions.Auth.CreatedAccount { HasAcceptedTerms: true }
+                        || action is Redux.Actions.Menu.OpenHomePage || action is Redux.Actions.Alexa.DoneSelected || action is Redux.Actions.ConnectedDevices.DeleteDeviceSuccess)
+                    {
+                        await NavigateToLandingPage();
+                    }
+
+                    if (action is Redux.Actions.WelcomePage.SignInSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<SignInModalPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.WelcomePage.SignUpSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<CreateAccountModalPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.SignInModalPage.ObroriaLoginSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<SignInPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.AccountModalPage.ObroriaCreateAccountSelected || action is Redux.Actions.AccountModalPage.SocialSignupSelected)
+                    {
+                        var page = container.GetInstance<TermsAndConditionsPage>();
+                        page.ViewModel.Initialize(action is Redux.Actions.AccountModalPage.SocialSignupSelected, (action as Redux.Actions.AccountModalPage.SocialSignupSelected)?.SocialAuthProvider);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    // A social sign-up signs in with the accepted terms; an e-mail sign-up fills in
+                    // the account form next.
+                    if (action is Redux.Actions.TermsAndConditions.TermsAgreeSelected termsAgreeSelected)
+                    {
+                        if (termsAgreeSelected.IsSocialLogin)
+                        {
+                            container.GetInstance<IAppStore>().Dispatch(new Redux.Actions.AccountModalPage.SocialLoginRequested(termsAgreeSelected.SocialAuthProvider.Value, termsAgreeSelected.AcceptedTermsId));
+                        }
+                        else
+                        {
+                            var page = container.GetInstance<CreateAccountPage>();
+                            page.ViewModel.Initialize(termsAgreeSelected.SelectedCountry, termsAgreeSelected.AcceptedTermsId);
+                            await App.Navigator.PushAsync(page, true);
+                        }
+                    }
+
+                    if (action is Redux.Actions.TermsAndConditions.ShowEulaPage showEulaPage)
+                    {
+                        var page = container.GetInstance<EulaPage>();
+                        page.ViewModel.Initialize(showEulaPage.TitleToken, showEulaPage.EulaText);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Redux.Actions.Users.ForgotPassword)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<ForgotPasswordPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.Users.SendPasswordResetSuccess)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<ForgotPasswordModalPage>(), true);
+                    }
+
+                    // Menu selections replace the page under the menu.
+                    if (action is Redux.Actions.Menu.OpenAccountPage)
+                    {
+                        await App.Navigator.SetMainPageWithMenu(container, container.GetInstance<AccountPage>());
+                    }
+
+                    if (action is Redux.Actions.Menu.OpenSupportPage)
+                    {
+                        await App.Navigator.SetMainPageWithMenu(container, container.GetInstance<SupportPage>());
+                    }
+
+                    // With a single product the support page for that model opens directly.
+                    if (action is Redux.Actions.Menu.OpenSupportPageWithSingleModel)
+                    {
+                        await App.Navigator.SetMainPageWithMenu(container, container.GetInstance<SupportProductSelectedPage>());
+                    }
+
+                    if (action is Redux.Actions.AccountSettingsPage.AccountInformationSelected)
+                    {
+                        await NavigateToAccountInformation();
+                    }
+
+                    if (action is Redux.Actions.AccountSettingsPage.AccountPreferencesSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<AccountPreferences>(), true);
+                    }
+
+                    if (action is Redux.Actions.AccountSettingsPage.DeleteAccountSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<DeleteAccountPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.AccountSettings.OpenChangePasswordPage)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<ChangePasswordPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.Users.ChangePasswordSuccess)
+                    {
+                        await App.Navigator.PopAsync();
+                    }
+
+                    if (action is Redux.Actions.AccountSettingsPage.OpenAlexaTeaserPage)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<AlexaTeaserPage>(), true);
+                    }
+
+                    // From the notification center popup the popup is closed first.
+                    if (action is Redux.Actions.AccountSettingsPage.OpenNotificationPreferencesPage || action is OpenNotificationPreferences)
+                    {
+                        await App.Navigator.PopAllPopupAsync();
+                        await App.Navigator.PushAsync(container.GetInstance<NotificationPreferencesPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.NotificationCenter.OpenNotificationCenter)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.NotificationCenter.NotificationCenterPopupPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.SupportProductSelectionPage.ProductSelectedFromList || action is Redux.Actions.RobotSettingsWarrantyPage.HelpAndSupportSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<SupportProductSelectedPage>(), true);
+                    }
+
+                    if (action is AllVideosSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<SupportProductVideosPage>(), true);
+                    }
+
+                    if (action is OpenVideo)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<VideoPlayerPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.SupportProductSelectedPage.UserGuideSelected userGuideSelected)
+                    {
+                        var page = container.GetInstance<UserGuidePage>();
+                        page.ViewModel.UserGuideUrl = userGuideSelected.UserGuideUrl;
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Redux.Actions.SupportProductSelectionPage.ContactUsSelected || action is Redux.Actions.Pairing.NavigateToContactUsPage
+                        || action is ContactConsumerCare)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<ContactUsPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.ContactUsPage.EmailCustomerCareSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.Support.EmailSupportPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.ContactUsPage.UploadDebugLogSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<UploadDebugLogPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.UploadDebugLogPage.DebugLogUploaded)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<DebugLogUploadedPage>(), true);
+                    }
+
+                    // The product settings hub and the pages it opens, each for the product's thing.
+                    if (action is Redux.Actions.ProductControlPage.ManageDurableSelected manageDurableSelected)
+                    {
+                        var page = container.GetInstance<ManageDurablePage>();
+                        page.ViewModel.Initialize(manageDurableSelected.ThingName);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Redux.Actions.RobotSettingsWarrantyPage.FirmwareSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<ProductFirmwarePage>(), true);
+                    }
+
+                    if (action is Redux.Actions.RobotSettingsWarrantyPage.RobotLanguageSelected robotLanguageSelected)
+                    {
+                        var page = container.GetInstance<RobotLanguagePage>();
+                        page.ViewModel.Initialize(robotLanguageSelected.ThingName);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Redux.Actions.RobotSettingsWarrantyPage.RemoveRobotSelected removeRobotSelected)
+                    {
+                        var page = container.GetInstance<RemoveRobotPage>();
+                        page.ViewModel.Initialize(removeRobotSelected.ThingName);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Redux.Actions.RobotSettingsWarrantyPage.FactoryResetSelected factoryResetSelected)
+                    {
+                        var page = container.GetInstance<FactoryResetPage>();
+                        page.ViewModel.Initialize(factoryResetSelected.ThingName);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Redux.Actions.RobotSettingsWarrantyPage.WarrantySelected warrantySelected)
+                    {
+                        var page = container.GetInstance<WarrantySettingsPage>();
+                        page.ViewModel.Initialize(warrantySelected.ThingName);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Redux.Actions.RobotSettingsWarrantyPage.WiFiSettingsSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<WiFiSettingsPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.RobotSettingsWarrantyPage.ReplenishmentManagementSelected)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<ReplenishmentManagementPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.ManageDurablePage.ManageDashReplenishmentSelected manageDashReplenishmentSelected)
+                    {
+                        var page = container.GetInstance<ManageDashReplenishmentPage>();
+                        page.ViewModel.Initialize(manageDashReplenishmentSelected.ThingName);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Redux.Actions.ManageDashReplenishment.ManageSettingsSelected manageSettingsSelected)
+                    {
+                        var page = container.GetInstance<ManageDashReplenishmentSettingsPage>();
+                        page.ViewModel.Initialize(manageSettingsSelected.ThingName);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Redux.Actions.ManageDurablePage.ChangeWiFiSuccess)
+                    {
+                        await App.Navigator.PopToRootAsync();
+                    }
+
+                    if (action is AddSchedule addSchedule)
+                    {
+                        await NavigateToEditSchedule(addSchedule.ThingName, null);
+                    }
+
+                    if (action is EditSchedule editSchedule)
+                    {
+                        await NavigateToEditSchedule(editSchedule.ThingName, editSchedule.ScheduleId);
+                    }
+
+                    if (action is ShowConfirmScheduleDeletion showConfirmScheduleDeletion)
+                    {
+                        var alert = container.GetInstance<DeleteScheduleAlertView>();
+                        ((DeleteScheduleAlertContent)alert.PopupContent).ViewModel.Initialize(showConfirmScheduleDeletion.ThingName, showConfirmScheduleDeletion.ScheduleId);
+                        await App.Navigator.PushPopupAsync(alert, true);
+                    }
+
+                    // The confirmation and the schedule page both close.
+                    if (action is ScheduleDeletionComplete)
+                    {
+                        await App.Navigator.PopAllPopupAsync();
+                        await App.Navigator.PopAsync();
+                    }
+
+                    if (action is ShowScheduleAlert)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<ScheduleConflictAlertView>(), true);
+                    }
+
+                    if (action is Redux.Actions.Durable.StopButtonRequest)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<StopModalPage>(), true);
+                    }
+
+                    if (action is ShowFilterModal showFilterModal)
+                    {
+                        var modal = container.GetInstance<FilterInfoModalPage>();
+                        ((FilterInfoModalContent)modal.PopupContent).ViewModel.Initialize(showFilterModal.ModelType);
+                        await App.Navigator.PushPopupAsync(modal, true);
+                    }
+
+                    if (action is Redux.Actions.ProductControl.Robot.ShowConsumableInformationModal showConsumableInformationModal)
+                    {
+                        var modal = container.GetInstance<ConsumableInformationModal>();
+                        ((ConsumableInformationContent)modal.PopupContent).ViewModel.Initialize(showConsumableInformationModal.ModelType, showConsumableInformationModal.UsageKey);
+                        await App.Navigator.PushPopupAsync(modal, true);
+                    }
+
+                    if (action is Redux.Actions.ProductControlPage.ShowUserExperienceRequestModal)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.ProductControlV2.UserExperiencePopup>(), true);
+                    }
+
+                    // Pairing: the product choice, the help and error popups, firmware and Wi-Fi steps.
+                    if (action is Redux.Actions.TurnOnProductPage.ShowTurnOnProductPage showTurnOnProductPage)
+                    {
+                        var page = container.GetInstance<TurnOnProductPage>();
+                        page.ViewModel.Initialize(showTurnOnProductPage.SelectedModelType);
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
+                    if (action is Redux.Actions.SetUpProductPage.SkipPairingSelected)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<SkipSetupPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.SkipSetupPage.YesImSureSelected)
+                    {
+                        await App.Navigator.PopAllPopupAsync();
+                        await App.Navigator.SetMainMenu();
+                    }
+
+                    if (action is Redux.Actions.SkipSetupPage.RegisterAProductSelected || action is Redux.Actions.RegisterProductPage.AddAnotherProductSelected)
+                    {
+                        await App.Navigator.PopAllPopupAsync();
+                        await App.Navigator.PushAsync(container.GetInstance<RegisterProductPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.RegisterProductPage.DoneSelected)
+                    {
+                        await PagePopper(App.Navigator);
+                    }
+
+                    if (action is Redux.Actions.TurnOnRobotWifiInstructionPage.ShowPairingHelpModal)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.Pairing.ConnectingHelp.ConnectingHelpModalPage>(), true);
+                    }
+
+                    if (action is CameraPermissionModal)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.Pairing.QRCode.Alert.CameraPermissionAlertView>(), true);
+                    }
+
+                    if (action is NavigateToQRCodeScanningPage)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(ScanQRCodePage));
+                    }
+
+                    if (action is Redux.Actions.Firmware.ShowFirmwareUpdateNeededScreen)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<FirmwareUpdateNeededPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.FirmwareUpdateNeededPage.FirmwareUpdateSelected || action is Redux.Actions.Firmware.ShowUpdatingFirmwareScreenCommand)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<UpdatingFirmwareLoadingPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.Firmware.WifiConnectionFailed wifiConnectionFailed)
+                    {
+                        var alert = container.GetInstance<DeviceConnectionErrorAlertView>();
+                        ((DeviceConnectionErrorAlertContent)alert.PopupContent).ViewModel.Initialize(wifiConnectionFailed.Reason, wifiConnectionFailed.DurableInfo);
+                        await App.Navigator.PushPopupAsync(alert, true);
+                    }
+
+                    if (action is Redux.Actions.HomeWifiConnection.OtherNetworkSelected)
+                    {
+                        await App.Navigator.PushModalAsync(container.GetInstance<WifiOtherNetworkPage>(), true);
+                    }
+
+                    // Named robot: the robot's page, else its registration.
+                    if (action is Redux.Actions.Firmware.UpdateNameComplete || action is Redux.Actions.RobotPairingWarrantyPage.SkipRobotRegistrationSelected)
+                    {
+                        if (!await TryNavigateToRobot(state, container))
+                        {
+                            await PagePopper(App.Navigator);
+                            if (action is Redux.Actions.Firmware.UpdateNameComplete)
+                            {
+                                await App.Navigator.PushAsync(container.GetInstance<RobotPairingWarrantyPage>(), true);
+                            }
+                        }
+                    }
+
+                    if (action is Redux.Actions.RobotSettingsWarrantyPage.ShowSuccessModal)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.ProductControl.Warranty.WarrantySuccessModal.WarrantySuccessModalPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.PairingWizard.ExitPairing)
+                    {
+                        await App.Navigator.PopAsync();
+                    }
+
+                    // Pages, modals and their close or back buttons: the top modal closes, else the
+                    // top page.
+                    if (action is Redux.Actions.CloseModalSelected || action is Redux.Actions.AccountModalPage.CloseModalSelected
+                        || action is Redux.Actions.DebugLogUploadedPage.CloseModalSelected || action is Redux.Actions.UserExperienceRequest.CloseModalSelected
+                        || action is Redux.Actions.ConnectedDevices.CloseSchedulePage || action is Redux.Actions.Users.CloseForgotPasswordModal || action is Redux.Actions.Alexa.BackSelected
+                        || action is Redux.Actions.HomeWifiConnection.OtherNetworkCloseModal || action is Redux.Actions.HomeWifiConnection.PasswordPageCloseModal
+                        || action is Redux.Actions.FirmwareUpdateNeededPage.FirmwareUpdateCanceled || action is Redux.Actions.Things.UpdateFirmwareCanceled)
+                    {
+                        await (App.Navigator.Navigation.ModalStack.Any() ? App.Navigator.PopModalAsync() : App.Navigator.PopAsync());
+                    }
+
+                    // Popups close themselves through these; the top popup, modal or page goes.
+                    if (action is Redux.Actions.ProductControl.Consumables.CloseConsumableInformationModal || action is Redux.Actions.NotificationCenter.CloseErrorPopup || action is CloseFilterModal
+                        || action is CloseMaintenanceTypeInformation || action is Redux.Actions.ConnectedDevices.CloseResetModal || action is CloseScheduleAlert || action is Redux.Actions.ConnectedDevices.CloseStopModal
+                        || action is Redux.Actions.RobotSettingsWarrantyPage.CloseSuccessModal || action is Redux.Actions.UserExperiencePage.CloseUserExperienceRequestModalFeedbackSubmitted
+                        || action is Redux.Actions.UserExperiencePage.CloseUserExperienceRequestModalThumbsUp || action is Redux.Actions.TurnOnRobotWifiInstructionPage.DismissPairingHelpModal
+                        || action is CameraPermissionModalClose || action is Redux.Actions.SkipSetupPage.ConnectAProductSelected)
+                    {
+                        App.Navigator.Pop();
                     }
 
                     if (action is DashReplenishmentConnectedSuccess dashConnectedSuccessAction)

@@ -11,4 +11,11 @@ namespace Obroria.Redux.Actions.PairingWizard
     public class Start : ReduxAction
     {
     }
+
+    /// <summary>
+    /// The carousel was left past its first or last screen.
+    /// </summary>
+    public class ExitPairing : ReduxAction
+    {
+    }
 }
