@@ -131,7 +131,6 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionMain = "android.intent.action.MAIN";
 
-        public Intent() { }
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context packageContext, Type type) { Component = type; }
@@ -140,21 +139,9 @@ namespace Android.Content
         public Android.Net.Uri Data { get; set; }
         public string DataString => Data?.ToString();
         public Type Component { get; }
-        public ActivityFlags Flags { get; set; }
-        public Android.OS.Bundle Extras { get; private set; }
-
-        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
-        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
-        public Intent PutExtra(string name, string value)
-        {
-            (Extras ??= new Android.OS.Bundle()).PutString(name, value);
-            return this;
-        }
+        // A launch carries no extras; Android gives null then.
+        public Android.OS.Bundle Extras => null;
     }
-
-    [Flags]
-    public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x04000000, SingleTop = 0x20000000 }
 
     public class IntentFilter : Java.Lang.Object
     {
@@ -230,10 +217,14 @@ namespace Android.Content.PM
         static readonly XNamespace A = "http://schemas.android.com/apk/res/android";
         readonly XElement root;
 
-        public PackageManifest(string path)
+        readonly IReadOnlyDictionary<string, string> settings;
+
+        /// <param name="settings">meta-data values that replace the manifest's (the host's own settings, such as a test's ports)</param>
+        public PackageManifest(string path, IReadOnlyDictionary<string, string> settings = null)
         {
             root = XDocument.Load(path).Root;
             Path = path;
+            this.settings = settings ?? new Dictionary<string, string>();
         }
 
         public string Path { get; }
@@ -253,6 +244,8 @@ namespace Android.Content.PM
             var bundle = new Android.OS.Bundle();
             foreach (var e in Application?.Elements("meta-data") ?? Enumerable.Empty<XElement>())
                 bundle.PutString(Attribute(e, "name"), Attribute(e, "value"));
+            foreach (var setting in settings)
+                bundle.PutString(setting.Key, setting.Value);
             return bundle;
         }
     }
@@ -330,18 +323,16 @@ namespace Android.Content.Res
 
     public class Resources : Java.Lang.Object
     {
-        readonly string resourceDir;
         // The app's generated Resource class: its nested classes (Drawable, Layout, ...) hold the ids by name.
         readonly Type resourceClass;
 
-        public Resources(string resourceDir, Type resourceClass, string assetDir)
+        public Resources(Type resourceClass, string assetDir)
         {
-            this.resourceDir = resourceDir;
             this.resourceClass = resourceClass;
-            Assets = new AssetManager(assetDir ?? resourceDir);
+            Assets = new AssetManager(assetDir);
         }
 
-        public static Resources System { get; } = new Resources(null, null, null);
+        public static Resources System { get; } = new Resources(null, null);
 
         public AssetManager Assets { get; }
         public Configuration Configuration { get; } = new Configuration();
@@ -442,7 +433,6 @@ namespace Android
             public const string Camera = "android.permission.CAMERA";
             public const string Internet = "android.permission.INTERNET";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-            public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
         }
     }
 }

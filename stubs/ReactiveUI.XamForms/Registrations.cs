@@ -11,6 +11,7 @@ namespace ReactiveUI.XamForms
 {
     static class Registrations
     {
+#pragma warning disable CA2255 // on purpose: the registrations must be in place before any view calls WhenActivated
         [ModuleInitializer]
         internal static void Register()
         {
