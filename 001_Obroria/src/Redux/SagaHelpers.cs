@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Obroria.VeldeNex;
 using Obroria.Extensions;
+using Obroria.Utils;
 using static StructuredLogging.StructuredLog.SLogProductFamily;
 using static StructuredLogging.StructuredLog.SLogSubComponent;
 using static StructuredLogging.StructuredLog.SLogCode;

@@ -246,12 +246,13 @@ namespace Obroria.VeldeNex
                         
 
             // Observable.Empty completes at once and emits nothing. The merged stream therefore
-            // carries exactly what the navigation saga emits, and further sagas can be added as
-            // extra Merge arguments.
+            // carries exactly what the navigation and notification preferences sagas emit, and
+            // further sagas can be added as extra Merge arguments.
             IObservable<Unit> sagas =  
             MethodTimer.Time("AppBootstrapper Observable.Merge", () =>           
                 Observable.Merge(
                     SagaHelpers.WrapSaga("Navigation", NavigationSaga(robotCoreApp.Container)),
+                    SagaHelpers.WrapSaga("Notification Preferences", robotCoreApp.Container.GetInstance<NotificationPreferencesSaga>().Build()),
                     Observable.Empty<Unit>()));
 
             // Nothing reacts to actions until this Subscribe. The returned subscription goes to
