@@ -172,7 +172,7 @@ namespace Obroria.VeldeNex
                         container.Register<TurnOnProductPage>();
                         container.Register<R5BumperPage>();
                         container.Register<EditSchedulePage>();
-                        container.Register<EditScheduleMapAreaPage>();
+                        container.Register<Obroria.Ui.ProductControl.Scheduling.EditScheduleMapAreaPage>();
                         container.Register<MappingEditPage>();
                         container.Register<MappingTargetedCleanPage>();
                         container.Register<MappingHistoryDetailView>();
@@ -628,9 +628,10 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(page, true);
                     }
 
-                    if(action is ShowMaintenanceInformation)
+                    if(action is ShowMaintenanceInformation showMaintenanceInformation)
                     {
                         var page = container.GetInstance<CrosswaveMaintenanceInformationModal>();
+                        ((CrosswaveMaintenanceInformationContent)page.PopupContent).ViewModel.SetMaintenanceType(showMaintenanceInformation.MaintenanceType, showMaintenanceInformation.ModelType);
                         await App.Navigator.PushAsync(page, true);
                     }
 
@@ -669,15 +670,17 @@ namespace Obroria.VeldeNex
                         await App.Navigator.GetPageFromStack(pageType);
                     }
 
-                    if (action is ShowCleanCycle)
+                    if (action is ShowCleanCycle showCleanCycle)
                     {
                         var page = container.GetInstance<CleanCyclePage>();
+                        page.ViewModel.Initialize(showCleanCycle.ThingName);
                         await App.Navigator.PushAsync(page, true);
                     }
 
-                    if (action is ShowFloorTypes)
+                    if (action is ShowFloorTypes showFloorTypes)
                     {
                         var page = container.GetInstance<FloorTypesPage>();
+                        page.ViewModel.Initialize(showFloorTypes.ModelNumber);
                         await App.Navigator.PushAsync(page, true);
                     }
 
@@ -687,9 +690,11 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(page, true);
                     }
 
-                    if (action is ShowResetModal)
+                    if (action is ShowResetModal showResetModal)
                     {
-                        await App.Navigator.PushAsync(container.GetInstance<CrosswaveResetModal>(), true);
+                        var resetModal = container.GetInstance<CrosswaveResetModal>();
+                        ((CrosswaveResetContent)resetModal.PopupContent).ViewModel.Initialize(showResetModal.MaintenanceType, showResetModal.CurrentDevice);
+                        await App.Navigator.PushAsync(resetModal, true);
                     }
 
                     if (action is LandingPageSkipButtonSelected)
@@ -707,9 +712,10 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryDetailView>(), true);
                     }
 
-                    if (action is OpenEditPage)
+                    if (action is OpenEditPage openEditPage)
                     {
                         var page = container.GetInstance<Obroria.Ui.ProductControlV2.Products.Mapping.MappingEditPage>();
+                        page.ViewModel.Initialize(openEditPage.MapUpdateData, openEditPage.DockLocationData, openEditPage.RobotLocationData, openEditPage.AreaListData, openEditPage.MapId);
                         // Popping to root first puts the edit page directly above the root,
                         // whatever was open before.
                         await App.Navigator.PopToRootAsync();
@@ -721,9 +727,10 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PopAsync();
                     }
 
-                    if (action is OpenTargetedCleanPage)
+                    if (action is OpenTargetedCleanPage openTargetedCleanPage)
                     {
                         var page = container.GetInstance<Obroria.Ui.ProductControlV2.Products.Mapping.MappingTargetedCleanPage>();
+                        page.ViewModel.Initialize(openTargetedCleanPage.MapUpdateData, openTargetedCleanPage.DockLocationData, openTargetedCleanPage.RobotLocationData, openTargetedCleanPage.AreaListData, openTargetedCleanPage.MapId);
                         await App.Navigator.PushAsync(page, true);
                     }
 
@@ -1141,6 +1148,14 @@ namespace Obroria.VeldeNex
                     if (action is EditSchedule editSchedule)
                     {
                         await NavigateToEditSchedule(editSchedule.ThingName, editSchedule.ScheduleId);
+                    }
+
+                    if (action is Redux.Actions.ProductControl.EditScheduleMapAreaPage editScheduleMapArea)
+                    {
+                        var page = container.GetInstance<Obroria.Ui.ProductControl.Scheduling.EditScheduleMapAreaPage>();
+                        page.ViewModel.Initialize(editScheduleMapArea.MapUpdateData, editScheduleMapArea.DockLocationData, editScheduleMapArea.RobotLocationData,
+                            editScheduleMapArea.AreaListData, editScheduleMapArea.Schedule, editScheduleMapArea.ScheduleId, editScheduleMapArea.ModelType);
+                        await App.Navigator.PushAsync(page, true);
                     }
 
                     if (action is ShowConfirmScheduleDeletion showConfirmScheduleDeletion)

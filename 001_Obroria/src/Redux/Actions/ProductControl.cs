@@ -144,6 +144,39 @@ namespace Obroria.Redux.Actions.ProductControl
         }
     }
 
+    /// <summary>
+    /// Opens the schedule's area choice on the map, named after the page it opens.
+    /// </summary>
+    public class EditScheduleMapAreaPage : ReduxAction
+    {
+        public EditScheduleMapAreaPage(Obroria.RobotCore.Models.Mapping.MapUpdateData mapUpdateData, Obroria.RobotCore.Models.Mapping.MapLocationData dockLocationData,
+            Obroria.RobotCore.Models.Mapping.MapLocationData robotLocationData, Obroria.RobotCore.Models.Mapping.MapAreaListData areaListData,
+            RecurringCleaning schedule, string scheduleId, ModelType modelType)
+        {
+            MapUpdateData = mapUpdateData;
+            DockLocationData = dockLocationData;
+            RobotLocationData = robotLocationData;
+            AreaListData = areaListData;
+            Schedule = schedule;
+            ScheduleId = scheduleId;
+            ModelType = modelType;
+        }
+
+        public Obroria.RobotCore.Models.Mapping.MapUpdateData MapUpdateData { get; }
+
+        public Obroria.RobotCore.Models.Mapping.MapLocationData DockLocationData { get; }
+
+        public Obroria.RobotCore.Models.Mapping.MapLocationData RobotLocationData { get; }
+
+        public Obroria.RobotCore.Models.Mapping.MapAreaListData AreaListData { get; }
+
+        public RecurringCleaning Schedule { get; }
+
+        public string ScheduleId { get; }
+
+        public ModelType ModelType { get; }
+    }
+
     public class UserExperienceReviewRequested : ReduxAction
     {
         public UserExperienceReviewRequested(bool isPositiveExperience)
