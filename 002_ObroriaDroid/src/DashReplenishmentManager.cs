@@ -60,6 +60,11 @@ namespace Obroria.Droid
             }
         }
 
+        /// <summary>
+        /// The pages open from a model number alone, so there is nothing to prepare on the phone.
+        /// </summary>
+        public System.Threading.Tasks.Task SetupAsync() => System.Threading.Tasks.Task.CompletedTask;
+
         public void OpenSettings(string modelNumber)
         {
             OpenPage(SettingsPageName, modelNumber);
