@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Obroria.RobotCore.Api;
+using Obroria.RobotCore.Auth;
+using Obroria.RobotCore.Networking;
+using Obroria.RobotCore.Startup;
 using Obroria.Utils;
 using Obroria.VeldeNex;
 using Xamarin.Forms;
@@ -25,11 +29,17 @@ namespace Obroria
 
         public void BootstrapApp(IEnumerable<Action<SimpleInjector.Container>> registrations, IAppConfiguration appConfiguration)
         {
-            _obroriaApp = AppBootstrapper.Bootstrap(registrations
-                .Append(container => container.RegisterInstance(appConfiguration))
-                .ToList());
-            AppBootstrapper.RegisterTransitionHandlers(Navigator, _obroriaApp.Container);
+            // The platform's registrations hold the IAppConfiguration already.
+            _obroriaApp = AppBootstrapper.Bootstrap(registrations.ToList());
+            var container = _obroriaApp.Container;
+            AppBootstrapper.RegisterTransitionHandlers(Navigator, container);
+            // With no tokens handed in, the handler starts from the stored credentials.
+            container.GetInstance<IObroriaApi>().SetHttpHandler(new RefreshTokenHandler(container.GetInstance<ICredentialsService>(), null, null,
+                container.GetInstance<IAppStoreForSagas>(), container.GetInstance<ILegacyTokenService>(), container.GetInstance<IAuth0TokenService>(),
+                new ObroriaHttpHandler(container.GetInstance<IDeviceInfo>(), container.GetInstance<IHttpMessageHandlerFactory>().GetMessageHandler())));
             MainPage = _obroriaApp.GetStartupPage();
+            // Its outcome is dispatched; the navigation saga routes it to the welcome, terms or landing page.
+            _ = container.GetInstance<IAppInitializationService>().Initialize();
         }
 
         public T GetRegisteredInstance<T>() where T : class => _obroriaApp.Container.GetInstance<T>();
