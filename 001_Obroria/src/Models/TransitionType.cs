@@ -18,6 +18,17 @@ namespace Obroria.Models
         CustomSlideDown,
         CustomSlideUpFade,
         CustomSlideDownFade,
-        CustomFadeIn
+        CustomFadeIn,
+        BackwardsCircular,
+        Horizontal,
+        BackHorizontal,
+        BackToRoot,
+        ForwardCircular,
+        CoachMarkForwards,
+        CoachMarkBackwards,
+        CoachMarkBackwardsStack,
+        Fade,
+        FadeWrap,
+        New
     }
 }

@@ -55,7 +55,8 @@ namespace StructuredLogging
             Unknown = 0,
             ObroriaiOS = 1,
             ObroriaDroid = 2,
-            ObroriaCore = 3
+            ObroriaCore = 3,
+            PfUnknown = 4
         }
 
         /// <summary>
@@ -118,7 +119,8 @@ namespace StructuredLogging
             FirmwareUpdatePage = 52,
             WarrantySettingsPage = 53,
             RemoveRobotPage = 54,
-            FactoryResetPage = 55
+            FactoryResetPage = 55,
+            MobApp = 56
         }
 
         /// <summary>

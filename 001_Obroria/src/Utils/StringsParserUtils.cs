@@ -80,7 +80,7 @@ namespace Obroria.Utils
         /// Removes every character above U+007F, so "Café" becomes "Caf". Null gives an empty
         /// string.
         /// </summary>
-        public static string RemoveNonASCIICharacters(string s) =>
+        public static string RemoveNonASCIICharacters(this string s) =>
             string.IsNullOrEmpty(s) ? string.Empty : Regex.Replace(s, @"[^\u0000-\u007F]+", string.Empty);
 
     }   

@@ -60,10 +60,10 @@ namespace Obroria.Droid.CustomRenderers.Scanner
         {
             if (barcodeFormat == BarcodeFormat.QrCode)
             {
-                return ObroriaBarcodeTypes.QR;
+                return ObroriaBarcodeTypes.QRCode;
             }
 
-            return ObroriaBarcodeTypes.Other;
+            return ObroriaBarcodeTypes.Unknown;
         }
 
         public void Release()

@@ -99,7 +99,7 @@ namespace Obroria.Droid.CustomRenderers.Scanner
 
             foreach (var item in barcodeTypes)
             {
-                if (item == ObroriaBarcodeTypes.QR)
+                if (item == ObroriaBarcodeTypes.QRCode)
                 {
                     androidBarcodeType |= BarcodeFormat.QrCode;
                 }
