@@ -765,6 +765,12 @@ namespace Obroria.VeldeNex
                             true);
                     }
 
+                    // Any other alert opens the error popup, which shows what the reducer stored.
+                    if (action is ShowErrorAlert showErrorAlertPopup && !showErrorAlertPopup.IsBanner)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<ErrorAlert>(), true);
+                    }
+
                     if (action is CloseErrorAlert)
                     {
                         // A pop is attempted only when a popup modal is actually open.
@@ -1027,6 +1033,11 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.NotificationCenter.NotificationCenterPopupPage>(), true);
                     }
 
+                    if (action is Redux.Actions.NotificationCenter.UpdateNotificationFailed)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.NotificationCenter.NotificationCenterErrorPopup>(), true);
+                    }
+
                     if (action is Redux.Actions.SupportProductSelectionPage.ProductSelectedFromList || action is Redux.Actions.RobotSettingsWarrantyPage.HelpAndSupportSelected)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<SupportProductSelectedPage>(), true);
@@ -1229,6 +1240,25 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.RegisterProductPage.DoneSelected)
                     {
                         await PagePopper(App.Navigator);
+                    }
+
+                    // The product's details come from its QR code; with them the pairing carousel starts.
+                    if (action is Redux.Actions.SetUpProductPage.GetProductDetails)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(ScanQRCodePage));
+                    }
+
+                    if (action is Redux.Actions.PairingWizard.Start)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(PairingCarouselPage));
+                    }
+
+                    if (action is Redux.Actions.FinalizePairing.FinalizingFailed || action is Redux.Actions.FinalizePairing.ProductFailedToConnectToCloud)
+                    {
+                        var alert = container.GetInstance<FinalizingErrorAlertView>();
+                        ((FinalizingErrorAlertContent)alert.PopupContent).ViewModel.Initialize(action is Redux.Actions.FinalizePairing.ProductFailedToConnectToCloud
+                            ? DeviceConnectionErrorReason.ProductFailedToConnectToCloud : DeviceConnectionErrorReason.Unknown);
+                        await App.Navigator.PushPopupAsync(alert, true);
                     }
 
                     if (action is Redux.Actions.TurnOnRobotWifiInstructionPage.ShowPairingHelpModal)
