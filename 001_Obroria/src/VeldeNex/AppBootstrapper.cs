@@ -1324,7 +1324,7 @@ namespace Obroria.VeldeNex
                     // Pages, modals and their close or back buttons: the top modal closes, else the
                     // top page.
                     if (action is Redux.Actions.CloseModalSelected || action is Redux.Actions.AccountModalPage.CloseModalSelected
-                        || action is Redux.Actions.DebugLogUploadedPage.CloseModalSelected || action is Redux.Actions.UserExperienceRequest.CloseModalSelected
+                        || action is Redux.Actions.UserExperienceRequest.CloseModalSelected
                         || action is Redux.Actions.ConnectedDevices.CloseSchedulePage || action is Redux.Actions.Users.CloseForgotPasswordModal || action is Redux.Actions.Alexa.BackSelected
                         || action is Redux.Actions.HomeWifiConnection.OtherNetworkCloseModal || action is Redux.Actions.HomeWifiConnection.PasswordPageCloseModal
                         || action is Redux.Actions.FirmwareUpdateNeededPage.FirmwareUpdateCanceled || action is Redux.Actions.Things.UpdateFirmwareCanceled)
@@ -1337,7 +1337,8 @@ namespace Obroria.VeldeNex
                         || action is CloseMaintenanceTypeInformation || action is Redux.Actions.ConnectedDevices.CloseResetModal || action is CloseScheduleAlert || action is Redux.Actions.ConnectedDevices.CloseStopModal
                         || action is Redux.Actions.RobotSettingsWarrantyPage.CloseSuccessModal || action is Redux.Actions.UserExperiencePage.CloseUserExperienceRequestModalFeedbackSubmitted
                         || action is Redux.Actions.UserExperiencePage.CloseUserExperienceRequestModalThumbsUp || action is Redux.Actions.TurnOnRobotWifiInstructionPage.DismissPairingHelpModal
-                        || action is CameraPermissionModalClose || action is Redux.Actions.SkipSetupPage.ConnectAProductSelected)
+                        || action is CameraPermissionModalClose || action is Redux.Actions.SkipSetupPage.ConnectAProductSelected
+                        || action is Redux.Actions.DebugLogUploadedPage.CloseModalSelected)
                     {
                         App.Navigator.Pop();
                     }
