@@ -897,8 +897,10 @@ namespace Obroria.VeldeNex
                         await App.Navigator.SetMainPage(page, true);
                     }
 
-                    // Start-up and sign-in routes: signed out, terms still to accept, signed in.
-                    if (action is Redux.Actions.Initialization.InitializationAuthenticationRequired || action is Redux.Actions.Auth.LoggedOut)
+                    // Start-up and sign-in routes: signed out (or the session could not be refreshed),
+                    // terms still to accept, signed in.
+                    if (action is Redux.Actions.Initialization.InitializationAuthenticationRequired || action is Redux.Actions.Auth.LoggedOut
+                        || action is Redux.Actions.Auth.AccessTokenRefreshFailed)
                     {
                         await App.Navigator.SetMainPage(container.GetInstance<Obroria.Views.WelcomePage>(), false);
                     }
