@@ -1023,6 +1023,17 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<AlexaTeaserPage>(), true);
                     }
 
+                    // The skill is linked: the success page names the product and, without a
+                    // replenishment step to follow, offers Done.
+                    if (action is Redux.Actions.Alexa.Connected alexaConnected)
+                    {
+                        var page = container.GetInstance<AlexaSuccessPage>();
+                        page.ViewModel.ThingName = alexaConnected.ThingName;
+                        page.ViewModel.ModelNumber = alexaConnected.ModelNumber;
+                        page.ViewModel.NextButtonIsDoneButton = !alexaConnected.PresentDrsNext;
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
                     // From the notification center popup the popup is closed first.
                     if (action is Redux.Actions.AccountSettingsPage.OpenNotificationPreferencesPage || action is OpenNotificationPreferences)
                     {
