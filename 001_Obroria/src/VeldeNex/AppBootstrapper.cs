@@ -1299,6 +1299,20 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<UpdatingFirmwareLoadingPage>(), true);
                     }
 
+                    // A failed update shows the firmware error; once the user acknowledges it the
+                    // update page closes.
+                    if (action is Redux.Actions.Firmware.UpdateFirmwareFailed updateFirmwareFailed)
+                    {
+                        if (updateFirmwareFailed.Acknowledged)
+                        {
+                            await App.Navigator.PopAsync();
+                        }
+                        else
+                        {
+                            await container.GetInstance<Obroria.Ui.ProductControl.Firmware.FirmwareErrorPage>().ShowErrorModal();
+                        }
+                    }
+
                     if (action is Redux.Actions.Firmware.WifiConnectionFailed wifiConnectionFailed)
                     {
                         var alert = container.GetInstance<DeviceConnectionErrorAlertView>();
