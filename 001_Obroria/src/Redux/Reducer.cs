@@ -303,6 +303,12 @@ namespace Obroria.Redux
                     state.CurrentModelType = action.ModelType;
                     state.CurrentModelNumber = action.ModelNumber;
                     break;
+
+                // The navigation saga shows the replenishment success page once this is
+                // Connected.
+                case Actions.R5BumperPage.DashReplenishmentConnectedSuccess _:
+                    state.Dash.ConnectedStatus = Obroria.VeldeNex.DashConnectedStatus.Connected;
+                    break;
             }
         }
     }
