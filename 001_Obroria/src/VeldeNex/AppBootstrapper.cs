@@ -1325,6 +1325,12 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushModalAsync(container.GetInstance<WifiOtherNetworkPage>(), true);
                     }
 
+                    // A secured network asks for its password; the reducer keeps the network.
+                    if (action is Redux.Actions.HomeWifiConnection.NetworkSelected)
+                    {
+                        await App.Navigator.PushModalAsync(container.GetInstance<WifiPasswordPage>(), true);
+                    }
+
                     // Named robot: the robot's page, else its registration.
                     if (action is Redux.Actions.Firmware.UpdateNameComplete || action is Redux.Actions.RobotPairingWarrantyPage.SkipRobotRegistrationSelected)
                     {
