@@ -8,7 +8,8 @@ namespace Obroria.RobotCore
 {
     /// <summary>
     /// Picks, of a type's public constructors, the one with the most parameters that the container
-    /// can supply.
+    /// can supply. While registrations are still being made every constructor counts, and a type
+    /// with a single constructor always gets that one.
     /// </summary>
     public class MostResolvableParametersConstructorResolutionBehavior : IConstructorResolutionBehavior
     {
@@ -19,10 +20,13 @@ namespace Obroria.RobotCore
             _container = container;
         }
 
+        private bool IsCalledDuringRegistrationPhase => !_container.IsLocked;
+
         public ConstructorInfo TryGetConstructor(Type implementationType, out string errorMessage)
         {
-            var constructor = implementationType.GetConstructors()
-                .Where(ctor => ctor.GetParameters().All(CanBeResolved))
+            var constructors = implementationType.GetConstructors();
+            var constructor = constructors
+                .Where(ctor => IsCalledDuringRegistrationPhase || constructors.Length == 1 || ctor.GetParameters().All(CanBeResolved))
                 .OrderByDescending(ctor => ctor.GetParameters().Length)
                 .FirstOrDefault();
             errorMessage = constructor == null
@@ -32,8 +36,6 @@ namespace Obroria.RobotCore
         }
 
         private bool CanBeResolved(ParameterInfo parameter)
-            => _container.GetRegistration(parameter.ParameterType, false) != null
-               || (parameter.ParameterType.IsClass && !parameter.ParameterType.IsAbstract && parameter.ParameterType != typeof(string)
-                   && _container.Options.ResolveUnregisteredConcreteTypes);
+            => _container.Options.DependencyInjectionBehavior.GetInstanceProducer(new InjectionConsumerInfo(parameter), false) != null;
     }
 }
