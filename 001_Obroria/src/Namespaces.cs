@@ -26,7 +26,6 @@ namespace Obroria.FirmwareUpdate.Structs { }
 namespace Obroria.Helpers { }
 namespace Obroria.HubCode.Cloud { }
 namespace Obroria.Initialization { }
-namespace Obroria.Internationalization.Models { }
 namespace Obroria.IoC { }
 namespace Obroria.IoTClient { }
 namespace Obroria.IoTClient.WebSockets.OtaEvents { }
@@ -95,8 +94,6 @@ namespace Obroria.RobotCore.Session.MobileApp { }
 namespace Obroria.RobotCore.SharedMqtt { }
 namespace Obroria.RobotCore.Sound.Models { }
 namespace Obroria.RobotCore.SpotClean { }
-namespace Obroria.RobotCore.TermsAndConditions { }
-namespace Obroria.RobotCore.Time { }
 namespace Obroria.RobotCore.Ui { }
 namespace Obroria.RobotCore.Utilities { }
 namespace Obroria.RobotCore.Utils { }
@@ -109,7 +106,6 @@ namespace Obroria.RobotEntities.AnalyticEvents { }
 namespace Obroria.Ros.RosBridge { }
 namespace Obroria.Ros.Serialization { }
 namespace Obroria.RosbridgeClient { }
-namespace Obroria.Sagas { }
 namespace Obroria.Services { }
 namespace Obroria.Services.IoT { }
 namespace Obroria.Services.Logging.Interfaces { }
@@ -125,7 +121,6 @@ namespace Obroria.UserExperience { }
 namespace Obroria.Utilities { }
 namespace Obroria.Utils.Contracts { }
 namespace Obroria.Utils.Helpers { }
-namespace Obroria.Utils.Mapping { }
 namespace Obroria.Validators { }
 namespace StructuredLogging.User { }
 namespace Obroria.RobotCore.Status.Connectivity { }
