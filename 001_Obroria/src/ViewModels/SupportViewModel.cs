@@ -14,6 +14,7 @@ using Obroria.Redux.Actions.Loading;
 using Xamarin.Forms;
 using Obroria.RobotCore.Content;
 using Obroria.RobotCore.Content.Models;
+using Obroria.RobotCore.Products;
 using System.Reactive.Disposables;
 using Obroria.RobotCore.Devices;
 using Obroria.Internationalization;
