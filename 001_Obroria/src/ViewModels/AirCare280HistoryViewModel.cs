@@ -291,7 +291,7 @@ namespace Obroria.ViewModels
             // GetChartData, so the chart gets no points.
             if (aircareFamilySensorDataList != null && aircareFamilySensorDataList.Any())
             {
-                _airPurifierDataPoints = AircareGraphingUtils
+                _airPurifierDataPoints = Aircare280GraphingUtils
                     .BuildAircareHistoryDataPoints(aircareFamilySensorDataList, false);
             }
 

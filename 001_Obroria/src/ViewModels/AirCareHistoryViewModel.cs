@@ -497,8 +497,8 @@ namespace Obroria.ViewModels
             if (aircareFamilySensorDataList != null && aircareFamilySensorDataList.Any())
             {
                 // Line colours are derived from the points, so the points must be built first.
-                _airPurifierDataPoints = AircareGraphingUtils.BuildAircareHistoryDataPoints(aircareFamilySensorDataList, true);
-                _aircareColorCollection = AircareGraphingUtils.BuildAircareLineColors(_airPurifierDataPoints);
+                _airPurifierDataPoints = Aircare280GraphingUtils.BuildAircareHistoryDataPoints(aircareFamilySensorDataList, true);
+                _aircareColorCollection = Aircare280GraphingUtils.BuildAircareLineColors(_airPurifierDataPoints);
             }
 
             var airCareHistoryChart = new AircareHistoryChart

@@ -597,18 +597,18 @@ namespace Obroria.ViewModels
         {
             if (newAirQualityReading != null)
             {
-                AirQualityValueColor = AircareGraphingUtils.GetColorForAirQuality(newAirQualityReading, currentAirQualityColor);
+                AirQualityValueColor = Aircare280GraphingUtils.GetColorForAirQuality(newAirQualityReading, currentAirQualityColor);
                 // "D3" pads to at least three digits: 7 becomes "007" and 42 becomes "042". 1234
                 // stays "1234", and -5 becomes "-005".
                 AirQualityValue = newAirQualityReading.Value.ToString("D3");
 
                 // The description follows the colour. Any colour other than the good or moderate
                 // colour is shown as poor.
-                if (AirQualityValueColor == AircareGraphingUtils.GOOD_AIR_QUALITY_COLOR)
+                if (AirQualityValueColor == Aircare280GraphingUtils.GOOD_AIR_QUALITY_COLOR)
                 {
                     AirQualityDescription = _stringProvider.GetString("good_text").ToUpper();
                 }
-                else if (AirQualityValueColor == AircareGraphingUtils.MODERATE_AIR_QUALITY_COLOR)
+                else if (AirQualityValueColor == Aircare280GraphingUtils.MODERATE_AIR_QUALITY_COLOR)
                 {
                     AirQualityDescription = _stringProvider.GetString("moderate_text").ToUpper();
                 }
@@ -622,7 +622,7 @@ namespace Obroria.ViewModels
                 // This placeholder is shown when there is no reading, for example while the device
                 // is off or disconnected.
                 AirQualityValue = "- - -";
-                AirQualityValueColor = AircareGraphingUtils.GOOD_AIR_QUALITY_COLOR;
+                AirQualityValueColor = Aircare280GraphingUtils.GOOD_AIR_QUALITY_COLOR;
                 AirQualityDescription = string.Empty;
             }
         }

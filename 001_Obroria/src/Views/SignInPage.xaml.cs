@@ -75,10 +75,10 @@ namespace Obroria.Views
         {
             base.OnDisappearing();
             _analyticsService.TrackEvent(
-              category: AnalyticsConstants.Auth.Category,
+              eventCategory: AnalyticsConstants.Auth.Category,
               action: AnalyticsConstants.Auth.LoggedIn,
               label: null,
-              value: (long?)null);
+              value: null);
             // The loading state is cleared whenever the page leaves, not only after a sign-in.
             _appStore.Dispatch(new LoadingComplete());
         }
