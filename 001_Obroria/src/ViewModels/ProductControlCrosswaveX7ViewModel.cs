@@ -275,7 +275,7 @@ namespace Obroria.ViewModels
                                         var maintenanceType = usageDefinition.MaintenanceType;
                                         // A null usage yields the placeholder percentage, text and
                                         // colour shown until the first usage update.
-                                        ConsumableUsageDefinitionEx.GetPercentageAndTextAndColor(usageDefinition, null,
+                                        ConsumableUsageDefinitionEx.GetPercentageAndTextAndColor(usageDefinition, (DeviceUsage)null,
                                             this._stringProvider, this._userService.UnitsOfMeasure,
                                             out var usagePercentDecimal, out var usagePercentString, out var usagePercentColor);
 

@@ -163,7 +163,7 @@ namespace Obroria.ViewModels
         {
             // This is checked again here even though Initialize shows the dock message, because
             // the robot can leave the dock after that message was cleared.
-            if (_currentConnectedDevice.OperationMode != OperationMode.Docked)
+            if (_currentConnectedDevice.OperationMode != OperationStatusType.Docked)
             {
                 _xamarinFormsDevice.BeginInvokeOnMainThread(() =>
                 {
@@ -286,7 +286,7 @@ namespace Obroria.ViewModels
                     {
                         CurrentConnectedDevice = device;
                         StructuredLogger.Debug($"THING OBSERVABLE: Dock Status: {device.OperationMode.ToString()} _curr: {_currentConnectedDevice.OperationMode.ToString()}");
-                        if(_currentConnectedDevice.OperationMode != OperationMode.Docked)
+                        if(_currentConnectedDevice.OperationMode != OperationStatusType.Docked)
                         {
                             _xamarinFormsDevice.BeginInvokeOnMainThread(() =>
                             {
