@@ -353,7 +353,7 @@ namespace Obroria.Ui.ProductControl.Scheduling
                         // if map data exist and areaMode is selected then send to editScheduleMapAreaPage
 
                         _schedule.MapId = _mapData.MapId;
-                        _store.Dispatch(new EditScheduleMapAreaPage(_mapData.MapUpdateData,
+                        _store.Dispatch(new Obroria.Redux.Actions.ProductControl.EditScheduleMapAreaPage(_mapData.MapUpdateData,
                                                                     _mapData.DockLocationData,
                                                                     _mapData.RobotLocationData,
                                                                     _mapData.AreaListData,
