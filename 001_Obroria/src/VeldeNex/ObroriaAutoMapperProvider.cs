@@ -45,6 +45,9 @@ namespace Obroria.VeldeNex
         {
             return new MapperConfiguration(cfg =>
             {
+                // AutoMapper 10 makes each generic LINQ method for a member's type; on .NET 7+ those whose type
+                // parameters are constrained (MaxFloat<T>...) throw, so they are not considered.
+                cfg.ShouldMapMethod = m => !(m.IsGenericMethodDefinition && Array.Exists(m.GetGenericArguments(), t => t.GetGenericParameterConstraints().Length > 0));
                 cfg.CreateMap<ConnectedDevice, RealmThing>();
 
                 // These members are not taken from the stored record. They keep the values the
