@@ -104,12 +104,12 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (page == shown)
                 return;
-            shown?.SendDisappearing();
+            Disappear(shown);
             shown = page;
             if (page == null)
                 return;
             Watch(page);
-            page.SendAppearing();
+            Appear(page);
         }
 
         // A NavigationPage shows its own pushes and pops; a page inside a container is watched through it.
@@ -122,6 +122,27 @@ namespace Xamarin.Forms.Platform.Android
                 navigationPage.Pushed += (s, e) => Changed(navigationPage, e.Page, true);
                 navigationPage.Popped += (s, e) => Changed(navigationPage, e.Page, false);
                 navigationPage.PoppedToRoot += (s, e) => Changed(navigationPage, null, false);
+            }
+        }
+
+        // A flyout page's menu and detail appear and disappear with it, as the platform's flyout renderer has them.
+        static void Appear(Page page)
+        {
+            page?.SendAppearing();
+            if (page is FlyoutPage flyout)
+            {
+                Appear(flyout.Flyout);
+                Appear(flyout.Detail);
+            }
+        }
+
+        static void Disappear(Page page)
+        {
+            page?.SendDisappearing();
+            if (page is FlyoutPage flyout)
+            {
+                Disappear(flyout.Flyout);
+                Disappear(flyout.Detail);
             }
         }
 
@@ -143,15 +164,15 @@ namespace Xamarin.Forms.Platform.Android
             if (pushed)
             {
                 var previous = navigationPage.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault();
-                previous?.SendDisappearing();
+                Disappear(previous);
             }
             else
-                page?.SendDisappearing();
+                Disappear(page);
             var current = navigationPage.CurrentPage;
             if (current != null)
             {
                 Watch(current);
-                current.SendAppearing();
+                Appear(current);
             }
         }
 
@@ -176,11 +197,11 @@ namespace Xamarin.Forms.Platform.Android
 
         public Task PushModalAsync(Page page, bool animated)
         {
-            Top?.SendDisappearing();
+            Disappear(Top);
             modals.Add(page);
             shown = page;
             Watch(page);
-            page.SendAppearing();
+            Appear(page);
             return Task.CompletedTask;
         }
 
@@ -192,9 +213,9 @@ namespace Xamarin.Forms.Platform.Android
             if (page == null)
                 return Task.FromResult<Page>(null);
             modals.RemoveAt(modals.Count - 1);
-            page.SendDisappearing();
+            Disappear(page);
             shown = Top;
-            Top?.SendAppearing();
+            Appear(Top);
             return Task.FromResult(page);
         }
 
