@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using AndroidHost;
+using Obroria.Stubs.Cloud;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+// The app runs on one UI thread with static Forms state: one app at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Obroria.Tests
+{
+    /// <summary>
+    /// The app as a user has it: the cloud stand-in on free loopback ports, and MainActivity started by the Android host
+    /// stand-in with its settings pointed at that cloud. Pages are driven on the UI thread.
+    /// </summary>
+    public sealed class RunningApp : IDisposable
+    {
+        public CloudServer Cloud { get; }
+        public Host Host { get; private set; }
+        public StringWriter Log { get; } = new StringWriter();
+        readonly bool ownsCloud;
+        readonly string dataDir;
+
+        RunningApp(CloudServer cloud, bool ownsCloud, string dataDir)
+        {
+            Cloud = cloud;
+            this.ownsCloud = ownsCloud;
+            this.dataDir = dataDir;
+        }
+
+        /// <summary>Starts the cloud stand-in and the app on a phone with no data.</summary>
+        public static RunningApp Start()
+        {
+            var app = new RunningApp(CloudServer.Start(0, 0), true, Path.Combine(Path.GetTempPath(), "obroria-tests", Guid.NewGuid().ToString("N")));
+            app.Launch();
+            return app;
+        }
+
+        void Launch()
+        {
+            Environment.SetEnvironmentVariable("ANDROID_HOST_DATA", dataDir);
+            Host = Host.Start(TextWriter.Synchronized(Log), new Dictionary<string, string>
+            {
+                ["ObroriaApiBaseUrl"] = Cloud.CloudUrl,
+                ["RobotBaseUrl"] = Cloud.RobotUrl,
+            });
+        }
+
+        /// <summary>The user leaves the app for good, then opens it again on the same phone.</summary>
+        public void Restart()
+        {
+            Host.Dispose();
+            Launch();
+        }
+
+        /// <summary>Runs on the UI thread and waits for the result (an async body is awaited there).</summary>
+        public T OnUi<T>(Func<T> body)
+        {
+            var done = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+            Host.Post(() =>
+            {
+                try { done.SetResult(body()); }
+                catch (Exception e) { done.SetException(e); }
+            });
+            if (!done.Task.Wait(TimeSpan.FromSeconds(30)))
+                throw new TimeoutException("UI thread busy\n" + Log);
+            return done.Task.Result;
+        }
+
+        public void OnUi(Action body) => OnUi(() => { body(); return 0; });
+
+        /// <summary>The pages on screen, bottom first: the main page's current page, its modals, then popups.</summary>
+        public IReadOnlyList<Page> VisiblePages() => OnUi(() =>
+        {
+            var pages = new List<Page>();
+            var main = Application.Current?.MainPage;
+            for (var page = main; page != null; )
+            {
+                pages.Add(page);
+                page = page is FlyoutPage flyout ? flyout.Detail
+                    : (page as IPageContainer<Page>)?.CurrentPage is Page current && current != page ? current : null;
+            }
+            if (main != null)
+                pages.AddRange(main.Navigation.ModalStack.SelectMany(m => m is IPageContainer<Page> c && c.CurrentPage != null ? new[] { m, c.CurrentPage } : new[] { m }));
+            pages.AddRange(PopupNavigation.Instance.PopupStack);
+            return (IReadOnlyList<Page>)pages;
+        });
+
+        /// <summary>Waits until a page of type T is the top page of its kind on screen, and returns it.</summary>
+        public T WaitForPage<T>(int seconds = 20) where T : Page
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (DateTime.UtcNow < until)
+            {
+                var page = VisiblePages().OfType<T>().LastOrDefault();
+                if (page != null)
+                    return page;
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException($"{typeof(T).Name} never appeared; on screen: {string.Join(", ", VisiblePages().Select(p => p.GetType().Name))}\n{Log}");
+        }
+
+        /// <summary>Waits until the condition holds (read on the UI thread).</summary>
+        public void WaitUntil(Func<bool> condition, string what, int seconds = 20)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (DateTime.UtcNow < until)
+            {
+                if (OnUi(condition))
+                    return;
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException($"{what} never happened; on screen: {string.Join(", ", VisiblePages().Select(p => p.GetType().Name))}\n{Log}");
+        }
+
+        public void Dispose()
+        {
+            Host?.Dispose();
+            if (ownsCloud)
+                Cloud.Dispose();
+            try { Directory.Delete(dataDir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
+    }
+}
