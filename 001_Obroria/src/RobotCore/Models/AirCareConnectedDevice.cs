@@ -1,6 +1,6 @@
 using Obroria.Internationalization;
 using Obroria.RobotCore.Content.Models;
-using static Obroria.RobotCore.Products.ProductService;
+using Obroria.RobotCore.Products;
 using System;
 
 namespace Obroria.RobotCore.Models

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using StructuredLogging;
 using static StructuredLogging.StructuredLog;
 using Obroria.RobotCore.Models.Shadows;
+using Obroria.RobotCore.Models.Things;
 
 namespace Obroria.RobotCore.Mqtt.Translators.AirCareTranslators
 {
