@@ -560,7 +560,7 @@ namespace Obroria.Mqtt
             }
             // Only abnormal disconnects count toward the failsafe; the counter is reset when
             // attempts resume.
-            if (reason != DisconnectReason.Normal)
+            if (reason != DisconnectReason.NormalDisconnect)
             {
                 _disconnects++;
             }

@@ -45,6 +45,9 @@ namespace Obroria.VeldeNex
         {
             return new MapperConfiguration(cfg =>
             {
+                // Members are mapped from properties only: on .NET 7 and later, AutoMapper 10 trips over the generic
+                // math methods of the primitive types when it scans methods.
+                cfg.ShouldMapMethod = m => false;
                 cfg.CreateMap<ConnectedDevice, RealmThing>();
 
                 // These members are not taken from the stored record. They keep the values the
