@@ -1,8 +1,9 @@
 // Stand-in for the Android OS's part in running the app, and no more: it reads the app's AndroidManifest.xml, creates
 // the application context and the launcher activity (MainActivity), and runs OnCreate, OnStart and OnResume on the one
-// UI thread. It prints the type of each page that appears. An intent the app starts goes to the app's activity whose
-// intent filter takes it (as the OIDC and Auth0 callbacks do), else it is printed as handed to another app (the
-// browser). On Ctrl+C or at the end of standard input the activity is finished: OnPause, OnStop and OnDestroy run.
+// UI thread. It prints each activity as it is created, resumed and destroyed, and the type of each page that appears.
+// An intent the app starts goes to the app's activity whose intent filter takes it (as the OIDC and Auth0 callbacks
+// do), else it is printed as handed to another app (the browser). On Ctrl+C or at the end of standard input the
+// activity is finished: OnPause, OnStop and OnDestroy run.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -143,6 +144,7 @@ namespace AndroidHost
             if (top != null)
                 Instrumentation.CallActivityOnPause(top);
             Instrumentation.CallActivityOnCreate(activity, null);
+            output.WriteLine("activity: " + activity.GetType().FullName + " created");
             if (activities.Count == 1)
                 WatchPages();
             // An activity that finishes in OnCreate (the callback activities do) is never started.
@@ -150,6 +152,7 @@ namespace AndroidHost
                 return;
             Instrumentation.CallActivityOnStart(activity);
             Instrumentation.CallActivityOnResume(activity);
+            output.WriteLine("activity: " + activity.GetType().FullName + " resumed");
             if (top != null)
                 Instrumentation.CallActivityOnStop(top);
         }
@@ -164,6 +167,7 @@ namespace AndroidHost
             Instrumentation.CallActivityOnPause(activity);
             Instrumentation.CallActivityOnStop(activity);
             Instrumentation.CallActivityOnDestroy(activity);
+            output.WriteLine("activity: " + activity.GetType().FullName + " destroyed");
             var top = activities.LastOrDefault();
             if (top != null && wasTop)
             {
