@@ -287,7 +287,8 @@ namespace Obroria.Ui.ProductControl.Scheduling {
 			optionsLabel.Margin = new Thickness(0, 0, 0, 15);
 			CleanModeContainer.Children.Add(optionsLabel);
 
-			DurableCleaningModeContainer.AutomationId = "DurableCleaningModeContainer";
+			// Its own XAML set an AutomationId already; SetValue replaces it as XAML does (the setter throws)
+			DurableCleaningModeContainer.SetValue(AutomationIdProperty, "DurableCleaningModeContainer");
 			DurableCleaningModeContainer.SetValue(FlexLayout.JustifyContentProperty, FlexJustify.SpaceEvenly);
 			DurableCleaningModeContainer.SetValue(FlexLayout.WrapProperty, FlexWrap.Wrap);
 			DurableCleaningModeContainer.SetValue(FlexLayout.AlignItemsProperty, FlexAlignItems.Center);
