@@ -765,6 +765,12 @@ namespace Obroria.VeldeNex
                             true);
                     }
 
+                    // Any other alert opens the error popup, which shows what the reducer stored.
+                    if (action is ShowErrorAlert showErrorAlertPopup && !showErrorAlertPopup.IsBanner)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<ErrorAlert>(), true);
+                    }
+
                     if (action is CloseErrorAlert)
                     {
                         // A pop is attempted only when a popup modal is actually open.
@@ -891,8 +897,10 @@ namespace Obroria.VeldeNex
                         await App.Navigator.SetMainPage(page, true);
                     }
 
-                    // Start-up and sign-in routes: signed out, terms still to accept, signed in.
-                    if (action is Redux.Actions.Initialization.InitializationAuthenticationRequired || action is Redux.Actions.Auth.LoggedOut)
+                    // Start-up and sign-in routes: signed out (or the session could not be refreshed),
+                    // terms still to accept, signed in.
+                    if (action is Redux.Actions.Initialization.InitializationAuthenticationRequired || action is Redux.Actions.Auth.LoggedOut
+                        || action is Redux.Actions.Auth.AccessTokenRefreshFailed)
                     {
                         await App.Navigator.SetMainPage(container.GetInstance<Obroria.Views.WelcomePage>(), false);
                     }
@@ -1015,6 +1023,17 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<AlexaTeaserPage>(), true);
                     }
 
+                    // The skill is linked: the success page names the product and, without a
+                    // replenishment step to follow, offers Done.
+                    if (action is Redux.Actions.Alexa.Connected alexaConnected)
+                    {
+                        var page = container.GetInstance<AlexaSuccessPage>();
+                        page.ViewModel.ThingName = alexaConnected.ThingName;
+                        page.ViewModel.ModelNumber = alexaConnected.ModelNumber;
+                        page.ViewModel.NextButtonIsDoneButton = !alexaConnected.PresentDrsNext;
+                        await App.Navigator.PushAsync(page, true);
+                    }
+
                     // From the notification center popup the popup is closed first.
                     if (action is Redux.Actions.AccountSettingsPage.OpenNotificationPreferencesPage || action is OpenNotificationPreferences)
                     {
@@ -1025,6 +1044,11 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.NotificationCenter.OpenNotificationCenter)
                     {
                         await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.NotificationCenter.NotificationCenterPopupPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.NotificationCenter.UpdateNotificationFailed)
+                    {
+                        await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.NotificationCenter.NotificationCenterErrorPopup>(), true);
                     }
 
                     if (action is Redux.Actions.SupportProductSelectionPage.ProductSelectedFromList || action is Redux.Actions.RobotSettingsWarrantyPage.HelpAndSupportSelected)
@@ -1231,6 +1255,25 @@ namespace Obroria.VeldeNex
                         await PagePopper(App.Navigator);
                     }
 
+                    // The product's details come from its QR code; with them the pairing carousel starts.
+                    if (action is Redux.Actions.SetUpProductPage.GetProductDetails)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(ScanQRCodePage));
+                    }
+
+                    if (action is Redux.Actions.PairingWizard.Start)
+                    {
+                        await TouchRouteAndMaybePopToRoot(typeof(PairingCarouselPage));
+                    }
+
+                    if (action is Redux.Actions.FinalizePairing.FinalizingFailed || action is Redux.Actions.FinalizePairing.ProductFailedToConnectToCloud)
+                    {
+                        var alert = container.GetInstance<FinalizingErrorAlertView>();
+                        ((FinalizingErrorAlertContent)alert.PopupContent).ViewModel.Initialize(action is Redux.Actions.FinalizePairing.ProductFailedToConnectToCloud
+                            ? DeviceConnectionErrorReason.ProductFailedToConnectToCloud : DeviceConnectionErrorReason.Unknown);
+                        await App.Navigator.PushPopupAsync(alert, true);
+                    }
+
                     if (action is Redux.Actions.TurnOnRobotWifiInstructionPage.ShowPairingHelpModal)
                     {
                         await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.Pairing.ConnectingHelp.ConnectingHelpModalPage>(), true);
@@ -1256,6 +1299,20 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<UpdatingFirmwareLoadingPage>(), true);
                     }
 
+                    // A failed update shows the firmware error; once the user acknowledges it the
+                    // update page closes.
+                    if (action is Redux.Actions.Firmware.UpdateFirmwareFailed updateFirmwareFailed)
+                    {
+                        if (updateFirmwareFailed.Acknowledged)
+                        {
+                            await App.Navigator.PopAsync();
+                        }
+                        else
+                        {
+                            await container.GetInstance<Obroria.Ui.ProductControl.Firmware.FirmwareErrorPage>().ShowErrorModal();
+                        }
+                    }
+
                     if (action is Redux.Actions.Firmware.WifiConnectionFailed wifiConnectionFailed)
                     {
                         var alert = container.GetInstance<DeviceConnectionErrorAlertView>();
@@ -1266,6 +1323,12 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.HomeWifiConnection.OtherNetworkSelected)
                     {
                         await App.Navigator.PushModalAsync(container.GetInstance<WifiOtherNetworkPage>(), true);
+                    }
+
+                    // A secured network asks for its password; the reducer keeps the network.
+                    if (action is Redux.Actions.HomeWifiConnection.NetworkSelected)
+                    {
+                        await App.Navigator.PushModalAsync(container.GetInstance<WifiPasswordPage>(), true);
                     }
 
                     // Named robot: the robot's page, else its registration.
@@ -1294,7 +1357,7 @@ namespace Obroria.VeldeNex
                     // Pages, modals and their close or back buttons: the top modal closes, else the
                     // top page.
                     if (action is Redux.Actions.CloseModalSelected || action is Redux.Actions.AccountModalPage.CloseModalSelected
-                        || action is Redux.Actions.DebugLogUploadedPage.CloseModalSelected || action is Redux.Actions.UserExperienceRequest.CloseModalSelected
+                        || action is Redux.Actions.UserExperienceRequest.CloseModalSelected
                         || action is Redux.Actions.ConnectedDevices.CloseSchedulePage || action is Redux.Actions.Users.CloseForgotPasswordModal || action is Redux.Actions.Alexa.BackSelected
                         || action is Redux.Actions.HomeWifiConnection.OtherNetworkCloseModal || action is Redux.Actions.HomeWifiConnection.PasswordPageCloseModal
                         || action is Redux.Actions.FirmwareUpdateNeededPage.FirmwareUpdateCanceled || action is Redux.Actions.Things.UpdateFirmwareCanceled)
@@ -1307,7 +1370,8 @@ namespace Obroria.VeldeNex
                         || action is CloseMaintenanceTypeInformation || action is Redux.Actions.ConnectedDevices.CloseResetModal || action is CloseScheduleAlert || action is Redux.Actions.ConnectedDevices.CloseStopModal
                         || action is Redux.Actions.RobotSettingsWarrantyPage.CloseSuccessModal || action is Redux.Actions.UserExperiencePage.CloseUserExperienceRequestModalFeedbackSubmitted
                         || action is Redux.Actions.UserExperiencePage.CloseUserExperienceRequestModalThumbsUp || action is Redux.Actions.TurnOnRobotWifiInstructionPage.DismissPairingHelpModal
-                        || action is CameraPermissionModalClose || action is Redux.Actions.SkipSetupPage.ConnectAProductSelected)
+                        || action is CameraPermissionModalClose || action is Redux.Actions.SkipSetupPage.ConnectAProductSelected
+                        || action is Redux.Actions.DebugLogUploadedPage.CloseModalSelected)
                     {
                         App.Navigator.Pop();
                     }
