@@ -1,4 +1,5 @@
-// Stand-in for ReactiveUI.XamForms: registers, as this assembly loads, view activation for Forms elements
+// Stand-in for ReactiveUI.XamForms: registers, as this assembly loads (under a name that ReactiveUI's own lookup of
+// "ReactiveUI.XamForms.Registrations" does not find and try to create), view activation for Forms elements
 // and Forms' main thread as RxApp.MainThreadScheduler.
 using System;
 using System.Reactive.Concurrency;
@@ -9,7 +10,7 @@ using Xamarin.Forms;
 
 namespace ReactiveUI.XamForms
 {
-    static class Registrations
+    static class FormsRegistrations
     {
 #pragma warning disable CA2255 // on purpose: the registrations must be in place before any view calls WhenActivated
         [ModuleInitializer]
