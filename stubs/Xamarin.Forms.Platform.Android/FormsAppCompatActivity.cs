@@ -104,12 +104,33 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (page == shown)
                 return;
-            shown?.SendDisappearing();
+            Disappear(shown);
             shown = page;
             if (page == null)
                 return;
             Watch(page);
-            page.SendAppearing();
+            Appear(page);
+        }
+
+        // A FlyoutPage's renderer shows and hides its flyout and its detail with it.
+        static void Appear(Page page)
+        {
+            page?.SendAppearing();
+            if (page is FlyoutPage flyout)
+            {
+                flyout.Flyout?.SendAppearing();
+                flyout.Detail?.SendAppearing();
+            }
+        }
+
+        static void Disappear(Page page)
+        {
+            page?.SendDisappearing();
+            if (page is FlyoutPage flyout)
+            {
+                flyout.Flyout?.SendDisappearing();
+                flyout.Detail?.SendDisappearing();
+            }
         }
 
         // A NavigationPage shows its own pushes and pops; a page inside a container is watched through it.
@@ -176,7 +197,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public Task PushModalAsync(Page page, bool animated)
         {
-            Top?.SendDisappearing();
+            Disappear(Top);
             modals.Add(page);
             shown = page;
             Watch(page);
@@ -194,7 +215,7 @@ namespace Xamarin.Forms.Platform.Android
             modals.RemoveAt(modals.Count - 1);
             page.SendDisappearing();
             shown = Top;
-            Top?.SendAppearing();
+            Appear(Top);
             return Task.FromResult(page);
         }
 
