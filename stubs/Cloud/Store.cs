@@ -88,6 +88,15 @@ namespace Obroria.Stubs.Cloud
             return Users.TryGetValue(s.UserId, out var u) ? u : null;
         }
 
+        /// <summary>Gives a user a product that is already paired, of the model the SKU names (for a test to start from).</summary>
+        public Thing AddProduct(User owner, string sku)
+        {
+            var t = new Thing { Name = Guid.NewGuid().ToString("N"), Sku = sku, OwnerId = owner.Id, PairingCompleted = true };
+            t.Serial = t.Name;
+            Things[t.Name] = t;
+            return t;
+        }
+
         public IEnumerable<Thing> ThingsOf(User user) => Things.Values.Where(t => t.OwnerId == user.Id);
 
         public void RemoveUser(User user)

@@ -146,19 +146,30 @@ namespace Obroria.Stubs.Cloud
                     })
                 })
             }));
+            // Each command the robot ran in the period, as the verb it ran (clean, pause, dock...).
             app.On(store, "GET", "/history/commands", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
             {
-                ["thingName"] = t.Name,
                 ["serial"] = t.Serial,
-                ["commands"] = Json.Array(t.Commands, c => c.DeepClone())
+                ["commands"] = Json.Array(t.Commands.Select(c => (Command: c, At: Bound(Json.Str(c, "receivedTime"), default)))
+                    .Where(c => c.At >= Bound(r.Query("startDate"), DateTime.MinValue) && c.At <= Bound(r.Query("endDate"), DateTime.MaxValue)), c => new JsonObject
+                {
+                    ["command"] = Json.Str(c.Command, "state"),
+                    ["issuedAtStamp"] = Ms(c.At) / 1000,
+                    ["issuedAtRobotTZ"] = c.At.ToString("yyyy-MM-ddTHH:mm:ssZ"),
+                    ["source"] = "app"
+                })
             }));
             app.On(store, "GET", "/history/lifetimes", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
             {
                 ["thingName"] = t.Name,
                 ["serial"] = t.Serial,
                 ["baseSku"] = t.Sku,
-                ["runTime"] = Math.Round(sessions.Sum(Minutes), 1),
-                ["sessions"] = sessions.Count
+                ["lifetime"] = new JsonObject
+                {
+                    ["durationMinutes"] = Math.Round(sessions.Sum(Minutes), 1),
+                    ["distanceFeet"] = 0,
+                    ["cleanCount"] = sessions.Count
+                }
             }));
             app.On(store, "GET", "/history/crossWaveCycles", r => History(store, r, "thingNames", (t, sessions) => new JsonObject
             {
