@@ -1,5 +1,6 @@
 // Stand-in for ReactiveUI.XamForms: registers, as this assembly loads, view activation for Forms elements
 // and Forms' main thread as RxApp.MainThreadScheduler.
+// (Not named Registrations: ReactiveUI would try to create that type itself.)
 using System;
 using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
@@ -9,7 +10,7 @@ using Xamarin.Forms;
 
 namespace ReactiveUI.XamForms
 {
-    static class Registrations
+    static class ModuleRegistrations
     {
 #pragma warning disable CA2255 // on purpose: the registrations must be in place before any view calls WhenActivated
         [ModuleInitializer]
