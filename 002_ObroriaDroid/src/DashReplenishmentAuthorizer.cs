@@ -19,14 +19,18 @@ namespace Obroria.Droid
     public class DashReplenishmentAuthorizer : IDashReplenishmentAuthorizer
     {
         RequestContext requestContext;
+        readonly Android.Content.Context context;
 
         public DashReplenishmentAuthorizer(FormsAppCompatActivity activity)
         {
-            requestContext = RequestContext.Create(activity.ApplicationContext);
+            context = activity.ApplicationContext;
         }
 
         public Task<DashReplenishmentAuthorization> AuthorizeDashReplenishment(string modelNumber, string serialNumber, string sha256CodeChallenge, bool isTestDevice)
         {
+            // The Login with Amazon context is made on the first authorization, so the app starts where that SDK is
+            // absent (the Android host stand-in).
+            requestContext ??= RequestContext.Create(context);
             var completionStatus = new TaskCompletionSource<DashReplenishmentAuthorization>();
 
             // Declared before assignment so each callback can unregister the listener that holds
