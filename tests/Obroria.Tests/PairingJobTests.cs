@@ -1,0 +1,93 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Obroria.Stubs.Cloud;
+using Obroria.Ui.Provisioning;
+using Obroria.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    public class PairingJobTests
+    {
+        const string RobotQr = "https://qr.example/p?SKU=2291&SN=SN123&WIFI=T:WPA;S:Robot_A1B2C3D4E5F6;P:secret";
+
+        /// <summary>A user with accepted terms signs in through the welcome and sign-in pages.</summary>
+        static void SignIn(RunningApp app)
+        {
+            lock (app.Cloud.Store.Gate)
+            {
+                var user = new User { Id = Guid.NewGuid().ToString(), Email = "pat@example.com", Password = "Secret123!", AcceptedTermsId = "terms-us" };
+                user.Data = new JsonObject { ["firstname"] = "Pat", ["email"] = user.Email, ["country"] = "US", ["landingPagePreferences"] = new JsonObject() };
+                app.Cloud.Store.Users[user.Id] = user;
+                app.Cloud.Store.KnownNetworks.Add("HomeNet");
+            }
+            var welcome = app.WaitForPage<WelcomePage>();
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<SignInModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            var signIn = app.WaitForPage<SignInPage>();
+            app.OnUi(() =>
+            {
+                signIn.ViewModel.Email = "pat@example.com";
+                signIn.ViewModel.Password = "Secret123!";
+                signIn.ViewModel.SignInCommand.Execute().Subscribe();
+            });
+            app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
+        }
+
+        /// <summary>Signed in, Add product in the menu, the robot's QR code scanned: the pairing carousel.</summary>
+        static PairingCarouselPage ScanRobot(RunningApp app, string qr = RobotQr)
+        {
+            SignIn(app);
+            var menu = app.OnUi(() => (Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout);
+            app.OnUi(() => menu.ViewModel.AddProductCommand.Execute().Subscribe());
+            var scan = app.WaitForPage<ScanQRCodePage>();
+            app.OnUi(() => scan.ViewModel.HandleBarcodeScan(new Obroria.Models.BarcodeScanResult { Value = qr }));
+            return app.WaitForPage<PairingCarouselPage>();
+        }
+
+        static T Screen<T>(RunningApp app, PairingCarouselPage carousel, string what) where T : class
+        {
+            app.WaitUntil(() => carousel.ViewModel.CurrentScreen is T, what, 30);
+            return app.OnUi(() => carousel.ViewModel.CurrentScreen as T);
+        }
+
+        [Fact]
+        public void PairNewProduct()
+        {
+            using var app = RunningApp.Start();
+            var carousel = ScanRobot(app);
+
+            var joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined");
+            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            var select = Screen<WifiSelectNetworkView>(app, carousel, "home network list");
+            app.WaitUntil(() => select.ViewModel.WifiNetworks.Any(n => n.SsidName == "HomeNet"), "robot's scan listed");
+            app.OnUi(() => select.ViewModel.NetworkSelectedCommand.Execute(select.ViewModel.WifiNetworks.First(n => n.SsidName == "HomeNet")).Subscribe());
+            var password = app.WaitForPage<WifiPasswordPage>();
+            app.OnUi(() =>
+            {
+                password.ViewModel.Password = "home-secret";
+                password.ViewModel.NextCommand.Execute().Subscribe();
+            });
+            var complete = Screen<FinalizingCompleteView>(app, carousel, "pairing session completed");
+            app.OnUi(() => complete.ViewModel.NextCommand.Execute().Subscribe());
+            var name = Screen<NameRobotView>(app, carousel, "name robot");
+            app.OnUi(() =>
+            {
+                name.ViewModel.Name = "Rover";
+                name.ViewModel.NextCommand.Execute().Subscribe();
+            });
+            app.WaitForPage<RobotPairingWarrantyPage>();
+
+            lock (app.Cloud.Store.Gate)
+            {
+                var robot = app.Cloud.Store.Things["SN123"];
+                Assert.Equal("HomeNet", robot.HomeSsid);
+                Assert.True(robot.PairingCompleted);
+                Assert.Equal("Rover", robot.UserConfig["friendlyName"]?.ToString());
+            }
+        }
+    }
+}
