@@ -14,6 +14,13 @@ namespace Obroria.Stubs.Cloud
     {
         static string TermsId(string country) => "terms-" + (country ?? "").ToLowerInvariant();
 
+        static string CareLine(string country)
+        {
+            var util = PhoneNumbers.PhoneNumberUtil.GetInstance();
+            var number = util.GetExampleNumberForType(country.ToUpperInvariant(), PhoneNumbers.PhoneNumberType.TOLL_FREE) ?? util.GetExampleNumber(country.ToUpperInvariant());
+            return number == null ? null : util.Format(number, PhoneNumbers.PhoneNumberFormat.INTERNATIONAL);
+        }
+
         static IEnumerable<RegionInfo> Regions() => CultureInfo.GetCultures(CultureTypes.SpecificCultures)
             .Select(c => { try { return new RegionInfo(c.Name); } catch (ArgumentException) { return null; } })
             .Where(r => r != null && r.TwoLetterISORegionName.Length == 2)
@@ -83,7 +90,21 @@ namespace Obroria.Stubs.Cloud
             });
             app.On(store, "PUT", "/users/self/landing-page-preferences", r => { r.User.Data["landingPagePreferences"] = r.Body.DeepClone(); return Results.Ok(); });
             app.On(store, "PUT", "/users/self/notifcation-preferences", r => { r.User.NotificationPreferences = r.Body as JsonObject; return Results.Ok(); });
-            app.On(store, "PUT", "/users/self/notifications", r => { r.User.NotificationUpdates.Add(r.Body.DeepClone()); return Results.Ok(); });
+            // Notifications: the ones not deleted; an update stamps "read" or "deleted" with the time (microseconds).
+            app.On(store, "GET", "/users/self/notifications", r => Json.Ok(new JsonObject
+            {
+                ["status"] = "ok",
+                ["item"] = new JsonObject { ["Items"] = Json.Array(r.User.Notifications.Where(n => Json.Str(n, "deleted") is null or "0"), n => n.DeepClone()) }
+            }));
+            app.On(store, "PUT", "/users/self/notifications", r =>
+            {
+                if (r.User.Notifications.FirstOrDefault(n => Json.Str(n, "id") == Json.Str(r.Body, "notificationId")) is not JsonObject notification)
+                    return Json.Error(404, "Unknown notification");
+                var now = (DateTime.UtcNow - DateTime.UnixEpoch).Ticks / 10;
+                if (Json.Bool(r.Body, "markAsRead") == true) notification["read"] = now.ToString();
+                if (Json.Bool(r.Body, "markAsDeleted") == true) notification["deleted"] = now.ToString();
+                return Results.Ok();
+            });
             app.On(store, "POST", "/users/self/send-feedback", r => { r.User.Feedback.Add(r.Body.DeepClone()); return Json.Ok(JsonValue.Create(true)); });
             app.On(store, "POST", "/users/self/send-incident", r => { r.User.Incidents.Add(r.Body.DeepClone()); return Json.Ok(new JsonObject()); });
             app.On(store, "POST", "/users/passwordReset", r =>
@@ -151,7 +172,14 @@ namespace Obroria.Stubs.Cloud
                 {
                     ["countryIso"] = country,
                     ["country"] = region?.EnglishName,
-                    ["support"] = Json.Array(languages, c => new JsonObject { ["languageIso"] = c.TwoLetterISOLanguageName, ["language"] = c.Parent.EnglishName })
+                    // Keyed by language; the care line is the country's toll-free number as libphonenumber's metadata gives it.
+                    ["support"] = new JsonObject(languages.GroupBy(c => c.TwoLetterISOLanguageName).Select(g => KeyValuePair.Create(g.Key, (JsonNode)new JsonObject
+                    {
+                        ["languageIso"] = g.Key,
+                        ["language"] = g.Key,
+                        ["phone"] = CareLine(country),
+                        ["email"] = $"care-{g.Key}-{country.ToLowerInvariant()}@{r.Context.Request.Host.Host}"
+                    })))
                 });
             });
 

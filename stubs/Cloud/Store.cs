@@ -13,7 +13,7 @@ namespace Obroria.Stubs.Cloud
         public JsonObject Data = new JsonObject();          // the /users/self document (UserDataRaw shape)
         public JsonObject ContactProfile, NotificationPreferences, Drs;
         public JsonArray Registrations = new JsonArray(), Feedback = new JsonArray(), Incidents = new JsonArray(),
-            NotificationUpdates = new JsonArray(), LogBatches = new JsonArray();
+            Notifications = new JsonArray(), LogBatches = new JsonArray();
     }
 
     public class Session

@@ -1073,8 +1073,8 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(page, true);
                     }
 
-                    if (action is Redux.Actions.SupportProductSelectionPage.ContactUsSelected || action is Redux.Actions.Pairing.NavigateToContactUsPage
-                        || action is ContactConsumerCare)
+                    if (action is Redux.Actions.SupportProductSelectionPage.ContactUsSelected || action is Redux.Actions.SupportProductSelectedPage.ContactUsSelected
+                        || action is Redux.Actions.Pairing.NavigateToContactUsPage || action is ContactConsumerCare)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<ContactUsPage>(), true);
                     }
@@ -1082,6 +1082,16 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.ContactUsPage.EmailCustomerCareSelected)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.Support.EmailSupportPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.ContactUsPage.CallUsSelected callUsSelected)
+                    {
+                        container.GetInstance<ICallConsumerCareService>().PromptUserToCallConsumerCare(callUsSelected.Phone);
+                    }
+
+                    if (action is Redux.Actions.ContactUsPage.CustomerCareFormSubmitted)
+                    {
+                        await App.Navigator.PopAsync();
                     }
 
                     if (action is Redux.Actions.ContactUsPage.UploadDebugLogSelected)

@@ -537,6 +537,8 @@ namespace Obroria.RobotCore.Api.Client
 
             try
             {
+                var response = await GetAsync<GetDurableNotificationResponse>("/users/self/notifications", cancellationToken);
+                messages = response?.Item?.Messages ?? messages;
             }
             catch (Exception ex)
             {
