@@ -80,6 +80,11 @@ namespace AndroidHost
 
         public void Post(Action action) => Looper.MainLooper.Post(action);
 
+        /// <summary>Creates the app's service whose intent filter takes the action, with the application as its context, as
+        /// Android does when such an intent arrives (a push message reaches the messaging service so).</summary>
+        public Service StartService(string action) => Instrumentation.NewService(app.GetTypes().First(t => typeof(Service).IsAssignableFrom(t)
+            && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(action))), application);
+
         /// <summary>The user leaves the app for good: the activities finish, top first.</summary>
         public void Finish() => Post(() =>
         {

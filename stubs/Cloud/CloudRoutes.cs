@@ -153,11 +153,14 @@ namespace Obroria.Stubs.Cloud
                 ["latestVersion"] = Json.Str(r.Body, "version"),
                 ["platform"] = Json.Str(r.Body, "platform")
             }), anonymous: true);
-            app.On(store, "GET", "/mobile-features", r => Json.Ok(new JsonObject { ["items"] = new JsonObject { ["Items"] = new JsonArray() } }), anonymous: true);
+            app.On(store, "GET", "/mobile-features", r => Json.Ok(new JsonObject { ["items"] = new JsonObject
+            {
+                ["Items"] = Json.Array(store.Features, f => { var flag = f.DeepClone(); flag["appSpec"] = r.Query("appSpec"); return flag; })
+            } }), anonymous: true);
             app.On(store, "GET", "/languages/{code}/versions/latest", r => Json.Error(404, "No newer strings"));
             // Product content for the SKUs this user's products carry.
             app.On(store, "GET", "/content/product", r => Json.Ok(Json.Array(store.ThingsOf(r.User).Select(t => t.Sku).Where(s => s != null).Distinct(),
-                sku => new JsonObject { ["sku"] = sku })));
+                sku => new JsonObject { ["sku"] = sku, ["productContent"] = store.Content.TryGetValue(sku, out var content) ? content.DeepClone() : null })));
 
             // Support: the stores and support languages of a country come from .NET's region and culture data.
             app.On(store, "GET", "/international-countries/stores", r => Json.Ok(new JsonObject { ["stores"] = new JsonArray() }));

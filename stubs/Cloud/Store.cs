@@ -53,6 +53,10 @@ namespace Obroria.Stubs.Cloud
         public readonly Dictionary<string, string> SignedTokens = new Dictionary<string, string>();
         public readonly Dictionary<string, Thing> Things = new Dictionary<string, Thing>();
         public readonly HashSet<string> KnownNetworks = new HashSet<string>();
+        /// <summary>The feature flags the app asks for (feature, status, sku, region), as the service's operators set them.</summary>
+        public readonly JsonArray Features = new JsonArray();
+        /// <summary>Each product's support content by SKU ({"video": [...], "document": [...]}), as its editors publish it.</summary>
+        public readonly Dictionary<string, JsonObject> Content = new Dictionary<string, JsonObject>();
         /// <summary>The robot whose access point the phone is on: the last one the app asked a pairing token for.</summary>
         public Thing ApRobot;
         /// <summary>Set by the broker: publishes a message to every subscriber.</summary>

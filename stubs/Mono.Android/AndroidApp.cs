@@ -157,6 +157,13 @@ namespace Android.App
             return activity;
         }
 
+        public static Service NewService(Type serviceType, Application application)
+        {
+            var service = (Service)Activator.CreateInstance(serviceType);
+            service.Attach(application);
+            return service;
+        }
+
         public static void CallActivityOnCreate(Activity activity, Android.OS.Bundle icicle) => activity.PerformCreate(icicle);
         public static void CallActivityOnStart(Activity activity) => activity.PerformStart();
         public static void CallActivityOnResume(Activity activity) => activity.PerformResume();
@@ -165,7 +172,10 @@ namespace Android.App
         public static void CallActivityOnDestroy(Activity activity) => activity.PerformDestroy();
     }
 
-    public class Service : ContextWrapper { }
+    public class Service : ContextWrapper
+    {
+        internal void Attach(Context application) => AttachBaseContext(application);
+    }
 
     public class Fragment : Java.Lang.Object
     {

@@ -1386,6 +1386,12 @@ namespace Obroria.VeldeNex
                         App.Navigator.Pop();
                     }
 
+                    // A happy user is asked for a review once the popup has closed.
+                    if (action is Redux.Actions.UserExperiencePage.CloseUserExperienceRequestModalThumbsUp)
+                    {
+                        RequestUserExperienceReview();
+                    }
+
                     if (action is DashReplenishmentConnectedSuccess dashConnectedSuccessAction)
                     {   
                         // None and Connecting leave the navigation untouched. Because this is the
