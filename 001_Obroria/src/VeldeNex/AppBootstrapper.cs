@@ -1169,6 +1169,12 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(page, true);
                     }
 
+                    // Replenishment set up or turned off: back to the product's settings.
+                    if (action is Redux.Actions.DashReplenishment.NextSelected || action is Redux.Actions.ManageDashReplenishment.Deregistered)
+                    {
+                        await App.Navigator.PopAsync();
+                    }
+
                     if (action is Redux.Actions.ManageDurablePage.ChangeWiFiSuccess)
                     {
                         await App.Navigator.PopToRootAsync();
