@@ -1073,8 +1073,8 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(page, true);
                     }
 
-                    if (action is Redux.Actions.SupportProductSelectionPage.ContactUsSelected || action is Redux.Actions.Pairing.NavigateToContactUsPage
-                        || action is ContactConsumerCare)
+                    if (action is Redux.Actions.SupportProductSelectionPage.ContactUsSelected || action is Redux.Actions.SupportProductSelectedPage.ContactUsSelected
+                        || action is Redux.Actions.Pairing.NavigateToContactUsPage || action is ContactConsumerCare)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<ContactUsPage>(), true);
                     }
@@ -1082,6 +1082,16 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.ContactUsPage.EmailCustomerCareSelected)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.Support.EmailSupportPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.ContactUsPage.CallUsSelected callUsSelected)
+                    {
+                        container.GetInstance<ICallConsumerCareService>().PromptUserToCallConsumerCare(callUsSelected.Phone);
+                    }
+
+                    if (action is Redux.Actions.ContactUsPage.CustomerCareFormSubmitted)
+                    {
+                        await App.Navigator.PopAsync();
                     }
 
                     if (action is Redux.Actions.ContactUsPage.UploadDebugLogSelected)
@@ -1157,6 +1167,12 @@ namespace Obroria.VeldeNex
                         var page = container.GetInstance<ManageDashReplenishmentSettingsPage>();
                         page.ViewModel.Initialize(manageSettingsSelected.ThingName);
                         await App.Navigator.PushAsync(page, true);
+                    }
+
+                    // Replenishment set up or turned off: back to the product's settings.
+                    if (action is Redux.Actions.DashReplenishment.NextSelected || action is Redux.Actions.ManageDashReplenishment.Deregistered)
+                    {
+                        await App.Navigator.PopAsync();
                     }
 
                     if (action is Redux.Actions.ManageDurablePage.ChangeWiFiSuccess)
@@ -1374,6 +1390,12 @@ namespace Obroria.VeldeNex
                         || action is Redux.Actions.DebugLogUploadedPage.CloseModalSelected)
                     {
                         App.Navigator.Pop();
+                    }
+
+                    // A happy user is asked for a review once the popup has closed.
+                    if (action is Redux.Actions.UserExperiencePage.CloseUserExperienceRequestModalThumbsUp)
+                    {
+                        RequestUserExperienceReview();
                     }
 
                     if (action is DashReplenishmentConnectedSuccess dashConnectedSuccessAction)
