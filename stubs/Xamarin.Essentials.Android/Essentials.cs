@@ -170,7 +170,7 @@ namespace Xamarin.Essentials
         /// <summary>Hands the message to the phone's mail app as a mailto: address.</summary>
         public static Task ComposeAsync(EmailMessage message)
         {
-            var uri = "mailto:" + string.Join(",", (message.To ?? new List<string>()).Select(Uri.EscapeDataString))
+            var uri = "mailto:" + string.Join(",", message.To ?? new List<string>())
                 + "?subject=" + Uri.EscapeDataString(message.Subject ?? "") + "&body=" + Uri.EscapeDataString(message.Body ?? "");
             Launcher.Start(new Intent("android.intent.action.SENDTO", AndroidUri.Parse(uri)));
             return Task.CompletedTask;
