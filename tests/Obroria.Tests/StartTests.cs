@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Obroria.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    /// <summary>Job 0: MainActivity through the Android host stand-in starts the app.</summary>
+    public class StartTests
+    {
+        [Fact]
+        public void SignedOutStartShowsTheSpinnerThenWelcomePage()
+        {
+            using var app = RunningApp.Start();
+            app.WaitForPage<WelcomePage>();
+            var log = app.Log.ToString();
+            Assert.True(log.IndexOf("page: Obroria.Views.SpinnerPage", StringComparison.Ordinal) < log.IndexOf("page: Obroria.Views.WelcomePage", StringComparison.Ordinal), log);
+        }
+
+        /// <summary>Every page and view with XAML that the app's container can make loads its XAML (what a page does
+        /// after that with a product or pairing context it has not been given is the jobs' tests' matter).</summary>
+        [Fact]
+        public void EveryPageAndViewTheContainerMakesLoadsItsXaml()
+        {
+            using var app = RunningApp.Start();
+            app.WaitForPage<WelcomePage>();
+            var xamlTypes = typeof(App).Assembly.GetTypes()
+                .Where(t => !t.IsAbstract && !t.ContainsGenericParameters && typeof(VisualElement).IsAssignableFrom(t)
+                    && t.GetCustomAttributes<XamlFilePathAttribute>().Any()
+                    && t.GetConstructors().Any(c => c.GetParameters().All(p => p.ParameterType.IsInterface || p.ParameterType.IsClass && p.ParameterType != typeof(string))))
+                .ToList();
+            var resolve = typeof(App).GetMethod(nameof(App.GetRegisteredInstance));
+            var failures = new List<string>();
+            foreach (var type in xamlTypes)
+            {
+                var failure = app.OnUi(() =>
+                {
+                    try
+                    {
+                        resolve.MakeGenericMethod(type).Invoke(Application.Current, null);
+                        return null;
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        var inner = e.InnerException;
+                        while (inner is SimpleInjector.ActivationException && inner.InnerException != null)
+                            inner = inner.InnerException;
+                        return inner is XamlParseException || (inner.StackTrace ?? "").Contains("InitializeComponent")
+                            ? $"{type.FullName}: {inner.GetType().Name}: {inner.Message}" : null;
+                    }
+                });
+                if (failure != null)
+                    failures.Add(failure);
+            }
+            Assert.True(xamlTypes.Count > 100, $"only {xamlTypes.Count} XAML types");
+            Assert.True(failures.Count == 0, string.Join("\n", failures));
+        }
+    }
+}
