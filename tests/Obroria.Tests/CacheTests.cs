@@ -1,0 +1,33 @@
+using Obroria.RobotCore.Devices;
+using Obroria.RobotCore.Models;
+using Obroria.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    /// <summary>The things cache as the app's container builds it: AutoMapper into the Realm models and back.</summary>
+    public class CacheTests
+    {
+        [Fact]
+        public void ADeviceSavedComesBackMarkedAsConnectingUntilRemoved()
+        {
+            using var app = RunningApp.Start();
+            app.WaitForPage<WelcomePage>();
+            var cache = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<IThingsCacheRepository>());
+
+            Assert.True(cache.Save(new ConnectedDevice { ThingName = "thing-1", Name = "Kitchen", ModelNumber = "R750", SerialNumber = "SN1", IsConnected = true, BatteryLevel = 80 }));
+
+            var stored = cache.GetConnectedDevice("thing-1");
+            Assert.Equal("Kitchen", stored.Name);
+            Assert.Equal("R750", stored.ModelNumber);
+            Assert.Equal(80, stored.BatteryLevel);
+            var all = cache.GetAll();
+            Assert.False(all["thing-1"].IsConnected);
+            Assert.Equal(OperationStatusType.Connecting, all["thing-1"].OperationMode);
+
+            Assert.True(cache.Remove("thing-1"));
+            Assert.Null(cache.GetAll());
+        }
+    }
+}
