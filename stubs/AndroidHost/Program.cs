@@ -44,6 +44,7 @@ namespace AndroidHost
         readonly XElement manifest;
         readonly Assembly app;
         readonly Thread ui;
+        readonly Looper looper;
         readonly ManualResetEventSlim exited = new ManualResetEventSlim();
         readonly List<Activity> activities = new List<Activity>();
         Application application;
@@ -58,6 +59,8 @@ namespace AndroidHost
                 CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture
                     = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("en-US");
             manifest = XDocument.Load(manifestPath).Root;
+            Looper.PrepareMainLooper();
+            looper = Looper.MainLooper;
             ui = new Thread(RunLooper) { Name = "main" };
             ui.Start();
             Post(() =>
@@ -78,7 +81,7 @@ namespace AndroidHost
 
         public Activity MainActivity => activities.FirstOrDefault();
 
-        public void Post(Action action) => Looper.MainLooper.Post(action);
+        public void Post(Action action) => looper.Post(action);
 
         /// <summary>The user leaves the app for good: the activities finish, top first.</summary>
         public void Finish() => Post(() =>
@@ -106,7 +109,7 @@ namespace AndroidHost
         {
             try
             {
-                Looper.MainLooper.Loop();
+                looper.Loop();
             }
             catch (Exception e)
             {
@@ -171,7 +174,7 @@ namespace AndroidHost
                 Instrumentation.CallActivityOnResume(top);
             }
             else if (top == null)
-                Looper.MainLooper.Quit();
+                looper.Quit();
         }
 
         // The app's Forms pages: the one on screen now, then each that appears.

@@ -337,7 +337,13 @@ namespace Android.OS
         readonly System.Collections.Concurrent.BlockingCollection<Action> queue = new System.Collections.Concurrent.BlockingCollection<Action>();
         System.Threading.Thread thread;
 
-        public static Looper MainLooper { get; } = new Looper();
+        public static Looper MainLooper { get; private set; } = new Looper();
+        /// <summary>A fresh main looper once the last one has quit: the host runs the app again in the same process.</summary>
+        public static void PrepareMainLooper()
+        {
+            if (MainLooper.queue.IsAddingCompleted)
+                MainLooper = new Looper();
+        }
         public static Looper MyLooper() => MainLooper.IsCurrentThread ? MainLooper : null;
 
         public bool IsCurrentThread => System.Threading.Thread.CurrentThread == thread;

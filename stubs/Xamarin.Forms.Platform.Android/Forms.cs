@@ -30,8 +30,12 @@ namespace Xamarin.Forms
     {
         static IReadOnlyList<string> flags = new List<string>();
 
+        // Forms' state lasts as long as the process, which the host's main looper stands for: a new looper (the app
+        // opened again) starts uninitialized.
+        static Looper initializedOn;
+
         public static Context Context { get; private set; }
-        public static bool IsInitialized { get; private set; }
+        public static bool IsInitialized => initializedOn == Looper.MainLooper;
 
         public static void SetFlags(params string[] flags)
         {
@@ -51,7 +55,7 @@ namespace Xamarin.Forms
             Device.Info = new AndroidDeviceInfo(activity);
             DependencyService.Register<ISystemResourcesProvider, ResourcesProvider>();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
-            IsInitialized = true;
+            initializedOn = Looper.MainLooper;
         }
     }
 }

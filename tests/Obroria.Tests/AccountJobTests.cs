@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using Obroria.Stubs.Cloud;
+using Obroria.Ui.Landing;
+using Obroria.Views;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    public class AccountJobTests
+    {
+        /// <summary>An account on the server, with the current US terms accepted unless told otherwise.</summary>
+        static User AddUser(RunningApp app, bool termsAccepted = true, string email = "ann@example.com", string password = "secret1!")
+        {
+            var user = new User { Id = Guid.NewGuid().ToString(), Email = email, Password = password, AcceptedTermsId = termsAccepted ? "terms-us" : null };
+            user.Data["email"] = email;
+            user.Data["country"] = "US";
+            lock (app.Cloud.Store.Gate) app.Cloud.Store.Users[user.Id] = user;
+            return user;
+        }
+
+        static SignInPage OpenSignIn(RunningApp app)
+        {
+            var welcome = app.WaitForPage<WelcomePage>();
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<SignInModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            return app.WaitForPage<SignInPage>();
+        }
+
+        [Fact]
+        public void SignInWithEmailThenNextStartReachesLanding()
+        {
+            using var app = RunningApp.Start();
+            AddUser(app);
+            var page = OpenSignIn(app);
+            app.OnUi(() =>
+            {
+                page.ViewModel.Email = "ann@example.com";
+                page.ViewModel.Password = "secret1!";
+                page.ViewModel.SignInCommand.Execute().Subscribe();
+            });
+            app.WaitForPage<LandingPage>();
+            app.Restart();
+            app.WaitForPage<LandingPage>();
+        }
+    }
+}
