@@ -102,7 +102,8 @@ namespace Obroria.Stubs.Cloud
             app.On(store, "GET", "/terms", r => Json.Ok(new JsonObject
             {
                 ["status"] = "Success",
-                ["record"] = new JsonObject { ["tandcId"] = TermsId(r.Query("country")), ["version"] = "1", ["country"] = r.Query("country"), ["content"] = "" }
+                ["record"] = new JsonObject { ["tandcId"] = TermsId(r.Query("country")), ["version"] = "1", ["country"] = r.Query("country"),
+                    ["content"] = $"<p>Terms and conditions, version 1, {r.Query("country")}, {r.Query("language")}</p>" }
             }), anonymous: true);
             app.On(store, "GET", "/users/self/terms", r => Json.Ok(new JsonObject
             {

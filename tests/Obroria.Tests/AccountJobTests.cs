@@ -44,5 +44,29 @@ namespace Obroria.Tests
             app.Restart();
             app.WaitForPage<LandingPage>();
         }
+    
+        static void SignIn(RunningApp app, string email = "ann@example.com", string password = "secret1!")
+        {
+            var page = OpenSignIn(app);
+            app.OnUi(() =>
+            {
+                page.ViewModel.Email = email;
+                page.ViewModel.Password = password;
+                page.ViewModel.SignInCommand.Execute().Subscribe();
+            });
+        }
+
+        [Fact]
+        public void PendingTermsAreAcceptedAfterSignIn()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app, termsAccepted: false);
+            SignIn(app);
+            var terms = app.WaitForPage<TermsAndConditionsPage>();
+            app.WaitUntil(() => terms.ViewModel.SelectedCountry?.IsoShortName == "US" && !terms.ViewModel.ShowSpinner, "countries loaded");
+            app.OnUi(() => terms.ViewModel.TermsSubmitCommand.Execute().Subscribe());
+            app.WaitForPage<LandingPage>();
+            Assert.Equal("terms-us", user.AcceptedTermsId);
+        }
     }
 }
