@@ -45,6 +45,7 @@ namespace AndroidHost
         readonly XElement manifest;
         readonly Assembly app;
         readonly Thread ui;
+        readonly Looper looper;
         readonly ManualResetEventSlim exited = new ManualResetEventSlim();
         readonly List<Activity> activities = new List<Activity>();
         Application application;
@@ -59,6 +60,8 @@ namespace AndroidHost
                 CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture
                     = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("en-US");
             manifest = XDocument.Load(manifestPath).Root;
+            Looper.PrepareMainLooper();
+            looper = Looper.MainLooper;
             ui = new Thread(RunLooper) { Name = "main" };
             ui.Start();
             Post(() =>
@@ -79,7 +82,7 @@ namespace AndroidHost
 
         public Activity MainActivity => activities.FirstOrDefault();
 
-        public void Post(Action action) => Looper.MainLooper.Post(action);
+        public void Post(Action action) => looper.Post(action);
 
         /// <summary>Creates the app's service whose intent filter takes the action, with the application as its context, as
         /// Android does when such an intent arrives (a push message reaches the messaging service so).</summary>
@@ -112,7 +115,7 @@ namespace AndroidHost
         {
             try
             {
-                Looper.MainLooper.Loop();
+                looper.Loop();
             }
             catch (Exception e)
             {
@@ -180,7 +183,7 @@ namespace AndroidHost
                 Instrumentation.CallActivityOnResume(top);
             }
             else if (top == null)
-                Looper.MainLooper.Quit();
+                looper.Quit();
         }
 
         // The app's Forms pages: the one on screen now, then each that appears.
