@@ -75,12 +75,12 @@ namespace Obroria.Stubs.Cloud
                 store.Things.Values.Where(t => t.PairingCompleted && t.OwnerId == r.User.Id && t.Name == r.Query("thingName") && t.Token == r.Query("pairingToken")),
                 t => new JsonObject { ["thingName"] = t.Name })));
 
-            // Products offered for pairing: the models robots here have been paired as.
+            // Products offered for pairing: the models robots here have been paired as, each with its product-selection step.
             app.On(store, "GET", "/products/region/{region}", r =>
             {
                 var products = new JsonObject();
                 foreach (var sku in store.Things.Values.Select(t => t.Sku).Where(s => s != null).Distinct())
-                    products[sku] = new JsonObject { ["baseSku"] = sku, ["skus"] = new JsonArray(JsonValue.Create(sku)), ["wizard"] = new JsonObject() };
+                    products[sku] = new JsonObject { ["baseSku"] = sku, ["skus"] = new JsonArray(JsonValue.Create(sku)), ["wizard"] = new JsonObject { ["ProductSelection"] = new JsonObject { ["stage"] = "ProductSelection", ["titleToken"] = sku } } };
                 return Json.Ok(products);
             }, anonymous: true);
             app.On(store, "GET", "/things", r => Json.Ok(Json.Array(store.ThingsOf(r.User), ThingRaw)));

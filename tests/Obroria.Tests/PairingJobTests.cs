@@ -22,6 +22,8 @@ namespace Obroria.Tests
                 user.Data = new JsonObject { ["firstname"] = "Pat", ["email"] = user.Email, ["country"] = "US", ["landingPagePreferences"] = new JsonObject() };
                 app.Cloud.Store.Users[user.Id] = user;
                 app.Cloud.Store.KnownNetworks.Add("HomeNet");
+                // A robot of this model paired before: the cloud offers the model for pairing.
+                app.Cloud.Store.Things["SN000"] = new Thing { Name = "SN000", Serial = "SN000", Sku = "2291" };
             }
             var welcome = app.WaitForPage<WelcomePage>();
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
@@ -43,6 +45,15 @@ namespace Obroria.Tests
             SignIn(app);
             var menu = app.OnUi(() => (Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout);
             app.OnUi(() => menu.ViewModel.AddProductCommand.Execute().Subscribe());
+            var selection = app.WaitForPage<FindProductDetailsSelectionPage>();
+            app.WaitUntil(() => selection.ViewModel.Products?.Count > 0, "products offered for pairing");
+            app.OnUi(() => selection.ViewModel.OnProductSelected(selection.ViewModel.Products.Single()));
+            var turnOn = app.WaitForPage<TurnOnProductPage>();
+            app.OnUi(() => turnOn.ViewModel.PowerOnButtonCommand.Execute().Subscribe());
+            var details = app.WaitForPage<FindProductDetailsPage>();
+            app.OnUi(() => details.ViewModel.FoundProductDetailsCommand.Execute().Subscribe());
+            var setUp = app.WaitForPage<SetUpProductPage>();
+            app.OnUi(() => setUp.ViewModel.GetStartedWithPairingCommand.Execute().Subscribe());
             var scan = app.WaitForPage<ScanQRCodePage>();
             app.OnUi(() => scan.ViewModel.HandleBarcodeScan(new Obroria.Models.BarcodeScanResult { Value = qr }));
             return app.WaitForPage<PairingCarouselPage>();

@@ -810,9 +810,10 @@ namespace Obroria.VeldeNex
                         await TouchRouteAndMaybePopToRoot(typeof(R5BumperPage));
                     }
 
-                    if (action is ShowFindProductDetailsPage)
+                    if (action is ShowFindProductDetailsPage showFindProductDetailsPage)
                     {
-                        await TouchRouteAndMaybePopToRoot(typeof(FindProductDetailsSelectionPage));
+                        await TouchRouteAndMaybePopToRoot(typeof(FindProductDetailsPage));
+                        (App.Navigator.CurrentPage as FindProductDetailsPage)?.ViewModel.Initialize(showFindProductDetailsPage.IsInitializedFromManualEntry);
                     }
 
                     if (action is OkFoundItSelected)
@@ -1255,10 +1256,11 @@ namespace Obroria.VeldeNex
                         await PagePopper(App.Navigator);
                     }
 
-                    // The product's details come from its QR code; with them the pairing carousel starts.
+                    // Pairing starts with the product's selection; once its details are found, the set-up page's
+                    // Get started scans its QR code, and with that the pairing carousel starts.
                     if (action is Redux.Actions.SetUpProductPage.GetProductDetails)
                     {
-                        await TouchRouteAndMaybePopToRoot(typeof(ScanQRCodePage));
+                        await TouchRouteAndMaybePopToRoot(App.Navigator.CurrentPage is SetUpProductPage ? typeof(ScanQRCodePage) : typeof(FindProductDetailsSelectionPage));
                     }
 
                     if (action is Redux.Actions.PairingWizard.Start)
