@@ -90,7 +90,15 @@ namespace Obroria.Tests
                 name.ViewModel.Name = "Rover";
                 name.ViewModel.NextCommand.Execute().Subscribe();
             });
-            app.WaitForPage<RobotPairingWarrantyPage>();
+            var warranty = app.WaitForPage<RobotPairingWarrantyPage>();
+            app.WaitUntil(() => warranty.ViewModel.AvailablePurchaseLocations?.Length > 0, "stores listed");
+            app.OnUi(() =>
+            {
+                warranty.ViewModel.SelectedPurchaseLocation = 0;
+                warranty.ViewModel.RegisterRobotCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => app.Cloud.Store.Users.Values.Single().Registrations.Count == 1, "product registered");
+            app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
 
             lock (app.Cloud.Store.Gate)
             {
@@ -98,6 +106,7 @@ namespace Obroria.Tests
                 Assert.Equal("HomeNet", robot.HomeSsid);
                 Assert.True(robot.PairingCompleted);
                 Assert.Equal("Rover", robot.UserConfig["friendlyName"]?.ToString());
+                Assert.Equal("SN123", app.Cloud.Store.Users.Values.Single().Registrations[0]["SerialNumber"]?.ToString());
             }
         }
     }

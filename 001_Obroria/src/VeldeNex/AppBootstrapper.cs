@@ -1333,6 +1333,12 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushModalAsync(container.GetInstance<WifiPasswordPage>(), true);
                     }
 
+                    // With the home network's password entered, its page closes and the carousel finalizes.
+                    if (action is Redux.Actions.HomeWifiConnection.PasswordEntered)
+                    {
+                        await App.Navigator.PopModalAsync();
+                    }
+
                     // Named robot: the robot's page, else its registration.
                     if (action is Redux.Actions.Firmware.UpdateNameComplete || action is Redux.Actions.RobotPairingWarrantyPage.SkipRobotRegistrationSelected)
                     {
