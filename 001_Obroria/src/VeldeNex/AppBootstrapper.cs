@@ -810,9 +810,10 @@ namespace Obroria.VeldeNex
                         await TouchRouteAndMaybePopToRoot(typeof(R5BumperPage));
                     }
 
-                    if (action is ShowFindProductDetailsPage)
+                    if (action is ShowFindProductDetailsPage showFindProductDetailsPage)
                     {
-                        await TouchRouteAndMaybePopToRoot(typeof(FindProductDetailsSelectionPage));
+                        await TouchRouteAndMaybePopToRoot(typeof(FindProductDetailsPage));
+                        (App.Navigator.CurrentPage as FindProductDetailsPage)?.ViewModel.Initialize(showFindProductDetailsPage.IsInitializedFromManualEntry);
                     }
 
                     if (action is OkFoundItSelected)
@@ -1271,10 +1272,11 @@ namespace Obroria.VeldeNex
                         await PagePopper(App.Navigator);
                     }
 
-                    // The product's details come from its QR code; with them the pairing carousel starts.
+                    // Pairing starts with the product's selection; once its details are found, the set-up page's
+                    // Get started scans its QR code, and with that the pairing carousel starts.
                     if (action is Redux.Actions.SetUpProductPage.GetProductDetails)
                     {
-                        await TouchRouteAndMaybePopToRoot(typeof(ScanQRCodePage));
+                        await TouchRouteAndMaybePopToRoot(App.Navigator.CurrentPage is SetUpProductPage ? typeof(ScanQRCodePage) : typeof(FindProductDetailsSelectionPage));
                     }
 
                     if (action is Redux.Actions.PairingWizard.Start)
@@ -1345,6 +1347,12 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.HomeWifiConnection.NetworkSelected)
                     {
                         await App.Navigator.PushModalAsync(container.GetInstance<WifiPasswordPage>(), true);
+                    }
+
+                    // With the home network's password entered, its page closes and the carousel finalizes.
+                    if (action is Redux.Actions.HomeWifiConnection.PasswordEntered)
+                    {
+                        await App.Navigator.PopModalAsync();
                     }
 
                     // Named robot: the robot's page, else its registration.
