@@ -338,12 +338,8 @@ namespace Android.OS
         System.Threading.Thread thread;
 
         public static Looper MainLooper { get; private set; } = new Looper();
-        /// <summary>A fresh main looper once the last one has quit: the host runs the app again in the same process.</summary>
-        public static void PrepareMainLooper()
-        {
-            if (MainLooper.queue.IsAddingCompleted)
-                MainLooper = new Looper();
-        }
+        /// <summary>A fresh main looper: the host runs the app again in the same process, as in a new one.</summary>
+        public static void PrepareMainLooper() => MainLooper = new Looper();
         public static Looper MyLooper() => MainLooper.IsCurrentThread ? MainLooper : null;
 
         public bool IsCurrentThread => System.Threading.Thread.CurrentThread == thread;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Obroria.Stubs.Cloud;
+using Obroria.Ui.Alerts;
 using Obroria.Ui.Landing;
 using Obroria.Views;
 using Xunit;
@@ -67,6 +68,48 @@ namespace Obroria.Tests
             app.OnUi(() => terms.ViewModel.TermsSubmitCommand.Execute().Subscribe());
             app.WaitForPage<LandingPage>();
             Assert.Equal("terms-us", user.AcceptedTermsId);
+        }
+    
+        [Fact]
+        public void WrongPasswordShowsTheErrorAndStaysOnSignIn()
+        {
+            using var app = RunningApp.Start();
+            AddUser(app);
+            SignIn(app, password: "wrong");
+            app.WaitForPage<ErrorAlert>();
+            Assert.IsType<SignInPage>(app.VisiblePages().Last(p => !(p is ErrorAlert)));
+        }
+
+        [Fact]
+        public void ForgotPasswordSendsTheResetLink()
+        {
+            using var app = RunningApp.Start();
+            AddUser(app);
+            var signIn = OpenSignIn(app);
+            app.OnUi(() => signIn.ViewModel.ForgotPasswordCommand.Execute().Subscribe());
+            var page = app.WaitForPage<ForgotPasswordPage>();
+            app.OnUi(() =>
+            {
+                page.ViewModel.Email = "ann@example.com";
+                page.ViewModel.SendPasswordResetCommand.Execute().Subscribe();
+            });
+            app.WaitForPage<ForgotPasswordModalPage>();
+        }
+
+        [Fact]
+        public void ForgotPasswordForAnUnknownAddressShowsTheError()
+        {
+            using var app = RunningApp.Start();
+            var signIn = OpenSignIn(app);
+            app.OnUi(() => signIn.ViewModel.ForgotPasswordCommand.Execute().Subscribe());
+            var page = app.WaitForPage<ForgotPasswordPage>();
+            app.OnUi(() =>
+            {
+                page.ViewModel.Email = "nobody@example.com";
+                page.ViewModel.SendPasswordResetCommand.Execute().Subscribe();
+            });
+            app.WaitForPage<ErrorAlert>();
+            Assert.DoesNotContain(app.VisiblePages(), p => p is ForgotPasswordModalPage);
         }
     }
 }
