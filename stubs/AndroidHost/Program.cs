@@ -1,8 +1,9 @@
 // Stand-in for the Android OS's part in running the app, and no more: it reads the app's AndroidManifest.xml, creates
 // the application context and the launcher activity (MainActivity), and runs OnCreate, OnStart and OnResume on the one
-// UI thread. It prints the type of each page that appears. An intent the app starts goes to the app's activity whose
-// intent filter takes it (as the OIDC and Auth0 callbacks do), else it is printed as handed to another app (the
-// browser). On Ctrl+C or at the end of standard input the activity is finished: OnPause, OnStop and OnDestroy run.
+// UI thread. It prints each activity as it is created, resumed and destroyed, and the type of each page that appears.
+// An intent the app starts goes to the app's activity whose intent filter takes it (as the OIDC and Auth0 callbacks
+// do), else it is printed as handed to another app (the browser). On Ctrl+C or at the end of standard input the
+// activity is finished: OnPause, OnStop and OnDestroy run.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -83,6 +84,11 @@ namespace AndroidHost
 
         public void Post(Action action) => looper.Post(action);
 
+        /// <summary>Creates the app's service whose intent filter takes the action, with the application as its context, as
+        /// Android does when such an intent arrives (a push message reaches the messaging service so).</summary>
+        public Service StartService(string action) => Instrumentation.NewService(app.GetTypes().First(t => typeof(Service).IsAssignableFrom(t)
+            && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(action))), application);
+
         /// <summary>The user leaves the app for good: the activities finish, top first.</summary>
         public void Finish() => Post(() =>
         {
@@ -146,6 +152,7 @@ namespace AndroidHost
             if (top != null)
                 Instrumentation.CallActivityOnPause(top);
             Instrumentation.CallActivityOnCreate(activity, null);
+            output.WriteLine("activity: " + activity.GetType().FullName + " created");
             if (activities.Count == 1)
                 WatchPages();
             // An activity that finishes in OnCreate (the callback activities do) is never started.
@@ -153,6 +160,7 @@ namespace AndroidHost
                 return;
             Instrumentation.CallActivityOnStart(activity);
             Instrumentation.CallActivityOnResume(activity);
+            output.WriteLine("activity: " + activity.GetType().FullName + " resumed");
             if (top != null)
                 Instrumentation.CallActivityOnStop(top);
         }
@@ -167,6 +175,7 @@ namespace AndroidHost
             Instrumentation.CallActivityOnPause(activity);
             Instrumentation.CallActivityOnStop(activity);
             Instrumentation.CallActivityOnDestroy(activity);
+            output.WriteLine("activity: " + activity.GetType().FullName + " destroyed");
             var top = activities.LastOrDefault();
             if (top != null && wasTop)
             {

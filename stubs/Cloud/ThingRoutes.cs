@@ -75,12 +75,12 @@ namespace Obroria.Stubs.Cloud
                 store.Things.Values.Where(t => t.PairingCompleted && t.OwnerId == r.User.Id && t.Name == r.Query("thingName") && t.Token == r.Query("pairingToken")),
                 t => new JsonObject { ["thingName"] = t.Name })));
 
-            // Products offered for pairing: the models robots here have been paired as.
+            // Products offered for pairing: the models robots here have been paired as, each with its product-selection step.
             app.On(store, "GET", "/products/region/{region}", r =>
             {
                 var products = new JsonObject();
                 foreach (var sku in store.Things.Values.Select(t => t.Sku).Where(s => s != null).Distinct())
-                    products[sku] = new JsonObject { ["baseSku"] = sku, ["skus"] = new JsonArray(JsonValue.Create(sku)), ["wizard"] = new JsonObject() };
+                    products[sku] = new JsonObject { ["baseSku"] = sku, ["skus"] = new JsonArray(JsonValue.Create(sku)), ["wizard"] = new JsonObject { ["ProductSelection"] = new JsonObject { ["stage"] = "ProductSelection", ["titleToken"] = sku } } };
                 return Json.Ok(products);
             }, anonymous: true);
             app.On(store, "GET", "/things", r => Json.Ok(Json.Array(store.ThingsOf(r.User), ThingRaw)));
@@ -146,19 +146,30 @@ namespace Obroria.Stubs.Cloud
                     })
                 })
             }));
+            // Each command the robot ran in the period, as the verb it ran (clean, pause, dock...).
             app.On(store, "GET", "/history/commands", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
             {
-                ["thingName"] = t.Name,
                 ["serial"] = t.Serial,
-                ["commands"] = Json.Array(t.Commands, c => c.DeepClone())
+                ["commands"] = Json.Array(t.Commands.Select(c => (Command: c, At: Bound(Json.Str(c, "receivedTime"), default)))
+                    .Where(c => c.At >= Bound(r.Query("startDate"), DateTime.MinValue) && c.At <= Bound(r.Query("endDate"), DateTime.MaxValue)), c => new JsonObject
+                {
+                    ["command"] = Json.Str(c.Command, "state"),
+                    ["issuedAtStamp"] = Ms(c.At) / 1000,
+                    ["issuedAtRobotTZ"] = c.At.ToString("yyyy-MM-ddTHH:mm:ssZ"),
+                    ["source"] = "app"
+                })
             }));
             app.On(store, "GET", "/history/lifetimes", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
             {
                 ["thingName"] = t.Name,
                 ["serial"] = t.Serial,
                 ["baseSku"] = t.Sku,
-                ["runTime"] = Math.Round(sessions.Sum(Minutes), 1),
-                ["sessions"] = sessions.Count
+                ["lifetime"] = new JsonObject
+                {
+                    ["durationMinutes"] = Math.Round(sessions.Sum(Minutes), 1),
+                    ["distanceFeet"] = 0,
+                    ["cleanCount"] = sessions.Count
+                }
             }));
             app.On(store, "GET", "/history/crossWaveCycles", r => History(store, r, "thingNames", (t, sessions) => new JsonObject
             {
