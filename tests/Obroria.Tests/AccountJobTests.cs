@@ -77,7 +77,8 @@ namespace Obroria.Tests
             AddUser(app);
             SignIn(app, password: "wrong");
             app.WaitForPage<ErrorAlert>();
-            Assert.IsType<SignInPage>(app.VisiblePages().Last(p => !(p is ErrorAlert)));
+            Assert.Contains(app.VisiblePages(), p => p is SignInPage);
+            Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
         }
 
         [Fact]
