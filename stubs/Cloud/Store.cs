@@ -133,7 +133,7 @@ namespace Obroria.Stubs.Cloud
                 record["receivedTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 t.Commands.Add(record);
             }
-            if (state != null) SetOperatingState(t, state);
+            if (state != null) SetOperatingState(t, Entered(state));
             if (desired["mapcontrol"] is JsonObject map) ApplyMapControl(t, map);
             t.Version++;
             Announce(t);
@@ -155,6 +155,15 @@ namespace Obroria.Stubs.Cloud
                 else onMap.Clear();
             }
         }
+
+        /// <summary>The state a robot enters on a command verb (clean, pause, dock); a state named outright stays.</summary>
+        static string Entered(string command) => command switch
+        {
+            "clean" => "cleaning",
+            "pause" => "paused",
+            "dock" => "docking",
+            _ => command
+        };
 
         public void SetOperatingState(Thing t, string state)
         {

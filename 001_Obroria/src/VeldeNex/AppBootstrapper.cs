@@ -1201,9 +1201,11 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushPopupAsync(container.GetInstance<ScheduleConflictAlertView>(), true);
                     }
 
-                    if (action is Redux.Actions.Durable.StopButtonRequest)
+                    if (action is Redux.Actions.Durable.StopButtonRequest stopButtonRequest)
                     {
-                        await App.Navigator.PushPopupAsync(container.GetInstance<StopModalPage>(), true);
+                        var modal = container.GetInstance<StopModalPage>();
+                        ((StopModalContent)modal.PopupContent).ViewModel.Initialize(stopButtonRequest.ThingName, stopButtonRequest.ModelType);
+                        await App.Navigator.PushPopupAsync(modal, true);
                     }
 
                     if (action is ShowFilterModal showFilterModal)
