@@ -1,8 +1,9 @@
 // Stand-in for the Android OS's part in running the app, and no more: it reads the app's AndroidManifest.xml, creates
 // the application context and the launcher activity (MainActivity), and runs OnCreate, OnStart and OnResume on the one
-// UI thread. It prints the type of each page that appears. An intent the app starts goes to the app's activity whose
-// intent filter takes it (as the OIDC and Auth0 callbacks do), else it is printed as handed to another app (the
-// browser). On Ctrl+C or at the end of standard input the activity is finished: OnPause, OnStop and OnDestroy run.
+// UI thread. It prints each activity as it is created, resumed and destroyed, and the type of each page that appears.
+// An intent the app starts goes to the app's activity whose intent filter takes it (as the OIDC and Auth0 callbacks
+// do), else it is printed as handed to another app (the browser). On Ctrl+C or at the end of standard input the
+// activity is finished: OnPause, OnStop and OnDestroy run.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -44,6 +45,7 @@ namespace AndroidHost
         readonly XElement manifest;
         readonly Assembly app;
         readonly Thread ui;
+        readonly Looper looper;
         readonly ManualResetEventSlim exited = new ManualResetEventSlim();
         readonly List<Activity> activities = new List<Activity>();
         Application application;
@@ -58,6 +60,8 @@ namespace AndroidHost
                 CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture
                     = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("en-US");
             manifest = XDocument.Load(manifestPath).Root;
+            Looper.PrepareMainLooper();
+            looper = Looper.MainLooper;
             ui = new Thread(RunLooper) { Name = "main" };
             ui.Start();
             Post(() =>
@@ -78,7 +82,12 @@ namespace AndroidHost
 
         public Activity MainActivity => activities.FirstOrDefault();
 
-        public void Post(Action action) => Looper.MainLooper.Post(action);
+        public void Post(Action action) => looper.Post(action);
+
+        /// <summary>Creates the app's service whose intent filter takes the action, with the application as its context, as
+        /// Android does when such an intent arrives (a push message reaches the messaging service so).</summary>
+        public Service StartService(string action) => Instrumentation.NewService(app.GetTypes().First(t => typeof(Service).IsAssignableFrom(t)
+            && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(action))), application);
 
         /// <summary>The user leaves the app for good: the activities finish, top first.</summary>
         public void Finish() => Post(() =>
@@ -106,7 +115,7 @@ namespace AndroidHost
         {
             try
             {
-                Looper.MainLooper.Loop();
+                looper.Loop();
             }
             catch (Exception e)
             {
@@ -143,6 +152,7 @@ namespace AndroidHost
             if (top != null)
                 Instrumentation.CallActivityOnPause(top);
             Instrumentation.CallActivityOnCreate(activity, null);
+            output.WriteLine("activity: " + activity.GetType().FullName + " created");
             if (activities.Count == 1)
                 WatchPages();
             // An activity that finishes in OnCreate (the callback activities do) is never started.
@@ -150,6 +160,7 @@ namespace AndroidHost
                 return;
             Instrumentation.CallActivityOnStart(activity);
             Instrumentation.CallActivityOnResume(activity);
+            output.WriteLine("activity: " + activity.GetType().FullName + " resumed");
             if (top != null)
                 Instrumentation.CallActivityOnStop(top);
         }
@@ -164,6 +175,7 @@ namespace AndroidHost
             Instrumentation.CallActivityOnPause(activity);
             Instrumentation.CallActivityOnStop(activity);
             Instrumentation.CallActivityOnDestroy(activity);
+            output.WriteLine("activity: " + activity.GetType().FullName + " destroyed");
             var top = activities.LastOrDefault();
             if (top != null && wasTop)
             {
@@ -171,7 +183,7 @@ namespace AndroidHost
                 Instrumentation.CallActivityOnResume(top);
             }
             else if (top == null)
-                Looper.MainLooper.Quit();
+                looper.Quit();
         }
 
         // The app's Forms pages: the one on screen now, then each that appears.

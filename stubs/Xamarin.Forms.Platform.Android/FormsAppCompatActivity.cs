@@ -112,27 +112,6 @@ namespace Xamarin.Forms.Platform.Android
             Appear(page);
         }
 
-        // A FlyoutPage's renderer shows and hides its flyout and its detail with it.
-        static void Appear(Page page)
-        {
-            page?.SendAppearing();
-            if (page is FlyoutPage flyout)
-            {
-                flyout.Flyout?.SendAppearing();
-                flyout.Detail?.SendAppearing();
-            }
-        }
-
-        static void Disappear(Page page)
-        {
-            page?.SendDisappearing();
-            if (page is FlyoutPage flyout)
-            {
-                flyout.Flyout?.SendDisappearing();
-                flyout.Detail?.SendDisappearing();
-            }
-        }
-
         // A NavigationPage shows its own pushes and pops; a page inside a container is watched through it.
         void Watch(Page page)
         {
@@ -143,6 +122,27 @@ namespace Xamarin.Forms.Platform.Android
                 navigationPage.Pushed += (s, e) => Changed(navigationPage, e.Page, true);
                 navigationPage.Popped += (s, e) => Changed(navigationPage, e.Page, false);
                 navigationPage.PoppedToRoot += (s, e) => Changed(navigationPage, null, false);
+            }
+        }
+
+        // A flyout page's menu and detail appear and disappear with it, as the platform's flyout renderer has them.
+        static void Appear(Page page)
+        {
+            page?.SendAppearing();
+            if (page is FlyoutPage flyout)
+            {
+                Appear(flyout.Flyout);
+                Appear(flyout.Detail);
+            }
+        }
+
+        static void Disappear(Page page)
+        {
+            page?.SendDisappearing();
+            if (page is FlyoutPage flyout)
+            {
+                Disappear(flyout.Flyout);
+                Disappear(flyout.Detail);
             }
         }
 
@@ -164,15 +164,15 @@ namespace Xamarin.Forms.Platform.Android
             if (pushed)
             {
                 var previous = navigationPage.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault();
-                previous?.SendDisappearing();
+                Disappear(previous);
             }
             else
-                page?.SendDisappearing();
+                Disappear(page);
             var current = navigationPage.CurrentPage;
             if (current != null)
             {
                 Watch(current);
-                current.SendAppearing();
+                Appear(current);
             }
         }
 
@@ -201,7 +201,7 @@ namespace Xamarin.Forms.Platform.Android
             modals.Add(page);
             shown = page;
             Watch(page);
-            page.SendAppearing();
+            Appear(page);
             return Task.CompletedTask;
         }
 
@@ -213,7 +213,7 @@ namespace Xamarin.Forms.Platform.Android
             if (page == null)
                 return Task.FromResult<Page>(null);
             modals.RemoveAt(modals.Count - 1);
-            page.SendDisappearing();
+            Disappear(page);
             shown = Top;
             Appear(Top);
             return Task.FromResult(page);
