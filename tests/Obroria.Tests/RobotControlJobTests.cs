@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Text.Json.Nodes;
+using Obroria.Stubs.Cloud;
+using Obroria.Ui.Landing;
+using Obroria.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    public class RobotControlJobTests
+    {
+        /// <summary>Signs in an account that owns one product of the given model, reporting the given shadow, on the home page.</summary>
+        static (RunningApp App, Thing Thing, LandingPage Landing) SignedIn(string sku, JsonObject reported)
+        {
+            var app = RunningApp.Start();
+            var welcome = app.WaitForPage<WelcomePage>();
+            Thing thing;
+            lock (app.Cloud.Store.Gate)
+            {
+                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
+                thing = app.Cloud.Store.AddProduct(user, sku);
+                thing.Reported = reported;
+            }
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<SignInModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            var signIn = app.WaitForPage<SignInPage>();
+            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
+            return (app, thing, app.WaitForPage<LandingPage>());
+        }
+
+        static JsonObject V1Robot(string state) => new JsonObject
+        {
+            ["status"] = new JsonObject { ["state"] = state, ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 80, ["state"] = "normal" } },
+            ["userConfig"] = new JsonObject { ["fanSpeed"] = "mid", ["cleanMode"] = "auto" }
+        };
+
+        static T Find<T>(RunningApp app, Element root) where T : Element => app.OnUi(() => Descendants(root).OfType<T>().FirstOrDefault());
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+
+        [Fact]
+        public void HomeShowsLiveStatusAndOpensTheProduct()
+        {
+            var (app, thing, landing) = SignedIn("2291", V1Robot("idle"));
+            using var _ = app;
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the robot is shown online");
+            lock (app.Cloud.Store.Gate)
+            {
+                app.Cloud.Store.SetOperatingState(thing, "cleaning");
+                app.Cloud.Store.Announce(thing);
+            }
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Single().DurableOperationStatus == "ROBOT_CLEANING_STATUS", "the card shows the robot cleaning");
+            app.OnUi(() => Menu().OpenAccountScreenCommand.Execute().Subscribe());
+            app.WaitForPage<Obroria.Ui.Account.AccountPage>();
+            app.OnUi(() => Menu().OpenSupportScreenCommand.Execute().Subscribe());
+            app.WaitForPage<SupportProductSelectedPage>();
+            app.OnUi(() => Menu().OpenHomeScreenCommand.Execute().Subscribe());
+            landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "the robot is listed again");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            app.WaitForPage<ProductControlPage>();
+        }
+
+        static Obroria.Ui.Hamburger.MenuPageViewModel Menu() => ((Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout).ViewModel;
+
+        /// <summary>Signs in, then taps the product on the home page.</summary>
+        static (RunningApp App, Thing Thing) Opened(string sku, JsonObject reported)
+        {
+            var (app, thing, landing) = SignedIn(sku, reported);
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the product is shown online");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            return (app, thing);
+        }
+
+        static string State(RunningApp app, Thing thing, string holder = "status")
+        {
+            lock (app.Cloud.Store.Gate)
+                return thing.Reported[holder]?["state"]?.ToString();
+        }
+
+        [Fact]
+        public void V1RobotStartsStopsAndDocks()
+        {
+            var (app, thing) = Opened("2291", V1Robot("docked"));
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPage>();
+            ProductControlRobotView view = null;
+            app.WaitUntil(() => (view = Descendants(page).OfType<ProductControlRobotView>().FirstOrDefault()) != null && view.ViewModel.CurrentConnectedDevice != null, "the robot view shows the robot");
+            app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing) == "cleaning" && view.ViewModel.RobotStatus == "robot_cleaning_status", "the robot cleans");
+            app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing) == "paused" && view.ViewModel.CurrentConnectedDevice.OperationMode == Obroria.RobotCore.Models.OperationStatusType.Paused, "the robot pauses");
+            app.OnUi(() => view.ViewModel.RobotStopCommand.Execute().Subscribe());
+            var stop = (Obroria.Ui.ProductControl.StopModalContent)app.WaitForPage<Obroria.Ui.ProductControl.StopModalPage>().PopupContent;
+            app.OnUi(() => stop.ViewModel.DockButtonCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing) == "docking", "the robot docks");
+        }
+    }
+}
