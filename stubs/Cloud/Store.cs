@@ -137,7 +137,7 @@ namespace Obroria.Stubs.Cloud
                 record["receivedTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 t.Commands.Add(record);
             }
-            if (state != null) SetOperatingState(t, Entered(state));
+            if (Entered(state) is string entered) SetOperatingState(t, entered);
             if (desired["mapcontrol"] is JsonObject map) ApplyMapControl(t, map);
             t.Version++;
             Announce(t);
@@ -160,9 +160,10 @@ namespace Obroria.Stubs.Cloud
             }
         }
 
-        /// <summary>The state a robot enters on a command verb (clean, pause, dock); a state named outright stays.</summary>
+        /// <summary>The state a robot enters on a command verb (clean, pause, dock; a ping only chimes); a state named outright stays.</summary>
         static string Entered(string command) => command switch
         {
+            "ping" => null,
             "clean" => "cleaning",
             "pause" => "paused",
             "dock" => "docking",

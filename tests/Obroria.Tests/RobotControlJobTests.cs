@@ -100,5 +100,42 @@ namespace Obroria.Tests
             app.OnUi(() => stop.ViewModel.DockButtonCommand.Execute().Subscribe());
             app.WaitUntil(() => State(app, thing) == "docking", "the robot docks");
         }
+
+        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.OnUi(() =>
+        {
+            var carousel = Descendants(page).OfType<CarouselView>().First();
+            var item = carousel.ItemsSource.Cast<object>().First(i => ((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(i, carousel).CreateContent() is T);
+            var view = (T)((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(item, carousel).CreateContent();
+            view.BindingContext = item;
+            view.Parent = carousel;
+            return view;
+        });
+
+        [Fact]
+        public void MappingRobotStartsPausesAndDocksOverMqtt()
+        {
+            var (app, thing) = Opened("3377", new JsonObject
+            {
+                ["sv"] = "3.0",
+                ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 90, ["state"] = "normal" } }
+            });
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.ProductControlMappingRobotView>(app, page);
+            app.WaitUntil(() => view.ViewModel.CurrentConnectedDevice?.IsConnected == true, "the robot view shows the robot");
+            app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing, "state") == "cleaning" && view.ViewModel.CurrentConnectedDevice.OperationMode == Obroria.RobotCore.Models.OperationStatusType.Cleaning, "the robot cleans");
+            System.Threading.Thread.Sleep(1000);
+            app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing, "state") == "paused", "the robot pauses");
+            System.Threading.Thread.Sleep(1000);
+            app.OnUi(() => view.ViewModel.RobotDockCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing, "state") == "docking" && view.ViewModel.CurrentConnectedDevice.OperationMode == Obroria.RobotCore.Models.OperationStatusType.Docking, "the robot docks");
+            System.Threading.Thread.Sleep(1000);
+            app.OnUi(() => view.ViewModel.LocateRobotCommand.Execute().Subscribe());
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.Last()["state"]?.ToString() == "ping"; }, "the robot is asked to chime");
+            Assert.Equal("docking", State(app, thing, "state"));
+        }
     }
 }
