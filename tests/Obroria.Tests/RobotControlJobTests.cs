@@ -137,5 +137,24 @@ namespace Obroria.Tests
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.Last()["state"]?.ToString() == "ping"; }, "the robot is asked to chime");
             Assert.Equal("docking", State(app, thing, "state"));
         }
+
+        [Fact]
+        public void CrossWaveX7StatusFollowsTheShadow()
+        {
+            var (app, thing) = Opened("2306", new JsonObject
+            {
+                ["state"] = new JsonObject { ["wifi"] = new JsonObject { ["connected"] = true }, ["battery"] = new JsonObject { ["isCharging"] = true, ["state"] = "full" } }
+            });
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var view = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page);
+            app.WaitUntil(() => view.ViewModel.CurrentDevice?.IsCharging == true && view.ViewModel.ErrorMessage == "", "the status shows the unit charging without error");
+            lock (app.Cloud.Store.Gate)
+            {
+                thing.Reported["state"]["battery"] = new JsonObject { ["isCharging"] = false, ["state"] = "low" };
+                app.Cloud.Store.Announce(thing);
+            }
+            app.WaitUntil(() => !view.ViewModel.CurrentDevice.IsCharging && view.ViewModel.CurrentDevice.BatteryStatus == Obroria.RobotCore.Models.BatteryState.Low, "the unit's low battery off the charger is shown");
+        }
     }
 }
