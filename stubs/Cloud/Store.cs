@@ -121,6 +121,12 @@ namespace Obroria.Stubs.Cloud
         /// </summary>
         public void ApplyToRobot(Thing t, JsonObject desired)
         {
+            // The robot keeps one set of cleanings: the older layout sends it as userConfig.schedule.
+            if (desired["userConfig"] is JsonObject config && config["schedule"] is JsonNode schedule)
+            {
+                config.Remove("schedule");
+                Json.Merge(desired, new JsonObject { ["settings"] = new JsonObject { ["cleanings"] = schedule } });
+            }
             foreach (var replaced in new[] { "command", "mapcontrol" })
                 if (desired[replaced] != null) t.Reported.Remove(replaced);     // a new command replaces the last one
             Json.Merge(t.Reported, desired);

@@ -94,6 +94,8 @@ namespace Obroria.ViewModels
                 LoadingSpinnerIsVisibleObservable
                     .Subscribe()
                     .DisposeWith(disposable);
+                // Initialize runs before the popup is shown: its device is followed from here.
+                CurrentDeviceObservable?.Subscribe(device => CurrentConnectedDevice = device).DisposeWith(disposable);
             });
         }
 
@@ -101,8 +103,7 @@ namespace Obroria.ViewModels
         {
             SelectedSchedule = selectedSchedule;
             CurrentDeviceObservable = _thingsService.ThingObservable(thingName);
-            // When Initialize runs before activation, no device subscription is made and
-            // CurrentConnectedDevice stays unset.
+            // When Initialize runs before activation, activation makes the device subscription.
             if(_whenActivatedDisposable != null)
             {
                 CurrentDeviceObservable.Subscribe((device) => CurrentConnectedDevice = device).DisposeWith(_whenActivatedDisposable);

@@ -80,7 +80,20 @@ namespace Obroria.RobotCore.Devices
                 }
             });
 
-            return Observable.Merge(updates, fromModal);
+            // A schedule switched on or off: the whole set of cleanings goes to the robot.
+            var schedules = SagaHelpers.BuildSaga<Redux.Actions.ProductControl.UpdateDeviceSchedule>(_store, async action =>
+            {
+                try
+                {
+                    await _deviceUpdater.UpdateDevice(action.ThingName, action.Update);
+                }
+                catch (Exception ex)
+                {
+                    StructuredLogger.Error($"Failed to update the schedules of {action.ThingName}: {ex}");
+                }
+            });
+
+            return Observable.Merge(updates, fromModal, schedules);
         }
 
         private async Task SendCommand(string thingName, ModelType modelType, OperationCommandType newMode, int requestId)
