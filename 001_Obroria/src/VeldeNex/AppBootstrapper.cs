@@ -810,9 +810,10 @@ namespace Obroria.VeldeNex
                         await TouchRouteAndMaybePopToRoot(typeof(R5BumperPage));
                     }
 
-                    if (action is ShowFindProductDetailsPage)
+                    if (action is ShowFindProductDetailsPage showFindProductDetailsPage)
                     {
-                        await TouchRouteAndMaybePopToRoot(typeof(FindProductDetailsSelectionPage));
+                        await TouchRouteAndMaybePopToRoot(typeof(FindProductDetailsPage));
+                        (App.Navigator.CurrentPage as FindProductDetailsPage)?.ViewModel.Initialize(showFindProductDetailsPage.IsInitializedFromManualEntry);
                     }
 
                     if (action is OkFoundItSelected)
@@ -1073,8 +1074,8 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(page, true);
                     }
 
-                    if (action is Redux.Actions.SupportProductSelectionPage.ContactUsSelected || action is Redux.Actions.Pairing.NavigateToContactUsPage
-                        || action is ContactConsumerCare)
+                    if (action is Redux.Actions.SupportProductSelectionPage.ContactUsSelected || action is Redux.Actions.SupportProductSelectedPage.ContactUsSelected
+                        || action is Redux.Actions.Pairing.NavigateToContactUsPage || action is ContactConsumerCare)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<ContactUsPage>(), true);
                     }
@@ -1082,6 +1083,16 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.ContactUsPage.EmailCustomerCareSelected)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.Support.EmailSupportPage>(), true);
+                    }
+
+                    if (action is Redux.Actions.ContactUsPage.CallUsSelected callUsSelected)
+                    {
+                        container.GetInstance<ICallConsumerCareService>().PromptUserToCallConsumerCare(callUsSelected.Phone);
+                    }
+
+                    if (action is Redux.Actions.ContactUsPage.CustomerCareFormSubmitted)
+                    {
+                        await App.Navigator.PopAsync();
                     }
 
                     if (action is Redux.Actions.ContactUsPage.UploadDebugLogSelected)
@@ -1157,6 +1168,12 @@ namespace Obroria.VeldeNex
                         var page = container.GetInstance<ManageDashReplenishmentSettingsPage>();
                         page.ViewModel.Initialize(manageSettingsSelected.ThingName);
                         await App.Navigator.PushAsync(page, true);
+                    }
+
+                    // Replenishment set up or turned off: back to the product's settings.
+                    if (action is Redux.Actions.DashReplenishment.NextSelected || action is Redux.Actions.ManageDashReplenishment.Deregistered)
+                    {
+                        await App.Navigator.PopAsync();
                     }
 
                     if (action is Redux.Actions.ManageDurablePage.ChangeWiFiSuccess)
@@ -1255,10 +1272,11 @@ namespace Obroria.VeldeNex
                         await PagePopper(App.Navigator);
                     }
 
-                    // The product's details come from its QR code; with them the pairing carousel starts.
+                    // Pairing starts with the product's selection; once its details are found, the set-up page's
+                    // Get started scans its QR code, and with that the pairing carousel starts.
                     if (action is Redux.Actions.SetUpProductPage.GetProductDetails)
                     {
-                        await TouchRouteAndMaybePopToRoot(typeof(ScanQRCodePage));
+                        await TouchRouteAndMaybePopToRoot(App.Navigator.CurrentPage is SetUpProductPage ? typeof(ScanQRCodePage) : typeof(FindProductDetailsSelectionPage));
                     }
 
                     if (action is Redux.Actions.PairingWizard.Start)
@@ -1331,6 +1349,12 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushModalAsync(container.GetInstance<WifiPasswordPage>(), true);
                     }
 
+                    // With the home network's password entered, its page closes and the carousel finalizes.
+                    if (action is Redux.Actions.HomeWifiConnection.PasswordEntered)
+                    {
+                        await App.Navigator.PopModalAsync();
+                    }
+
                     // Named robot: the robot's page, else its registration.
                     if (action is Redux.Actions.Firmware.UpdateNameComplete || action is Redux.Actions.RobotPairingWarrantyPage.SkipRobotRegistrationSelected)
                     {
@@ -1374,6 +1398,12 @@ namespace Obroria.VeldeNex
                         || action is Redux.Actions.DebugLogUploadedPage.CloseModalSelected)
                     {
                         App.Navigator.Pop();
+                    }
+
+                    // A happy user is asked for a review once the popup has closed.
+                    if (action is Redux.Actions.UserExperiencePage.CloseUserExperienceRequestModalThumbsUp)
+                    {
+                        RequestUserExperienceReview();
                     }
 
                     if (action is DashReplenishmentConnectedSuccess dashConnectedSuccessAction)
