@@ -25,11 +25,20 @@ namespace Obroria.Tests
                 // A robot of this model paired before: the cloud offers the model for pairing.
                 app.Cloud.Store.Things["SN000"] = new Thing { Name = "SN000", Serial = "SN000", Sku = "2291" };
             }
-            var welcome = app.WaitForPage<WelcomePage>();
-            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var modal = app.WaitForPage<SignInModalPage>();
-            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            var signIn = app.WaitForPage<SignInPage>();
+            // The start may show the welcome page once more as it settles: the sign-in is tapped until it opens.
+            SignInPage signIn = null;
+            for (var attempt = 0; signIn == null; attempt++)
+            {
+                try
+                {
+                    var welcome = app.WaitForPage<WelcomePage>();
+                    app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+                    var modal = app.WaitForPage<SignInModalPage>(3);
+                    app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+                    signIn = app.WaitForPage<SignInPage>(3);
+                }
+                catch (TimeoutException) when (attempt < 5) { }
+            }
             app.OnUi(() =>
             {
                 signIn.ViewModel.Email = "pat@example.com";
@@ -63,6 +72,19 @@ namespace Obroria.Tests
         {
             app.WaitUntil(() => carousel.ViewModel.CurrentScreen is T, what, 30);
             return app.OnUi(() => carousel.ViewModel.CurrentScreen as T);
+        }
+
+        [Fact]
+        public void RobotAccessPointNamedWithoutItsAddressShowsTheConnectionError()
+        {
+            using var app = RunningApp.Start();
+            ScanRobot(app, RobotQr.Replace("Robot_A1B2C3D4E5F6", "RobotAP"));
+
+            var alert = app.WaitForPage<Obroria.Ui.Pairing.DeviceConnection.DeviceConnectionErrorAlertView>();
+            var content = (Obroria.Ui.Pairing.DeviceConnection.DeviceConnectionErrorAlertContent)alert.PopupContent;
+            Assert.Equal(Obroria.Ui.Pairing.DeviceConnection.DeviceConnectionErrorReason.InvalidProductSsid, app.OnUi(() => content.ViewModel.ErrorReason));
+            lock (app.Cloud.Store.Gate)
+                Assert.False(app.Cloud.Store.Things.ContainsKey("SN123"));
         }
 
         [Fact]
