@@ -32,7 +32,8 @@ namespace Obroria.Stubs.Cloud
             }));
             On("GET", "/info/wifi", (r, t) => Json.Ok(new JsonObject
             {
-                ["ssid"] = t.HomeSsid, ["security"] = t.HomeSecurity, ["channel"] = t.HomeChannel, ["mac"] = t.Mac, ["connected"] = t.PairingCompleted
+                ["ssid"] = t.HomeSsid, ["security"] = t.HomeSecurity, ["channel"] = t.HomeChannel, ["mac"] = t.Mac, ["connected"] = t.PairingCompleted,
+                ["fwver"] = t.Firmware.GetValueOrDefault("wifi") ?? ""
             }));
             // The networks the robot sees: the ones robots here were told to join.
             On("GET", "/info/scan", (r, t) => Json.Ok(new JsonObject

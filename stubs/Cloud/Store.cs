@@ -55,6 +55,8 @@ namespace Obroria.Stubs.Cloud
         public readonly HashSet<string> KnownNetworks = new HashSet<string>();
         /// <summary>The feature flags the app asks for (feature, status, sku, region), as the service's operators set them.</summary>
         public readonly JsonArray Features = new JsonArray();
+        /// <summary>Released firmware images by "sku/type/version" (wifi, main, main_ui), as the firmware routes serve them.</summary>
+        public readonly Dictionary<string, byte[]> FirmwareImages = new Dictionary<string, byte[]>();
         /// <summary>Each product's support content by SKU ({"video": [...], "document": [...]}), as its editors publish it.</summary>
         public readonly Dictionary<string, JsonObject> Content = new Dictionary<string, JsonObject>();
         /// <summary>The robot whose access point the phone is on: the last one the app asked a pairing token for.</summary>

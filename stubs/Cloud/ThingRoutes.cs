@@ -185,10 +185,27 @@ namespace Obroria.Stubs.Cloud
             {
                 var type = r.Query("type") ?? "wifi";
                 var robots = store.Things.Values.Where(t => t.Name == r.Query("serialNumber") || (t.Sku != null && t.Sku == r.Query("sku")));
-                var version = robots.Select(t => t.Firmware.GetValueOrDefault(type)).Where(v => v != null).OrderBy(v => v).LastOrDefault();
+                var skus = robots.Select(t => t.Sku).Append(r.Query("sku")).Where(s => s != null).ToList();
+                var released = store.FirmwareImages.Keys.Select(k => k.Split('/')).Where(k => skus.Contains(k[0]) && k[1] == type).Select(k => k[2]);
+                var version = robots.Select(t => t.Firmware.GetValueOrDefault(type)).Concat(released).Where(v => v != null).OrderBy(v => v).LastOrDefault();
                 if (version == null) return Json.Error(404, "No firmware known");
-                return Json.Ok(new JsonObject { ["firmwareId"] = $"{type}-{version}", ["firmwareVersion"] = version, ["firmwareBinaryUrl"] = null });
+                var image = skus.Select(s => $"{s}/{type}/{version}").FirstOrDefault(store.FirmwareImages.ContainsKey);
+                return Json.Ok(new JsonObject { ["firmwareId"] = $"{type}-{version}", ["firmwareVersion"] = version, ["firmwareBinaryUrl"] = image == null ? null : $"{r.BaseUrl}/firmware/files/{image}/manifest" });
             });
+            // A released image's manifest (its part with file name, version and sha256) and the image itself.
+            app.On(store, "GET", "/firmware/files/{sku}/{type}/{version}/manifest", r =>
+            {
+                var key = $"{r.Route("sku")}/{r.Route("type")}/{r.Route("version")}";
+                if (!store.FirmwareImages.TryGetValue(key, out var bytes)) return Json.Error(404, "No such firmware");
+                return Json.Ok(new JsonObject { [r.Route("type")] = new JsonObject
+                {
+                    ["version"] = r.Route("version"), ["filename"] = key.Replace('/', '_') + ".bin", ["url"] = $"{r.BaseUrl}/firmware/files/{key}",
+                    ["sha256"] = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(bytes)).ToLowerInvariant()
+                } });
+            }, anonymous: true);
+            app.On(store, "GET", "/firmware/files/{sku}/{type}/{version}", r =>
+                store.FirmwareImages.TryGetValue($"{r.Route("sku")}/{r.Route("type")}/{r.Route("version")}", out var bytes)
+                    ? Results.Bytes(bytes, "application/octet-stream") : Json.Error(404, "No such firmware"), anonymous: true);
             app.On(store, "GET", "/firmware/updates", r => Json.Ok(new JsonObject { ["updates"] = new JsonArray() }));
             app.On(store, "GET", "/firmware/available-language-packs", r => Json.Ok(Json.Array(
                 store.Things.Values.Where(t => t.Sku == r.Query("sku")).Select(t => t.Firmware.GetValueOrDefault("language")).Where(l => l != null).Distinct(),
