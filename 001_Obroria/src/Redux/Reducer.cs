@@ -257,7 +257,8 @@ namespace Obroria.Redux
                     break;
 
                 case AllVideosSelected action:
-                    state.CurrentModelNumber = action.ModelNumber;
+                    // From a product's support page no model is named: its own stays current.
+                    state.CurrentModelNumber = action.ModelNumber ?? state.CurrentModelNumber;
                     break;
 
                 case ProductSelectedFromList action:

@@ -1,0 +1,113 @@
+using System;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Text.Json.Nodes;
+using Obroria.Stubs.Cloud;
+using Obroria.Ui.Hamburger;
+using Obroria.Ui.Landing;
+using Obroria.Ui.Support;
+using Obroria.Views;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    public class SupportJobTests
+    {
+        /// <summary>Ann, signed in on the landing page; with a product, her vacuum SN1 (model 2291).</summary>
+        static RunningApp SignedIn(bool withProduct = false)
+        {
+            var app = RunningApp.Start();
+            var welcome = app.WaitForPage<WelcomePage>();
+            lock (app.Cloud.Store.Gate)
+            {
+                app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "ann@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "ann@example.com", ["country"] = "US" } };
+                if (withProduct)
+                    app.Cloud.Store.Things["SN1"] = new Thing { Name = "SN1", Serial = "SN1", Sku = "2291", OwnerId = "u1" };
+            }
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<SignInModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            var signIn = app.WaitForPage<SignInPage>();
+            app.OnUi(() => { signIn.ViewModel.Email = "ann@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
+            app.WaitForPage<LandingPage>();
+            return app;
+        }
+
+        static MenuPage Menu(RunningApp app) => (MenuPage)app.VisiblePages().OfType<RootPage>().Single().Master;
+
+        [Fact]
+        public void ContactCustomerCare_CallsTheCountrysLineAndSendsTheIncidentForm()
+        {
+            using var app = SignedIn();
+            var menu = Menu(app);
+            app.OnUi(() => menu.ViewModel.OpenSupportScreenCommand.Execute().Subscribe());
+            var support = app.WaitForPage<SupportPage>();
+            app.OnUi(() => support.ViewModel.ContactUsCommand.Execute().Subscribe());
+            var contact = app.WaitForPage<ContactUsPage>();
+            app.WaitUntil(() => contact.ViewModel.MySupportedLanguage?.Phone != null, "the care line");
+            app.OnUi(() => contact.ViewModel.CallUsCommand.Execute().Subscribe());
+            app.WaitUntil(() => app.Log.ToString().Contains("tel:" + contact.ViewModel.MySupportedLanguage.Phone.Replace(" ", "%20")), "the dialer");
+
+            app.OnUi(() => contact.ViewModel.EmailCustomerCareCommand.Execute().Subscribe());
+            var email = app.WaitForPage<EmailSupportPage>();
+            app.WaitUntil(() => email.ViewModel.AvailablePhoneSupportLanguages?.Count > 0, "the support languages");
+            app.OnUi(() =>
+            {
+                email.ViewModel.PhoneNumber = "2025550123";
+                email.ViewModel.SelectedTopic = 2;
+                email.ViewModel.UserComments = "The app hangs";
+                email.ViewModel.SubmitCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => App.Navigator.CurrentNavigationPage.CurrentPage is ContactUsPage, "back on Contact us");
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("The app hangs", (string)app.Cloud.Store.Users["u1"].Incidents.Single()["comment"]);
+        }
+    
+
+        [Fact]
+        public void SupportGuidesAndVideos_OpenFromTheProductsSupportPage()
+        {
+            using var app = SignedIn(withProduct: true);
+            var media = app.Cloud.CloudUrl + "/media/";
+            lock (app.Cloud.Store.Gate)
+                app.Cloud.Store.Content["2291"] = new JsonObject
+                {
+                    ["video"] = new JsonArray(new JsonObject { ["name"] = "Emptying the tank", ["url"] = media + "tank.mp4", ["thumbnail"] = media + "tank.png" }),
+                    ["document"] = new JsonArray(new JsonObject { ["title"] = "User guide", ["url"] = media + "guide.pdf" })
+                };
+            var menu = Menu(app);
+            app.WaitUntil(() => menu.ViewModel.Robots?.Count == 1, "the product in the menu");
+            app.OnUi(() => menu.ViewModel.OpenSupportScreenCommand.Execute().Subscribe());
+            var product = app.WaitForPage<SupportProductSelectedPage>();
+            app.WaitUntil(() => product.ViewModel.UserGuides.Count == 1, "the product's guides");
+            app.OnUi(() => product.ViewModel.SelectUserGuideCommand.Execute(product.ViewModel.UserGuides[0]).Subscribe());
+            Assert.Equal(media + "guide.pdf", app.WaitForPage<UserGuidePage>().ViewModel.UserGuideUrl);
+
+            app.OnUi(() => App.Navigator.PopAsync());
+            app.OnUi(() => product.ViewModel.AllVideosCommand.Execute().Subscribe());
+            var videos = app.WaitForPage<SupportProductVideosPage>();
+            app.WaitUntil(() => videos.ViewModel.IndexedVideoContentList?.Count == 1, "the product's videos");
+            app.OnUi(() => videos.ViewModel.IndexedVideoContentList[0].OpenVideoPlayerCommand.Execute(0).Subscribe());
+            var player = app.WaitForPage<VideoPlayerPage>();
+            app.WaitUntil(() => (player.ViewModel.VideoWebViewSource as Xamarin.Forms.HtmlWebViewSource)?.Html.Contains(media + "tank.mp4") == true, "the video playing");
+        }
+
+        [Fact]
+        public void UploadDiagnosticLogs_SendsTheAppsLogsAndShowsTheyArrived()
+        {
+            using var app = SignedIn();
+            var menu = Menu(app);
+            app.OnUi(() => menu.ViewModel.OpenSupportScreenCommand.Execute().Subscribe());
+            var support = app.WaitForPage<SupportPage>();
+            app.OnUi(() => support.ViewModel.ContactUsCommand.Execute().Subscribe());
+            var contact = app.WaitForPage<ContactUsPage>();
+            app.WaitUntil(() => contact.ViewModel.IsMyLanguageAvailable, "the support language");
+            app.OnUi(() => contact.ViewModel.UploadDebugLogCommand.Execute().Subscribe());
+            var upload = app.WaitForPage<UploadDebugLogPage>();
+            app.OnUi(() => upload.ViewModel.GenerateDebugLogCommand.Execute().Subscribe());
+            app.WaitForPage<DebugLogUploadedPage>();
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("mobile", (string)app.Cloud.Store.Users["u1"].LogBatches.First()["kind"]);
+        }
+    }
+}
