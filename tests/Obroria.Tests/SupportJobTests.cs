@@ -2,7 +2,9 @@ using System;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Text.Json.Nodes;
+using Android.App;
 using Obroria.Stubs.Cloud;
+using Obroria.Ui.Alexa;
 using Obroria.Ui.Hamburger;
 using Obroria.Ui.Landing;
 using Obroria.Ui.Support;
@@ -108,6 +110,31 @@ namespace Obroria.Tests
             app.WaitForPage<DebugLogUploadedPage>();
             lock (app.Cloud.Store.Gate)
                 Assert.Equal("mobile", (string)app.Cloud.Store.Users["u1"].LogBatches.First()["kind"]);
+        }
+
+        [Fact]
+        public void AlexaLinking_OpensTheStoreThenShowsTheLinkOnReturn()
+        {
+            using var app = SignedIn();
+            var menu = Menu(app);
+            app.OnUi(() => menu.ViewModel.OpenAccountScreenCommand.Execute().Subscribe());
+            var account = app.WaitForPage<Obroria.Ui.Account.AccountPage>();
+            app.OnUi(() => account.ViewModel.AlexaCommand.Execute().Subscribe());
+            var teaser = app.WaitForPage<AlexaTeaserPage>();
+            app.WaitUntil(() => teaser.ViewModel.SkillId == "skill-u1" && !teaser.ViewModel.IsConnecting, "the skill from the cloud");
+            app.OnUi(() => teaser.ViewModel.InstallOrConnectCommand.Execute().Subscribe());
+            // No Alexa app on this phone: the store page opens, and the user comes back once the skill is enabled.
+            app.WaitUntil(() => app.Log.ToString().Contains("play.google.com/store/apps/details?id=com.amazon.dee.app"), "the store page");
+            app.OnUi(() =>
+            {
+                Instrumentation.CallActivityOnPause(app.Host.MainActivity);
+                Instrumentation.CallActivityOnStop(app.Host.MainActivity);
+                Instrumentation.CallActivityOnStart(app.Host.MainActivity);
+                Instrumentation.CallActivityOnResume(app.Host.MainActivity);
+            });
+            var success = app.WaitForPage<AlexaSuccessPage>();
+            app.OnUi(() => success.ViewModel.DoneCommand.Execute().Subscribe());
+            app.WaitUntil(() => App.Navigator.CurrentNavigationPage?.CurrentPage is LandingPage, "back home");
         }
     }
 }
