@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Text.Json.Nodes;
 using Android.App;
 using Obroria.Stubs.Cloud;
 using Obroria.Ui.Alexa;
+using Obroria.Droid.Notifications;
 using Obroria.Ui.Hamburger;
 using Obroria.Ui.Landing;
+using Obroria.Ui.NotificationCenter;
 using Obroria.Ui.Support;
 using Obroria.Views;
 using Xunit;
@@ -135,6 +138,35 @@ namespace Obroria.Tests
             var success = app.WaitForPage<AlexaSuccessPage>();
             app.OnUi(() => success.ViewModel.DoneCommand.Execute().Subscribe());
             app.WaitUntil(() => App.Navigator.CurrentNavigationPage?.CurrentPage is LandingPage, "back home");
+        }
+
+        [Fact]
+        public void NotificationCenter_ShowsTheCloudsMessagesAndClearsThem_APushIsShown()
+        {
+            using var app = SignedIn(withProduct: true);
+            lock (app.Cloud.Store.Gate)
+                app.Cloud.Store.Users["u1"].Notifications.Add(new JsonObject
+                {
+                    ["id"] = "n1", ["thingName"] = "SN1", ["notificationType"] = "Message", ["title"] = "Time for a new filter",
+                    ["callToActionText"] = "Order one", ["postDate"] = "1700000000000000"
+                });
+            var landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList?.Count == 1, "the product on the landing page");
+            app.OnUi(() => landing.ViewModel.NotificationCenterCommand.Execute().Subscribe());
+            var popup = app.WaitForPage<NotificationCenterPopupPage>();
+            var center = (NotificationCenterContent)app.OnUi(() => ((Xamarin.Forms.ScrollView)popup.FindByName("ContentView")).Content);
+            app.WaitUntil(() => center.ViewModel.Messages.SingleOrDefault()?.MessageTitle == "Time for a new filter", "the message");
+
+            app.OnUi(() => center.ViewModel.ClearAllCommand.Execute().Subscribe());
+            app.WaitUntil(() => center.ViewModel.Messages.Count == 0, "the messages cleared");
+            lock (app.Cloud.Store.Gate)
+                Assert.NotNull(app.Cloud.Store.Users["u1"].Notifications[0]["deleted"]);
+
+            // A push message is shown in the status bar.
+            var manager = (NotificationManager)app.Host.MainActivity.GetSystemService(Android.Content.Context.NotificationService);
+            app.OnUi(() => ((FirebaseMessageService)app.Host.StartService("com.google.firebase.MESSAGING_EVENT"))
+                .OnMessageReceived(new Firebase.Messaging.RemoteMessage(new Dictionary<string, string> { ["body"] = "Cleaning finished" })));
+            Assert.Equal("Cleaning finished", manager.Active.Values.Single().Text);
         }
     }
 }
