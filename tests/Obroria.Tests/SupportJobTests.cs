@@ -168,5 +168,26 @@ namespace Obroria.Tests
                 .OnMessageReceived(new Firebase.Messaging.RemoteMessage(new Dictionary<string, string> { ["body"] = "Cleaning finished" })));
             Assert.Equal("Cleaning finished", manager.Active.Values.Single().Text);
         }
+
+        [Fact]
+        public void DashReplenishmentSetUp_ShowsTheAppsErrorWhenTheAmazonSignInCannotRun()
+        {
+            using var app = SignedIn(withProduct: true);
+            var landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList?.Count == 1, "the product on the landing page");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new Xamarin.Forms.ItemTappedEventArgs(null, landing.ViewModel.DurableCardList[0], 0)));
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            var manage = app.WaitForPage<ManageDurablePage>();
+            app.WaitUntil(() => manage.ViewModel.HasReplenishableThing, "the product's replenishment state");
+            app.OnUi(() => manage.ViewModel.DashReplenishmentSelectedCommand.Execute().Subscribe());
+            // The Login with Amazon library is not on this phone: the registrar's authorization fails, the app shows its own error.
+            var popup = app.WaitForPage<Obroria.Ui.Alerts.ErrorAlert>();
+            var alert = app.OnUi(() => ((Xamarin.Forms.StackLayout)popup.FindByName("AlertContentLayout")).Children.OfType<Obroria.Ui.Alerts.ErrorAlertContent>().Single());
+            var strings = app.OnUi(() => ((App)Xamarin.Forms.Application.Current).GetRegisteredInstance<Obroria.Internationalization.IStringProvider>());
+            app.WaitUntil(() => alert.ViewModel.AlertTitle == strings.GetString("dash_replenishment_error_title"), "the replenishment error");
+            lock (app.Cloud.Store.Gate)
+                Assert.Null(app.Cloud.Store.Users["u1"].Drs);
+        }
     }
 }
