@@ -189,5 +189,48 @@ namespace Obroria.Tests
             lock (app.Cloud.Store.Gate)
                 Assert.Null(app.Cloud.Store.Users["u1"].Drs);
         }
+
+        /// <summary>Ann paired her product eight days ago and now closes its page: the app asks how it is going.</summary>
+        static Obroria.ViewModels.UserExperiencePopupViewModel FeedbackPopup(RunningApp app)
+        {
+            var landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList?.Count == 1, "the product on the landing page");
+            var users = app.OnUi(() => ((App)Xamarin.Forms.Application.Current).GetRegisteredInstance<Obroria.RobotCore.User.IUserService>());
+            app.OnUi(() => users.UpdateUserExperienceEarliestPairDate(DateTimeOffset.Now.AddDays(-8)));
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new Xamarin.Forms.ItemTappedEventArgs(null, landing.ViewModel.DurableCardList[0], 0)));
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.CloseModalCommand.Execute().Subscribe());
+            var popup = app.WaitForPage<Obroria.Ui.ProductControlV2.UserExperiencePopup>();
+            return ((Obroria.Ui.ProductControlV2.UserExperiencePopupContent)popup.PopupContent).ViewModel;
+        }
+
+        [Fact]
+        public void Feedback_ACriticalOneIsSentWithTheUploadedLogs()
+        {
+            using var app = SignedIn(withProduct: true);
+            var feedback = FeedbackPopup(app);
+            app.OnUi(() =>
+            {
+                feedback.ThumbsDownCommand.Execute().Subscribe();
+                feedback.UserFeedback = "It missed the hallway";
+                feedback.SubmitCriticalFeedbackCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "the popup closed");
+            lock (app.Cloud.Store.Gate)
+            {
+                var sent = app.Cloud.Store.Users["u1"].Feedback.Single();
+                Assert.Equal("It missed the hallway", (string)sent["feedback"]);
+                Assert.StartsWith(app.Cloud.CloudUrl + "/log-batches/", (string)sent["logLink"]);
+            }
+        }
+
+        [Fact]
+        public void Feedback_AHappyUserIsAskedForAReviewInTheStore()
+        {
+            using var app = SignedIn(withProduct: true);
+            var feedback = FeedbackPopup(app);
+            app.OnUi(() => feedback.ThumbsUpCommand.Execute().Subscribe());
+            app.WaitUntil(() => app.Log.ToString().Contains("VIEW market://details"), "the store's review page");
+        }
     }
 }
