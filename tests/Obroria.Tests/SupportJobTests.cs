@@ -232,5 +232,18 @@ namespace Obroria.Tests
             app.OnUi(() => feedback.ThumbsUpCommand.Execute().Subscribe());
             app.WaitUntil(() => app.Log.ToString().Contains("VIEW market://details"), "the store's review page");
         }
+
+        [Fact]
+        public void OfflineView_ItsContactLinkOpensContactUs()
+        {
+            using var app = SignedIn(withProduct: true);
+            var menu = Menu(app);
+            app.WaitUntil(() => menu.ViewModel.Robots?.Count == 1, "the product in the menu");
+            app.OnUi(() => menu.ViewModel.OpenSupportScreenCommand.Execute().Subscribe());
+            var product = app.WaitForPage<SupportProductSelectedPage>();
+            // The view the page shows while the phone is offline.
+            app.OnUi(() => ((Obroria.Controls.OfflineView)product.ViewModel.OffLineContent).ViewModel.ContactUsCommand.Execute().Subscribe());
+            app.WaitForPage<ContactUsPage>();
+        }
     }
 }
