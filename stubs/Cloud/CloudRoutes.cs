@@ -58,7 +58,7 @@ namespace Obroria.Stubs.Cloud
                 var email = Json.Str(r.Body, "username", "email");
                 var password = Json.Str(r.Body, "password");
                 if (string.IsNullOrEmpty(email) || string.IsNullOrEmpty(password)) return Json.Error(400, "username and password are required");
-                if (store.UserByEmail(email) != null) return Json.Error(409, "An account with the given email already exists.");
+                if (store.UserByEmail(email) != null) return Json.Error(409, "An account with the given email already exists.", "10-01007");
                 var first = Json.Str(r.Body, "firstname");
                 var last = Json.Str(r.Body, "lastname");
                 var user = new User { Id = Guid.NewGuid().ToString(), Email = email, Password = password };

@@ -60,10 +60,11 @@ namespace Obroria.Stubs.Cloud
 
         public static IResult Ok(JsonNode node) => Results.Text(node?.ToJsonString() ?? "{}", "application/json", Encoding.UTF8);
 
-        public static IResult Error(int status, string message) => Results.Text(new JsonObject
+        /// <summary>An error answer; its error list holds the error code the app looks for, else the message.</summary>
+        public static IResult Error(int status, string message, string code = null) => Results.Text(new JsonObject
         {
             ["code"] = status,
-            ["message"] = new JsonObject { ["statusCode"] = status, ["message"] = message, ["error"] = new JsonArray(JsonValue.Create(message)) }
+            ["message"] = new JsonObject { ["statusCode"] = status, ["message"] = message, ["error"] = new JsonArray(JsonValue.Create(code ?? message)) }
         }.ToJsonString(), "application/json", Encoding.UTF8, status);
 
         public static JsonArray Array<T>(System.Collections.Generic.IEnumerable<T> items, Func<T, JsonNode> map) =>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Obroria.Internationalization;
 using Obroria.Stubs.Cloud;
 using Obroria.Ui.Alerts;
 using Obroria.Ui.Landing;
@@ -19,6 +20,9 @@ namespace Obroria.Tests
             lock (app.Cloud.Store.Gate) app.Cloud.Store.Users[user.Id] = user;
             return user;
         }
+
+        static string AlertText(ErrorAlert alert) =>
+            ((Xamarin.Forms.StackLayout)alert.FindByName("AlertContentLayout")).Children.OfType<ErrorAlertContent>().Single().ViewModel.AlertDescription;
 
         static SignInPage OpenSignIn(RunningApp app)
         {
@@ -111,6 +115,58 @@ namespace Obroria.Tests
             });
             app.WaitForPage<ErrorAlert>();
             Assert.DoesNotContain(app.VisiblePages(), p => p is ForgotPasswordModalPage);
+        }
+    
+        /// <summary>Welcome, sign up with e-mail, the terms of the first country (the US) read and agreed to.</summary>
+        static CreateAccountPage OpenCreateAccount(RunningApp app)
+        {
+            var welcome = app.WaitForPage<WelcomePage>();
+            app.OnUi(() => welcome.ViewModel.SignUpCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<CreateAccountModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            var terms = app.WaitForPage<TermsAndConditionsPage>();
+            app.WaitUntil(() => terms.ViewModel.SelectedCountry?.IsoShortName == "US" && !terms.ViewModel.ShowSpinner, "countries loaded");
+            app.OnUi(() => terms.ViewModel.ShowLegalCommand.Execute().Subscribe());
+            var eula = app.WaitForPage<EulaPage>();
+            Assert.Contains("Terms and conditions", eula.ViewModel.EulaContent);
+            app.OnUi(() => eula.Navigation.PopAsync());
+            app.WaitUntil(() => terms.Navigation.NavigationStack.Last() == terms, "terms text closed");
+            app.OnUi(() => terms.ViewModel.TermsSubmitCommand.Execute().Subscribe());
+            return app.WaitForPage<CreateAccountPage>();
+        }
+
+        static void FillAndSubmit(RunningApp app, CreateAccountPage page, string email) => app.OnUi(() =>
+        {
+            page.ViewModel.FirstName = "Bea";
+            page.ViewModel.LastName = "Lund";
+            page.ViewModel.Email = email;
+            page.ViewModel.Password = "Secret123";
+            page.ViewModel.CreateAccountCommand.Execute().Subscribe();
+        });
+
+        [Fact]
+        public void CreateAccountSignsTheNewUserIn()
+        {
+            using var app = RunningApp.Start();
+            var page = OpenCreateAccount(app);
+            FillAndSubmit(app, page, "bea@example.com");
+            app.WaitForPage<LandingPage>();
+            var user = app.Cloud.Store.UserByEmail("bea@example.com");
+            Assert.Equal("terms-us", user.AcceptedTermsId);
+            Assert.Equal("US", Json.Str(user.Data, "country"));
+            Assert.Contains(app.Cloud.Store.Sessions.Values, s => s.UserId == user.Id);
+        }
+
+        [Fact]
+        public void CreateAccountWithATakenAddressShowsTheError()
+        {
+            using var app = RunningApp.Start();
+            AddUser(app, email: "bea@example.com");
+            var page = OpenCreateAccount(app);
+            FillAndSubmit(app, page, "bea@example.com");
+            var alert = app.WaitForPage<ErrorAlert>();
+            app.WaitUntil(() => AlertText(alert) == TranslateExtension.StringProviderService.GetString("create_account_email_taken_error_message"), "the address-taken message");
+            Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
         }
     }
 }

@@ -925,11 +925,13 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.WelcomePage.SignInSelected)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<SignInModalPage>(), true);
+                        DispatchLoadingComplete();
                     }
 
                     if (action is Redux.Actions.WelcomePage.SignUpSelected)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<CreateAccountModalPage>(), true);
+                        DispatchLoadingComplete();
                     }
 
                     if (action is Redux.Actions.SignInModalPage.ObroriaLoginSelected)

@@ -32,6 +32,7 @@ namespace Obroria.Redux.Actions.Users
             NewsLetterOptIn = newsLetterOptIn;
             CountryCode = countryCode;
             AcceptedTermsId = acceptedTermsId;
+            UserAgreesToTerms = !string.IsNullOrEmpty(acceptedTermsId);
         }
 
         public string FirstName { get; }
