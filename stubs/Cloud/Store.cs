@@ -55,6 +55,8 @@ namespace Obroria.Stubs.Cloud
         public readonly HashSet<string> KnownNetworks = new HashSet<string>();
         /// <summary>The feature flags the app asks for (feature, status, sku, region), as the service's operators set them.</summary>
         public readonly JsonArray Features = new JsonArray();
+        /// <summary>Released firmware images by "sku/type/version" (wifi, main, main_ui), as the firmware routes serve them.</summary>
+        public readonly Dictionary<string, byte[]> FirmwareImages = new Dictionary<string, byte[]>();
         /// <summary>Each product's support content by SKU ({"video": [...], "document": [...]}), as its editors publish it.</summary>
         public readonly Dictionary<string, JsonObject> Content = new Dictionary<string, JsonObject>();
         /// <summary>The robot whose access point the phone is on: the last one the app asked a pairing token for.</summary>
@@ -125,6 +127,12 @@ namespace Obroria.Stubs.Cloud
         /// </summary>
         public void ApplyToRobot(Thing t, JsonObject desired)
         {
+            // The robot keeps one set of cleanings: the older layout sends it as userConfig.schedule.
+            if (desired["userConfig"] is JsonObject config && config["schedule"] is JsonNode schedule)
+            {
+                config.Remove("schedule");
+                Json.Merge(desired, new JsonObject { ["settings"] = new JsonObject { ["cleanings"] = schedule } });
+            }
             foreach (var replaced in new[] { "command", "mapcontrol" })
                 if (desired[replaced] != null) t.Reported.Remove(replaced);     // a new command replaces the last one
             Json.Merge(t.Reported, desired);
@@ -137,7 +145,7 @@ namespace Obroria.Stubs.Cloud
                 record["receivedTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 t.Commands.Add(record);
             }
-            if (state != null) SetOperatingState(t, state);
+            if (Entered(state) is string entered) SetOperatingState(t, entered);
             if (desired["mapcontrol"] is JsonObject map) ApplyMapControl(t, map);
             t.Version++;
             Announce(t);
@@ -159,6 +167,16 @@ namespace Obroria.Stubs.Cloud
                 else onMap.Clear();
             }
         }
+
+        /// <summary>The state a robot enters on a command verb (clean, pause, dock; a ping only chimes); a state named outright stays.</summary>
+        static string Entered(string command) => command switch
+        {
+            "ping" => null,
+            "clean" => "cleaning",
+            "pause" => "paused",
+            "dock" => "docking",
+            _ => command
+        };
 
         public void SetOperatingState(Thing t, string state)
         {
