@@ -2,7 +2,9 @@ using System;
 using System.Linq;
 using Obroria.Internationalization;
 using Obroria.Stubs.Cloud;
+using Obroria.Ui.Account;
 using Obroria.Ui.Alerts;
+using Obroria.Ui.Hamburger;
 using Obroria.Ui.Landing;
 using Obroria.Views;
 using Xunit;
@@ -24,9 +26,19 @@ namespace Obroria.Tests
         static string AlertText(ErrorAlert alert) =>
             ((Xamarin.Forms.StackLayout)alert.FindByName("AlertContentLayout")).Children.OfType<ErrorAlertContent>().Single().ViewModel.AlertDescription;
 
+        /// <summary>
+        /// The welcome page once start-up has settled: signed out, the app shows it after the login check and again when
+        /// the (authenticated) strings update finds no session.
+        /// </summary>
+        static WelcomePage WaitForWelcome(RunningApp app)
+        {
+            app.WaitUntil(() => System.Text.RegularExpressions.Regex.Matches(app.Log.ToString(), "page: Obroria.Views.WelcomePage").Count >= 2, "start-up settled");
+            return app.WaitForPage<WelcomePage>();
+        }
+
         static SignInPage OpenSignIn(RunningApp app)
         {
-            var welcome = app.WaitForPage<WelcomePage>();
+            var welcome = WaitForWelcome(app);
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();
             app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
@@ -120,7 +132,7 @@ namespace Obroria.Tests
         /// <summary>Welcome, sign up with e-mail, the terms of the first country (the US) read and agreed to.</summary>
         static CreateAccountPage OpenCreateAccount(RunningApp app)
         {
-            var welcome = app.WaitForPage<WelcomePage>();
+            var welcome = WaitForWelcome(app);
             app.OnUi(() => welcome.ViewModel.SignUpCommand.Execute().Subscribe());
             var modal = app.WaitForPage<CreateAccountModalPage>();
             app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
@@ -167,6 +179,103 @@ namespace Obroria.Tests
             var alert = app.WaitForPage<ErrorAlert>();
             app.WaitUntil(() => AlertText(alert) == TranslateExtension.StringProviderService.GetString("create_account_email_taken_error_message"), "the address-taken message");
             Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
+        }
+    
+        /// <summary>Signed in, then Account from the menu.</summary>
+        static AccountPage OpenAccount(RunningApp app, User user)
+        {
+            SignIn(app, user.Email, user.Password);
+            app.WaitForPage<LandingPage>();
+            app.OnUi(() => ((MenuPage)((Xamarin.Forms.FlyoutPage)Xamarin.Forms.Application.Current.MainPage).Flyout).ViewModel.OpenAccountScreenCommand.Execute().Subscribe());
+            return app.WaitForPage<AccountPage>();
+        }
+
+        [Fact]
+        public void NotificationPreferencesAreSaved()
+        {
+            using var app = RunningApp.Start();
+            var account = OpenAccount(app, AddUser(app));
+            app.OnUi(() => account.ViewModel.NotificationsCommand.Execute().Subscribe());
+            var page = app.WaitForPage<NotificationPreferencesPage>();
+            app.OnUi(() => page.ViewModel.SaveSettingsCommand.Execute("JobStatusTap").Subscribe());
+            var user = app.Cloud.Store.UserByEmail("ann@example.com");
+            app.WaitUntil(() => Json.Bool(user.NotificationPreferences, "jobStatusNotificationsEnabled") == true, "preferences saved");
+            app.WaitUntil(() => page.ViewModel.JobStatus, "the toggle shows the saved preference");
+        }
+
+        [Fact]
+        public void ChangePasswordThenSignInWithTheNewOne()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.ChangePasswordCommand.Execute().Subscribe());
+            var page = app.WaitForPage<ChangePasswordPage>();
+            app.OnUi(() =>
+            {
+                page.ViewModel.CurrentPassword = "secret1!";
+                page.ViewModel.NewPassword = "Newer1234";
+                page.ViewModel.ConfirmPassword = "Newer1234";
+                page.ViewModel.ChangePasswordCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => user.Password == "Newer1234", "password changed");
+            app.WaitUntil(() => page.Parent == null || !page.Navigation.NavigationStack.Contains(page), "change password page closed");
+        }
+
+        [Fact]
+        public void ChangePasswordWithAWrongCurrentPasswordShowsTheError()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.ChangePasswordCommand.Execute().Subscribe());
+            var page = app.WaitForPage<ChangePasswordPage>();
+            app.OnUi(() =>
+            {
+                page.ViewModel.CurrentPassword = "wrong";
+                page.ViewModel.NewPassword = "Newer1234";
+                page.ViewModel.ConfirmPassword = "Newer1234";
+                page.ViewModel.ChangePasswordCommand.Execute().Subscribe();
+            });
+            app.WaitForPage<ErrorAlert>();
+            Assert.Equal("secret1!", user.Password);
+        }
+
+        [Fact]
+        public void LogOutThenNextStartShowsWelcome()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.LogoutCommand.Execute().Subscribe());
+            app.WaitForPage<WelcomePage>();
+            app.WaitUntil(() => !app.Cloud.Store.Sessions.Values.Any(s => s.UserId == user.Id), "session revoked");
+            app.Restart();
+            app.WaitForPage<WelcomePage>();
+            Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
+        }
+
+        [Fact]
+        public void DeleteAccountRemovesItAndSignsOut()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.DeleteAccountCommand.Execute().Subscribe());
+            var page = app.WaitForPage<DeleteAccountPage>();
+            app.OnUi(() => page.ViewModel.DeleteAccountCommand.Execute().Subscribe());
+            app.WaitForPage<WelcomePage>();
+            Assert.Null(app.Cloud.Store.UserByEmail("ann@example.com"));
+        }
+
+        [Fact]
+        public void PrivacyPolicyShowsTheTermsOfTheUsersCountry()
+        {
+            using var app = RunningApp.Start();
+            var account = OpenAccount(app, AddUser(app));
+            app.OnUi(() => account.ViewModel.PrivacyPolicyCommand.Execute().Subscribe());
+            var eula = app.WaitForPage<EulaPage>();
+            Assert.Contains("US", eula.ViewModel.EulaContent);
         }
     }
 }

@@ -116,7 +116,7 @@ namespace Obroria.RobotCore.User
         public Task<bool> UpdateNotificationPreference(NotificationPreferences notificationPreferences,
             CancellationToken cancellationToken)
         {
-            throw new NotImplementedException();
+            return _obroriaApi.SetNotificationPreferences(notificationPreferences);
         }
     }
 }

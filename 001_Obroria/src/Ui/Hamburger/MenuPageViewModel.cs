@@ -266,7 +266,7 @@ namespace Obroria.Ui.Hamburger
             // Users without a first name get no greeting at all. A base greeting "Hello" and name
             // "Alex" give "Hello, Alex!".
             FirstNameObservable = _userService.UserDataObservable
-                .Where(userData => !string.IsNullOrEmpty(userData.FirstName))
+                .Where(userData => !string.IsNullOrEmpty(userData?.FirstName))
                 .Select(userData => $"{base_greeting}, {userData.FirstName}!");
         }
 
