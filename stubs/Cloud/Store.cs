@@ -125,12 +125,13 @@ namespace Obroria.Stubs.Cloud
         /// </summary>
         public void ApplyToRobot(Thing t, JsonObject desired)
         {
-            foreach (var replaced in new[] { "command", "mapcontrol" })
-                if (desired[replaced] != null) t.Reported.Remove(replaced);     // a new command replaces the last one
-            Json.Merge(t.Reported, desired);
-            if (desired["userConfig"] is JsonObject uc) Json.Merge(t.UserConfig, uc);
             var command = desired["command"] as JsonObject;
             var state = Json.Str(command, "state");
+            foreach (var replaced in new[] { "command", "mapcontrol" })
+                if (desired[replaced] != null && (replaced != "command" || state != null)) t.Reported.Remove(replaced);     // a new robot command replaces the last one
+            Json.Merge(t.Reported, desired);
+            if (desired["userConfig"] is JsonObject uc) Json.Merge(t.UserConfig, uc);
+            if (command != null && state == null) ApplyAirCommand(t, command);
             if (command != null)
             {
                 var record = (JsonObject)command.DeepClone();
@@ -141,6 +142,15 @@ namespace Obroria.Stubs.Cloud
             if (desired["mapcontrol"] is JsonObject map) ApplyMapControl(t, map);
             t.Version++;
             Announce(t);
+        }
+
+        /// <summary>An air purifier's command (one without a state verb) is carried out at once: its unit, fan and display report what was asked.</summary>
+        static void ApplyAirCommand(Thing t, JsonObject command)
+        {
+            if (t.Reported["state"] is not JsonObject unit) t.Reported["state"] = unit = new JsonObject();
+            if (Json.Bool(command, "powerOn") is bool on) unit["unit"] = on ? "yes" : "no";
+            if (Json.Str(command["mode"], "fanSpeed") is string fan) unit["mode"] = new JsonObject { ["fan"] = fan };
+            if (Json.Str(command["display"], "mode") is string display) unit["display"] = new JsonObject { ["mode"] = display };
         }
 
         /// <summary>The zone commands of a map control: createArea keeps the area the app sent, deleteArea drops one or all.</summary>

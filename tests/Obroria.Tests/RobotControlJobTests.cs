@@ -156,5 +156,33 @@ namespace Obroria.Tests
             }
             app.WaitUntil(() => !view.ViewModel.CurrentDevice.IsCharging && view.ViewModel.CurrentDevice.BatteryStatus == Obroria.RobotCore.Models.BatteryState.Low, "the unit's low battery off the charger is shown");
         }
+
+        [Fact]
+        public void AirPurifierPowerFanBrightnessAndTelemetry()
+        {
+            var (app, thing) = Opened("3138", new JsonObject
+            {
+                ["state"] = new JsonObject { ["unit"] = "no", ["wifi"] = new JsonObject { ["connected"] = true }, ["mode"] = new JsonObject { ["fan"] = "auto" }, ["display"] = new JsonObject { ["mode"] = "auto" } }
+            });
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var view = ShowCarouselPage<ProductControlAirCareView>(app, page);
+            JsonNode Unit(string key) { lock (app.Cloud.Store.Gate) return thing.Reported["state"][key]?.DeepClone(); }
+            app.WaitUntil(() => view.ViewModel.MqttDisconnectedTitle != null && !view.ViewModel.ShowNotConnectedToMqttMsg, "the purifier is shown online");
+            app.OnUi(() => view.ViewModel.PowerToggleCommand.Execute().Subscribe());
+            app.WaitUntil(() => Unit("unit")?.ToString() == "yes", "the purifier is switched on");
+            app.OnUi(() => view.ViewModel.NightModeToggleCommand.Execute().Subscribe());
+            app.WaitUntil(() => Unit("display")?["mode"]?.ToString() == "off", "the display goes dark");
+            app.OnUi(() => view.ViewModel.FanSpeedCommand.Execute().Subscribe());
+            var fan = (Obroria.Ui.ProductControlV2.Products.Air.AircareSettingsContentView)app.WaitForPage<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>().PopupContent;
+            app.OnUi(() =>
+            {
+                fan.ViewModel.SelectedButton = fan.ViewModel.AvailableFanSpeeds.First(b => (Obroria.RobotCore.Models.AirFanPowerLevel)b.Data == Obroria.RobotCore.Models.AirFanPowerLevel.Level_Three);
+                fan.ViewModel.ApplyCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => Unit("mode")?["fan"]?.ToString() == "mode3" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "the fan runs at level three and the panel closes");
+            app.Cloud.Store.Publish($"{thing.Name}/realtime_dev", new JsonObject { ["pmValue_2_5"] = 42, ["vocValue"] = 1 });
+            app.WaitUntil(() => view.ViewModel.AirQualityValue == "042", "the particle reading is shown");
+        }
     }
 }

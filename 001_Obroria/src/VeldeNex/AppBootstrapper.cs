@@ -591,9 +591,12 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<DurableSettingsModal>(), true);
                     }
 
-                    if (action is ShowAirCareFanSettings)
+                    // The fan panel is a popup: its apply and cancel close it through the popup stack.
+                    if (action is ShowAirCareFanSettings showAirCareFanSettings)
                     {
-                        await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>(), true);
+                        var modal = container.GetInstance<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>();
+                        ((Obroria.Ui.ProductControlV2.Products.Air.AircareSettingsContentView)modal.PopupContent).ViewModel.Initialize(showAirCareFanSettings.ThingName, showAirCareFanSettings.FanPowerLevel);
+                        await App.Navigator.PushPopupAsync(modal, true);
                     }
 
                     if (action is ResetHealthTimerSucceeded)
