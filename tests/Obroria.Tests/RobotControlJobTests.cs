@@ -98,7 +98,7 @@ namespace Obroria.Tests
             app.OnUi(() => view.ViewModel.RobotStopCommand.Execute().Subscribe());
             var stop = (Obroria.Ui.ProductControl.StopModalContent)app.WaitForPage<Obroria.Ui.ProductControl.StopModalPage>().PopupContent;
             app.OnUi(() => stop.ViewModel.DockButtonCommand.Execute().Subscribe());
-            app.WaitUntil(() => State(app, thing) == "docking", "the robot docks");
+            app.WaitUntil(() => State(app, thing) == "docking" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "the robot docks and the stop modal closes");
         }
 
         /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
@@ -136,6 +136,8 @@ namespace Obroria.Tests
             app.OnUi(() => view.ViewModel.LocateRobotCommand.Execute().Subscribe());
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.Last()["state"]?.ToString() == "ping"; }, "the robot is asked to chime");
             Assert.Equal("docking", State(app, thing, "state"));
+            app.OnUi(() => page.ViewModel.CloseModalCommand.Execute().Subscribe());
+            app.WaitForPage<LandingPage>();
         }
 
         [Fact]

@@ -73,10 +73,12 @@ namespace Obroria.RobotCore.Devices
                 try
                 {
                     await SendCommand(action.ThingName, action.ModelType, action.NewMode, 0);
+                    _store.Dispatch(new CloseStopModal(true));
                 }
                 catch (Exception ex)
                 {
                     StructuredLogger.Error($"Failed to send {action.NewMode} to {action.ThingName}: {ex}");
+                    _store.Dispatch(new CloseStopModal(false));
                 }
             });
 

@@ -55,7 +55,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
         {
             // Added first, so the trace is logged before the other entries, including the view
             // model, are disposed.
-            Disposable.Create(() => StructuredLogger.Trace("Disposing of map view model")).DisposeWith(disposable);
+            Disposable.Create(() => { StructuredLogger.Trace("Disposing of map view model"); ViewModel.Dispose(); }).DisposeWith(disposable);
 
             this.OneWayBind(ViewModel, vm => vm.RobotImageSrc, v => v.RobotImage.Source).DisposeWith(disposable);
             this.OneWayBind(ViewModel, vm => vm.OfflineDescription, v => v.OfflineDescription.Text).DisposeWith(disposable);
