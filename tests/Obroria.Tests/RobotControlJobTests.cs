@@ -186,5 +186,30 @@ namespace Obroria.Tests
             app.Cloud.Store.Publish($"{thing.Name}/realtime_dev", new JsonObject { ["pmValue_2_5"] = 42, ["vocValue"] = 1 });
             app.WaitUntil(() => view.ViewModel.AirQualityValue == "042", "the particle reading is shown");
         }
+
+        [Fact]
+        public void CleaningSettingsAreSentToTheRobot()
+        {
+            var (app, thing) = Opened("2291", V1Robot("docked"));
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPage>();
+            ProductControlRobotView robot = null;
+            app.WaitUntil(() => (robot = Descendants(page).OfType<ProductControlRobotView>().FirstOrDefault()) != null && robot.ViewModel.CurrentConnectedDevice != null, "the robot view shows the robot");
+            app.OnUi(() => robot.ViewModel.RobotSettingsCommand.Execute().Subscribe());
+            var settings = ((Obroria.Ui.ProductControl.DurableSettingsContentView)app.WaitForPage<Obroria.Ui.ProductControl.DurableSettingsModal>().PopupContent).ViewModel;
+            app.WaitUntil(() => settings.FanSpeeds?.Any() == true, "the fan speeds are offered");
+            app.OnUi(() =>
+            {
+                settings.SelectFanSpeedCommand.Execute(settings.FanSpeeds.First(f => f.FanSpeed == Obroria.RobotCore.Models.FanSpeedType.High)).Subscribe();
+                settings.DockAfterCleanClicked.Execute().Subscribe();
+                settings.ApplyCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "the settings close");
+            lock (app.Cloud.Store.Gate)
+            {
+                Assert.Equal("high", thing.Reported["userConfig"]["fanSpeed"].ToString());
+                Assert.Equal("true", thing.Reported["userConfig"]["returnToDock"].ToString());
+            }
+        }
     }
 }

@@ -586,9 +586,12 @@ namespace Obroria.VeldeNex
                         }
                     }
 
-                    if (action is ShowDurableSettings)
+                    // The settings sheet is a popup (it closes through the popup stack), set to the product it was asked for.
+                    if (action is ShowDurableSettings showDurableSettings)
                     {
-                        await App.Navigator.PushAsync(container.GetInstance<DurableSettingsModal>(), true);
+                        var modal = container.GetInstance<DurableSettingsModal>();
+                        ((DurableSettingsContentView)modal.PopupContent).ViewModel.Initialize(showDurableSettings.ThingName);
+                        await App.Navigator.PushPopupAsync(modal, true);
                     }
 
                     // The fan panel is a popup: its apply and cancel close it through the popup stack.
