@@ -189,7 +189,19 @@ namespace Obroria.Stubs.Cloud
                 if (version == null) return Json.Error(404, "No firmware known");
                 return Json.Ok(new JsonObject { ["firmwareId"] = $"{type}-{version}", ["firmwareVersion"] = version, ["firmwareBinaryUrl"] = null });
             });
-            app.On(store, "GET", "/firmware/updates", r => Json.Ok(new JsonObject { ["updates"] = new JsonArray() }));
+            // Updates for a robot: each part (wifi, main, language) that a robot of its model already runs newer.
+            app.On(store, "GET", "/firmware/updates", r =>
+            {
+                var sku = r.Query("sku") ?? (store.Things.TryGetValue(r.Query("thingName") ?? "", out var named) ? named.Sku : null);
+                var updates = new JsonArray();
+                foreach (var (type, running) in new[] { ("wifi", r.Query("wifiVersion")), ("main", r.Query("mainVersion")), ("language", r.Query("languageVersion")) })
+                {
+                    var latest = store.Things.Values.Where(t => t.Sku == sku).Select(t => t.Firmware.GetValueOrDefault(type)).Where(v => v != null).OrderBy(v => v).LastOrDefault();
+                    if (latest != null && string.CompareOrdinal(latest, running ?? "") > 0)
+                        updates.Add(new JsonObject { ["type"] = type, ["version"] = latest, ["sequence"] = 1, ["language"] = type == "language" ? r.Query("locale") : null });
+                }
+                return Json.Ok(new JsonObject { ["updates"] = updates });
+            });
             app.On(store, "GET", "/firmware/available-language-packs", r => Json.Ok(Json.Array(
                 store.Things.Values.Where(t => t.Sku == r.Query("sku")).Select(t => t.Firmware.GetValueOrDefault("language")).Where(l => l != null).Distinct(),
                 l => JsonValue.Create(l))));
@@ -201,6 +213,8 @@ namespace Obroria.Stubs.Cloud
                 var type = Json.Str(r.Body, "fwType") ?? "main";
                 t.Firmware[type] = Json.Str(r.Body, "toVersion") ?? Json.Str(r.Body, "locale") ?? "";
                 if (type == "language") store.ApplyToRobot(t, new JsonObject { ["settings"] = new JsonObject { ["ui"] = new JsonObject { ["language"] = Json.Str(r.Body, "locale") } } });
+                // The robot then reports the version it runs in its shadow's version block.
+                else store.ApplyToRobot(t, new JsonObject { [t.Reported["sv"] != null ? "state" : "status"] = new JsonObject { ["version"] = new JsonObject { [type] = new JsonObject { ["app"] = t.Firmware[type] } } } });
                 var jobId = Guid.NewGuid().ToString("N");
                 t.Job = new JsonObject { ["date"] = DateTime.UtcNow.ToString("o"), ["status"] = "SUCCEEDED", ["jobId"] = jobId, ["progress"] = "100" };
                 return Json.Ok(new JsonObject { ["jobId"] = jobId });

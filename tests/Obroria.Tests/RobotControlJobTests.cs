@@ -13,7 +13,7 @@ namespace Obroria.Tests
     public class RobotControlJobTests
     {
         /// <summary>Signs in an account that owns one product of the given model, reporting the given shadow, on the home page.</summary>
-        static (RunningApp App, Thing Thing, LandingPage Landing) SignedIn(string sku, JsonObject reported)
+        static (RunningApp App, Thing Thing, LandingPage Landing) SignedIn(string sku, JsonObject reported, Action<Store, Thing> seed = null)
         {
             var app = RunningApp.Start();
             var welcome = app.WaitForPage<WelcomePage>();
@@ -23,6 +23,7 @@ namespace Obroria.Tests
                 var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
                 thing = app.Cloud.Store.AddProduct(user, sku);
                 thing.Reported = reported;
+                seed?.Invoke(app.Cloud.Store, thing);
             }
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();
@@ -69,9 +70,9 @@ namespace Obroria.Tests
         static Obroria.Ui.Hamburger.MenuPageViewModel Menu() => ((Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout).ViewModel;
 
         /// <summary>Signs in, then taps the product on the home page.</summary>
-        static (RunningApp App, Thing Thing) Opened(string sku, JsonObject reported)
+        static (RunningApp App, Thing Thing) Opened(string sku, JsonObject reported, Action<Store, Thing> seed = null)
         {
-            var (app, thing, landing) = SignedIn(sku, reported);
+            var (app, thing, landing) = SignedIn(sku, reported, seed);
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the product is shown online");
             app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
             return (app, thing);
@@ -210,6 +211,36 @@ namespace Obroria.Tests
                 Assert.Equal("high", thing.Reported["userConfig"]["fanSpeed"].ToString());
                 Assert.Equal("true", thing.Reported["userConfig"]["returnToDock"].ToString());
             }
+        }
+
+        /// <summary>A V1 robot running wifi firmware 1.0 while another robot of its model already runs 1.1; its settings page opened.</summary>
+        static (RunningApp App, Thing Thing, ManageDurablePage Settings) SettingsOfOutdatedRobot(JsonObject settings = null)
+        {
+            var reported = V1Robot("docked");
+            reported["status"]["version"] = new JsonObject { ["wifi"] = new JsonObject { ["app"] = "1.0" } };
+            if (settings != null) reported["userConfig"] = settings;
+            var (app, thing) = Opened("2291", reported, (store, thing) =>
+            {
+                thing.Firmware["wifi"] = "1.0";
+                store.AddProduct(new User { Id = "someone else" }, "2291").Firmware["wifi"] = "1.1";
+            });
+            var page = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => page.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            return (app, thing, app.WaitForPage<ManageDurablePage>());
+        }
+
+        [Fact]
+        public void CloudFirmwareUpdateInstallsTheNewerVersion()
+        {
+            var (app, thing, settings) = SettingsOfOutdatedRobot();
+            using var _ = app;
+            app.OnUi(() => settings.ViewModel.FirmwareSelectedCommand.Execute().Subscribe());
+            var firmware = app.WaitForPage<ProductFirmwarePage>();
+            app.WaitUntil(() => firmware.ViewModel.InstalledFirmwareVersion == "1.0" && firmware.ViewModel.AvailableFirmwareVersion == "1.1", "the newer firmware is offered");
+            app.OnUi(() => firmware.ViewModel.UpdateFirmwareCommand.Execute().Subscribe());
+            app.WaitUntil(() => firmware.ViewModel.InstalledFirmwareVersion == "1.1", "the robot runs the new firmware");
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("1.1", thing.Firmware["wifi"]);
         }
     }
 }

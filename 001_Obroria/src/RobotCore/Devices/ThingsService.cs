@@ -1157,6 +1157,10 @@ namespace Obroria.RobotCore.Devices
             if (ThingsDictionary().TryGetValue(thingName, out ConnectedDevice device))
             {
                 device.FirmwareUpdates = await _thingsApiRepository.GetFirmwareUpdates(device);
+                // Kept where shadow updates read them, and offered as the latest versions now.
+                _thingsCacheRepository.SaveAvailableFirmwareUpdates(new Dictionary<string, List<ThingFirmwareUpdate>> { [thingName] = device.FirmwareUpdates });
+                device.LatestFirmwareVersion = device.FirmwareUpdates.Find(f => f.FirmwareType == FirmwareType.Wifi)?.Version ?? device.FirmwareWifiVersion;
+                device.LatestFirmwareMainVersion = device.FirmwareUpdates.Find(f => f.FirmwareType == FirmwareType.Main)?.Version ?? device.FirmwareMainVersion;
                 UpdateDeviceDictionary(device);
             }
         }
