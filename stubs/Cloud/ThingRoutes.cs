@@ -212,7 +212,7 @@ namespace Obroria.Stubs.Cloud
                 if (t == null) return Json.Error(404, "No such thing");
                 var type = Json.Str(r.Body, "fwType") ?? "main";
                 t.Firmware[type] = Json.Str(r.Body, "toVersion") ?? Json.Str(r.Body, "locale") ?? "";
-                if (type == "language") store.ApplyToRobot(t, new JsonObject { ["settings"] = new JsonObject { ["ui"] = new JsonObject { ["language"] = Json.Str(r.Body, "locale") } } });
+                if (type == "language") store.ApplyToRobot(t, new JsonObject { [t.Reported["sv"] != null ? "settings" : "userConfig"] = new JsonObject { ["ui"] = new JsonObject { ["language"] = Json.Str(r.Body, "locale") } } });
                 // The robot then reports the version it runs in its shadow's version block.
                 else store.ApplyToRobot(t, new JsonObject { [t.Reported["sv"] != null ? "state" : "status"] = new JsonObject { ["version"] = new JsonObject { [type] = new JsonObject { ["app"] = t.Firmware[type] } } } });
                 var jobId = Guid.NewGuid().ToString("N");

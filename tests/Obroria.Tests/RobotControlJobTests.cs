@@ -242,5 +242,27 @@ namespace Obroria.Tests
             lock (app.Cloud.Store.Gate)
                 Assert.Equal("1.1", thing.Firmware["wifi"]);
         }
+
+        [Fact]
+        public void RobotLanguageIsChanged()
+        {
+            var (app, thing, settings) = SettingsOfOutdatedRobot(new JsonObject { ["ui"] = new JsonObject { ["language"] = "en-us" } });
+            using var _ = app;
+            lock (app.Cloud.Store.Gate)
+            {
+                thing.Firmware["language"] = "en-us";
+                app.Cloud.Store.AddProduct(new User { Id = "someone else" }, "2291").Firmware["language"] = "de-de";
+            }
+            app.OnUi(() => settings.ViewModel.RobotLanguageSelectedCommand.Execute().Subscribe());
+            var language = app.WaitForPage<RobotLanguagePage>();
+            app.WaitUntil(() => language.ViewModel.AvailableLanguages?.Count == 2 && language.ViewModel.DeviceLanguage.Name == "en-us", "the language packs are offered");
+            app.OnUi(() =>
+            {
+                language.ViewModel.SelectedLanguage = language.ViewModel.AvailableLanguages.Single(l => l.Name == "de-de");
+                language.ViewModel.UpdateLanguageCommand.Execute().Subscribe();
+            });
+            app.WaitForPage<ManageDurablePage>();
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Reported["userConfig"]["ui"]["language"].ToString() == "de-de"; }, "the robot speaks German");
+        }
     }
 }

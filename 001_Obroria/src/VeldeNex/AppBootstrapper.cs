@@ -1131,6 +1131,12 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(page, true);
                     }
 
+                    // Once the robot takes the new language, its settings page follows the update.
+                    if (action is Redux.Actions.RobotLanguagePage.LanguageUpdateStarted)
+                    {
+                        await App.Navigator.PopAsync();
+                    }
+
                     if (action is Redux.Actions.RobotSettingsWarrantyPage.RemoveRobotSelected removeRobotSelected)
                     {
                         var page = container.GetInstance<RemoveRobotPage>();
