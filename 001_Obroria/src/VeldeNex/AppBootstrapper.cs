@@ -586,14 +586,20 @@ namespace Obroria.VeldeNex
                         }
                     }
 
-                    if (action is ShowDurableSettings)
+                    // The settings sheet is a popup (it closes through the popup stack), set to the product it was asked for.
+                    if (action is ShowDurableSettings showDurableSettings)
                     {
-                        await App.Navigator.PushAsync(container.GetInstance<DurableSettingsModal>(), true);
+                        var modal = container.GetInstance<DurableSettingsModal>();
+                        ((DurableSettingsContentView)modal.PopupContent).ViewModel.Initialize(showDurableSettings.ThingName);
+                        await App.Navigator.PushPopupAsync(modal, true);
                     }
 
-                    if (action is ShowAirCareFanSettings)
+                    // The fan panel is a popup: its apply and cancel close it through the popup stack.
+                    if (action is ShowAirCareFanSettings showAirCareFanSettings)
                     {
-                        await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>(), true);
+                        var modal = container.GetInstance<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>();
+                        ((Obroria.Ui.ProductControlV2.Products.Air.AircareSettingsContentView)modal.PopupContent).ViewModel.Initialize(showAirCareFanSettings.ThingName, showAirCareFanSettings.FanPowerLevel);
+                        await App.Navigator.PushPopupAsync(modal, true);
                     }
 
                     if (action is ResetHealthTimerSucceeded)
@@ -1125,6 +1131,12 @@ namespace Obroria.VeldeNex
                         var page = container.GetInstance<RobotLanguagePage>();
                         page.ViewModel.Initialize(robotLanguageSelected.ThingName);
                         await App.Navigator.PushAsync(page, true);
+                    }
+
+                    // Once the robot takes the new language, its settings page follows the update.
+                    if (action is Redux.Actions.RobotLanguagePage.LanguageUpdateStarted)
+                    {
+                        await App.Navigator.PopAsync();
                     }
 
                     if (action is Redux.Actions.RobotSettingsWarrantyPage.RemoveRobotSelected removeRobotSelected)
