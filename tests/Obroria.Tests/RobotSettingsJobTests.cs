@@ -1,0 +1,187 @@
+using System;
+using System.Linq;
+using System.Reactive.Linq;
+using Obroria.Stubs.Cloud;
+using System.Text.Json.Nodes;
+using Obroria.Ui.Landing;
+using Obroria.Ui.ProductControl.Scheduling;
+using Obroria.Ui.Modals;
+using Obroria.ViewModels;
+using Obroria.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    public class RobotSettingsJobTests
+    {
+        /// <summary>Signs in an account that owns one product of the given model and opens it from the home page.</summary>
+        static (RunningApp App, Thing Thing) SignedInWithProduct(string sku)
+        {
+            var app = RunningApp.Start();
+            var welcome = app.WaitForPage<WelcomePage>();
+            Thing thing;
+            lock (app.Cloud.Store.Gate)
+            {
+                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new System.Text.Json.Nodes.JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
+                thing = app.Cloud.Store.AddProduct(user, sku);
+            }
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<SignInModalPage>();
+            System.Threading.Thread.Sleep(500); // the modal's own push settles first
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            var signIn = app.WaitForPage<SignInPage>();
+            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
+            var landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "product card shown");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            return (app, thing);
+        }
+
+        static ManageDurablePage OpenSettings(RunningApp app)
+        {
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            return app.WaitForPage<ManageDurablePage>();
+        }
+
+        [Fact]
+        public void SettingsHubRenamesSetsTimeZoneAndChangesWiFi()
+        {
+            var (app, thing) = SignedInWithProduct("2291");
+            using var _ = app;
+            var manage = OpenSettings(app);
+
+            app.OnUi(() => { manage.ViewModel.EditedDurableName = " Kitchen "; manage.ViewModel.SaveDurableNameCommand.Execute().Subscribe(); });
+            WaitForCloud(app, () => Json.Str(thing.UserConfig, "friendlyName") == "Kitchen", "robot renamed in the cloud");
+
+            app.WaitUntil(() => manage.ViewModel.AvailableTimezones?.Length > 1, "time zones listed");
+            var zone = app.OnUi(() => { manage.ViewModel.SelectedTimezone = manage.ViewModel.AvailableTimezones.Length - 1; manage.ViewModel.SaveTimezoneCommand.Execute().Subscribe(); return manage.ViewModel.AvailableTimezones.Last(); });
+            WaitForCloud(app, () => Json.Str(thing.UserConfig, "timezoneName") == zone, "time zone set in the cloud");
+
+            // Change Wi-Fi: a robot whose connection details the phone does not hold is paired again from its product details.
+            app.OnUi(() => manage.ViewModel.WifiSettingsSelectedCommand.Execute().Subscribe());
+            var wifi = app.WaitForPage<WiFiSettingsPage>();
+            app.OnUi(() => wifi.ViewModel.ChangeCommand.Execute().Subscribe());
+            var confirm = app.WaitForPage<MultiOptionModal>();
+            app.OnUi(() => confirm.ViewModel.Options[0].Command.Execute(null));
+            app.WaitForPage<FindProductDetailsSelectionPage>();
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RemovingTheRobotKeepsItsHistoryUnlessFactoryReset(bool factoryReset)
+        {
+            var (app, thing) = SignedInWithProduct("2291");
+            using var _ = app;
+            var manage = OpenSettings(app);
+            if (factoryReset)
+            {
+                app.OnUi(() => manage.ViewModel.FactoryResetSelectedCommand.Execute().Subscribe());
+                var reset = app.WaitForPage<FactoryResetPage>();
+                app.OnUi(() => reset.ViewModel.ResetRobotCommand.Execute().Subscribe());
+            }
+            else
+            {
+                app.OnUi(() => manage.ViewModel.RemoveRobotSelectedCommand.Execute().Subscribe());
+                var remove = app.WaitForPage<RemoveRobotPage>();
+                app.OnUi(() => remove.ViewModel.RemoveRobotCommand.Execute().Subscribe());
+            }
+            WaitForTop<LandingPage>(app);
+            lock (app.Cloud.Store.Gate)
+            {
+                Assert.Null(thing.OwnerId);
+                Assert.Equal(!factoryReset, app.Cloud.Store.Things.ContainsKey(thing.Name));
+            }
+        }
+
+        /// <summary>Waits until the cloud holds what the condition reads (read off the UI thread, under the store's lock).</summary>
+        static void WaitForCloud(RunningApp app, Func<bool> condition, string what)
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
+                lock (app.Cloud.Store.Gate)
+                    if (condition())
+                        return;
+            throw new TimeoutException(what + " never happened\n" + app.Log);
+        }
+
+        static void WaitForTop<T>(RunningApp app) where T : Page
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
+                if (app.VisiblePages().Last() is T)
+                    return;
+            throw new TimeoutException($"{typeof(T).Name} is not on top: {string.Join(", ", app.VisiblePages().Select(p => p.GetType().Name))}\n{app.Log}");
+        }
+
+        static JsonObject Cleanings(RunningApp app, Thing thing)
+        {
+            lock (app.Cloud.Store.Gate)
+                return (JsonObject)(thing.Reported["settings"]?["cleanings"]?.DeepClone() ?? new JsonObject());
+        }
+
+        [Fact]
+        public void ScheduleIsAddedToggledAndDeleted()
+        {
+            var (app, thing) = SignedInWithProduct("2291");
+            using var _ = app;
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.SelectedPageIndex = 2);
+            var schedules = app.OnUi(() => (ProductControlScheduleView)control.ViewModel.CurrentPage);
+
+            app.OnUi(() => schedules.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            var edit = app.WaitForPage<EditSchedulePage>();
+            app.OnUi(() =>
+            {
+                edit.ViewModel.Name = "Mornings";
+                edit.ViewModel.ScheduleTime = new TimeSpan(8, 30, 0);
+                edit.ViewModel.DaySelected.Execute("1").Subscribe();
+            });
+            app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
+            WaitForCloud(app, () => Cleanings(app, thing).Count == 1, "schedule saved on the robot");
+            var saved = Cleanings(app, thing).Single();
+            Assert.Equal("Mornings", Json.Str(saved.Value, "label"));
+            Assert.Equal("08:30", Json.Str(saved.Value, "start"));
+            Assert.Equal(true, Json.Bool(saved.Value, "enable"));
+            WaitForTop<ProductControlPage>(app);
+            // The product page builds its views again each time it comes back on screen.
+            app.WaitUntil(() => (control.ViewModel.CurrentPage as ProductControlScheduleView)?.ViewModel.ScheduledCleanings?.Count == 1, "schedule listed");
+            schedules = app.OnUi(() => (ProductControlScheduleView)control.ViewModel.CurrentPage);
+
+            app.OnUi(() =>
+            {
+                var listed = schedules.ViewModel.ScheduledCleanings.Single();
+                listed.Enabled = false;
+                schedules.ViewModel.ScheduleToggledCommand.Execute(listed).Subscribe();
+            });
+            WaitForCloud(app, () => Json.Bool(Cleanings(app, thing)[saved.Key], "enable") == false, "schedule switched off on the robot");
+
+            app.OnUi(() => schedules.ViewModel.EditScheduleCommand.Execute(schedules.ViewModel.ScheduledCleanings.Single()).Subscribe());
+            edit = app.WaitForPage<EditSchedulePage>();
+            app.OnUi(() => edit.ViewModel.DeleteSelectedSchedule.Execute().Subscribe());
+            var confirm = app.WaitForPage<DeleteScheduleAlertView>();
+            app.OnUi(() => ((DeleteScheduleAlertContent)confirm.PopupContent).ViewModel.ApplyCommand.Execute().Subscribe());
+            WaitForCloud(app, () => Cleanings(app, thing).Count == 0, "schedule deleted on the robot");
+            WaitForTop<ProductControlPage>(app);
+        }
+
+        [Fact]
+        public void HistoryShowsLifetimeTotalsAndCommands()
+        {
+            var (app, thing) = SignedInWithProduct("2291");
+            using var _ = app;
+            lock (app.Cloud.Store.Gate)
+            {
+                var start = DateTime.UtcNow.AddHours(-2);
+                thing.Sessions.Add(new CleanSession { Start = start, End = start.AddMinutes(45) });
+                thing.Commands.Add(new JsonObject { ["state"] = "clean", ["receivedTime"] = new DateTimeOffset(start).ToUnixTimeMilliseconds() });
+            }
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.SelectedPageIndex = 3);
+            var history = app.OnUi(() => (ProductControlHistoryView)control.ViewModel.CurrentPage);
+            app.WaitUntil(() => history.ViewModel.LifeTimeCleans.StartsWith("1 "), "lifetime clean count shown");
+            app.WaitUntil(() => history.ViewModel.CommandItemsListView.Any(), "commands listed");
+            Assert.NotEqual(ProductControlHistoryViewModel.EmptyLabelText, app.OnUi(() => history.ViewModel.LifeTimeDuration));
+        }
+    }
+}
