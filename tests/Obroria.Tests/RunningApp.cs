@@ -44,6 +44,9 @@ namespace Obroria.Tests
 
         void Launch()
         {
+            // Popups are kept in one static stack: an app starts without the ones the last app left open.
+            foreach (var popup in PopupNavigation.Instance.PopupStack.Reverse().ToList())
+                PopupNavigation.Instance.RemovePageAsync(popup, false).Wait();
             Environment.SetEnvironmentVariable("ANDROID_HOST_DATA", dataDir);
             Host = Host.Start(TextWriter.Synchronized(Log), new Dictionary<string, string>
             {
