@@ -42,6 +42,8 @@ namespace Obroria.Stubs.Cloud
         public JsonObject Job;                               // the last cloud firmware job
         public Dictionary<string, string> Firmware = new Dictionary<string, string>(); // installed version by type
         public JsonObject PairingLog;
+        public Dictionary<string, double> ConsumableHours = new Dictionary<string, double>(); // cleaning hours each consumable lasts
+        public Dictionary<string, DateTime> ConsumableReset = new Dictionary<string, DateTime>();
     }
 
     public class Store
@@ -133,6 +135,9 @@ namespace Obroria.Stubs.Cloud
             }
             foreach (var replaced in new[] { "command", "mapcontrol" })
                 if (desired[replaced] != null) t.Reported.Remove(replaced);     // a new command replaces the last one
+            // A consumable reset ({"reset": [names]}, or under "usage") starts its use over.
+            if (((desired["usage"] as JsonObject)?["reset"] ?? desired["reset"]) is JsonArray reset)
+                foreach (var name in reset) t.ConsumableReset[name?.ToString() ?? ""] = DateTime.UtcNow;
             Json.Merge(t.Reported, desired);
             if (desired["userConfig"] is JsonObject uc) Json.Merge(t.UserConfig, uc);
             var command = desired["command"] as JsonObject;

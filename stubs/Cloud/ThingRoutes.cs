@@ -116,8 +116,19 @@ namespace Obroria.Stubs.Cloud
                 store.Announce(t);
                 return Results.Ok();
             });
-            // Consumable usage: no consumable lifetimes are known here, so none is reported.
-            app.On(store, "GET", "/things/{t}/usage", r => Owned(r) == null ? Json.Error(404, "No such thing") : Json.Ok(new JsonObject()));
+            // Consumable usage: the cleaning hours since each consumable was last reset, against the hours it lasts.
+            app.On(store, "GET", "/things/{t}/usage", r =>
+            {
+                var t = Owned(r);
+                if (t == null) return Json.Error(404, "No such thing");
+                var usage = new JsonObject();
+                foreach (var (name, lasts) in t.ConsumableHours)
+                {
+                    var used = Math.Round(t.Sessions.Where(s => s.Start >= t.ConsumableReset.GetValueOrDefault(name)).Sum(Minutes) / 60, 1);
+                    usage[name] = new JsonObject { ["current"] = used, ["maximum"] = lasts, ["percent"] = Math.Round(Math.Max(0, 100 - used / lasts * 100)), ["units"] = "hours" };
+                }
+                return Json.Ok(usage);
+            });
 
             // History, from the clean sessions the robot ran (a command into a cleaning state opens one, leaving it closes it).
             app.On(store, "GET", "/history/summaries", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject

@@ -16,7 +16,7 @@ namespace Obroria.Tests
     public class RobotSettingsJobTests
     {
         /// <summary>Signs in an account that owns one product of the given model and opens it from the home page.</summary>
-        static (RunningApp App, Thing Thing) SignedInWithProduct(string sku)
+        static (RunningApp App, Thing Thing) SignedInWithProduct(string sku, JsonObject reported = null)
         {
             var app = RunningApp.Start();
             var welcome = app.WaitForPage<WelcomePage>();
@@ -25,6 +25,7 @@ namespace Obroria.Tests
             {
                 var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new System.Text.Json.Nodes.JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
                 thing = app.Cloud.Store.AddProduct(user, sku);
+                thing.Reported = reported ?? thing.Reported;
             }
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();
@@ -182,6 +183,46 @@ namespace Obroria.Tests
             app.WaitUntil(() => history.ViewModel.LifeTimeCleans.StartsWith("1 "), "lifetime clean count shown");
             app.WaitUntil(() => history.ViewModel.CommandItemsListView.Any(), "commands listed");
             Assert.NotEqual(ProductControlHistoryViewModel.EmptyLabelText, app.OnUi(() => history.ViewModel.LifeTimeDuration));
+        }
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+
+        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.OnUi(() =>
+        {
+            var carousel = Descendants(page).OfType<CarouselView>().First();
+            var selector = (DataTemplateSelector)carousel.ItemTemplate;
+            var item = carousel.ItemsSource.Cast<object>().First(i => selector.SelectTemplate(i, carousel).CreateContent() is T);
+            var view = (T)selector.SelectTemplate(item, carousel).CreateContent();
+            view.BindingContext = item;
+            view.Parent = carousel;
+            return view;
+        });
+
+        [Fact]
+        public void MaintenanceShowsConsumableLifeResetsItAndPlaysVideos()
+        {
+            var (app, thing) = SignedInWithProduct("3377", new JsonObject { ["sv"] = "3.0", ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true } });
+            using var _ = app;
+            lock (app.Cloud.Store.Gate)
+            {
+                thing.ConsumableHours["filter"] = 100;
+                thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-12), End = DateTime.UtcNow.AddHours(-2) });
+            }
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var view = ShowCarouselPage<MappingMaintenanceView>(app, page);
+            app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "filter shown with 90% of its life left");
+
+            app.OnUi(() => view.ViewModel.ConsumableUsageList.Single().ResetUsageCommand.Execute().Subscribe());
+            var reset = app.WaitForPage<Obroria.Ui.ProductControl.Maintenance.ConsumableResetModal>();
+            app.OnUi(() => ((Obroria.Ui.ProductControl.Maintenance.ConsumableResetContent)reset.PopupContent).ViewModel.ResetCommand.Execute().Subscribe());
+            WaitForCloud(app, () => thing.ConsumableReset.ContainsKey("filter"), "filter reset on the robot");
+            view = ShowCarouselPage<MappingMaintenanceView>(app, page);
+            app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "100%", "filter shown new");
+
+            app.OnUi(() => view.ViewModel.OpenVideoPlayerCommand.Execute(new Obroria.Controls.VideoCardContent { VideoUrl = app.Cloud.CloudUrl + "/videos/filter.mp4" }).Subscribe());
+            app.WaitForPage<Obroria.Ui.Landing.VideoPlayerPage>();
         }
     }
 }

@@ -645,6 +645,14 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(consumablePage, true);
                     }
 
+                    // A robot's consumable: the reset modal for it.
+                    if (action is Redux.Actions.ProductControl.Robot.ShowResetModal showRobotResetModal)
+                    {
+                        var resetModal = container.GetInstance<ConsumableResetModal>();
+                        ((ConsumableResetContent)resetModal.PopupContent).ViewModel.Initialize(showRobotResetModal.ThingName, showRobotResetModal.ModelType, showRobotResetModal.Consumable, showRobotResetModal.IsUsageLiquid);
+                        await App.Navigator.PushAsync(resetModal, true);
+                    }
+
                     if (action is ShowResetHealthPage)
                     {
                         var showReportHealthPage = container.GetInstance<ConsumableResetModal>();
