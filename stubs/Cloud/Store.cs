@@ -57,6 +57,8 @@ namespace Obroria.Stubs.Cloud
         public readonly HashSet<string> KnownNetworks = new HashSet<string>();
         /// <summary>The feature flags the app asks for (feature, status, sku, region), as the service's operators set them.</summary>
         public readonly JsonArray Features = new JsonArray();
+        /// <summary>Released firmware images by "sku/type/version" (wifi, main, main_ui), as the firmware routes serve them.</summary>
+        public readonly Dictionary<string, byte[]> FirmwareImages = new Dictionary<string, byte[]>();
         /// <summary>Each product's support content by SKU ({"video": [...], "document": [...]}), as its editors publish it.</summary>
         public readonly Dictionary<string, JsonObject> Content = new Dictionary<string, JsonObject>();
         /// <summary>The robot whose access point the phone is on: the last one the app asked a pairing token for.</summary>
@@ -148,7 +150,7 @@ namespace Obroria.Stubs.Cloud
                 record["receivedTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 t.Commands.Add(record);
             }
-            if (state != null) SetOperatingState(t, state);
+            if (Entered(state) is string entered) SetOperatingState(t, entered);
             if (desired["mapcontrol"] is JsonObject map) ApplyMapControl(t, map);
             t.Version++;
             Announce(t);
@@ -170,6 +172,16 @@ namespace Obroria.Stubs.Cloud
                 else onMap.Clear();
             }
         }
+
+        /// <summary>The state a robot enters on a command verb (clean, pause, dock; a ping only chimes); a state named outright stays.</summary>
+        static string Entered(string command) => command switch
+        {
+            "ping" => null,
+            "clean" => "cleaning",
+            "pause" => "paused",
+            "dock" => "docking",
+            _ => command
+        };
 
         public void SetOperatingState(Thing t, string state)
         {

@@ -1,0 +1,160 @@
+using System;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Text.Json.Nodes;
+using Obroria.Stubs.Cloud;
+using Obroria.Ui.Landing;
+using Obroria.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    public class RobotControlJobTests
+    {
+        /// <summary>Signs in an account that owns one product of the given model, reporting the given shadow, on the home page.</summary>
+        static (RunningApp App, Thing Thing, LandingPage Landing) SignedIn(string sku, JsonObject reported)
+        {
+            var app = RunningApp.Start();
+            var welcome = app.WaitForPage<WelcomePage>();
+            Thing thing;
+            lock (app.Cloud.Store.Gate)
+            {
+                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
+                thing = app.Cloud.Store.AddProduct(user, sku);
+                thing.Reported = reported;
+            }
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<SignInModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            var signIn = app.WaitForPage<SignInPage>();
+            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
+            return (app, thing, app.WaitForPage<LandingPage>());
+        }
+
+        static JsonObject V1Robot(string state) => new JsonObject
+        {
+            ["status"] = new JsonObject { ["state"] = state, ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 80, ["state"] = "normal" } },
+            ["userConfig"] = new JsonObject { ["fanSpeed"] = "mid", ["cleanMode"] = "auto" }
+        };
+
+        static T Find<T>(RunningApp app, Element root) where T : Element => app.OnUi(() => Descendants(root).OfType<T>().FirstOrDefault());
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+
+        [Fact]
+        public void HomeShowsLiveStatusAndOpensTheProduct()
+        {
+            var (app, thing, landing) = SignedIn("2291", V1Robot("idle"));
+            using var _ = app;
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the robot is shown online");
+            lock (app.Cloud.Store.Gate)
+            {
+                app.Cloud.Store.SetOperatingState(thing, "cleaning");
+                app.Cloud.Store.Announce(thing);
+            }
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Single().DurableOperationStatus == "ROBOT_CLEANING_STATUS", "the card shows the robot cleaning");
+            app.OnUi(() => Menu().OpenAccountScreenCommand.Execute().Subscribe());
+            app.WaitForPage<Obroria.Ui.Account.AccountPage>();
+            app.OnUi(() => Menu().OpenSupportScreenCommand.Execute().Subscribe());
+            app.WaitForPage<SupportProductSelectedPage>();
+            app.OnUi(() => Menu().OpenHomeScreenCommand.Execute().Subscribe());
+            landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "the robot is listed again");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            app.WaitForPage<ProductControlPage>();
+        }
+
+        static Obroria.Ui.Hamburger.MenuPageViewModel Menu() => ((Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout).ViewModel;
+
+        /// <summary>Signs in, then taps the product on the home page.</summary>
+        static (RunningApp App, Thing Thing) Opened(string sku, JsonObject reported)
+        {
+            var (app, thing, landing) = SignedIn(sku, reported);
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the product is shown online");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            return (app, thing);
+        }
+
+        static string State(RunningApp app, Thing thing, string holder = "status")
+        {
+            lock (app.Cloud.Store.Gate)
+                return thing.Reported[holder]?["state"]?.ToString();
+        }
+
+        [Fact]
+        public void V1RobotStartsStopsAndDocks()
+        {
+            var (app, thing) = Opened("2291", V1Robot("docked"));
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPage>();
+            ProductControlRobotView view = null;
+            app.WaitUntil(() => (view = Descendants(page).OfType<ProductControlRobotView>().FirstOrDefault()) != null && view.ViewModel.CurrentConnectedDevice != null, "the robot view shows the robot");
+            app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing) == "cleaning" && view.ViewModel.RobotStatus == "robot_cleaning_status", "the robot cleans");
+            app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing) == "paused" && view.ViewModel.CurrentConnectedDevice.OperationMode == Obroria.RobotCore.Models.OperationStatusType.Paused, "the robot pauses");
+            app.OnUi(() => view.ViewModel.RobotStopCommand.Execute().Subscribe());
+            var stop = (Obroria.Ui.ProductControl.StopModalContent)app.WaitForPage<Obroria.Ui.ProductControl.StopModalPage>().PopupContent;
+            app.OnUi(() => stop.ViewModel.DockButtonCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing) == "docking", "the robot docks");
+        }
+
+        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.OnUi(() =>
+        {
+            var carousel = Descendants(page).OfType<CarouselView>().First();
+            var item = carousel.ItemsSource.Cast<object>().First(i => ((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(i, carousel).CreateContent() is T);
+            var view = (T)((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(item, carousel).CreateContent();
+            view.BindingContext = item;
+            view.Parent = carousel;
+            return view;
+        });
+
+        [Fact]
+        public void MappingRobotStartsPausesAndDocksOverMqtt()
+        {
+            var (app, thing) = Opened("3377", new JsonObject
+            {
+                ["sv"] = "3.0",
+                ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 90, ["state"] = "normal" } }
+            });
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.ProductControlMappingRobotView>(app, page);
+            app.WaitUntil(() => view.ViewModel.CurrentConnectedDevice?.IsConnected == true, "the robot view shows the robot");
+            app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing, "state") == "cleaning" && view.ViewModel.CurrentConnectedDevice.OperationMode == Obroria.RobotCore.Models.OperationStatusType.Cleaning, "the robot cleans");
+            System.Threading.Thread.Sleep(1000);
+            app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing, "state") == "paused", "the robot pauses");
+            System.Threading.Thread.Sleep(1000);
+            app.OnUi(() => view.ViewModel.RobotDockCommand.Execute().Subscribe());
+            app.WaitUntil(() => State(app, thing, "state") == "docking" && view.ViewModel.CurrentConnectedDevice.OperationMode == Obroria.RobotCore.Models.OperationStatusType.Docking, "the robot docks");
+            System.Threading.Thread.Sleep(1000);
+            app.OnUi(() => view.ViewModel.LocateRobotCommand.Execute().Subscribe());
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.Last()["state"]?.ToString() == "ping"; }, "the robot is asked to chime");
+            Assert.Equal("docking", State(app, thing, "state"));
+        }
+
+        [Fact]
+        public void CrossWaveX7StatusFollowsTheShadow()
+        {
+            var (app, thing) = Opened("2306", new JsonObject
+            {
+                ["state"] = new JsonObject { ["wifi"] = new JsonObject { ["connected"] = true }, ["battery"] = new JsonObject { ["isCharging"] = true, ["state"] = "full" } }
+            });
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var view = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page);
+            app.WaitUntil(() => view.ViewModel.CurrentDevice?.IsCharging == true && view.ViewModel.ErrorMessage == "", "the status shows the unit charging without error");
+            lock (app.Cloud.Store.Gate)
+            {
+                thing.Reported["state"]["battery"] = new JsonObject { ["isCharging"] = false, ["state"] = "low" };
+                app.Cloud.Store.Announce(thing);
+            }
+            app.WaitUntil(() => !view.ViewModel.CurrentDevice.IsCharging && view.ViewModel.CurrentDevice.BatteryStatus == Obroria.RobotCore.Models.BatteryState.Low, "the unit's low battery off the charger is shown");
+        }
+    }
+}
