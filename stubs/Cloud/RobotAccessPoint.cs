@@ -81,7 +81,8 @@ namespace Obroria.Stubs.Cloud
                 t.OtaRequest = new JsonObject();
                 foreach (var part in (r.Body as JsonObject ?? new JsonObject()).Where(p => p.Value is JsonObject).ToList())
                 {
-                    var type = part.Key;
+                    // A single part comes named as the app's property (Wifi, Main, MainUi).
+                    var type = part.Key == "MainUi" ? "main_ui" : part.Key.ToLowerInvariant();
                     var url = Json.Str(part.Value, "url");
                     var sha = Json.Str(part.Value, "sha256");
                     var version = Json.Str(part.Value, "version") ?? Json.Str(part.Value["versions"], "main");

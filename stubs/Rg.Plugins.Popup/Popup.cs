@@ -1,5 +1,5 @@
-// Stand-in for Rg.Plugins.Popup: the entry points a platform head calls. Without a device there is
-// nothing to set up; a back press goes to the top popup first.
+// Stand-in for Rg.Plugins.Popup: the entry points a platform head calls. Init starts a new activity's window with
+// no popups; a back press goes to the top popup first.
 using System;
 using System.Linq;
 using Rg.Plugins.Popup.Services;
@@ -8,8 +8,10 @@ namespace Rg.Plugins.Popup
 {
     public static class Popup
     {
+        /// <summary>A new activity's window shows none of the popups an earlier activity had open.</summary>
         public static void Init(object activity, object savedInstanceState)
         {
+            PopupNavigation.Instance.Clear();
         }
 
         /// <summary>

@@ -18,6 +18,8 @@ namespace Rg.Plugins.Popup.Services
 
         public IReadOnlyList<PopupPage> PopupStack => _stack.AsReadOnly();
 
+        internal void Clear() => _stack.Clear();
+
         public async Task PushAsync(PopupPage page, bool animate = true)
         {
             if (_stack.Contains(page))

@@ -75,6 +75,31 @@ namespace Obroria.Tests
         }
 
         [Fact]
+        public void FirmwareUpdateDuringPairing()
+        {
+            using var app = RunningApp.Start();
+            var image = System.Text.Encoding.UTF8.GetBytes("robot wifi firmware 2.0");
+            lock (app.Cloud.Store.Gate)
+            {
+                app.Cloud.Store.Features.Add(new JsonObject { ["feature"] = "PairingOTA", ["sku"] = "2291", ["status"] = true });
+                app.Cloud.Store.FirmwareImages["2291/wifi/2.0"] = image;
+                var robot = new Thing { Name = "SN123", Serial = "SN123", Sku = "2291" };
+                robot.Firmware["wifi"] = "1.0";
+                app.Cloud.Store.Things[robot.Name] = robot;
+            }
+            var carousel = ScanRobot(app);
+
+            var joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined");
+            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            var needed = app.WaitForPage<FirmwareUpdateNeededPage>();
+            app.OnUi(() => needed.ViewModel.UpdateFirmwareCommand.Execute().Subscribe());
+            var updating = app.WaitForPage<UpdatingFirmwareLoadingPage>();
+            app.WaitUntil(() => !updating.ViewModel.ProgressIsVisible, "update reported done");
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("2.0", app.Cloud.Store.Things["SN123"].Firmware["wifi"]);
+        }
+
+        [Fact]
         public void RobotAccessPointNamedWithoutItsAddressShowsTheConnectionError()
         {
             using var app = RunningApp.Start();

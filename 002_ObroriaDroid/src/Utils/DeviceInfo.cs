@@ -13,7 +13,8 @@ namespace Obroria.Droid.Utils
     {
         #region Constants
 
-        private const string RobotSubnet = "192.168.132";
+        // The robot's access-point network: the first three parts of the robot's address (the RobotBaseUrl setting).
+        private static string RobotSubnet => string.Join(".", new Uri(new Interfaces.AppConfiguration().RobotBaseUrl()).Host.Split('.'), 0, 3);
 
         #endregion
 
