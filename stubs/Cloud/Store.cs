@@ -127,6 +127,12 @@ namespace Obroria.Stubs.Cloud
         /// </summary>
         public void ApplyToRobot(Thing t, JsonObject desired)
         {
+            // The robot keeps one set of cleanings: the older layout sends it as userConfig.schedule.
+            if (desired["userConfig"] is JsonObject config && config["schedule"] is JsonNode schedule)
+            {
+                config.Remove("schedule");
+                Json.Merge(desired, new JsonObject { ["settings"] = new JsonObject { ["cleanings"] = schedule } });
+            }
             foreach (var replaced in new[] { "command", "mapcontrol" })
                 if (desired[replaced] != null) t.Reported.Remove(replaced);     // a new command replaces the last one
             Json.Merge(t.Reported, desired);
@@ -139,7 +145,7 @@ namespace Obroria.Stubs.Cloud
                 record["receivedTime"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 t.Commands.Add(record);
             }
-            if (state != null) SetOperatingState(t, state);
+            if (Entered(state) is string entered) SetOperatingState(t, entered);
             if (desired["mapcontrol"] is JsonObject map) ApplyMapControl(t, map);
             t.Version++;
             Announce(t);
@@ -161,6 +167,16 @@ namespace Obroria.Stubs.Cloud
                 else onMap.Clear();
             }
         }
+
+        /// <summary>The state a robot enters on a command verb (clean, pause, dock; a ping only chimes); a state named outright stays.</summary>
+        static string Entered(string command) => command switch
+        {
+            "ping" => null,
+            "clean" => "cleaning",
+            "pause" => "paused",
+            "dock" => "docking",
+            _ => command
+        };
 
         public void SetOperatingState(Thing t, string state)
         {
