@@ -189,6 +189,9 @@ namespace Obroria.Stubs.Cloud
 
             app.On(store, "POST", "/product-registrations", r =>
             {
+                // A product is registered once: another registration of its serial number is refused.
+                if (store.Users.Values.SelectMany(u => u.Registrations).Any(x => Json.Str(x, "SerialNumber") == Json.Str(r.Body, "serialNumber")))
+                    return Json.Error(422, "Product already registered");
                 r.User.Registrations.Add(new JsonObject
                 {
                     ["Sku"] = Json.Str(r.Body, "modelNumber", "sku"),

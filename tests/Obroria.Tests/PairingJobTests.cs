@@ -48,8 +48,8 @@ namespace Obroria.Tests
             app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
         }
 
-        /// <summary>Signed in, Add product in the menu, the robot's QR code scanned: the pairing carousel.</summary>
-        static PairingCarouselPage ScanRobot(RunningApp app, string qr = RobotQr)
+        /// <summary>Signed in, Add product in the menu, the product chosen, turned on and its details found: the set-up page.</summary>
+        static SetUpProductPage SetUpProduct(RunningApp app)
         {
             SignIn(app);
             var menu = app.OnUi(() => (Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout);
@@ -61,7 +61,13 @@ namespace Obroria.Tests
             app.OnUi(() => turnOn.ViewModel.PowerOnButtonCommand.Execute().Subscribe());
             var details = app.WaitForPage<FindProductDetailsPage>();
             app.OnUi(() => details.ViewModel.FoundProductDetailsCommand.Execute().Subscribe());
-            var setUp = app.WaitForPage<SetUpProductPage>();
+            return app.WaitForPage<SetUpProductPage>();
+        }
+
+        /// <summary>From the set-up page's Get started, the robot's QR code scanned: the pairing carousel.</summary>
+        static PairingCarouselPage ScanRobot(RunningApp app, string qr = RobotQr)
+        {
+            var setUp = SetUpProduct(app);
             app.OnUi(() => setUp.ViewModel.GetStartedWithPairingCommand.Execute().Subscribe());
             var scan = app.WaitForPage<ScanQRCodePage>();
             app.OnUi(() => scan.ViewModel.HandleBarcodeScan(new Obroria.Models.BarcodeScanResult { Value = qr }));
@@ -72,6 +78,40 @@ namespace Obroria.Tests
         {
             app.WaitUntil(() => carousel.ViewModel.CurrentScreen is T, what, 30);
             return app.OnUi(() => carousel.ViewModel.CurrentScreen as T);
+        }
+
+        [Fact]
+        public void RegisterProductWithoutPairing()
+        {
+            using var app = RunningApp.Start();
+            var setUp = SetUpProduct(app);
+            app.OnUi(() => setUp.ViewModel.SkipPairingCommand.Execute().Subscribe());
+            var skip = app.WaitForPage<Obroria.Ui.Pairing.SkipSetupPage>();
+            app.OnUi(() => ((Obroria.Ui.Pairing.SkipSetupView)skip.PopupContent).ViewModel.RegisterAProductCommand.Execute().Subscribe());
+            var register = app.WaitForPage<RegisterProductPage>();
+            void Register() => app.OnUi(() =>
+            {
+                register.ViewModel.ModelNumber = "2291";
+                register.ViewModel.SerialNumber = "SN777";
+                register.ViewModel.DatePurchased = DateTime.Today.AddDays(-3);
+                register.ViewModel.SelectedPurchaseLocation = register.ViewModel.AvailablePurchaseLocations.Last();
+                register.ViewModel.OtherPurchaseLocation = "Corner shop";
+                register.ViewModel.RegisterCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => register.ViewModel.AvailablePurchaseLocations?.Count() > 0, "stores listed");
+            Register();
+            var registered = app.WaitForPage<ProductRegisteredPage>();
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("SN777", app.Cloud.Store.Users.Values.Single().Registrations.Single()["SerialNumber"]?.ToString());
+
+            // The same product registered again: the cloud refuses it and the error shows.
+            app.OnUi(() => registered.ViewModel.AddAnotherProduct.Execute().Subscribe());
+            register = app.WaitForPage<RegisterProductPage>();
+            app.WaitUntil(() => register.ViewModel.AvailablePurchaseLocations?.Count() > 0, "stores listed");
+            Register();
+            app.WaitForPage<Obroria.Ui.Alerts.ErrorAlert>();
+            lock (app.Cloud.Store.Gate)
+                Assert.Single(app.Cloud.Store.Users.Values.Single().Registrations);
         }
 
         [Fact]

@@ -785,7 +785,12 @@ namespace Obroria.VeldeNex
                         await OpenProductControl(openProductControl, container);
                     }
 
-                    if (action is ProductRegistrationSucceeded)
+                    // A product registered on its own page is confirmed on the registered page.
+                    if (action is ProductRegistrationSucceeded && App.Navigator.CurrentPage is RegisterProductPage)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<ProductRegisteredPage>(), true);
+                    }
+                    else if (action is ProductRegistrationSucceeded)
                     {
                         if (!await TryNavigateToRobot(state, container))
                         {
