@@ -80,6 +80,28 @@ namespace Obroria.Tests
             return app.OnUi(() => carousel.ViewModel.CurrentScreen as T);
         }
 
+        /// <summary>
+        /// The Android head's renderers and effects are joined to the Forms host as MainActivity starts it: each renderer
+        /// draws the app's control it names (FrameShadowRenderer names none), each effect answers its routing name.
+        /// </summary>
+        [Fact]
+        public void AndroidRenderersAndEffectsAreRegistered()
+        {
+            using var app = RunningApp.Start();
+            app.WaitForPage<WelcomePage>();
+            var droid = typeof(Obroria.Droid.MainActivity).Assembly;
+            var controls = typeof(Obroria.App).Assembly.GetTypes().Append(typeof(TimePicker)).Where(t => typeof(VisualElement).IsAssignableFrom(t) && !t.IsAbstract);
+            var drawn = app.OnUi(() => controls.Select(c => Xamarin.Forms.Internals.Registrar.Registered.GetHandlerType(c)).Where(h => h != null).ToHashSet());
+            var renderers = droid.GetTypes().Where(t => t.Namespace?.StartsWith("Obroria.Droid.CustomRenderers") == true && t.Name.EndsWith("Renderer")
+                && !t.IsNested && t.Name != "FrameShadowRenderer").ToList();
+            Assert.NotEmpty(renderers);
+            Assert.All(renderers, r => Assert.Contains(r, drawn));
+
+            var effects = droid.GetTypes().Where(t => t.IsSubclassOf(typeof(Xamarin.Forms.Platform.Android.PlatformEffect))).ToList();
+            Assert.Equal(5, effects.Count);
+            Assert.All(effects, e => Assert.IsType(e, app.OnUi(() => Effect.Resolve("Obroria." + e.Name))));
+        }
+
         [Fact]
         public void RegisterProductWithoutPairing()
         {
