@@ -718,7 +718,8 @@ namespace Obroria.Mqtt
             var ret = ObroriaMqttClientPublishReasonCode.Failure;
             // One publish at a time, so _publishCancellationToken always refers to the single
             // in-flight publish that Disconnect can cancel.
-            await _publishLock.WaitAsync();
+            // After disposal there is no lock: the publish then fails on the disposed client and reports Failure.
+            await (_publishLock?.WaitAsync() ?? Task.CompletedTask);
             try
             {
                 _publishCancellationToken = new CancellationTokenSource();
