@@ -277,5 +277,28 @@ namespace Obroria.Tests
             var eula = app.WaitForPage<EulaPage>();
             Assert.Contains("US", eula.ViewModel.EulaContent);
         }
+    
+        /// <summary>The address stays as it was (the country and state pickers list what the cloud's strings hold, and
+        /// the stand-in serves no strings), so only the name is checked.</summary>
+        [Fact]
+        public void ContactProfileIsReadAndSaved()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            user.ContactProfile = (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(@"{""firstname"":""Ann"",""lastname"":""Berg"",""email"":""ann@example.com"",
+                ""billToAddress"":{""address1"":""1 Main St"",""city"":""Springfield"",""countryCode"":""US"",""stateCode"":"""",""postalCode"":""62701""}}");
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.AccountInformationCommand.Execute().Subscribe());
+            var page = app.WaitForPage<AccountInformationPage>();
+            app.WaitUntil(() => page.ViewModel.FirstName == "Ann" && page.ViewModel.City == "Springfield", "profile read");
+            app.OnUi(() =>
+            {
+                page.ViewModel.FirstName = "Anna";
+                page.ViewModel.SaveChangesCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => Json.Str(user.ContactProfile, "firstname") == "Anna", "profile saved");
+            Assert.Equal("Springfield", Json.Str(user.ContactProfile["billToAddress"], "city"));
+            app.WaitUntil(() => !page.Navigation.NavigationStack.Contains(page), "back on the account page");
+        }
     }
 }

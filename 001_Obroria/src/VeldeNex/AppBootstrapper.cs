@@ -1016,7 +1016,7 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<ChangePasswordPage>(), true);
                     }
 
-                    if (action is Redux.Actions.Users.ChangePasswordSuccess)
+                    if (action is Redux.Actions.Users.ChangePasswordSuccess || action is Redux.Actions.AccountSettings.ContactInfoSaved)
                     {
                         await App.Navigator.PopAsync();
                     }
