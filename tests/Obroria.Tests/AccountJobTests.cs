@@ -300,5 +300,25 @@ namespace Obroria.Tests
             Assert.Equal("Springfield", Json.Str(user.ContactProfile["billToAddress"], "city"));
             app.WaitUntil(() => !page.Navigation.NavigationStack.Contains(page), "back on the account page");
         }
+    
+        [Fact]
+        public void LanguagePreferenceIsSaved()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.AccountPreferencesCommand.Execute().Subscribe());
+            var page = app.WaitForPage<AccountPreferences>();
+            app.WaitUntil(() => page.ViewModel.SupportedLanguages?.Count > 1, "languages listed");
+            var picker = (Xamarin.Forms.Picker)page.FindByName("LanguagePicker");
+            var chosen = app.OnUi(() =>
+            {
+                picker.SelectedIndex = page.ViewModel.SupportedLanguages.FindIndex(l => l.Name != "en-US");
+                page.ViewModel.SaveChangesCommand.Execute().Subscribe();
+                return page.ViewModel.SelectedLanguage.Name;
+            });
+            app.WaitUntil(() => Json.Str(user.Data, "language") == chosen, "language saved");
+            app.WaitUntil(() => !page.Navigation.NavigationStack.Contains(page), "back on the account page");
+        }
     }
 }

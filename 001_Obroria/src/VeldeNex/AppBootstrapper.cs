@@ -1016,7 +1016,8 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<ChangePasswordPage>(), true);
                     }
 
-                    if (action is Redux.Actions.Users.ChangePasswordSuccess || action is Redux.Actions.AccountSettings.ContactInfoSaved)
+                    if (action is Redux.Actions.Users.ChangePasswordSuccess || action is Redux.Actions.AccountSettings.ContactInfoSaved
+                        || action is Redux.Actions.AccountSettings.SaveAccountPreferences)
                     {
                         await App.Navigator.PopAsync();
                     }
