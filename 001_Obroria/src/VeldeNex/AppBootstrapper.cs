@@ -586,14 +586,20 @@ namespace Obroria.VeldeNex
                         }
                     }
 
-                    if (action is ShowDurableSettings)
+                    // The settings sheet is a popup (it closes through the popup stack), set to the product it was asked for.
+                    if (action is ShowDurableSettings showDurableSettings)
                     {
-                        await App.Navigator.PushAsync(container.GetInstance<DurableSettingsModal>(), true);
+                        var modal = container.GetInstance<DurableSettingsModal>();
+                        ((DurableSettingsContentView)modal.PopupContent).ViewModel.Initialize(showDurableSettings.ThingName);
+                        await App.Navigator.PushPopupAsync(modal, true);
                     }
 
-                    if (action is ShowAirCareFanSettings)
+                    // The fan panel is a popup: its apply and cancel close it through the popup stack.
+                    if (action is ShowAirCareFanSettings showAirCareFanSettings)
                     {
-                        await App.Navigator.PushAsync(container.GetInstance<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>(), true);
+                        var modal = container.GetInstance<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>();
+                        ((Obroria.Ui.ProductControlV2.Products.Air.AircareSettingsContentView)modal.PopupContent).ViewModel.Initialize(showAirCareFanSettings.ThingName, showAirCareFanSettings.FanPowerLevel);
+                        await App.Navigator.PushPopupAsync(modal, true);
                     }
 
                     if (action is ResetHealthTimerSucceeded)
@@ -643,6 +649,14 @@ namespace Obroria.VeldeNex
                     {
                         var consumablePage = container.GetInstance<ConsumableInformationModal>();
                         await App.Navigator.PushAsync(consumablePage, true);
+                    }
+
+                    // A robot's consumable: the reset modal for it.
+                    if (action is Redux.Actions.ProductControl.Robot.ShowResetModal showRobotResetModal)
+                    {
+                        var resetModal = container.GetInstance<ConsumableResetModal>();
+                        ((ConsumableResetContent)resetModal.PopupContent).ViewModel.Initialize(showRobotResetModal.ThingName, showRobotResetModal.ModelType, showRobotResetModal.Consumable, showRobotResetModal.IsUsageLiquid);
+                        await App.Navigator.PushAsync(resetModal, true);
                     }
 
                     if (action is ShowResetHealthPage)
@@ -785,7 +799,12 @@ namespace Obroria.VeldeNex
                         await OpenProductControl(openProductControl, container);
                     }
 
-                    if (action is ProductRegistrationSucceeded)
+                    // A product registered on its own page is confirmed on the registered page.
+                    if (action is ProductRegistrationSucceeded && App.Navigator.CurrentPage is RegisterProductPage)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<ProductRegisteredPage>(), true);
+                    }
+                    else if (action is ProductRegistrationSucceeded)
                     {
                         if (!await TryNavigateToRobot(state, container))
                         {
@@ -925,11 +944,13 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.WelcomePage.SignInSelected)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<SignInModalPage>(), true);
+                        DispatchLoadingComplete();
                     }
 
                     if (action is Redux.Actions.WelcomePage.SignUpSelected)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<CreateAccountModalPage>(), true);
+                        DispatchLoadingComplete();
                     }
 
                     if (action is Redux.Actions.SignInModalPage.ObroriaLoginSelected)
@@ -1014,7 +1035,8 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<ChangePasswordPage>(), true);
                     }
 
-                    if (action is Redux.Actions.Users.ChangePasswordSuccess)
+                    if (action is Redux.Actions.Users.ChangePasswordSuccess || action is Redux.Actions.AccountSettings.ContactInfoSaved
+                        || action is Redux.Actions.AccountSettings.SaveAccountPreferences)
                     {
                         await App.Navigator.PopAsync();
                     }
@@ -1123,6 +1145,12 @@ namespace Obroria.VeldeNex
                         var page = container.GetInstance<RobotLanguagePage>();
                         page.ViewModel.Initialize(robotLanguageSelected.ThingName);
                         await App.Navigator.PushAsync(page, true);
+                    }
+
+                    // Once the robot takes the new language, its settings page follows the update.
+                    if (action is Redux.Actions.RobotLanguagePage.LanguageUpdateStarted)
+                    {
+                        await App.Navigator.PopAsync();
                     }
 
                     if (action is Redux.Actions.RobotSettingsWarrantyPage.RemoveRobotSelected removeRobotSelected)
