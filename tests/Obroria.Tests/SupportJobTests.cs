@@ -159,8 +159,7 @@ namespace Obroria.Tests
 
             app.OnUi(() => center.ViewModel.ClearAllCommand.Execute().Subscribe());
             app.WaitUntil(() => center.ViewModel.Messages.Count == 0, "the messages cleared");
-            lock (app.Cloud.Store.Gate)
-                Assert.NotNull(app.Cloud.Store.Users["u1"].Notifications[0]["deleted"]);
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return app.Cloud.Store.Users["u1"].Notifications[0]["deleted"] != null; }, "the message deleted in the cloud");
 
             // A push message is shown in the status bar.
             var manager = (NotificationManager)app.Host.MainActivity.GetSystemService(Android.Content.Context.NotificationService);
