@@ -6,6 +6,7 @@ using System.Text.Json.Nodes;
 using Android.App;
 using Obroria.Stubs.Cloud;
 using Obroria.Ui.Alexa;
+using Obroria.Ui.DashReplenishment;
 using Obroria.Droid.Notifications;
 using Obroria.Ui.Hamburger;
 using Obroria.Ui.Landing;
@@ -19,13 +20,13 @@ namespace Obroria.Tests
     public class SupportJobTests
     {
         /// <summary>Ann, signed in on the landing page; with a product, her vacuum SN1 (model 2291).</summary>
-        static RunningApp SignedIn(bool withProduct = false)
+        static RunningApp SignedIn(bool withProduct = false, JsonObject replenishments = null)
         {
             var app = RunningApp.Start();
             var welcome = app.WaitForPage<WelcomePage>();
             lock (app.Cloud.Store.Gate)
             {
-                app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "ann@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "ann@example.com", ["country"] = "US" } };
+                app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "ann@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "ann@example.com", ["country"] = "US" }, Drs = replenishments };
                 if (withProduct)
                     app.Cloud.Store.Things["SN1"] = new Thing { Name = "SN1", Serial = "SN1", Sku = "2291", OwnerId = "u1" };
             }
@@ -243,6 +244,25 @@ namespace Obroria.Tests
             // The view the page shows while the phone is offline.
             app.OnUi(() => ((Obroria.Controls.OfflineView)product.ViewModel.OffLineContent).ViewModel.ContactUsCommand.Execute().Subscribe());
             app.WaitForPage<ContactUsPage>();
+        }
+
+        [Fact]
+        public void DashReplenishmentManagement_ARegisteredProductOpensItsSettings()
+        {
+            using var app = SignedIn(withProduct: true, new JsonObject { ["SN1"] = new JsonObject { ["thingId"] = "SN1", ["replenishmentId"] = "r1", ["drsToken"] = "tok1" } });
+            var landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList?.Count == 1, "the product on the landing page");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new Xamarin.Forms.ItemTappedEventArgs(null, landing.ViewModel.DurableCardList[0], 0)));
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            var hub = app.WaitForPage<ManageDurablePage>();
+            app.WaitUntil(() => hub.ViewModel.HasReplenishableThing, "the product's replenishment state");
+            app.OnUi(() => hub.ViewModel.DashReplenishmentSelectedCommand.Execute().Subscribe());
+            var manage = app.WaitForPage<ManageDashReplenishmentPage>();
+            app.WaitUntil(() => manage.ViewModel.ManageSettingsCommand.CanExecute.FirstAsync().Wait(), "the registration");
+            app.OnUi(() => manage.ViewModel.ManageSettingsCommand.Execute().Subscribe());
+            var settings = app.WaitForPage<ManageDashReplenishmentSettingsPage>();
+            app.WaitUntil(() => settings.ViewModel.SettingsPageUrl?.EndsWith("access_token=tok1") == true, "the settings page of the registration");
         }
     }
 }

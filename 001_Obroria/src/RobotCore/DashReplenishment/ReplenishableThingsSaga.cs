@@ -13,7 +13,7 @@ using StructuredLogging;
 namespace Obroria.RobotCore.DashReplenishment
 {
     /// <summary>
-    /// Handles SetUpDashReplenishmentSelected: registers the product and reports the outcome.
+    /// Loads the registrations on sign-in; handles SetUpDashReplenishmentSelected: registers the product and reports the outcome.
     /// </summary>
     public class ReplenishableThingsSaga
     {
@@ -21,10 +21,12 @@ namespace Obroria.RobotCore.DashReplenishment
         private readonly IDashReplenishmentRegistrar _registrar;
         private readonly IReplenishableThingRepository _repository;
         private readonly IStringProvider _stringProvider;
+        private readonly IReplenishableThingLoader _loader;
 
-        public ReplenishableThingsSaga(IAppStoreForSagas store, IDashReplenishmentRegistrar registrar, IReplenishableThingRepository repository, IStringProvider stringProvider)
+        public ReplenishableThingsSaga(IAppStoreForSagas store, IDashReplenishmentRegistrar registrar, IReplenishableThingRepository repository, IStringProvider stringProvider, IReplenishableThingLoader loader)
         {
             _store = store;
+            _loader = loader;
             _registrar = registrar;
             _repository = repository;
             _stringProvider = stringProvider;
@@ -32,7 +34,9 @@ namespace Obroria.RobotCore.DashReplenishment
 
         public IObservable<Unit> Build()
         {
-            return SagaHelpers.BuildSaga<SetUpDashReplenishmentSelected>(_store, async action =>
+            // Once signed in, the registrations the cloud holds are loaded, so a registered product opens its management.
+            return SagaHelpers.BuildSaga<Redux.Actions.Initialization.LoginSuccess>(_store, action => _loader.LoadReplenishableThings(_repository))
+                .Merge(SagaHelpers.BuildSaga<SetUpDashReplenishmentSelected>(_store, async action =>
             {
                 try
                 {
@@ -50,7 +54,7 @@ namespace Obroria.RobotCore.DashReplenishment
                 {
                     _store.Dispatch(new LoadingComplete());
                 }
-            });
+            }));
         }
     }
 }
