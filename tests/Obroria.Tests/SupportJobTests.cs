@@ -20,15 +20,16 @@ namespace Obroria.Tests
     public class SupportJobTests
     {
         /// <summary>Ann, signed in on the landing page; with a product, her vacuum SN1 (model 2291).</summary>
-        static RunningApp SignedIn(bool withProduct = false, JsonObject replenishments = null)
+        static RunningApp SignedIn(bool withProduct = false, Action<RunningApp> cloud = null)
         {
             var app = RunningApp.Start();
             var welcome = app.WaitForPage<WelcomePage>();
             lock (app.Cloud.Store.Gate)
             {
-                app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "ann@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "ann@example.com", ["country"] = "US" }, Drs = replenishments };
+                app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "ann@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "ann@example.com", ["country"] = "US" } };
                 if (withProduct)
                     app.Cloud.Store.Things["SN1"] = new Thing { Name = "SN1", Serial = "SN1", Sku = "2291", OwnerId = "u1" };
+                cloud?.Invoke(app);
             }
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();
@@ -73,14 +74,12 @@ namespace Obroria.Tests
         [Fact]
         public void SupportGuidesAndVideos_OpenFromTheProductsSupportPage()
         {
-            using var app = SignedIn(withProduct: true);
-            var media = app.Cloud.CloudUrl + "/media/";
-            lock (app.Cloud.Store.Gate)
-                app.Cloud.Store.Content["2291"] = new JsonObject
-                {
-                    ["video"] = new JsonArray(new JsonObject { ["name"] = "Emptying the tank", ["url"] = media + "tank.mp4", ["thumbnail"] = media + "tank.png" }),
-                    ["document"] = new JsonArray(new JsonObject { ["title"] = "User guide", ["url"] = media + "guide.pdf" })
-                };
+            string media = null;
+            using var app = SignedIn(withProduct: true, a => a.Cloud.Store.Content["2291"] = new JsonObject
+            {
+                ["video"] = new JsonArray(new JsonObject { ["name"] = "Emptying the tank", ["url"] = (media = a.Cloud.CloudUrl + "/media/") + "tank.mp4", ["thumbnail"] = media + "tank.png" }),
+                ["document"] = new JsonArray(new JsonObject { ["title"] = "User guide", ["url"] = media + "guide.pdf" })
+            });
             var menu = Menu(app);
             app.WaitUntil(() => menu.ViewModel.Robots?.Count == 1, "the product in the menu");
             app.OnUi(() => menu.ViewModel.OpenSupportScreenCommand.Execute().Subscribe());
@@ -249,7 +248,7 @@ namespace Obroria.Tests
         [Fact]
         public void DashReplenishmentManagement_ARegisteredProductOpensItsSettings()
         {
-            using var app = SignedIn(withProduct: true, new JsonObject { ["SN1"] = new JsonObject { ["thingId"] = "SN1", ["replenishmentId"] = "r1", ["drsToken"] = "tok1" } });
+            using var app = SignedIn(withProduct: true, a => a.Cloud.Store.Users["u1"].Drs = new JsonObject { ["SN1"] = new JsonObject { ["thingId"] = "SN1", ["replenishmentId"] = "r1", ["drsToken"] = "tok1" } });
             var landing = app.WaitForPage<LandingPage>();
             app.WaitUntil(() => landing.ViewModel.DurableCardList?.Count == 1, "the product on the landing page");
             app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new Xamarin.Forms.ItemTappedEventArgs(null, landing.ViewModel.DurableCardList[0], 0)));
