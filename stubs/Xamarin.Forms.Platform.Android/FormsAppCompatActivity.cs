@@ -229,8 +229,12 @@ namespace Xamarin.Forms.Platform.Android
         public Task PushAsync(Page page, bool animated) => throw new InvalidOperationException(Unsupported);
         public void RemovePage(Page page) => throw new InvalidOperationException(Unsupported);
 
+        // The activity goes: the pages on screen disappear, top first, as the platform's renderers are torn down.
         public void Dispose()
         {
+            foreach (var modal in modals.AsEnumerable().Reverse())
+                Disappear(modal);
+            Disappear(shown);
             application.PropertyChanged -= OnApplicationPropertyChanged;
             if (application.NavigationProxy.Inner == this)
                 application.NavigationProxy.Inner = null;

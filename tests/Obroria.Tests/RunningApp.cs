@@ -27,6 +27,15 @@ namespace Obroria.Tests
         readonly bool ownsCloud;
         readonly string dataDir;
 
+        // On a phone an exception that escapes to a pool thread ends the app's process, and a timer the app left
+        // behind ends with it. Here every test's app shares one process, which goes on after each app: such an
+        // exception is written to stderr instead of ending the test run.
+        static RunningApp() => System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e =>
+        {
+            Console.Error.WriteLine("FATAL EXCEPTION (pool thread): " + e);
+            return true;
+        });
+
         RunningApp(CloudServer cloud, bool ownsCloud, string dataDir)
         {
             Cloud = cloud;
