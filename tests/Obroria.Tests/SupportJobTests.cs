@@ -69,7 +69,6 @@ namespace Obroria.Tests
             lock (app.Cloud.Store.Gate)
                 Assert.Equal("The app hangs", (string)app.Cloud.Store.Users["u1"].Incidents.Single()["comment"]);
         }
-    
 
         [Fact]
         public void SupportGuidesAndVideos_OpenFromTheProductsSupportPage()
