@@ -320,5 +320,22 @@ namespace Obroria.Tests
             app.WaitUntil(() => Json.Str(user.Data, "language") == chosen, "language saved");
             app.WaitUntil(() => !page.Navigation.NavigationStack.Contains(page), "back on the account page");
         }
+    
+        /// <summary>With Auth0 sign-in switched on, the welcome page signs in through Auth0, which cannot be reached here: the
+        /// app shows its own error and stays signed out.</summary>
+        [Fact]
+        public void Auth0SignInRefusedShowsTheError()
+        {
+            using var app = RunningApp.Start();
+            WaitForWelcome(app);
+            lock (app.Cloud.Store.Gate) app.Cloud.Store.Features.Add(new System.Text.Json.Nodes.JsonObject { ["feature"] = "Auth0LoginEnabled", ["status"] = true });
+            app.Restart();
+            var welcome = app.WaitForPage<WelcomePage>();
+            app.WaitUntil(() => welcome.ViewModel.Auth0Mode && !welcome.ViewModel.SignUpVisible, "Auth0 mode");
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var alert = app.WaitForPage<ErrorAlert>();
+            app.WaitUntil(() => AlertText(alert) == TranslateExtension.StringProviderService.GetString("auth0_sign_in_processing_internal_error_message"), "the Auth0 error");
+            Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
+        }
     }
 }
