@@ -337,5 +337,37 @@ namespace Obroria.Tests
             app.WaitUntil(() => AlertText(alert) == TranslateExtension.StringProviderService.GetString("auth0_sign_in_processing_internal_error_message"), "the Auth0 error");
             Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
         }
+    
+        /// <summary>Social sign-in goes through the identity server, which is not run here: the sign-in cannot start and the
+        /// app shows its own error, signed out.</summary>
+        [Fact]
+        public void SocialSignInWithoutTheIdentityServerShowsTheError()
+        {
+            using var app = RunningApp.Start();
+            var welcome = WaitForWelcome(app);
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<SignInModalPage>();
+            app.OnUi(() => modal.ViewModel.GoogleLoginCommand.Execute().Subscribe());
+            var alert = app.WaitForPage<ErrorAlert>();
+            app.WaitUntil(() => AlertText(alert) == TranslateExtension.StringProviderService.GetString("social_sign_in_preparing_internal_error_message"), "the social sign-in error");
+            Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
+        }
+
+        /// <summary>Social sign-up agrees to the terms first, then signs in through the identity server (the same error).</summary>
+        [Fact]
+        public void SocialSignUpAgreesToTermsThenShowsTheSignInError()
+        {
+            using var app = RunningApp.Start();
+            var welcome = WaitForWelcome(app);
+            app.OnUi(() => welcome.ViewModel.SignUpCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<CreateAccountModalPage>();
+            app.OnUi(() => modal.ViewModel.GoogleLoginCommand.Execute().Subscribe());
+            var terms = app.WaitForPage<TermsAndConditionsPage>();
+            app.WaitUntil(() => terms.ViewModel.SelectedCountry?.IsoShortName == "US" && !terms.ViewModel.ShowSpinner, "countries loaded");
+            app.OnUi(() => terms.ViewModel.TermsSubmitCommand.Execute().Subscribe());
+            var alert = app.WaitForPage<ErrorAlert>();
+            app.WaitUntil(() => AlertText(alert) == TranslateExtension.StringProviderService.GetString("social_sign_in_preparing_internal_error_message"), "the social sign-in error");
+            Assert.DoesNotContain(app.VisiblePages(), p => p is CreateAccountPage || p is LandingPage);
+        }
     }
 }

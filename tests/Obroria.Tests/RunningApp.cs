@@ -52,6 +52,7 @@ namespace Obroria.Tests
             {
                 ["ObroriaApiBaseUrl"] = Cloud.CloudUrl,
                 ["RobotBaseUrl"] = Cloud.RobotUrl,
+                ["IdentityServer"] = Cloud.CloudUrl,
             });
         }
 
