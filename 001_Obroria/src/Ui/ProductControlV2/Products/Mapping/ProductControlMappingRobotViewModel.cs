@@ -379,6 +379,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
                                                                     // The 10 s response timeout is replaced by a 20 s
                                                                     // wait for zone data. If no area list arrives in
                                                                     // that time, the page is reset.
+                                                                    ZoneDataDisposable?.Dispose();
                                                                     ZoneDataDisposable = GetZoneInfoObservable().Subscribe();
                                                                 }
                                                             }
@@ -1077,6 +1078,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
             // The 10 s response timeout is armed only for requests that include SendArea.
             if (Array.Exists(commandList, s => s == MapDataCommand.SendArea))
             {
+                MapControlResponseDisposable?.Dispose();
                 MapControlResponseDisposable = GetMapControlResponseObservable().Subscribe();
                 StructuredLogger.Debug("Started waiting for the map control message");
             }
