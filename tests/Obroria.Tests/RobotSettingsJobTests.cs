@@ -19,24 +19,32 @@ namespace Obroria.Tests
         static (RunningApp App, Thing Thing) SignedInWithProduct(string sku, JsonObject reported = null)
         {
             var app = RunningApp.Start();
-            var welcome = app.WaitForPage<WelcomePage>();
             Thing thing;
             lock (app.Cloud.Store.Gate)
             {
-                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new System.Text.Json.Nodes.JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
+                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
                 thing = app.Cloud.Store.AddProduct(user, sku);
                 thing.Reported = reported ?? thing.Reported;
             }
-            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var modal = app.WaitForPage<SignInModalPage>();
-            System.Threading.Thread.Sleep(500); // the modal's own push settles first
-            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            var signIn = app.WaitForPage<SignInPage>();
+            var modal = Tap<WelcomePage, SignInModalPage>(app, welcome => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var signIn = Tap<SignInModalPage, SignInPage>(app, m => m.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
             app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
             var landing = app.WaitForPage<LandingPage>();
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "product card shown");
             app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
             return (app, thing);
+        }
+
+        /// <summary>Taps on the page shown until the next page opens (a tap while the page is still being replaced is lost).</summary>
+        static TNext Tap<TPage, TNext>(RunningApp app, Action<TPage> tap) where TPage : Page where TNext : Page
+        {
+            for (var attempt = 1; ; attempt++)
+            {
+                var page = app.WaitForPage<TPage>();
+                app.OnUi(() => tap(page));
+                try { return app.WaitForPage<TNext>(attempt < 3 ? 3 : 20); }
+                catch (TimeoutException) when (attempt < 3) { }
+            }
         }
 
         static ManageDurablePage OpenSettings(RunningApp app)
