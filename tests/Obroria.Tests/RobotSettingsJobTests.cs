@@ -232,5 +232,20 @@ namespace Obroria.Tests
             app.OnUi(() => view.ViewModel.OpenVideoPlayerCommand.Execute(new Obroria.Controls.VideoCardContent { VideoUrl = app.Cloud.CloudUrl + "/videos/filter.mp4" }).Subscribe());
             app.WaitForPage<Obroria.Ui.Landing.VideoPlayerPage>();
         }
+
+        [Fact]
+        public void MappingRobotHistoryShowsLifetimeTotals()
+        {
+            var (app, thing) = SignedInWithProduct("3377", new JsonObject { ["sv"] = "3.0", ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true } });
+            using var _ = app;
+            lock (app.Cloud.Store.Gate)
+            {
+                thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-5), End = DateTime.UtcNow.AddHours(-4) });
+                thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-3), End = DateTime.UtcNow.AddHours(-2) });
+            }
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page);
+            app.WaitUntil(() => view.ViewModel.LifeTimeCleans.StartsWith("2 "), "lifetime clean count shown");
+        }
     }
 }
