@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
+using Obroria.Internationalization;
 using Obroria.Stubs.Cloud;
+using Obroria.Ui.Account;
 using Obroria.Ui.Alerts;
+using Obroria.Ui.Hamburger;
 using Obroria.Ui.Landing;
 using Obroria.Views;
 using Xunit;
@@ -20,9 +23,22 @@ namespace Obroria.Tests
             return user;
         }
 
+        static string AlertText(ErrorAlert alert) =>
+            ((Xamarin.Forms.StackLayout)alert.FindByName("AlertContentLayout")).Children.OfType<ErrorAlertContent>().Single().ViewModel.AlertDescription;
+
+        /// <summary>
+        /// The welcome page once start-up has settled: signed out, the app shows it after the login check and again when
+        /// the (authenticated) strings update finds no session.
+        /// </summary>
+        static WelcomePage WaitForWelcome(RunningApp app)
+        {
+            app.WaitUntil(() => System.Text.RegularExpressions.Regex.Matches(app.Log.ToString(), "page: Obroria.Views.WelcomePage").Count >= 2, "start-up settled");
+            return app.WaitForPage<WelcomePage>();
+        }
+
         static SignInPage OpenSignIn(RunningApp app)
         {
-            var welcome = app.WaitForPage<WelcomePage>();
+            var welcome = WaitForWelcome(app);
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();
             app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
@@ -111,6 +127,198 @@ namespace Obroria.Tests
             });
             app.WaitForPage<ErrorAlert>();
             Assert.DoesNotContain(app.VisiblePages(), p => p is ForgotPasswordModalPage);
+        }
+    
+        /// <summary>Welcome, sign up with e-mail, the terms of the first country (the US) read and agreed to.</summary>
+        static CreateAccountPage OpenCreateAccount(RunningApp app)
+        {
+            var welcome = WaitForWelcome(app);
+            app.OnUi(() => welcome.ViewModel.SignUpCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<CreateAccountModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            var terms = app.WaitForPage<TermsAndConditionsPage>();
+            app.WaitUntil(() => terms.ViewModel.SelectedCountry?.IsoShortName == "US" && !terms.ViewModel.ShowSpinner, "countries loaded");
+            app.OnUi(() => terms.ViewModel.ShowLegalCommand.Execute().Subscribe());
+            var eula = app.WaitForPage<EulaPage>();
+            Assert.Contains("Terms and conditions", eula.ViewModel.EulaContent);
+            app.OnUi(() => eula.Navigation.PopAsync());
+            app.WaitUntil(() => terms.Navigation.NavigationStack.Last() == terms, "terms text closed");
+            app.OnUi(() => terms.ViewModel.TermsSubmitCommand.Execute().Subscribe());
+            return app.WaitForPage<CreateAccountPage>();
+        }
+
+        static void FillAndSubmit(RunningApp app, CreateAccountPage page, string email) => app.OnUi(() =>
+        {
+            page.ViewModel.FirstName = "Bea";
+            page.ViewModel.LastName = "Lund";
+            page.ViewModel.Email = email;
+            page.ViewModel.Password = "Secret123";
+            page.ViewModel.CreateAccountCommand.Execute().Subscribe();
+        });
+
+        [Fact]
+        public void CreateAccountSignsTheNewUserIn()
+        {
+            using var app = RunningApp.Start();
+            var page = OpenCreateAccount(app);
+            FillAndSubmit(app, page, "bea@example.com");
+            app.WaitForPage<LandingPage>();
+            var user = app.Cloud.Store.UserByEmail("bea@example.com");
+            Assert.Equal("terms-us", user.AcceptedTermsId);
+            Assert.Equal("US", Json.Str(user.Data, "country"));
+            Assert.Contains(app.Cloud.Store.Sessions.Values, s => s.UserId == user.Id);
+        }
+
+        [Fact]
+        public void CreateAccountWithATakenAddressShowsTheError()
+        {
+            using var app = RunningApp.Start();
+            AddUser(app, email: "bea@example.com");
+            var page = OpenCreateAccount(app);
+            FillAndSubmit(app, page, "bea@example.com");
+            var alert = app.WaitForPage<ErrorAlert>();
+            app.WaitUntil(() => AlertText(alert) == TranslateExtension.StringProviderService.GetString("create_account_email_taken_error_message"), "the address-taken message");
+            Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
+        }
+    
+        /// <summary>Signed in, then Account from the menu.</summary>
+        static AccountPage OpenAccount(RunningApp app, User user)
+        {
+            SignIn(app, user.Email, user.Password);
+            app.WaitForPage<LandingPage>();
+            app.OnUi(() => ((MenuPage)((Xamarin.Forms.FlyoutPage)Xamarin.Forms.Application.Current.MainPage).Flyout).ViewModel.OpenAccountScreenCommand.Execute().Subscribe());
+            return app.WaitForPage<AccountPage>();
+        }
+
+        [Fact]
+        public void NotificationPreferencesAreSaved()
+        {
+            using var app = RunningApp.Start();
+            var account = OpenAccount(app, AddUser(app));
+            app.OnUi(() => account.ViewModel.NotificationsCommand.Execute().Subscribe());
+            var page = app.WaitForPage<NotificationPreferencesPage>();
+            app.OnUi(() => page.ViewModel.SaveSettingsCommand.Execute("JobStatusTap").Subscribe());
+            var user = app.Cloud.Store.UserByEmail("ann@example.com");
+            app.WaitUntil(() => Json.Bool(user.NotificationPreferences, "jobStatusNotificationsEnabled") == true, "preferences saved");
+            app.WaitUntil(() => page.ViewModel.JobStatus, "the toggle shows the saved preference");
+        }
+
+        [Fact]
+        public void ChangePasswordThenSignInWithTheNewOne()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.ChangePasswordCommand.Execute().Subscribe());
+            var page = app.WaitForPage<ChangePasswordPage>();
+            app.OnUi(() =>
+            {
+                page.ViewModel.CurrentPassword = "secret1!";
+                page.ViewModel.NewPassword = "Newer1234";
+                page.ViewModel.ConfirmPassword = "Newer1234";
+                page.ViewModel.ChangePasswordCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => user.Password == "Newer1234", "password changed");
+            app.WaitUntil(() => page.Parent == null || !page.Navigation.NavigationStack.Contains(page), "change password page closed");
+        }
+
+        [Fact]
+        public void ChangePasswordWithAWrongCurrentPasswordShowsTheError()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.ChangePasswordCommand.Execute().Subscribe());
+            var page = app.WaitForPage<ChangePasswordPage>();
+            app.OnUi(() =>
+            {
+                page.ViewModel.CurrentPassword = "wrong";
+                page.ViewModel.NewPassword = "Newer1234";
+                page.ViewModel.ConfirmPassword = "Newer1234";
+                page.ViewModel.ChangePasswordCommand.Execute().Subscribe();
+            });
+            app.WaitForPage<ErrorAlert>();
+            Assert.Equal("secret1!", user.Password);
+        }
+
+        [Fact]
+        public void LogOutThenNextStartShowsWelcome()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.LogoutCommand.Execute().Subscribe());
+            app.WaitForPage<WelcomePage>();
+            app.WaitUntil(() => !app.Cloud.Store.Sessions.Values.Any(s => s.UserId == user.Id), "session revoked");
+            app.Restart();
+            app.WaitForPage<WelcomePage>();
+            Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
+        }
+
+        [Fact]
+        public void DeleteAccountRemovesItAndSignsOut()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.DeleteAccountCommand.Execute().Subscribe());
+            var page = app.WaitForPage<DeleteAccountPage>();
+            app.OnUi(() => page.ViewModel.DeleteAccountCommand.Execute().Subscribe());
+            app.WaitForPage<WelcomePage>();
+            Assert.Null(app.Cloud.Store.UserByEmail("ann@example.com"));
+        }
+
+        [Fact]
+        public void PrivacyPolicyShowsTheTermsOfTheUsersCountry()
+        {
+            using var app = RunningApp.Start();
+            var account = OpenAccount(app, AddUser(app));
+            app.OnUi(() => account.ViewModel.PrivacyPolicyCommand.Execute().Subscribe());
+            var eula = app.WaitForPage<EulaPage>();
+            Assert.Contains("US", eula.ViewModel.EulaContent);
+        }
+    
+        /// <summary>The address stays as it was (the country and state pickers list what the cloud's strings hold, and
+        /// the stand-in serves no strings), so only the name is checked.</summary>
+        [Fact]
+        public void ContactProfileIsReadAndSaved()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            user.ContactProfile = (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(@"{""firstname"":""Ann"",""lastname"":""Berg"",""email"":""ann@example.com"",
+                ""billToAddress"":{""address1"":""1 Main St"",""city"":""Springfield"",""countryCode"":""US"",""stateCode"":"""",""postalCode"":""62701""}}");
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.AccountInformationCommand.Execute().Subscribe());
+            var page = app.WaitForPage<AccountInformationPage>();
+            app.WaitUntil(() => page.ViewModel.FirstName == "Ann" && page.ViewModel.City == "Springfield", "profile read");
+            app.OnUi(() =>
+            {
+                page.ViewModel.FirstName = "Anna";
+                page.ViewModel.SaveChangesCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => Json.Str(user.ContactProfile, "firstname") == "Anna", "profile saved");
+            Assert.Equal("Springfield", Json.Str(user.ContactProfile["billToAddress"], "city"));
+            app.WaitUntil(() => !page.Navigation.NavigationStack.Contains(page), "back on the account page");
+        }
+    
+        [Fact]
+        public void LanguagePreferenceIsSaved()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.AccountPreferencesCommand.Execute().Subscribe());
+            var page = app.WaitForPage<AccountPreferences>();
+            app.WaitUntil(() => page.ViewModel.SupportedLanguages?.Count > 1, "languages listed");
+            var picker = (Xamarin.Forms.Picker)page.FindByName("LanguagePicker");
+            var chosen = app.OnUi(() =>
+            {
+                picker.SelectedIndex = page.ViewModel.SupportedLanguages.FindIndex(l => l.Name != "en-US");
+                page.ViewModel.SaveChangesCommand.Execute().Subscribe();
+                return page.ViewModel.SelectedLanguage.Name;
+            });
+            app.WaitUntil(() => Json.Str(user.Data, "language") == chosen, "language saved");
+            app.WaitUntil(() => !page.Navigation.NavigationStack.Contains(page), "back on the account page");
         }
     }
 }

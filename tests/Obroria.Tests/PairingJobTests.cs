@@ -48,8 +48,8 @@ namespace Obroria.Tests
             app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
         }
 
-        /// <summary>Signed in, Add product in the menu, the robot's QR code scanned: the pairing carousel.</summary>
-        static PairingCarouselPage ScanRobot(RunningApp app, string qr = RobotQr)
+        /// <summary>Signed in, Add product in the menu, the product chosen, turned on and its details found: the set-up page.</summary>
+        static SetUpProductPage SetUpProduct(RunningApp app)
         {
             SignIn(app);
             var menu = app.OnUi(() => (Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout);
@@ -61,7 +61,13 @@ namespace Obroria.Tests
             app.OnUi(() => turnOn.ViewModel.PowerOnButtonCommand.Execute().Subscribe());
             var details = app.WaitForPage<FindProductDetailsPage>();
             app.OnUi(() => details.ViewModel.FoundProductDetailsCommand.Execute().Subscribe());
-            var setUp = app.WaitForPage<SetUpProductPage>();
+            return app.WaitForPage<SetUpProductPage>();
+        }
+
+        /// <summary>From the set-up page's Get started, the robot's QR code scanned: the pairing carousel.</summary>
+        static PairingCarouselPage ScanRobot(RunningApp app, string qr = RobotQr)
+        {
+            var setUp = SetUpProduct(app);
             app.OnUi(() => setUp.ViewModel.GetStartedWithPairingCommand.Execute().Subscribe());
             var scan = app.WaitForPage<ScanQRCodePage>();
             app.OnUi(() => scan.ViewModel.HandleBarcodeScan(new Obroria.Models.BarcodeScanResult { Value = qr }));
@@ -72,6 +78,87 @@ namespace Obroria.Tests
         {
             app.WaitUntil(() => carousel.ViewModel.CurrentScreen is T, what, 30);
             return app.OnUi(() => carousel.ViewModel.CurrentScreen as T);
+        }
+
+        /// <summary>
+        /// The Android head's renderers and effects are joined to the Forms host as MainActivity starts it: each renderer
+        /// draws the app's control it names (FrameShadowRenderer names none), each effect answers its routing name.
+        /// </summary>
+        [Fact]
+        public void AndroidRenderersAndEffectsAreRegistered()
+        {
+            using var app = RunningApp.Start();
+            app.WaitForPage<WelcomePage>();
+            var droid = typeof(Obroria.Droid.MainActivity).Assembly;
+            var controls = typeof(Obroria.App).Assembly.GetTypes().Append(typeof(TimePicker)).Where(t => typeof(VisualElement).IsAssignableFrom(t) && !t.IsAbstract);
+            var drawn = app.OnUi(() => controls.Select(c => Xamarin.Forms.Internals.Registrar.Registered.GetHandlerType(c)).Where(h => h != null).ToHashSet());
+            var renderers = droid.GetTypes().Where(t => t.Namespace?.StartsWith("Obroria.Droid.CustomRenderers") == true && t.Name.EndsWith("Renderer")
+                && !t.IsNested && t.Name != "FrameShadowRenderer").ToList();
+            Assert.NotEmpty(renderers);
+            Assert.All(renderers, r => Assert.Contains(r, drawn));
+
+            var effects = droid.GetTypes().Where(t => t.IsSubclassOf(typeof(Xamarin.Forms.Platform.Android.PlatformEffect))).ToList();
+            Assert.Equal(5, effects.Count);
+            Assert.All(effects, e => Assert.IsType(e, app.OnUi(() => Effect.Resolve("Obroria." + e.Name))));
+        }
+
+        [Fact]
+        public void RegisterProductWithoutPairing()
+        {
+            using var app = RunningApp.Start();
+            var setUp = SetUpProduct(app);
+            app.OnUi(() => setUp.ViewModel.SkipPairingCommand.Execute().Subscribe());
+            var skip = app.WaitForPage<Obroria.Ui.Pairing.SkipSetupPage>();
+            app.OnUi(() => ((Obroria.Ui.Pairing.SkipSetupView)skip.PopupContent).ViewModel.RegisterAProductCommand.Execute().Subscribe());
+            var register = app.WaitForPage<RegisterProductPage>();
+            void Register() => app.OnUi(() =>
+            {
+                register.ViewModel.ModelNumber = "2291";
+                register.ViewModel.SerialNumber = "SN777";
+                register.ViewModel.DatePurchased = DateTime.Today.AddDays(-3);
+                register.ViewModel.SelectedPurchaseLocation = register.ViewModel.AvailablePurchaseLocations.Last();
+                register.ViewModel.OtherPurchaseLocation = "Corner shop";
+                register.ViewModel.RegisterCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => register.ViewModel.AvailablePurchaseLocations?.Count() > 0, "stores listed");
+            Register();
+            var registered = app.WaitForPage<ProductRegisteredPage>();
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("SN777", app.Cloud.Store.Users.Values.Single().Registrations.Single()["SerialNumber"]?.ToString());
+
+            // The same product registered again: the cloud refuses it and the error shows.
+            app.OnUi(() => registered.ViewModel.AddAnotherProduct.Execute().Subscribe());
+            register = app.WaitForPage<RegisterProductPage>();
+            app.WaitUntil(() => register.ViewModel.AvailablePurchaseLocations?.Count() > 0, "stores listed");
+            Register();
+            app.WaitForPage<Obroria.Ui.Alerts.ErrorAlert>();
+            lock (app.Cloud.Store.Gate)
+                Assert.Single(app.Cloud.Store.Users.Values.Single().Registrations);
+        }
+
+        [Fact]
+        public void FirmwareUpdateDuringPairing()
+        {
+            using var app = RunningApp.Start();
+            var image = System.Text.Encoding.UTF8.GetBytes("robot wifi firmware 2.0");
+            lock (app.Cloud.Store.Gate)
+            {
+                app.Cloud.Store.Features.Add(new JsonObject { ["feature"] = "PairingOTA", ["sku"] = "2291", ["status"] = true });
+                app.Cloud.Store.FirmwareImages["2291/wifi/2.0"] = image;
+                var robot = new Thing { Name = "SN123", Serial = "SN123", Sku = "2291" };
+                robot.Firmware["wifi"] = "1.0";
+                app.Cloud.Store.Things[robot.Name] = robot;
+            }
+            var carousel = ScanRobot(app);
+
+            var joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined");
+            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            var needed = app.WaitForPage<FirmwareUpdateNeededPage>();
+            app.OnUi(() => needed.ViewModel.UpdateFirmwareCommand.Execute().Subscribe());
+            var updating = app.WaitForPage<UpdatingFirmwareLoadingPage>();
+            app.WaitUntil(() => !updating.ViewModel.ProgressIsVisible, "update reported done");
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("2.0", app.Cloud.Store.Things["SN123"].Firmware["wifi"]);
         }
 
         [Fact]
