@@ -247,5 +247,29 @@ namespace Obroria.Tests
             var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page);
             app.WaitUntil(() => view.ViewModel.LifeTimeCleans.StartsWith("2 "), "lifetime clean count shown");
         }
+
+        [Fact]
+        public void MappingRobotScheduleIsAddedAndSwitchedOff()
+        {
+            var (app, thing) = SignedInWithProduct("3377", new JsonObject { ["sv"] = "3.0", ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true } });
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.ProductControlV2ScheduleView>(app, page);
+            app.WaitUntil(() => view.ViewModel.CurrentConnectedDevice != null, "schedule view shows the robot");
+            app.OnUi(() => view.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            var edit = app.WaitForPage<EditSchedulePage>();
+            app.OnUi(() => { edit.ViewModel.Name = "Evenings"; edit.ViewModel.DaySelected.Execute("5").Subscribe(); });
+            app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
+            WaitForCloud(app, () => Cleanings(app, thing).Count == 1, "schedule saved on the robot");
+            var id = Cleanings(app, thing).Single().Key;
+            app.WaitUntil(() => view.ViewModel.ScheduledCleanings?.Count == 1, "schedule listed");
+            app.OnUi(() =>
+            {
+                var listed = view.ViewModel.ScheduledCleanings.Single();
+                listed.Enabled = false;
+                view.ViewModel.ScheduleToggledCommand.Execute(listed).Subscribe();
+            });
+            WaitForCloud(app, () => Json.Bool(Cleanings(app, thing)[id], "enable") == false, "schedule switched off on the robot");
+        }
     }
 }
