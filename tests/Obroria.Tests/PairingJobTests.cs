@@ -159,6 +159,13 @@ namespace Obroria.Tests
             app.WaitUntil(() => !updating.ViewModel.ProgressIsVisible, "update reported done");
             lock (app.Cloud.Store.Gate)
                 Assert.Equal("2.0", app.Cloud.Store.Things["SN123"].Firmware["wifi"]);
+
+            // Next: the update's pages close and pairing goes on from the access point, now with nothing to update.
+            app.OnUi(() => updating.ViewModel.NextCommand.Execute().Subscribe());
+            app.WaitUntil(() => Obroria.App.Navigator.CurrentPage == carousel, "update pages closed");
+            joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined again");
+            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            Screen<WifiSelectNetworkView>(app, carousel, "home network list");
         }
 
         [Fact]

@@ -1324,6 +1324,15 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<UpdatingFirmwareLoadingPage>(), true);
                     }
 
+                    // A finished update closes its pages; the pairing carousel goes on from the robot's access point.
+                    if (action is Redux.Actions.Firmware.UpdateFirmwareComplete)
+                    {
+                        while (App.Navigator.CurrentPage is UpdatingFirmwareLoadingPage || App.Navigator.CurrentPage is FirmwareUpdateNeededPage)
+                        {
+                            await App.Navigator.PopAsync();
+                        }
+                    }
+
                     // A failed update shows the firmware error; once the user acknowledges it the
                     // update page closes.
                     if (action is Redux.Actions.Firmware.UpdateFirmwareFailed updateFirmwareFailed)
