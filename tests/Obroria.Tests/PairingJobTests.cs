@@ -214,7 +214,17 @@ namespace Obroria.Tests
                 warranty.ViewModel.RegisterRobotCommand.Execute().Subscribe();
             });
             app.WaitUntil(() => app.Cloud.Store.Users.Values.Single().Registrations.Count == 1, "product registered");
-            app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
+            var landing = app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
+
+            // The robot's warranty in its settings shows the registration the cloud keeps.
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "robot on the home page");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            var manage = app.WaitForPage<ManageDurablePage>();
+            app.OnUi(() => manage.ViewModel.WarrantySelectedCommand.Execute().Subscribe());
+            var warrantySettings = app.WaitForPage<WarrantySettingsPage>();
+            app.WaitUntil(() => warrantySettings.ViewModel.RegistrationPurchaseLocation == warranty.ViewModel.AvailablePurchaseLocations[0], "registration shown");
 
             lock (app.Cloud.Store.Gate)
             {
