@@ -42,6 +42,8 @@ namespace Obroria.Stubs.Cloud
         public JsonObject Job;                               // the last cloud firmware job
         public Dictionary<string, string> Firmware = new Dictionary<string, string>(); // installed version by type
         public JsonObject PairingLog;
+        public Dictionary<string, double> ConsumableHours = new Dictionary<string, double>(); // cleaning hours each consumable lasts
+        public Dictionary<string, DateTime> ConsumableReset = new Dictionary<string, DateTime>();
     }
 
     public class Store
@@ -133,12 +135,16 @@ namespace Obroria.Stubs.Cloud
                 config.Remove("schedule");
                 Json.Merge(desired, new JsonObject { ["settings"] = new JsonObject { ["cleanings"] = schedule } });
             }
-            foreach (var replaced in new[] { "command", "mapcontrol" })
-                if (desired[replaced] != null) t.Reported.Remove(replaced);     // a new command replaces the last one
-            Json.Merge(t.Reported, desired);
-            if (desired["userConfig"] is JsonObject uc) Json.Merge(t.UserConfig, uc);
+            // A consumable reset ({"reset": [names]}, or under "usage") starts its use over.
+            if (((desired["usage"] as JsonObject)?["reset"] ?? desired["reset"]) is JsonArray reset)
+                foreach (var name in reset) t.ConsumableReset[name?.ToString() ?? ""] = DateTime.UtcNow;
             var command = desired["command"] as JsonObject;
             var state = Json.Str(command, "state");
+            foreach (var replaced in new[] { "command", "mapcontrol" })
+                if (desired[replaced] != null && (replaced != "command" || state != null)) t.Reported.Remove(replaced);     // a new robot command replaces the last one
+            Json.Merge(t.Reported, desired);
+            if (desired["userConfig"] is JsonObject uc) Json.Merge(t.UserConfig, uc);
+            if (command != null && state == null) ApplyAirCommand(t, command);
             if (command != null)
             {
                 var record = (JsonObject)command.DeepClone();
@@ -149,6 +155,15 @@ namespace Obroria.Stubs.Cloud
             if (desired["mapcontrol"] is JsonObject map) ApplyMapControl(t, map);
             t.Version++;
             Announce(t);
+        }
+
+        /// <summary>An air purifier's command (one without a state verb) is carried out at once: its unit, fan and display report what was asked.</summary>
+        static void ApplyAirCommand(Thing t, JsonObject command)
+        {
+            if (t.Reported["state"] is not JsonObject unit) t.Reported["state"] = unit = new JsonObject();
+            if (Json.Bool(command, "powerOn") is bool on) unit["unit"] = on ? "yes" : "no";
+            if (Json.Str(command["mode"], "fanSpeed") is string fan) unit["mode"] = new JsonObject { ["fan"] = fan };
+            if (Json.Str(command["display"], "mode") is string display) unit["display"] = new JsonObject { ["mode"] = display };
         }
 
         /// <summary>The zone commands of a map control: createArea keeps the area the app sent, deleteArea drops one or all.</summary>

@@ -116,8 +116,19 @@ namespace Obroria.Stubs.Cloud
                 store.Announce(t);
                 return Results.Ok();
             });
-            // Consumable usage: no consumable lifetimes are known here, so none is reported.
-            app.On(store, "GET", "/things/{t}/usage", r => Owned(r) == null ? Json.Error(404, "No such thing") : Json.Ok(new JsonObject()));
+            // Consumable usage: the cleaning hours since each consumable was last reset, against the hours it lasts.
+            app.On(store, "GET", "/things/{t}/usage", r =>
+            {
+                var t = Owned(r);
+                if (t == null) return Json.Error(404, "No such thing");
+                var usage = new JsonObject();
+                foreach (var (name, lasts) in t.ConsumableHours)
+                {
+                    var used = Math.Round(t.Sessions.Where(s => s.Start >= t.ConsumableReset.GetValueOrDefault(name)).Sum(Minutes) / 60, 1);
+                    usage[name] = new JsonObject { ["current"] = used, ["maximum"] = lasts, ["percent"] = Math.Round(Math.Max(0, 100 - used / lasts * 100)), ["units"] = "hours" };
+                }
+                return Json.Ok(usage);
+            });
 
             // History, from the clean sessions the robot ran (a command into a cleaning state opens one, leaving it closes it).
             app.On(store, "GET", "/history/summaries", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
@@ -206,7 +217,19 @@ namespace Obroria.Stubs.Cloud
             app.On(store, "GET", "/firmware/files/{sku}/{type}/{version}", r =>
                 store.FirmwareImages.TryGetValue($"{r.Route("sku")}/{r.Route("type")}/{r.Route("version")}", out var bytes)
                     ? Results.Bytes(bytes, "application/octet-stream") : Json.Error(404, "No such firmware"), anonymous: true);
-            app.On(store, "GET", "/firmware/updates", r => Json.Ok(new JsonObject { ["updates"] = new JsonArray() }));
+            // Updates for a robot: each part (wifi, main, language) that a robot of its model already runs newer.
+            app.On(store, "GET", "/firmware/updates", r =>
+            {
+                var sku = r.Query("sku") ?? (store.Things.TryGetValue(r.Query("thingName") ?? "", out var named) ? named.Sku : null);
+                var updates = new JsonArray();
+                foreach (var (type, running) in new[] { ("wifi", r.Query("wifiVersion")), ("main", r.Query("mainVersion")), ("language", r.Query("languageVersion")) })
+                {
+                    var latest = store.Things.Values.Where(t => t.Sku == sku).Select(t => t.Firmware.GetValueOrDefault(type)).Where(v => v != null).OrderBy(v => v).LastOrDefault();
+                    if (latest != null && string.CompareOrdinal(latest, running ?? "") > 0)
+                        updates.Add(new JsonObject { ["type"] = type, ["version"] = latest, ["sequence"] = 1, ["language"] = type == "language" ? r.Query("locale") : null });
+                }
+                return Json.Ok(new JsonObject { ["updates"] = updates });
+            });
             app.On(store, "GET", "/firmware/available-language-packs", r => Json.Ok(Json.Array(
                 store.Things.Values.Where(t => t.Sku == r.Query("sku")).Select(t => t.Firmware.GetValueOrDefault("language")).Where(l => l != null).Distinct(),
                 l => JsonValue.Create(l))));
@@ -217,7 +240,9 @@ namespace Obroria.Stubs.Cloud
                 if (t == null) return Json.Error(404, "No such thing");
                 var type = Json.Str(r.Body, "fwType") ?? "main";
                 t.Firmware[type] = Json.Str(r.Body, "toVersion") ?? Json.Str(r.Body, "locale") ?? "";
-                if (type == "language") store.ApplyToRobot(t, new JsonObject { ["settings"] = new JsonObject { ["ui"] = new JsonObject { ["language"] = Json.Str(r.Body, "locale") } } });
+                if (type == "language") store.ApplyToRobot(t, new JsonObject { [t.Reported["sv"] != null ? "settings" : "userConfig"] = new JsonObject { ["ui"] = new JsonObject { ["language"] = Json.Str(r.Body, "locale") } } });
+                // The robot then reports the version it runs in its shadow's version block.
+                else store.ApplyToRobot(t, new JsonObject { [t.Reported["sv"] != null ? "state" : "status"] = new JsonObject { ["version"] = new JsonObject { [type] = new JsonObject { ["app"] = t.Firmware[type] } } } });
                 var jobId = Guid.NewGuid().ToString("N");
                 t.Job = new JsonObject { ["date"] = DateTime.UtcNow.ToString("o"), ["status"] = "SUCCEEDED", ["jobId"] = jobId, ["progress"] = "100" };
                 return Json.Ok(new JsonObject { ["jobId"] = jobId });

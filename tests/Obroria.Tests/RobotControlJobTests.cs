@@ -13,7 +13,7 @@ namespace Obroria.Tests
     public class RobotControlJobTests
     {
         /// <summary>Signs in an account that owns one product of the given model, reporting the given shadow, on the home page.</summary>
-        static (RunningApp App, Thing Thing, LandingPage Landing) SignedIn(string sku, JsonObject reported)
+        static (RunningApp App, Thing Thing, LandingPage Landing) SignedIn(string sku, JsonObject reported, Action<Store, Thing> seed = null)
         {
             var app = RunningApp.Start();
             var welcome = app.WaitForPage<WelcomePage>();
@@ -23,6 +23,7 @@ namespace Obroria.Tests
                 var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
                 thing = app.Cloud.Store.AddProduct(user, sku);
                 thing.Reported = reported;
+                seed?.Invoke(app.Cloud.Store, thing);
             }
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();
@@ -69,9 +70,9 @@ namespace Obroria.Tests
         static Obroria.Ui.Hamburger.MenuPageViewModel Menu() => ((Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout).ViewModel;
 
         /// <summary>Signs in, then taps the product on the home page.</summary>
-        static (RunningApp App, Thing Thing) Opened(string sku, JsonObject reported)
+        static (RunningApp App, Thing Thing) Opened(string sku, JsonObject reported, Action<Store, Thing> seed = null)
         {
-            var (app, thing, landing) = SignedIn(sku, reported);
+            var (app, thing, landing) = SignedIn(sku, reported, seed);
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the product is shown online");
             app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
             return (app, thing);
@@ -98,7 +99,7 @@ namespace Obroria.Tests
             app.OnUi(() => view.ViewModel.RobotStopCommand.Execute().Subscribe());
             var stop = (Obroria.Ui.ProductControl.StopModalContent)app.WaitForPage<Obroria.Ui.ProductControl.StopModalPage>().PopupContent;
             app.OnUi(() => stop.ViewModel.DockButtonCommand.Execute().Subscribe());
-            app.WaitUntil(() => State(app, thing) == "docking", "the robot docks");
+            app.WaitUntil(() => State(app, thing) == "docking" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "the robot docks and the stop modal closes");
         }
 
         /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
@@ -136,6 +137,8 @@ namespace Obroria.Tests
             app.OnUi(() => view.ViewModel.LocateRobotCommand.Execute().Subscribe());
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.Last()["state"]?.ToString() == "ping"; }, "the robot is asked to chime");
             Assert.Equal("docking", State(app, thing, "state"));
+            app.OnUi(() => page.ViewModel.CloseModalCommand.Execute().Subscribe());
+            app.WaitForPage<LandingPage>();
         }
 
         [Fact]
@@ -155,6 +158,111 @@ namespace Obroria.Tests
                 app.Cloud.Store.Announce(thing);
             }
             app.WaitUntil(() => !view.ViewModel.CurrentDevice.IsCharging && view.ViewModel.CurrentDevice.BatteryStatus == Obroria.RobotCore.Models.BatteryState.Low, "the unit's low battery off the charger is shown");
+        }
+
+        [Fact]
+        public void AirPurifierPowerFanBrightnessAndTelemetry()
+        {
+            var (app, thing) = Opened("3138", new JsonObject
+            {
+                ["state"] = new JsonObject { ["unit"] = "no", ["wifi"] = new JsonObject { ["connected"] = true }, ["mode"] = new JsonObject { ["fan"] = "auto" }, ["display"] = new JsonObject { ["mode"] = "auto" } }
+            });
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var view = ShowCarouselPage<ProductControlAirCareView>(app, page);
+            JsonNode Unit(string key) { lock (app.Cloud.Store.Gate) return thing.Reported["state"][key]?.DeepClone(); }
+            app.WaitUntil(() => view.ViewModel.MqttDisconnectedTitle != null && !view.ViewModel.ShowNotConnectedToMqttMsg, "the purifier is shown online");
+            app.OnUi(() => view.ViewModel.PowerToggleCommand.Execute().Subscribe());
+            app.WaitUntil(() => Unit("unit")?.ToString() == "yes", "the purifier is switched on");
+            app.OnUi(() => view.ViewModel.NightModeToggleCommand.Execute().Subscribe());
+            app.WaitUntil(() => Unit("display")?["mode"]?.ToString() == "off", "the display goes dark");
+            app.OnUi(() => view.ViewModel.FanSpeedCommand.Execute().Subscribe());
+            var fan = (Obroria.Ui.ProductControlV2.Products.Air.AircareSettingsContentView)app.WaitForPage<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>().PopupContent;
+            app.OnUi(() =>
+            {
+                fan.ViewModel.SelectedButton = fan.ViewModel.AvailableFanSpeeds.First(b => (Obroria.RobotCore.Models.AirFanPowerLevel)b.Data == Obroria.RobotCore.Models.AirFanPowerLevel.Level_Three);
+                fan.ViewModel.ApplyCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => Unit("mode")?["fan"]?.ToString() == "mode3" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "the fan runs at level three and the panel closes");
+            app.Cloud.Store.Publish($"{thing.Name}/realtime_dev", new JsonObject { ["pmValue_2_5"] = 42, ["vocValue"] = 1 });
+            app.WaitUntil(() => view.ViewModel.AirQualityValue == "042", "the particle reading is shown");
+        }
+
+        [Fact]
+        public void CleaningSettingsAreSentToTheRobot()
+        {
+            var (app, thing) = Opened("2291", V1Robot("docked"));
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPage>();
+            ProductControlRobotView robot = null;
+            app.WaitUntil(() => (robot = Descendants(page).OfType<ProductControlRobotView>().FirstOrDefault()) != null && robot.ViewModel.CurrentConnectedDevice != null, "the robot view shows the robot");
+            app.OnUi(() => robot.ViewModel.RobotSettingsCommand.Execute().Subscribe());
+            var settings = ((Obroria.Ui.ProductControl.DurableSettingsContentView)app.WaitForPage<Obroria.Ui.ProductControl.DurableSettingsModal>().PopupContent).ViewModel;
+            app.WaitUntil(() => settings.FanSpeeds?.Any() == true, "the fan speeds are offered");
+            app.OnUi(() =>
+            {
+                settings.SelectFanSpeedCommand.Execute(settings.FanSpeeds.First(f => f.FanSpeed == Obroria.RobotCore.Models.FanSpeedType.High)).Subscribe();
+                settings.DockAfterCleanClicked.Execute().Subscribe();
+                settings.ApplyCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "the settings close");
+            lock (app.Cloud.Store.Gate)
+            {
+                Assert.Equal("high", thing.Reported["userConfig"]["fanSpeed"].ToString());
+                Assert.Equal("true", thing.Reported["userConfig"]["returnToDock"].ToString());
+            }
+        }
+
+        /// <summary>A V1 robot running wifi firmware 1.0 while another robot of its model already runs 1.1; its settings page opened.</summary>
+        static (RunningApp App, Thing Thing, ManageDurablePage Settings) SettingsOfOutdatedRobot(JsonObject settings = null)
+        {
+            var reported = V1Robot("docked");
+            reported["status"]["version"] = new JsonObject { ["wifi"] = new JsonObject { ["app"] = "1.0" } };
+            if (settings != null) reported["userConfig"] = settings;
+            var (app, thing) = Opened("2291", reported, (store, thing) =>
+            {
+                thing.Firmware["wifi"] = "1.0";
+                store.AddProduct(new User { Id = "someone else" }, "2291").Firmware["wifi"] = "1.1";
+            });
+            var page = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => page.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            return (app, thing, app.WaitForPage<ManageDurablePage>());
+        }
+
+        [Fact]
+        public void CloudFirmwareUpdateInstallsTheNewerVersion()
+        {
+            var (app, thing, settings) = SettingsOfOutdatedRobot();
+            using var _ = app;
+            app.OnUi(() => settings.ViewModel.FirmwareSelectedCommand.Execute().Subscribe());
+            var firmware = app.WaitForPage<ProductFirmwarePage>();
+            app.WaitUntil(() => firmware.ViewModel.InstalledFirmwareVersion == "1.0" && firmware.ViewModel.AvailableFirmwareVersion == "1.1", "the newer firmware is offered");
+            app.OnUi(() => firmware.ViewModel.UpdateFirmwareCommand.Execute().Subscribe());
+            app.WaitUntil(() => firmware.ViewModel.InstalledFirmwareVersion == "1.1", "the robot runs the new firmware");
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("1.1", thing.Firmware["wifi"]);
+        }
+
+        [Fact]
+        public void RobotLanguageIsChanged()
+        {
+            var (app, thing, settings) = SettingsOfOutdatedRobot(new JsonObject { ["ui"] = new JsonObject { ["language"] = "en-us" } });
+            using var _ = app;
+            lock (app.Cloud.Store.Gate)
+            {
+                thing.Firmware["language"] = "en-us";
+                app.Cloud.Store.AddProduct(new User { Id = "someone else" }, "2291").Firmware["language"] = "de-de";
+            }
+            app.OnUi(() => settings.ViewModel.RobotLanguageSelectedCommand.Execute().Subscribe());
+            var language = app.WaitForPage<RobotLanguagePage>();
+            app.WaitUntil(() => language.ViewModel.AvailableLanguages?.Count == 2 && language.ViewModel.DeviceLanguage.Name == "en-us", "the language packs are offered");
+            app.OnUi(() =>
+            {
+                language.ViewModel.SelectedLanguage = language.ViewModel.AvailableLanguages.Single(l => l.Name == "de-de");
+                language.ViewModel.UpdateLanguageCommand.Execute().Subscribe();
+            });
+            app.WaitForPage<ManageDurablePage>();
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Reported["userConfig"]["ui"]["language"].ToString() == "de-de"; }, "the robot speaks German");
         }
     }
 }
