@@ -232,6 +232,7 @@ namespace Obroria.Tests
                 Assert.Equal("HomeNet", robot.HomeSsid);
                 Assert.True(robot.PairingCompleted);
                 Assert.Equal("Rover", robot.UserConfig["friendlyName"]?.ToString());
+                Assert.Equal(Java.Util.TimeZone.Default.ID, robot.UserConfig["timezoneName"]?.ToString()); // the phone's time zone
                 Assert.Equal("SN123", app.Cloud.Store.Users.Values.Single().Registrations[0]["SerialNumber"]?.ToString());
             }
         }
