@@ -68,8 +68,18 @@ namespace Obroria.Tests
         /// <summary>The user leaves the app for good, then opens it again on the same phone.</summary>
         public void Restart()
         {
-            Host.Dispose();
+            End();
             Launch();
+        }
+
+        // The app's process ends with it on a phone, and its popups with its window: here the process goes on, so the
+        // popup stack (static in the popup package) is emptied as the app goes.
+        void End()
+        {
+            if (Host == null)
+                return;
+            OnUi(() => PopupNavigation.Instance.PopupStack.Count > 0 ? PopupNavigation.Instance.PopAllAsync(false) : Task.CompletedTask).Wait(TimeSpan.FromSeconds(10));
+            Host.Dispose();
         }
 
         /// <summary>Runs on the UI thread and waits for the result (an async body is awaited there).</summary>
@@ -134,7 +144,7 @@ namespace Obroria.Tests
 
         public void Dispose()
         {
-            Host?.Dispose();
+            End();
             if (ownsCloud)
                 Cloud.Dispose();
             try { Directory.Delete(dataDir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
