@@ -159,11 +159,6 @@ namespace Obroria.Stubs.Cloud
                 ["Items"] = Json.Array(store.Features, f => { var flag = f.DeepClone(); flag["appSpec"] = r.Query("appSpec"); return flag; })
             } }), anonymous: true);
             app.On(store, "GET", "/languages/{code}/versions/latest", r => Json.Error(404, "No newer strings"));
-            // The app's languages: the specific cultures .NET knows.
-            app.On(store, "GET", "/content/available-languages", r => Json.Ok(new JsonObject
-            {
-                ["languages"] = Json.Array(CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(c => c.Name).Where(n => n.Contains('-')).OrderBy(n => n), n => JsonValue.Create(n))
-            }), anonymous: true);
             // Product content for the SKUs this user's products carry.
             app.On(store, "GET", "/content/product", r => Json.Ok(Json.Array(store.ThingsOf(r.User).Select(t => t.Sku).Where(s => s != null).Distinct(),
                 sku => new JsonObject { ["sku"] = sku, ["productContent"] = store.Content.TryGetValue(sku, out var content) ? content.DeepClone() : null })));

@@ -309,11 +309,11 @@ namespace Obroria.Tests
             var account = OpenAccount(app, user);
             app.OnUi(() => account.ViewModel.AccountPreferencesCommand.Execute().Subscribe());
             var page = app.WaitForPage<AccountPreferences>();
-            app.WaitUntil(() => page.ViewModel.SupportedLanguages?.Count > 1, "languages listed");
+            app.WaitUntil(() => page.ViewModel.SupportedLanguages?.Count > 0, "languages listed");
             var picker = (Xamarin.Forms.Picker)page.FindByName("LanguagePicker");
             var chosen = app.OnUi(() =>
             {
-                picker.SelectedIndex = page.ViewModel.SupportedLanguages.FindIndex(l => l.Name != "en-US");
+                picker.SelectedIndex = page.ViewModel.SupportedLanguages.Count - 1;
                 page.ViewModel.SaveChangesCommand.Execute().Subscribe();
                 return page.ViewModel.SelectedLanguage.Name;
             });

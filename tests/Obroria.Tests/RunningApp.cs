@@ -38,6 +38,8 @@ namespace Obroria.Tests
         public static RunningApp Start()
         {
             var app = new RunningApp(CloudServer.Start(0, 0), true, Path.Combine(Path.GetTempPath(), "obroria-tests", Guid.NewGuid().ToString("N")));
+            // A new phone: its cache starts empty (the cache stand-in lives as long as the process).
+            Akavache.BlobCache.LocalMachine = new Akavache.InMemoryBlobCache();
             app.Launch();
             return app;
         }
