@@ -204,7 +204,7 @@ namespace Obroria.Tests
         }
 
         [Fact]
-        public void ChangePasswordThenSignInWithTheNewOne()
+        public void ChangePasswordIsSavedAndThePageCloses()
         {
             using var app = RunningApp.Start();
             var user = AddUser(app);
