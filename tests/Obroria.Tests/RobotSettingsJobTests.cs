@@ -196,12 +196,12 @@ namespace Obroria.Tests
         static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
-        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.OnUi(() =>
+        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of the given kind, shown in it.</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page, Obroria.Ui.ProductControlV2.ProductControlPages kind) where T : View => app.OnUi(() =>
         {
             var carousel = Descendants(page).OfType<CarouselView>().First();
             var selector = (DataTemplateSelector)carousel.ItemTemplate;
-            var item = carousel.ItemsSource.Cast<object>().First(i => selector.SelectTemplate(i, carousel).CreateContent() is T);
+            var item = carousel.ItemsSource.Cast<Obroria.Ui.ProductControlV2.IProductControlPageType>().First(i => i.GetPageType() == kind);
             var view = (T)selector.SelectTemplate(item, carousel).CreateContent();
             view.BindingContext = item;
             view.Parent = carousel;
@@ -219,14 +219,14 @@ namespace Obroria.Tests
                 thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-12), End = DateTime.UtcNow.AddHours(-2) });
             }
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<MappingMaintenanceView>(app, page);
+            var view = ShowCarouselPage<MappingMaintenanceView>(app, page, Obroria.Ui.ProductControlV2.ProductControlPages.mappingMaintenance);
             app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "filter shown with 90% of its life left");
 
             app.OnUi(() => view.ViewModel.ConsumableUsageList.Single().ResetUsageCommand.Execute().Subscribe());
             var reset = app.WaitForPage<Obroria.Ui.ProductControl.Maintenance.ConsumableResetModal>();
             app.OnUi(() => ((Obroria.Ui.ProductControl.Maintenance.ConsumableResetContent)reset.PopupContent).ViewModel.ResetCommand.Execute().Subscribe());
             WaitForCloud(app, () => thing.ConsumableReset.ContainsKey("filter"), "filter reset on the robot");
-            view = ShowCarouselPage<MappingMaintenanceView>(app, page);
+            view = ShowCarouselPage<MappingMaintenanceView>(app, page, Obroria.Ui.ProductControlV2.ProductControlPages.mappingMaintenance);
             app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "100%", "filter shown new");
 
             app.OnUi(() => view.ViewModel.OpenVideoPlayerCommand.Execute(new Obroria.Controls.VideoCardContent { VideoUrl = app.Cloud.CloudUrl + "/videos/filter.mp4" }).Subscribe());
@@ -244,7 +244,7 @@ namespace Obroria.Tests
                 thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-3), End = DateTime.UtcNow.AddHours(-2) });
             }
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page);
+            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page, Obroria.Ui.ProductControlV2.ProductControlPages.mappingHistory);
             app.WaitUntil(() => view.ViewModel.LifeTimeCleans.StartsWith("2 "), "lifetime clean count shown");
         }
 
@@ -254,10 +254,9 @@ namespace Obroria.Tests
             var (app, thing) = SignedInWithProduct("3377", new JsonObject { ["sv"] = "3.0", ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true } });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.ProductControlV2ScheduleView>(app, page);
+            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.ProductControlV2ScheduleView>(app, page, Obroria.Ui.ProductControlV2.ProductControlPages.mappingSchedule);
             app.WaitUntil(() => view.ViewModel.CurrentConnectedDevice != null, "schedule view shows the robot");
-            app.OnUi(() => view.ViewModel.AddScheduleCommand.Execute().Subscribe());
-            var edit = app.WaitForPage<EditSchedulePage>();
+            var edit = Tap<ProductControlPageV2, EditSchedulePage>(app, _ => view.ViewModel.AddScheduleCommand.Execute().Subscribe());
             app.OnUi(() => { edit.ViewModel.Name = "Evenings"; edit.ViewModel.DaySelected.Execute("5").Subscribe(); });
             app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
             WaitForCloud(app, () => Cleanings(app, thing).Count == 1, "schedule saved on the robot");
