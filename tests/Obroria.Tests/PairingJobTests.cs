@@ -159,6 +159,13 @@ namespace Obroria.Tests
             app.WaitUntil(() => !updating.ViewModel.ProgressIsVisible, "update reported done");
             lock (app.Cloud.Store.Gate)
                 Assert.Equal("2.0", app.Cloud.Store.Things["SN123"].Firmware["wifi"]);
+
+            // Next: the update's pages close and pairing goes on from the access point, now with nothing to update.
+            app.OnUi(() => updating.ViewModel.NextCommand.Execute().Subscribe());
+            app.WaitUntil(() => Obroria.App.Navigator.CurrentPage == carousel, "update pages closed");
+            joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined again");
+            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            Screen<WifiSelectNetworkView>(app, carousel, "home network list");
         }
 
         [Fact]
@@ -207,7 +214,17 @@ namespace Obroria.Tests
                 warranty.ViewModel.RegisterRobotCommand.Execute().Subscribe();
             });
             app.WaitUntil(() => app.Cloud.Store.Users.Values.Single().Registrations.Count == 1, "product registered");
-            app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
+            var landing = app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
+
+            // The robot's warranty in its settings shows the registration the cloud keeps.
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "robot on the home page");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            var manage = app.WaitForPage<ManageDurablePage>();
+            app.OnUi(() => manage.ViewModel.WarrantySelectedCommand.Execute().Subscribe());
+            var warrantySettings = app.WaitForPage<WarrantySettingsPage>();
+            app.WaitUntil(() => warrantySettings.ViewModel.RegistrationPurchaseLocation == warranty.ViewModel.AvailablePurchaseLocations[0], "registration shown");
 
             lock (app.Cloud.Store.Gate)
             {
@@ -215,6 +232,7 @@ namespace Obroria.Tests
                 Assert.Equal("HomeNet", robot.HomeSsid);
                 Assert.True(robot.PairingCompleted);
                 Assert.Equal("Rover", robot.UserConfig["friendlyName"]?.ToString());
+                Assert.Equal(Java.Util.TimeZone.Default.ID, robot.UserConfig["timezoneName"]?.ToString()); // the phone's time zone
                 Assert.Equal("SN123", app.Cloud.Store.Users.Values.Single().Registrations[0]["SerialNumber"]?.ToString());
             }
         }

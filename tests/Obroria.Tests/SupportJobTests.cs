@@ -6,6 +6,7 @@ using System.Text.Json.Nodes;
 using Android.App;
 using Obroria.Stubs.Cloud;
 using Obroria.Ui.Alexa;
+using Obroria.Ui.DashReplenishment;
 using Obroria.Droid.Notifications;
 using Obroria.Ui.Hamburger;
 using Obroria.Ui.Landing;
@@ -19,7 +20,7 @@ namespace Obroria.Tests
     public class SupportJobTests
     {
         /// <summary>Ann, signed in on the landing page; with a product, her vacuum SN1 (model 2291).</summary>
-        static RunningApp SignedIn(bool withProduct = false)
+        static RunningApp SignedIn(bool withProduct = false, Action<RunningApp> cloud = null)
         {
             var app = RunningApp.Start();
             var welcome = app.WaitForPage<WelcomePage>();
@@ -28,6 +29,7 @@ namespace Obroria.Tests
                 app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "ann@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "ann@example.com", ["country"] = "US" } };
                 if (withProduct)
                     app.Cloud.Store.Things["SN1"] = new Thing { Name = "SN1", Serial = "SN1", Sku = "2291", OwnerId = "u1" };
+                cloud?.Invoke(app);
             }
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();
@@ -67,19 +69,16 @@ namespace Obroria.Tests
             lock (app.Cloud.Store.Gate)
                 Assert.Equal("The app hangs", (string)app.Cloud.Store.Users["u1"].Incidents.Single()["comment"]);
         }
-    
 
         [Fact]
         public void SupportGuidesAndVideos_OpenFromTheProductsSupportPage()
         {
-            using var app = SignedIn(withProduct: true);
-            var media = app.Cloud.CloudUrl + "/media/";
-            lock (app.Cloud.Store.Gate)
-                app.Cloud.Store.Content["2291"] = new JsonObject
-                {
-                    ["video"] = new JsonArray(new JsonObject { ["name"] = "Emptying the tank", ["url"] = media + "tank.mp4", ["thumbnail"] = media + "tank.png" }),
-                    ["document"] = new JsonArray(new JsonObject { ["title"] = "User guide", ["url"] = media + "guide.pdf" })
-                };
+            string media = null;
+            using var app = SignedIn(withProduct: true, a => a.Cloud.Store.Content["2291"] = new JsonObject
+            {
+                ["video"] = new JsonArray(new JsonObject { ["name"] = "Emptying the tank", ["url"] = (media = a.Cloud.CloudUrl + "/media/") + "tank.mp4", ["thumbnail"] = media + "tank.png" }),
+                ["document"] = new JsonArray(new JsonObject { ["title"] = "User guide", ["url"] = media + "guide.pdf" })
+            });
             var menu = Menu(app);
             app.WaitUntil(() => menu.ViewModel.Robots?.Count == 1, "the product in the menu");
             app.OnUi(() => menu.ViewModel.OpenSupportScreenCommand.Execute().Subscribe());
@@ -159,8 +158,7 @@ namespace Obroria.Tests
 
             app.OnUi(() => center.ViewModel.ClearAllCommand.Execute().Subscribe());
             app.WaitUntil(() => center.ViewModel.Messages.Count == 0, "the messages cleared");
-            lock (app.Cloud.Store.Gate)
-                Assert.NotNull(app.Cloud.Store.Users["u1"].Notifications[0]["deleted"]);
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return app.Cloud.Store.Users["u1"].Notifications[0]["deleted"] != null; }, "the message deleted in the cloud");
 
             // A push message is shown in the status bar.
             var manager = (NotificationManager)app.Host.MainActivity.GetSystemService(Android.Content.Context.NotificationService);
@@ -231,6 +229,38 @@ namespace Obroria.Tests
             var feedback = FeedbackPopup(app);
             app.OnUi(() => feedback.ThumbsUpCommand.Execute().Subscribe());
             app.WaitUntil(() => app.Log.ToString().Contains("VIEW market://details"), "the store's review page");
+        }
+
+        [Fact]
+        public void OfflineView_ItsContactLinkOpensContactUs()
+        {
+            using var app = SignedIn(withProduct: true);
+            var menu = Menu(app);
+            app.WaitUntil(() => menu.ViewModel.Robots?.Count == 1, "the product in the menu");
+            app.OnUi(() => menu.ViewModel.OpenSupportScreenCommand.Execute().Subscribe());
+            var product = app.WaitForPage<SupportProductSelectedPage>();
+            // The view the page shows while the phone is offline.
+            app.OnUi(() => ((Obroria.Controls.OfflineView)product.ViewModel.OffLineContent).ViewModel.ContactUsCommand.Execute().Subscribe());
+            app.WaitForPage<ContactUsPage>();
+        }
+
+        [Fact]
+        public void DashReplenishmentManagement_ARegisteredProductOpensItsSettings()
+        {
+            using var app = SignedIn(withProduct: true, a => a.Cloud.Store.Users["u1"].Drs = new JsonObject { ["SN1"] = new JsonObject { ["thingId"] = "SN1", ["replenishmentId"] = "r1", ["drsToken"] = "tok1" } });
+            var landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList?.Count == 1, "the product on the landing page");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new Xamarin.Forms.ItemTappedEventArgs(null, landing.ViewModel.DurableCardList[0], 0)));
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            var hub = app.WaitForPage<ManageDurablePage>();
+            app.WaitUntil(() => hub.ViewModel.HasReplenishableThing, "the product's replenishment state");
+            app.OnUi(() => hub.ViewModel.DashReplenishmentSelectedCommand.Execute().Subscribe());
+            var manage = app.WaitForPage<ManageDashReplenishmentPage>();
+            app.WaitUntil(() => manage.ViewModel.ManageSettingsCommand.CanExecute.FirstAsync().Wait(), "the registration");
+            app.OnUi(() => manage.ViewModel.ManageSettingsCommand.Execute().Subscribe());
+            var settings = app.WaitForPage<ManageDashReplenishmentSettingsPage>();
+            app.WaitUntil(() => settings.ViewModel.SettingsPageUrl?.EndsWith("access_token=tok1") == true, "the settings page of the registration");
         }
     }
 }
