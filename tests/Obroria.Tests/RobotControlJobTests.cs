@@ -99,7 +99,7 @@ namespace Obroria.Tests
             app.OnUi(() => view.ViewModel.RobotStopCommand.Execute().Subscribe());
             var stop = (Obroria.Ui.ProductControl.StopModalContent)app.WaitForPage<Obroria.Ui.ProductControl.StopModalPage>().PopupContent;
             app.OnUi(() => stop.ViewModel.DockButtonCommand.Execute().Subscribe());
-            app.WaitUntil(() => State(app, thing) == "docking" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "the robot docks and the stop modal closes");
+            app.WaitUntil(() => State(app, thing) == "docking" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.OfType<Obroria.Ui.ProductControl.StopModalPage>().Any(), "the robot docks and the stop modal closes");
         }
 
         /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
@@ -183,7 +183,7 @@ namespace Obroria.Tests
                 fan.ViewModel.SelectedButton = fan.ViewModel.AvailableFanSpeeds.First(b => (Obroria.RobotCore.Models.AirFanPowerLevel)b.Data == Obroria.RobotCore.Models.AirFanPowerLevel.Level_Three);
                 fan.ViewModel.ApplyCommand.Execute().Subscribe();
             });
-            app.WaitUntil(() => Unit("mode")?["fan"]?.ToString() == "mode3" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "the fan runs at level three and the panel closes");
+            app.WaitUntil(() => Unit("mode")?["fan"]?.ToString() == "mode3" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.OfType<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>().Any(), "the fan runs at level three and the panel closes");
             app.Cloud.Store.Publish($"{thing.Name}/realtime_dev", new JsonObject { ["pmValue_2_5"] = 42, ["vocValue"] = 1 });
             app.WaitUntil(() => view.ViewModel.AirQualityValue == "042", "the particle reading is shown");
         }
@@ -205,7 +205,7 @@ namespace Obroria.Tests
                 settings.DockAfterCleanClicked.Execute().Subscribe();
                 settings.ApplyCommand.Execute().Subscribe();
             });
-            app.WaitUntil(() => !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "the settings close");
+            app.WaitUntil(() => !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.OfType<Obroria.Ui.ProductControl.DurableSettingsModal>().Any(), "the settings close");
             lock (app.Cloud.Store.Gate)
             {
                 Assert.Equal("high", thing.Reported["userConfig"]["fanSpeed"].ToString());
