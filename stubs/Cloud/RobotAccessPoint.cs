@@ -32,7 +32,8 @@ namespace Obroria.Stubs.Cloud
             }));
             On("GET", "/info/wifi", (r, t) => Json.Ok(new JsonObject
             {
-                ["ssid"] = t.HomeSsid, ["security"] = t.HomeSecurity, ["channel"] = t.HomeChannel, ["mac"] = t.Mac, ["connected"] = t.PairingCompleted
+                ["ssid"] = t.HomeSsid, ["security"] = t.HomeSecurity, ["channel"] = t.HomeChannel, ["mac"] = t.Mac, ["connected"] = t.PairingCompleted,
+                ["fwver"] = t.Firmware.GetValueOrDefault("wifi") ?? ""
             }));
             // The networks the robot sees: the ones robots here were told to join.
             On("GET", "/info/scan", (r, t) => Json.Ok(new JsonObject
@@ -80,7 +81,8 @@ namespace Obroria.Stubs.Cloud
                 t.OtaRequest = new JsonObject();
                 foreach (var part in (r.Body as JsonObject ?? new JsonObject()).Where(p => p.Value is JsonObject).ToList())
                 {
-                    var type = part.Key;
+                    // A single part comes named as the app's property (Wifi, Main, MainUi).
+                    var type = part.Key == "MainUi" ? "main_ui" : part.Key.ToLowerInvariant();
                     var url = Json.Str(part.Value, "url");
                     var sha = Json.Str(part.Value, "sha256");
                     var version = Json.Str(part.Value, "version") ?? Json.Str(part.Value["versions"], "main");

@@ -42,6 +42,8 @@ namespace Obroria.Stubs.Cloud
         public JsonObject Job;                               // the last cloud firmware job
         public Dictionary<string, string> Firmware = new Dictionary<string, string>(); // installed version by type
         public JsonObject PairingLog;
+        public Dictionary<string, double> ConsumableHours = new Dictionary<string, double>(); // cleaning hours each consumable lasts
+        public Dictionary<string, DateTime> ConsumableReset = new Dictionary<string, DateTime>();
     }
 
     public class Store
@@ -55,6 +57,8 @@ namespace Obroria.Stubs.Cloud
         public readonly HashSet<string> KnownNetworks = new HashSet<string>();
         /// <summary>The feature flags the app asks for (feature, status, sku, region), as the service's operators set them.</summary>
         public readonly JsonArray Features = new JsonArray();
+        /// <summary>Released firmware images by "sku/type/version" (wifi, main, main_ui), as the firmware routes serve them.</summary>
+        public readonly Dictionary<string, byte[]> FirmwareImages = new Dictionary<string, byte[]>();
         /// <summary>Each product's support content by SKU ({"video": [...], "document": [...]}), as its editors publish it.</summary>
         public readonly Dictionary<string, JsonObject> Content = new Dictionary<string, JsonObject>();
         /// <summary>The robot whose access point the phone is on: the last one the app asked a pairing token for.</summary>
@@ -125,6 +129,15 @@ namespace Obroria.Stubs.Cloud
         /// </summary>
         public void ApplyToRobot(Thing t, JsonObject desired)
         {
+            // The robot keeps one set of cleanings: the older layout sends it as userConfig.schedule.
+            if (desired["userConfig"] is JsonObject config && config["schedule"] is JsonNode schedule)
+            {
+                config.Remove("schedule");
+                Json.Merge(desired, new JsonObject { ["settings"] = new JsonObject { ["cleanings"] = schedule } });
+            }
+            // A consumable reset ({"reset": [names]}, or under "usage") starts its use over.
+            if (((desired["usage"] as JsonObject)?["reset"] ?? desired["reset"]) is JsonArray reset)
+                foreach (var name in reset) t.ConsumableReset[name?.ToString() ?? ""] = DateTime.UtcNow;
             var command = desired["command"] as JsonObject;
             var state = Json.Str(command, "state");
             foreach (var replaced in new[] { "command", "mapcontrol" })

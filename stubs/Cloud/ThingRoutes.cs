@@ -116,8 +116,19 @@ namespace Obroria.Stubs.Cloud
                 store.Announce(t);
                 return Results.Ok();
             });
-            // Consumable usage: no consumable lifetimes are known here, so none is reported.
-            app.On(store, "GET", "/things/{t}/usage", r => Owned(r) == null ? Json.Error(404, "No such thing") : Json.Ok(new JsonObject()));
+            // Consumable usage: the cleaning hours since each consumable was last reset, against the hours it lasts.
+            app.On(store, "GET", "/things/{t}/usage", r =>
+            {
+                var t = Owned(r);
+                if (t == null) return Json.Error(404, "No such thing");
+                var usage = new JsonObject();
+                foreach (var (name, lasts) in t.ConsumableHours)
+                {
+                    var used = Math.Round(t.Sessions.Where(s => s.Start >= t.ConsumableReset.GetValueOrDefault(name)).Sum(Minutes) / 60, 1);
+                    usage[name] = new JsonObject { ["current"] = used, ["maximum"] = lasts, ["percent"] = Math.Round(Math.Max(0, 100 - used / lasts * 100)), ["units"] = "hours" };
+                }
+                return Json.Ok(usage);
+            });
 
             // History, from the clean sessions the robot ran (a command into a cleaning state opens one, leaving it closes it).
             app.On(store, "GET", "/history/summaries", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
@@ -185,10 +196,27 @@ namespace Obroria.Stubs.Cloud
             {
                 var type = r.Query("type") ?? "wifi";
                 var robots = store.Things.Values.Where(t => t.Name == r.Query("serialNumber") || (t.Sku != null && t.Sku == r.Query("sku")));
-                var version = robots.Select(t => t.Firmware.GetValueOrDefault(type)).Where(v => v != null).OrderBy(v => v).LastOrDefault();
+                var skus = robots.Select(t => t.Sku).Append(r.Query("sku")).Where(s => s != null).ToList();
+                var released = store.FirmwareImages.Keys.Select(k => k.Split('/')).Where(k => skus.Contains(k[0]) && k[1] == type).Select(k => k[2]);
+                var version = robots.Select(t => t.Firmware.GetValueOrDefault(type)).Concat(released).Where(v => v != null).OrderBy(v => v).LastOrDefault();
                 if (version == null) return Json.Error(404, "No firmware known");
-                return Json.Ok(new JsonObject { ["firmwareId"] = $"{type}-{version}", ["firmwareVersion"] = version, ["firmwareBinaryUrl"] = null });
+                var image = skus.Select(s => $"{s}/{type}/{version}").FirstOrDefault(store.FirmwareImages.ContainsKey);
+                return Json.Ok(new JsonObject { ["firmwareId"] = $"{type}-{version}", ["firmwareVersion"] = version, ["firmwareBinaryUrl"] = image == null ? null : $"{r.BaseUrl}/firmware/files/{image}/manifest" });
             });
+            // A released image's manifest (its part with file name, version and sha256) and the image itself.
+            app.On(store, "GET", "/firmware/files/{sku}/{type}/{version}/manifest", r =>
+            {
+                var key = $"{r.Route("sku")}/{r.Route("type")}/{r.Route("version")}";
+                if (!store.FirmwareImages.TryGetValue(key, out var bytes)) return Json.Error(404, "No such firmware");
+                return Json.Ok(new JsonObject { [r.Route("type")] = new JsonObject
+                {
+                    ["version"] = r.Route("version"), ["filename"] = key.Replace('/', '_') + ".bin", ["url"] = $"{r.BaseUrl}/firmware/files/{key}",
+                    ["sha256"] = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(bytes)).ToLowerInvariant()
+                } });
+            }, anonymous: true);
+            app.On(store, "GET", "/firmware/files/{sku}/{type}/{version}", r =>
+                store.FirmwareImages.TryGetValue($"{r.Route("sku")}/{r.Route("type")}/{r.Route("version")}", out var bytes)
+                    ? Results.Bytes(bytes, "application/octet-stream") : Json.Error(404, "No such firmware"), anonymous: true);
             // Updates for a robot: each part (wifi, main, language) that a robot of its model already runs newer.
             app.On(store, "GET", "/firmware/updates", r =>
             {

@@ -25,11 +25,20 @@ namespace Obroria.Tests
                 // A robot of this model paired before: the cloud offers the model for pairing.
                 app.Cloud.Store.Things["SN000"] = new Thing { Name = "SN000", Serial = "SN000", Sku = "2291" };
             }
-            var welcome = app.WaitForPage<WelcomePage>();
-            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var modal = app.WaitForPage<SignInModalPage>();
-            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            var signIn = app.WaitForPage<SignInPage>();
+            // The start may show the welcome page once more as it settles: the sign-in is tapped until it opens.
+            SignInPage signIn = null;
+            for (var attempt = 0; signIn == null; attempt++)
+            {
+                try
+                {
+                    var welcome = app.WaitForPage<WelcomePage>();
+                    app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+                    var modal = app.WaitForPage<SignInModalPage>(3);
+                    app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+                    signIn = app.WaitForPage<SignInPage>(3);
+                }
+                catch (TimeoutException) when (attempt < 5) { }
+            }
             app.OnUi(() =>
             {
                 signIn.ViewModel.Email = "pat@example.com";
@@ -39,8 +48,8 @@ namespace Obroria.Tests
             app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
         }
 
-        /// <summary>Signed in, Add product in the menu, the robot's QR code scanned: the pairing carousel.</summary>
-        static PairingCarouselPage ScanRobot(RunningApp app, string qr = RobotQr)
+        /// <summary>Signed in, Add product in the menu, the product chosen, turned on and its details found: the set-up page.</summary>
+        static SetUpProductPage SetUpProduct(RunningApp app)
         {
             SignIn(app);
             var menu = app.OnUi(() => (Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout);
@@ -52,7 +61,13 @@ namespace Obroria.Tests
             app.OnUi(() => turnOn.ViewModel.PowerOnButtonCommand.Execute().Subscribe());
             var details = app.WaitForPage<FindProductDetailsPage>();
             app.OnUi(() => details.ViewModel.FoundProductDetailsCommand.Execute().Subscribe());
-            var setUp = app.WaitForPage<SetUpProductPage>();
+            return app.WaitForPage<SetUpProductPage>();
+        }
+
+        /// <summary>From the set-up page's Get started, the robot's QR code scanned: the pairing carousel.</summary>
+        static PairingCarouselPage ScanRobot(RunningApp app, string qr = RobotQr)
+        {
+            var setUp = SetUpProduct(app);
             app.OnUi(() => setUp.ViewModel.GetStartedWithPairingCommand.Execute().Subscribe());
             var scan = app.WaitForPage<ScanQRCodePage>();
             app.OnUi(() => scan.ViewModel.HandleBarcodeScan(new Obroria.Models.BarcodeScanResult { Value = qr }));
@@ -63,6 +78,107 @@ namespace Obroria.Tests
         {
             app.WaitUntil(() => carousel.ViewModel.CurrentScreen is T, what, 30);
             return app.OnUi(() => carousel.ViewModel.CurrentScreen as T);
+        }
+
+        /// <summary>
+        /// The Android head's renderers and effects are joined to the Forms host as MainActivity starts it: each renderer
+        /// draws the app's control it names (FrameShadowRenderer names none), each effect answers its routing name.
+        /// </summary>
+        [Fact]
+        public void AndroidRenderersAndEffectsAreRegistered()
+        {
+            using var app = RunningApp.Start();
+            app.WaitForPage<WelcomePage>();
+            var droid = typeof(Obroria.Droid.MainActivity).Assembly;
+            var controls = typeof(Obroria.App).Assembly.GetTypes().Append(typeof(TimePicker)).Where(t => typeof(VisualElement).IsAssignableFrom(t) && !t.IsAbstract);
+            var drawn = app.OnUi(() => controls.Select(c => Xamarin.Forms.Internals.Registrar.Registered.GetHandlerType(c)).Where(h => h != null).ToHashSet());
+            var renderers = droid.GetTypes().Where(t => t.Namespace?.StartsWith("Obroria.Droid.CustomRenderers") == true && t.Name.EndsWith("Renderer")
+                && !t.IsNested && t.Name != "FrameShadowRenderer").ToList();
+            Assert.NotEmpty(renderers);
+            Assert.All(renderers, r => Assert.Contains(r, drawn));
+
+            var effects = droid.GetTypes().Where(t => t.IsSubclassOf(typeof(Xamarin.Forms.Platform.Android.PlatformEffect))).ToList();
+            Assert.Equal(5, effects.Count);
+            Assert.All(effects, e => Assert.IsType(e, app.OnUi(() => Effect.Resolve("Obroria." + e.Name))));
+        }
+
+        [Fact]
+        public void RegisterProductWithoutPairing()
+        {
+            using var app = RunningApp.Start();
+            var setUp = SetUpProduct(app);
+            app.OnUi(() => setUp.ViewModel.SkipPairingCommand.Execute().Subscribe());
+            var skip = app.WaitForPage<Obroria.Ui.Pairing.SkipSetupPage>();
+            app.OnUi(() => ((Obroria.Ui.Pairing.SkipSetupView)skip.PopupContent).ViewModel.RegisterAProductCommand.Execute().Subscribe());
+            var register = app.WaitForPage<RegisterProductPage>();
+            void Register() => app.OnUi(() =>
+            {
+                register.ViewModel.ModelNumber = "2291";
+                register.ViewModel.SerialNumber = "SN777";
+                register.ViewModel.DatePurchased = DateTime.Today.AddDays(-3);
+                register.ViewModel.SelectedPurchaseLocation = register.ViewModel.AvailablePurchaseLocations.Last();
+                register.ViewModel.OtherPurchaseLocation = "Corner shop";
+                register.ViewModel.RegisterCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => register.ViewModel.AvailablePurchaseLocations?.Count() > 0, "stores listed");
+            Register();
+            var registered = app.WaitForPage<ProductRegisteredPage>();
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("SN777", app.Cloud.Store.Users.Values.Single().Registrations.Single()["SerialNumber"]?.ToString());
+
+            // The same product registered again: the cloud refuses it and the error shows.
+            app.OnUi(() => registered.ViewModel.AddAnotherProduct.Execute().Subscribe());
+            register = app.WaitForPage<RegisterProductPage>();
+            app.WaitUntil(() => register.ViewModel.AvailablePurchaseLocations?.Count() > 0, "stores listed");
+            Register();
+            app.WaitForPage<Obroria.Ui.Alerts.ErrorAlert>();
+            lock (app.Cloud.Store.Gate)
+                Assert.Single(app.Cloud.Store.Users.Values.Single().Registrations);
+        }
+
+        [Fact]
+        public void FirmwareUpdateDuringPairing()
+        {
+            using var app = RunningApp.Start();
+            var image = System.Text.Encoding.UTF8.GetBytes("robot wifi firmware 2.0");
+            lock (app.Cloud.Store.Gate)
+            {
+                app.Cloud.Store.Features.Add(new JsonObject { ["feature"] = "PairingOTA", ["sku"] = "2291", ["status"] = true });
+                app.Cloud.Store.FirmwareImages["2291/wifi/2.0"] = image;
+                var robot = new Thing { Name = "SN123", Serial = "SN123", Sku = "2291" };
+                robot.Firmware["wifi"] = "1.0";
+                app.Cloud.Store.Things[robot.Name] = robot;
+            }
+            var carousel = ScanRobot(app);
+
+            var joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined");
+            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            var needed = app.WaitForPage<FirmwareUpdateNeededPage>();
+            app.OnUi(() => needed.ViewModel.UpdateFirmwareCommand.Execute().Subscribe());
+            var updating = app.WaitForPage<UpdatingFirmwareLoadingPage>();
+            app.WaitUntil(() => !updating.ViewModel.ProgressIsVisible, "update reported done");
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("2.0", app.Cloud.Store.Things["SN123"].Firmware["wifi"]);
+
+            // Next: the update's pages close and pairing goes on from the access point, now with nothing to update.
+            app.OnUi(() => updating.ViewModel.NextCommand.Execute().Subscribe());
+            app.WaitUntil(() => Obroria.App.Navigator.CurrentPage == carousel, "update pages closed");
+            joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined again");
+            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            Screen<WifiSelectNetworkView>(app, carousel, "home network list");
+        }
+
+        [Fact]
+        public void RobotAccessPointNamedWithoutItsAddressShowsTheConnectionError()
+        {
+            using var app = RunningApp.Start();
+            ScanRobot(app, RobotQr.Replace("Robot_A1B2C3D4E5F6", "RobotAP"));
+
+            var alert = app.WaitForPage<Obroria.Ui.Pairing.DeviceConnection.DeviceConnectionErrorAlertView>();
+            var content = (Obroria.Ui.Pairing.DeviceConnection.DeviceConnectionErrorAlertContent)alert.PopupContent;
+            Assert.Equal(Obroria.Ui.Pairing.DeviceConnection.DeviceConnectionErrorReason.InvalidProductSsid, app.OnUi(() => content.ViewModel.ErrorReason));
+            lock (app.Cloud.Store.Gate)
+                Assert.False(app.Cloud.Store.Things.ContainsKey("SN123"));
         }
 
         [Fact]
@@ -98,7 +214,17 @@ namespace Obroria.Tests
                 warranty.ViewModel.RegisterRobotCommand.Execute().Subscribe();
             });
             app.WaitUntil(() => app.Cloud.Store.Users.Values.Single().Registrations.Count == 1, "product registered");
-            app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
+            var landing = app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
+
+            // The robot's warranty in its settings shows the registration the cloud keeps.
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "robot on the home page");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            var manage = app.WaitForPage<ManageDurablePage>();
+            app.OnUi(() => manage.ViewModel.WarrantySelectedCommand.Execute().Subscribe());
+            var warrantySettings = app.WaitForPage<WarrantySettingsPage>();
+            app.WaitUntil(() => warrantySettings.ViewModel.RegistrationPurchaseLocation == warranty.ViewModel.AvailablePurchaseLocations[0], "registration shown");
 
             lock (app.Cloud.Store.Gate)
             {
@@ -106,6 +232,7 @@ namespace Obroria.Tests
                 Assert.Equal("HomeNet", robot.HomeSsid);
                 Assert.True(robot.PairingCompleted);
                 Assert.Equal("Rover", robot.UserConfig["friendlyName"]?.ToString());
+                Assert.Equal(Java.Util.TimeZone.Default.ID, robot.UserConfig["timezoneName"]?.ToString()); // the phone's time zone
                 Assert.Equal("SN123", app.Cloud.Store.Users.Values.Single().Registrations[0]["SerialNumber"]?.ToString());
             }
         }

@@ -651,6 +651,14 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(consumablePage, true);
                     }
 
+                    // A robot's consumable: the reset modal for it.
+                    if (action is Redux.Actions.ProductControl.Robot.ShowResetModal showRobotResetModal)
+                    {
+                        var resetModal = container.GetInstance<ConsumableResetModal>();
+                        ((ConsumableResetContent)resetModal.PopupContent).ViewModel.Initialize(showRobotResetModal.ThingName, showRobotResetModal.ModelType, showRobotResetModal.Consumable, showRobotResetModal.IsUsageLiquid);
+                        await App.Navigator.PushAsync(resetModal, true);
+                    }
+
                     if (action is ShowResetHealthPage)
                     {
                         var showReportHealthPage = container.GetInstance<ConsumableResetModal>();
@@ -791,7 +799,12 @@ namespace Obroria.VeldeNex
                         await OpenProductControl(openProductControl, container);
                     }
 
-                    if (action is ProductRegistrationSucceeded)
+                    // A product registered on its own page is confirmed on the registered page.
+                    if (action is ProductRegistrationSucceeded && App.Navigator.CurrentPage is RegisterProductPage)
+                    {
+                        await App.Navigator.PushAsync(container.GetInstance<ProductRegisteredPage>(), true);
+                    }
+                    else if (action is ProductRegistrationSucceeded)
                     {
                         if (!await TryNavigateToRobot(state, container))
                         {
@@ -931,11 +944,13 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.WelcomePage.SignInSelected)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<SignInModalPage>(), true);
+                        DispatchLoadingComplete();
                     }
 
                     if (action is Redux.Actions.WelcomePage.SignUpSelected)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<CreateAccountModalPage>(), true);
+                        DispatchLoadingComplete();
                     }
 
                     if (action is Redux.Actions.SignInModalPage.ObroriaLoginSelected)
@@ -1020,7 +1035,8 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(container.GetInstance<ChangePasswordPage>(), true);
                     }
 
-                    if (action is Redux.Actions.Users.ChangePasswordSuccess)
+                    if (action is Redux.Actions.Users.ChangePasswordSuccess || action is Redux.Actions.AccountSettings.ContactInfoSaved
+                        || action is Redux.Actions.AccountSettings.SaveAccountPreferences)
                     {
                         await App.Navigator.PopAsync();
                     }
@@ -1329,6 +1345,15 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.FirmwareUpdateNeededPage.FirmwareUpdateSelected || action is Redux.Actions.Firmware.ShowUpdatingFirmwareScreenCommand)
                     {
                         await App.Navigator.PushAsync(container.GetInstance<UpdatingFirmwareLoadingPage>(), true);
+                    }
+
+                    // A finished update closes its pages; the pairing carousel goes on from the robot's access point.
+                    if (action is Redux.Actions.Firmware.UpdateFirmwareComplete)
+                    {
+                        while (App.Navigator.CurrentPage is UpdatingFirmwareLoadingPage || App.Navigator.CurrentPage is FirmwareUpdateNeededPage)
+                        {
+                            await App.Navigator.PopAsync();
+                        }
                     }
 
                     // A failed update shows the firmware error; once the user acknowledges it the
