@@ -222,6 +222,7 @@ namespace Obroria.Tests
             var control = app.WaitForPage<ProductControlPage>();
             app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
             var manage = app.WaitForPage<ManageDurablePage>();
+            app.WaitUntil(() => manage.ViewModel.SerialNumber == "SN123", "robot's settings loaded");
             app.OnUi(() => manage.ViewModel.WarrantySelectedCommand.Execute().Subscribe());
             var warrantySettings = app.WaitForPage<WarrantySettingsPage>();
             app.WaitUntil(() => warrantySettings.ViewModel.RegistrationPurchaseLocation == warranty.ViewModel.AvailablePurchaseLocations[0], "registration shown");
