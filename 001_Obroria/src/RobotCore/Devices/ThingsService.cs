@@ -686,7 +686,9 @@ namespace Obroria.RobotCore.Devices
                     Name = t.FriendlyName,
                     IsConnected = false,
                 };
-                UpdateDeviceDictionary(connectedDevice);
+                // Another sync may have added it (and its shadow) since the list was filtered.
+                lock (_updateDeviceLock)
+                    if (!ThingsDictionary().ContainsKey(t.ThingName)) UpdateDeviceDictionary(connectedDevice);
             });
 
             await SyncIncomingThingsToLocalThings(thingDetails);
