@@ -715,15 +715,15 @@ namespace Obroria.RobotCore.Devices
                 Dictionary<string, ConnectedDevice> thingsDict = _thingsBehaviorSubject.Value;
                 thingsDict[device.ThingName] = device;
                 _thingsCacheRepository.Save(device);
-                // The product type is registered after the emit, and only when it is known, so a
+                // The product type is registered before the emit (the emit starts the MQTT
+                // subscription, whose shadow answer needs it), and only when it is known, so a
                 // null type never overwrites an earlier registration.
-                _thingsBehaviorSubject.OnNext(thingsDict);
-
                 // Inform rest of app if product type changed for this device.
                 if (device?.ProductType != null)
                 {
                     _messageChannel.RegisterProductType(device.ThingName, device.ProductType);
                 }
+                _thingsBehaviorSubject.OnNext(thingsDict);
             }
 
             return didChange;
