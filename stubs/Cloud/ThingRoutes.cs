@@ -136,7 +136,10 @@ namespace Obroria.Stubs.Cloud
                 ["thingName"] = t.Name,
                 ["serial"] = t.Serial,
                 ["baseSku"] = t.Sku,
-                ["days"] = Json.Array(sessions.GroupBy(s => s.Start.Date), d => new JsonObject { ["date"] = d.Key.ToString("yyyy-MM-ddT00:00:00Z"), ["value"] = Math.Round(d.Sum(Minutes), 1) })
+                ["days"] = Json.Array(sessions.GroupBy(s => s.Start.Date), d => new JsonObject { ["date"] = d.Key.ToString("yyyy-MM-ddT00:00:00Z"), ["value"] = Math.Round(d.Sum(Minutes), 1) }),
+                // The period's totals; each session runs one clean cycle (as /history/sessions reports it).
+                ["measurements"] = new JsonArray(new JsonObject { ["key"] = "cleanCount", ["value"] = sessions.Count }, new JsonObject { ["key"] = "rinseCount", ["value"] = sessions.Count },
+                    new JsonObject { ["key"] = "durationMinutes", ["value"] = Math.Round(sessions.Sum(Minutes), 1) })
             }));
             app.On(store, "GET", "/history/sessions", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
             {

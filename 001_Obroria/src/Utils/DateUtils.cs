@@ -65,10 +65,13 @@ namespace Obroria.Utils
 
         public static string GetShortenedMonthName(this ICultureService cultureService, DateTimeOffset date) => GetShortenedMonthName(cultureService, date.DateTime);
 
-        public static string GetFormattedDay(this ICultureService cultureService, DateTime date) => date.Day.ToString(Culture(cultureService));
+        /// <summary>
+        /// The day as the culture writes a date (a history day's detail reads it back as its date).
+        /// </summary>
+        public static string GetFormattedDay(this ICultureService cultureService, DateTime date) => date.ToString("d", Culture(cultureService));
 
         public static string GetFormattedDayWithShortenedMonth(this ICultureService cultureService, DateTime date)
-            => $"{GetShortenedMonthName(cultureService, date)} {GetFormattedDay(cultureService, date)}";
+            => $"{GetShortenedMonthName(cultureService, date)} {date.Day.ToString(Culture(cultureService))}";
 
         /// <summary>
         /// Sunday first.

@@ -634,10 +634,29 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(page, true);
                     }
 
+                    // A consumable tapped on the product's page opens its maintenance page, set to that product and
+                    // consumable: a multisurface product's page for the models that have one, else the Crosswave page.
                     if(action is ShowMaintenanceInformation showMaintenanceInformation)
                     {
+                        if (showMaintenanceInformation.ModelType == ModelType.SpinWave2 || showMaintenanceInformation.ModelType == ModelType.CrossWaveX7)
+                        {
+                            var page = container.GetInstance<MultisurfaceMaintenance>();
+                            await page.ViewModel.Initialize(showMaintenanceInformation.ThingName, showMaintenanceInformation.ModelType, showMaintenanceInformation.MaintenanceType);
+                            await App.Navigator.PushAsync(page, true);
+                        }
+                        else
+                        {
+                            var page = container.GetInstance<CrosswaveMaintenance>();
+                            await page.ViewModel.Initialize(showMaintenanceInformation.ThingName, showMaintenanceInformation.MaintenanceType);
+                            await App.Navigator.PushAsync(page, true);
+                        }
+                    }
+
+                    // Over a multisurface maintenance page, its consumable's information.
+                    if (action is ShowMaintenanceTypeInformation showMaintenanceTypeInformation && App.Navigator.CurrentPage is MultisurfaceMaintenance)
+                    {
                         var page = container.GetInstance<CrosswaveMaintenanceInformationModal>();
-                        ((CrosswaveMaintenanceInformationContent)page.PopupContent).ViewModel.SetMaintenanceType(showMaintenanceInformation.MaintenanceType, showMaintenanceInformation.ModelType);
+                        ((CrosswaveMaintenanceInformationContent)page.PopupContent).ViewModel.SetMaintenanceType(showMaintenanceTypeInformation.MaintenanceType, showMaintenanceTypeInformation.ModelType);
                         await App.Navigator.PushAsync(page, true);
                     }
 
@@ -698,9 +717,10 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PushAsync(page, true);
                     }
 
-                    if (action is ShowSelectedFloorType)
+                    if (action is ShowSelectedFloorType showSelectedFloorType)
                     {
                         var page = container.GetInstance<FloorTypeSelectedPage>();
+                        page.ViewModel.Initialize(showSelectedFloorType.FloorType.Name, showSelectedFloorType.ModelNumber);
                         await App.Navigator.PushAsync(page, true);
                     }
 
@@ -753,9 +773,10 @@ namespace Obroria.VeldeNex
                         await App.Navigator.PopAsync();
                     }
 
-                    if (action is OpenHistoryDetailPage)
+                    if (action is OpenHistoryDetailPage openHistoryDetailPage)
                     {
                         var page = container.GetInstance<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryDetailView>();
+                        page.ViewModel.Initialize(openHistoryDetailPage.Day);
                         await App.Navigator.PushAsync(page, true);
                     }
 

@@ -18,15 +18,24 @@ namespace Obroria.Redux.Actions
 
     public class OpenHistoryDetailPage : ReduxAction
     {
+        public OpenHistoryDetailPage(Ui.Models.ProductHistoryDay day)
+        {
+            Day = day;
+        }
+
+        public Ui.Models.ProductHistoryDay Day { get; }
     }
 
     public class ShowSelectedFloorType : ReduxAction
     {
-        public ShowSelectedFloorType(FloorType floorType)
+        public ShowSelectedFloorType(FloorType floorType, string modelNumber)
         {
             FloorType = floorType;
+            ModelNumber = modelNumber;
         }
 
         public FloorType FloorType { get; }
+
+        public string ModelNumber { get; }
     }
 }

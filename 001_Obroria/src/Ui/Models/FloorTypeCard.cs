@@ -22,7 +22,7 @@ namespace Obroria.Ui.Models
             CardImageSource = floorType.ImageName;
             CardIconImageSource = floorType.IconNames?.FirstOrDefault();
             CardIconImageSource2 = floorType.IconNames?.Skip(1).FirstOrDefault();
-            CardTappedCommand = new Command(() => store.Dispatch(new ShowSelectedFloorType(floorType)));
+            CardTappedCommand = new Command(() => store.Dispatch(new ShowSelectedFloorType(floorType, modelNumber)));
         }
 
         public FloorType FloorType { get; }

@@ -15,7 +15,7 @@ namespace Obroria.Ui.Models
         {
             Date = date;
             Commands = commands;
-            DetailedHistoryCommand = new Command(() => store.Dispatch(new OpenHistoryDetailPage()));
+            DetailedHistoryCommand = new Command(() => store.Dispatch(new OpenHistoryDetailPage(this)));
         }
 
         public string Date { get; }
