@@ -161,7 +161,8 @@ namespace Obroria.Stubs.Cloud
             app.On(store, "GET", "/languages/{code}/versions/latest", r => Json.Error(404, "No newer strings"));
             // Product content for the SKUs this user's products carry.
             app.On(store, "GET", "/content/product", r => Json.Ok(Json.Array(store.ThingsOf(r.User).Select(t => t.Sku).Where(s => s != null).Distinct(),
-                sku => new JsonObject { ["sku"] = sku, ["productContent"] = store.Content.TryGetValue(sku, out var content) ? content.DeepClone() : null })));
+                sku => new JsonObject { ["sku"] = sku, ["productContent"] = store.Content.TryGetValue(sku, out var content) ? content.DeepClone() : null,
+                    ["obroriaAutoReplenishment"] = store.Replenishment.TryGetValue(sku, out var offer) ? offer.DeepClone() : null })));
 
             // Support: the stores and support languages of a country come from .NET's region and culture data.
             app.On(store, "GET", "/international-countries/stores", r => Json.Ok(new JsonObject { ["stores"] = new JsonArray() }));

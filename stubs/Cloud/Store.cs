@@ -61,6 +61,8 @@ namespace Obroria.Stubs.Cloud
         public readonly Dictionary<string, byte[]> FirmwareImages = new Dictionary<string, byte[]>();
         /// <summary>Each product's support content by SKU ({"video": [...], "document": [...]}), as its editors publish it.</summary>
         public readonly Dictionary<string, JsonObject> Content = new Dictionary<string, JsonObject>();
+        /// <summary>Each product's automatic replenishment offer by SKU ({"callToActionUrl": ...}), as its editors publish it.</summary>
+        public readonly Dictionary<string, JsonObject> Replenishment = new Dictionary<string, JsonObject>();
         /// <summary>The robot whose access point the phone is on: the last one the app asked a pairing token for.</summary>
         public Thing ApRobot;
         /// <summary>Set by the broker: publishes a message to every subscriber.</summary>

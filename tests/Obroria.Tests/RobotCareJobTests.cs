@@ -69,8 +69,16 @@ namespace Obroria.Tests
             throw new TimeoutException(what + " never happened\n" + app.Log);
         }
 
+        static void WaitForTop<T>(RunningApp app) where T : Page
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
+                if (app.VisiblePages().Last() is T)
+                    return;
+            throw new TimeoutException($"{typeof(T).Name} is not on top: {string.Join(", ", app.VisiblePages().Select(p => p.GetType().Name))}\n{app.Log}");
+        }
+
         [Fact]
-        public void CrossWaveX7HistoryAndCleanCycle()
+        public void CrossWaveX7HistoryCleanCycleAndFloorTypes()
         {
             var (app, thing) = Opened("2306", CrossWave, (store, t) =>
             {
@@ -80,33 +88,26 @@ namespace Obroria.Tests
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
             var history = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Crosswave7.MultisurfaceHistoryView>(app, page);
-            app.WaitUntil(() => history.ViewModel.LifeTimeCleans?.StartsWith("1 ") == true, "lifetime cleans shown");
+            app.WaitUntil(() => history.ViewModel.LifeTimeCleans?.StartsWith("1 ") == true, "the lifetime clean count shown");
 
             var control = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page);
-            app.WaitUntil(() => control.ViewModel.CurrentDevice != null, "device");
+            app.WaitUntil(() => control.ViewModel.CurrentDevice != null, "the unit shown");
             app.OnUi(() => control.ViewModel.ShowCleanCycleCommand.Execute().Subscribe());
             var cycle = app.WaitForPage<CleanCyclePage>();
-            try { app.WaitUntil(() => cycle.ViewModel.LifetimeCleanCount == "1", "clean count", 8); } catch (TimeoutException) { throw new Exception("COUNT=" + app.OnUi(() => cycle.ViewModel.LifetimeCleanCount + "/" + cycle.ViewModel.IsAppearing + "/" + cycle.ViewModel.IsCwProductHistoryStatusEnabled) + app.Log); }
-        }
+            app.WaitUntil(() => cycle.ViewModel.LifetimeCleanCount == "1" && cycle.ViewModel.LifetimeCycleCount == "1", "the year's cleans and clean cycles counted");
+            app.OnUi(() => App.Navigator.PopAsync());
 
-        [Fact]
-        public void CrossWaveX7FloorTypes()
-        {
-            var (app, thing) = Opened("2306", CrossWave);
-            using var _ = app;
-            var page = app.WaitForPage<ProductControlPageV2>();
-            var control = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page);
-            app.WaitUntil(() => control.ViewModel.CurrentDevice != null, "device");
+            WaitForTop<ProductControlPageV2>(app);
             app.OnUi(() => control.ViewModel.ShowFloorTypesCommand.Execute().Subscribe());
             var floors = app.WaitForPage<FloorTypesPage>();
-            app.WaitUntil(() => floors.ViewModel.FloorTypeCardList?.Count == 5, "five floor types");
-            app.OnUi(() => floors.ViewModel.FloorTypeCardList[3].CardTappedCommand.Execute(null));
+            app.WaitUntil(() => floors.ViewModel.FloorTypeCardList?.Count == 5, "the unit's floor types listed");
+            app.OnUi(() => floors.ViewModel.FloorTypeCardList.Single(c => c.FloorType.Name == "pet").CardTappedCommand.Execute(null));
             var selected = app.WaitForPage<FloorTypeSelectedPage>();
-            app.WaitUntil(() => selected.ViewModel.FloorType?.Name == "pet", "pet");
+            app.WaitUntil(() => selected.ViewModel.FloorType?.Name == "pet" && selected.ViewModel.FloorType.ModelType == Obroria.RobotCore.Content.Models.ModelType.CrossWaveX7, "the unit's tips for that floor type");
         }
 
         [Fact]
-        public void CrossWaveX7Maintenance()
+        public void CrossWaveX7ConsumableOpensItsMaintenancePageWhereItIsExplainedAndReset()
         {
             var (app, thing) = Opened("2306", CrossWave, (store, t) =>
             {
@@ -116,24 +117,101 @@ namespace Obroria.Tests
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
             var control = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page);
-            app.WaitUntil(() => control.ViewModel.ConsumablesUsageList?.First().PercentageText == "90%", "filter 90%");
+            app.WaitUntil(() => control.ViewModel.ConsumablesUsageList?.First().PercentageText == "90%", "the filter shown with 90% of its life left");
             app.OnUi(() => control.ViewModel.ConsumablesUsageList.First().InformationCommand.Execute().Subscribe());
             var maintenance = app.WaitForPage<MultisurfaceMaintenance>();
-            app.WaitUntil(() => maintenance.ViewModel.PercentageText == "90%", "maint 90%");
+            app.WaitUntil(() => maintenance.ViewModel.PercentageText == "90%", "the maintenance page shows the same");
+            app.OnUi(() => maintenance.ViewModel.InfoCommand.Execute().Subscribe());
+            var info = app.WaitForPage<Obroria.Ui.ProductControl.CrosswaveMaintenance.CrosswaveMaintenanceInformationModal>();
+            Assert.Equal("illustration_crosswave_filter", app.OnUi(() => ((FileImageSource)((Obroria.Ui.ProductControl.CrosswaveMaintenance.CrosswaveMaintenanceInformationContent)info.PopupContent).ViewModel.ImageSource).File));
+            app.OnUi(() => ((Obroria.Ui.ProductControl.CrosswaveMaintenance.CrosswaveMaintenanceInformationContent)info.PopupContent).ViewModel.OkCommand.Execute().Subscribe());
+            WaitForTop<MultisurfaceMaintenance>(app);
+            app.OnUi(() => maintenance.ViewModel.ResetCommand.Execute().Subscribe());
+            var reset = app.WaitForPage<Obroria.Ui.ProductControl.CrosswaveMaintenance.CrosswaveResetModal>();
+            app.OnUi(() => ((Obroria.Ui.ProductControl.CrosswaveMaintenance.CrosswaveResetContent)reset.PopupContent).ViewModel.ResetCommand.Execute().Subscribe());
+            WaitForCloud(app, () => thing.ConsumableReset.ContainsKey("filter"), "the filter reset on the unit");
+            WaitForTop<MultisurfaceMaintenance>(app);
         }
 
         [Fact]
-        public void MappingHistoryDetail()
+        public void CrossWave3HistoryAndConsumableMaintenance()
+        {
+            var (app, thing) = Opened("9003", new JsonObject { ["status"] = new JsonObject { ["connected"] = true, ["battery"] = new JsonObject { ["state"] = "full", ["isCharging"] = true }, ["version"] = new JsonObject { ["wifi"] = "1.0" }, ["dirtBin"] = new JsonObject { ["isPresent"] = true } } }, (store, t) =>
+            {
+                t.ConsumableHours["brushroll"] = 10;
+                t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-3), End = DateTime.UtcNow.AddHours(-2) });
+            });
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => page.ViewModel.SelectedPageIndex = 2);
+            var history = app.OnUi(() => (Obroria.Ui.ProductControl.Crosswave.CrosswaveHistoryView)page.ViewModel.CurrentPage);
+            app.WaitUntil(() => history.ViewModel.LifeTimeCleans?.StartsWith("1 ") == true, "the lifetime clean count shown");
+            app.OnUi(() => page.ViewModel.SelectedPageIndex = 1);
+            var control = app.OnUi(() => (ProductControlCrosswaveView)page.ViewModel.CurrentPage);
+            app.WaitUntil(() => control.ViewModel.ConsumablesUsageList?.Count == 3 && control.ViewModel.ConsumablesUsageList[1].PercentageText == "90%", "the brush roll shown with 90% of its life left");
+            app.OnUi(() => control.ViewModel.ConsumablesUsageList[1].InformationCommand.Execute().Subscribe());
+            var maintenance = app.WaitForPage<CrosswaveMaintenance>();
+            app.WaitUntil(() => maintenance.ViewModel.PercentageText == "90%", "the maintenance page shows the same");
+            app.OnUi(() => maintenance.ViewModel.InfoCommand.Execute().Subscribe());
+            var info = app.WaitForPage<Obroria.Ui.ProductControl.Maintenance.ConsumableInformationModal>();
+            Assert.Equal("crosswave3_brushroll_life_header", app.OnUi(() => ((Obroria.Ui.ProductControl.Maintenance.ConsumableInformationContent)info.PopupContent).ViewModel.ConsumableTypeHeader));
+        }
+
+        [Fact]
+        public void SpinWaveMaintenanceExplainsTheFilterAndEachConsumable()
+        {
+            var (app, thing) = Opened("9005", new JsonObject { ["status"] = new JsonObject { ["state"] = "docked", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 80, ["state"] = "normal" } } }, (store, t) =>
+            {
+                t.ConsumableHours["filter"] = 10;
+                t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-3), End = DateTime.UtcNow.AddHours(-2) });
+                store.Content["9005"] = new JsonObject { ["video"] = new JsonArray() };
+            });
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => page.ViewModel.SelectedPageIndex = 4);
+            var view = app.OnUi(() => (ProductControlMaintenanceView)page.ViewModel.CurrentPage);
+            app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "the filter shown with 90% of its life left");
+            app.OnUi(() => view.ViewModel.ShowFilterInfoModalCommand.Execute().Subscribe());
+            var filter = app.WaitForPage<Obroria.Ui.ProductControl.FilterInfoModalPage>();
+            app.OnUi(() => ((Obroria.Ui.ProductControl.FilterInfoModalContent)filter.PopupContent).ViewModel.CloseModalCommand.Execute().Subscribe());
+            WaitForTop<ProductControlPage>(app);
+            app.OnUi(() => view.ViewModel.ConsumableUsageList.Single().InformationCommand.Execute().Subscribe());
+            var info = app.WaitForPage<Obroria.Ui.ProductControl.Maintenance.ConsumableInformationModal>();
+            Assert.Equal("spinwave_filter_life_header", app.OnUi(() => ((Obroria.Ui.ProductControl.Maintenance.ConsumableInformationContent)info.PopupContent).ViewModel.ConsumableTypeHeader));
+        }
+
+        [Fact]
+        public void MappingRobotHistoryDayOpensItsSessions()
         {
             var (app, thing) = Opened("3377", MappingRobot, (store, t) =>
                 t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-3), End = DateTime.UtcNow.AddHours(-2) }));
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
             var history = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page);
-            app.WaitUntil(() => history.ViewModel.HistoryItemsListView?.Any() == true, "days listed");
+            app.WaitUntil(() => history.ViewModel.HistoryItemsListView?.Any() == true, "the cleaning days listed");
             app.OnUi(() => history.ViewModel.HistoryItemsListView.First().CleanDates.First().DetailedHistoryCommand.Execute(null));
             var detail = app.WaitForPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryDetailView>();
-            app.WaitUntil(() => detail.ViewModel.SessionSummary != null, "session summary");
+            app.WaitUntil(() => detail.ViewModel.SessionSummary != null, "the day's session shown");
+        }
+
+        [Fact]
+        public void ReplenishmentManagementOpensTheProductsOffer()
+        {
+            const string offer = "https://replenishment.invalid/2291";
+            var (app, thing) = Opened("2291", new JsonObject { ["status"] = new JsonObject { ["state"] = "docked", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 80, ["state"] = "normal" } } },
+                (store, t) => store.Replenishment["2291"] = new JsonObject { ["callToActionUrl"] = offer });
+            using var _ = app;
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            var settings = app.WaitForPage<ManageDurablePage>();
+            app.OnUi(() => settings.ViewModel.ReplenishmentManagementSelectedCommand.Execute().Subscribe());
+            var page = app.WaitForPage<ReplenishmentManagementPage>();
+            // A tap before the page has read the offer is ignored.
+            for (var until = DateTime.UtcNow.AddSeconds(20); !app.Log.ToString().Contains("intent: android.intent.action.VIEW " + offer); System.Threading.Thread.Sleep(200))
+            {
+                Assert.True(DateTime.UtcNow < until, "the offer never opened\n" + app.Log);
+                app.OnUi(() => page.ViewModel.AutoReplenishmentEnrollCommand.Execute().Subscribe());
+            }
         }
     }
 }

@@ -662,11 +662,12 @@ namespace Obroria.VeldeNex
 
                     // The information modal opens only over these two pages. On any other page
                     // this action is ignored here.
-                    if (action is ShowMaintenanceTypeInformation && (
+                    if (action is ShowMaintenanceTypeInformation showConsumableInformation && (
                         (App.Navigator.CurrentPage?.GetType() == typeof(Obroria.Views.CrosswaveMaintenance)) ||
                         (App.Navigator.CurrentPage?.GetType() == typeof(Obroria.Ui.Landing.VideoPlayerPage))))
                     {
                         var consumablePage = container.GetInstance<ConsumableInformationModal>();
+                        ((ConsumableInformationContent)consumablePage.PopupContent).ViewModel.Initialize(showConsumableInformation.ModelType, showConsumableInformation.MaintenanceType.GetDescription());
                         await App.Navigator.PushAsync(consumablePage, true);
                     }
 
