@@ -40,6 +40,9 @@ namespace Obroria.Stubs.Cloud
                 store.Publish = (topic, payload) => server.InjectApplicationMessage(
                     new InjectedMqttApplicationMessage(new MqttApplicationMessageBuilder().WithTopic(topic).WithPayload(payload.ToJsonString()).Build())
                     { SenderClientId = "cloud" });
+                store.PublishBytes = (topic, payload) => server.InjectApplicationMessage(
+                    new InjectedMqttApplicationMessage(new MqttApplicationMessageBuilder().WithTopic(topic).WithPayload(payload).Build())
+                    { SenderClientId = "cloud" });
                 server.InterceptingPublishAsync += e =>
                 {
                     Handle(store, e.ApplicationMessage.Topic, e.ApplicationMessage.ConvertPayloadToString());
@@ -98,6 +101,7 @@ namespace Obroria.Stubs.Cloud
                     ["commandId"] = Json.Find(message, "id", "commandId")?.DeepClone(),
                     ["errors"] = new JsonArray()
                 });
+                if (parts[at] == "mapcontrol") store.AnswerMapControl(robot, string.Join('/', parts.Take(at - 1)), message);
             }
         }
 

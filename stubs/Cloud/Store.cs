@@ -46,7 +46,7 @@ namespace Obroria.Stubs.Cloud
         public Dictionary<string, DateTime> ConsumableReset = new Dictionary<string, DateTime>();
     }
 
-    public class Store
+    public partial class Store
     {
         public const int ExpiresIn = 3600;
         public readonly object Gate = new object();
@@ -170,17 +170,7 @@ namespace Obroria.Stubs.Cloud
         void ApplyMapControl(Thing t, JsonObject map)
         {
             var commands = (map["cmd"] as JsonArray)?.Select(c => c?.ToString()).ToList() ?? new List<string>();
-            if (!commands.Contains("createArea") && !commands.Contains("deleteArea")) return;
-            var mapId = Json.Str(map, "mapid") ?? "0";
-            if (t.Reported["areas"] is not JsonObject areas) t.Reported["areas"] = areas = new JsonObject();
-            if (areas[mapId] is not JsonObject onMap) areas[mapId] = onMap = new JsonObject();
-            var areaId = Json.Str(map, "areaid");
-            if (commands.Contains("createArea")) onMap[areaId ?? Json.Str(map, "id") ?? onMap.Count.ToString()] = map["data"]?.DeepClone();
-            if (commands.Contains("deleteArea"))
-            {
-                if (areaId != null) onMap.Remove(areaId);
-                else onMap.Clear();
-            }
+            if (commands.Contains("createArea") || commands.Contains("deleteArea")) MapOf(t).Control(commands, map);
         }
 
         /// <summary>The state a robot enters on a command verb (clean, pause, dock; a ping only chimes); a state named outright stays.</summary>
