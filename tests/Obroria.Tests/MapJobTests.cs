@@ -14,8 +14,8 @@ namespace Obroria.Tests
 {
     public class MapJobTests
     {
-        /// <summary>A signed-in account with one docked mapping robot, its product page open on the robot view.</summary>
-        static (RunningApp App, Thing Thing, ProductControlMappingRobotView View) MappingRobotOpened()
+        /// <summary>A signed-in account with one docked mapping robot, on the home page.</summary>
+        static (RunningApp App, Thing Thing, LandingPage Landing) SignedInWithMappingRobot()
         {
             var app = RunningApp.Start();
             var welcome = app.WaitForPage<WelcomePage>();
@@ -35,7 +35,12 @@ namespace Obroria.Tests
             app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
             var signIn = app.WaitForPage<SignInPage>();
             app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
-            var landing = app.WaitForPage<LandingPage>();
+            return (app, thing, app.WaitForPage<LandingPage>());
+        }
+
+        /// <summary>Taps the robot on the home page; its product page shows the robot view and the robot's map.</summary>
+        static ProductControlMappingRobotView OpenRobot(RunningApp app, LandingPage landing)
+        {
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the robot is shown online");
             app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
             var page = app.WaitForPage<ProductControlPageV2>();
@@ -50,7 +55,8 @@ namespace Obroria.Tests
                 robot.Parent = carousel;
                 return robot;
             });
-            return (app, thing, view);
+            app.WaitUntil(() => view.ViewModel.HasMap && view.ViewModel.AreaListData != null, "the robot's map and areas are shown");
+            return view;
         }
 
         static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
@@ -67,26 +73,29 @@ namespace Obroria.Tests
         [Fact]
         public void ZoneDrawnOnTheMapIsKeptByTheRobotAndCleaned()
         {
-            var (app, thing, view) = MappingRobotOpened();
+            var (app, thing, landing) = SignedInWithMappingRobot();
             using var _ = app;
-            app.WaitUntil(() => view.ViewModel.HasMap && view.ViewModel.AreaListData != null, "the robot's map and areas are shown");
+            var view = OpenRobot(app, landing);
             app.OnUi(() => view.ViewModel.EditCommand.Execute().Subscribe());
             var edit = app.WaitForPage<MappingEditPage>();
             LaidOut(app, edit);
             app.OnUi(() => edit.ViewModel.AddKeepInZoneCommand.Execute().Subscribe());
             app.WaitUntil(() => edit.ViewModel.KeepInsRemainingCount == 9, "a zone is drawn");
             app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
-            app.WaitForPage<ProductControlPageV2>();
-            RosPolygonStamped zone;
+            // The edit page opens straight above the root page (the home page here), and closes back to it.
+            landing = app.WaitForPage<LandingPage>();
+            int id = 0;
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return app.Cloud.Store.Maps[thing.Name].Areas.Count == 1; }, "the robot keeps the zone");
             lock (app.Cloud.Store.Gate)
-                zone = app.Cloud.Store.Maps[thing.Name].Areas.Single();
-            var id = RobotMap.Number(zone.Header.FrameId, "ai");
+                id = RobotMap.Number(app.Cloud.Store.Maps[thing.Name].Areas.Single().Header.FrameId, "ai");
             Assert.InRange(id, 1, RobotMap.TemporaryAreaIdMin - 1);
-            app.WaitUntil(() => view.ViewModel.AreaListData?.CleanAreaDryPolygonsStamped.Count == 1, "the robot's zone is shown");
 
+            view = OpenRobot(app, landing);
+            app.WaitUntil(() => view.ViewModel.AreaListData.CleanAreaDryPolygonsStamped.Count == 1, "the robot's zone is shown");
             app.OnUi(() => view.ViewModel.TargetedCleanCommand.Execute().Subscribe());
             var clean = app.WaitForPage<MappingTargetedCleanPage>();
             var map = LaidOut(app, clean);
+            // As a tap on the zone does.
             app.OnUi(() => map.SelectedNodes.Add(map.MapNodes.Single(n => n.Id == id)));
             app.WaitUntil(() => clean.ViewModel.StartCleaningButtonEnabled, "the zone is selected");
             app.OnUi(() => clean.ViewModel.StartCleaningCommand.Execute().Subscribe());
