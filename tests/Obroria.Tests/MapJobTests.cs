@@ -80,18 +80,25 @@ namespace Obroria.Tests
             var edit = app.WaitForPage<MappingEditPage>();
             LaidOut(app, edit);
             app.OnUi(() => edit.ViewModel.AddKeepInZoneCommand.Execute().Subscribe());
-            app.WaitUntil(() => edit.ViewModel.KeepInsRemainingCount == 9, "a zone is drawn");
+            app.OnUi(() => edit.ViewModel.AddKeepOutZoneCommand.Execute().Subscribe());
+            app.OnUi(() => edit.ViewModel.AddVirtualWallCommand.Execute().Subscribe());
+            app.WaitUntil(() => edit.ViewModel.KeepInsRemainingCount == 9 && edit.ViewModel.KeepOutsRemainingCount == 9 && edit.ViewModel.VirtualWallsRemainingCount == 9, "a zone, a keep-out and a wall are drawn");
             app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
             // The edit page opens straight above the root page (the home page here), and closes back to it.
             landing = app.WaitForPage<LandingPage>();
-            int id = 0;
-            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return app.Cloud.Store.Maps[thing.Name].Areas.Count == 1; }, "the robot keeps the zone");
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return app.Cloud.Store.Maps[thing.Name].Areas.Count == 3; }, "the robot keeps the zone, the keep-out and the wall");
+            int id;
             lock (app.Cloud.Store.Gate)
-                id = RobotMap.Number(app.Cloud.Store.Maps[thing.Name].Areas.Single().Header.FrameId, "ai");
-            Assert.InRange(id, 1, RobotMap.TemporaryAreaIdMin - 1);
+            {
+                var areas = app.Cloud.Store.Maps[thing.Name].Areas;
+                Assert.Equal(new[] { 1, 6, 8 }, areas.Select(a => RobotMap.Number(a.Header.FrameId, "at")).OrderBy(t => t));
+                Assert.All(areas, a => Assert.InRange(RobotMap.Number(a.Header.FrameId, "ai"), 1, RobotMap.TemporaryAreaIdMin - 1));
+                Assert.Equal(2, areas.Single(a => RobotMap.Number(a.Header.FrameId, "at") == 8).Polygon.Points.Count);
+                id = RobotMap.Number(areas.Single(a => RobotMap.Number(a.Header.FrameId, "at") == 1).Header.FrameId, "ai");
+            }
 
             view = OpenRobot(app, landing);
-            app.WaitUntil(() => view.ViewModel.AreaListData.CleanAreaDryPolygonsStamped.Count == 1, "the robot's zone is shown");
+            app.WaitUntil(() => view.ViewModel.AreaListData.CleanAreaDryPolygonsStamped.Count == 1 && view.ViewModel.AreaListData.VirtualWallPolygonsStamped.Count == 1, "the robot's areas are shown");
             app.OnUi(() => view.ViewModel.TargetedCleanCommand.Execute().Subscribe());
             var clean = app.WaitForPage<MappingTargetedCleanPage>();
             var map = LaidOut(app, clean);
@@ -106,6 +113,39 @@ namespace Obroria.Tests
                 Assert.Equal(id.ToString(), thing.Commands.Last()["areaid"].ToString());
                 Assert.Equal("cleaning", thing.Reported["state"]["state"].ToString());
             }
+        }
+
+        static RosPolygonStamped Area(int type, int id, params float[] xy) => new RosPolygonStamped
+        {
+            Header = new RosHeader { FrameId = $"at{type},ai{id}" },
+            Polygon = new RosPolygon { Points = Enumerable.Range(0, xy.Length / 2).Select(i => new RosPoint32 { X = xy[2 * i], Y = xy[2 * i + 1] }).ToList() }
+        };
+
+        [Fact]
+        public void RemoveAllDropsTheZonesKeepOutsAndWallsTheRobotKeeps()
+        {
+            var (app, thing, landing) = SignedInWithMappingRobot();
+            using var _ = app;
+            lock (app.Cloud.Store.Gate)
+            {
+                var map = app.Cloud.Store.MapOf(thing);
+                map.Areas.Add(Area(1, 1, 0.5f, 0.5f, 0.5f, 0.8f, 0.8f, 0.8f, 0.8f, 0.5f));
+                map.Areas.Add(Area(6, 2, 1.2f, 0.5f, 1.2f, 0.8f, 1.5f, 0.8f, 1.5f, 0.5f));
+                map.Areas.Add(Area(8, 3, 0.3f, 1f, 1.6f, 1f));
+                map.Areas.Add(Area(7, 4, 0.05f, 0.05f, 0.05f, 1.4f, 1.9f, 1.4f, 1.9f, 0.05f));
+            }
+            var view = OpenRobot(app, landing);
+            app.WaitUntil(() => view.ViewModel.AreaListData.VirtualWallPolygonsStamped.Count == 1 && view.ViewModel.AreaListData.RoomPolygonsStamped.Count == 1, "the robot's areas are shown");
+            app.OnUi(() => view.ViewModel.EditCommand.Execute().Subscribe());
+            var edit = app.WaitForPage<MappingEditPage>();
+            LaidOut(app, edit);
+            app.OnUi(() => edit.ViewModel.RemoveAllCommand.Execute().Subscribe());
+            var confirm = app.WaitForPage<Obroria.Ui.Modals.MultiOptionModal>();
+            app.OnUi(() => confirm.ViewModel.Options[0].Command.Execute(null));
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return app.Cloud.Store.Maps[thing.Name].Areas.Count == 1; }, "the robot drops all but the room");
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("at7,ai4", app.Cloud.Store.Maps[thing.Name].Areas.Single().Header.FrameId);
+            Assert.True(app.OnUi(() => edit.ViewModel.KeepInsRemainingCount == 10 && edit.ViewModel.KeepOutsRemainingCount == 10 && edit.ViewModel.VirtualWallsRemainingCount == 10));
         }
     }
 }
