@@ -26,6 +26,8 @@ namespace Obroria.Stubs.Cloud
         public sbyte[] Cells;
         public double DockX, DockY, RobotX, RobotY;
         public List<RosPolygonStamped> Areas = new List<RosPolygonStamped>();
+        /// <summary>When the robot last sent its area lists (each list's stamp is later).</summary>
+        public DateTime AreasSent;
 
         /// <summary>A plain rectangular room: walls on its border, free floor inside, the robot on its dock by the bottom wall.</summary>
         public static RobotMap Room(int width, int height)
@@ -84,17 +86,18 @@ namespace Obroria.Stubs.Cloud
                 yield return (DockPose, Packet(PoseStamped, new RosPoseStamped { Header = Header($"dock,{frame}"), Pose = Pose(DockX, DockY) }));
             if (commands.Contains("sendRobotCoord"))
                 yield return (RobotPose, Packet(PoseStamped, new RosPoseStamped { Header = Header($"robot,{frame}"), Pose = Pose(RobotX, RobotY) }));
-            if (commands.Contains("sendArea") || commands.Contains("createArea") || commands.Contains("deleteArea"))
-                for (var type = 1; type <= 9; type++)
+            if (!commands.Contains("sendArea") && !commands.Contains("createArea") && !commands.Contains("deleteArea")) yield break;
+            AreasSent = DateTime.UtcNow;
+            for (var type = 1; type <= 9; type++)
+            {
+                var ofType = Areas.Where(a => Number(a.Header?.FrameId, "at") == type).ToList();
+                yield return (type, Packet(PolygonArray, new RosPolygonArray
                 {
-                    var ofType = Areas.Where(a => Number(a.Header?.FrameId, "at") == type).ToList();
-                    yield return (type, Packet(PolygonArray, new RosPolygonArray
-                    {
-                        Header = Header($"ev{type},{frame}"),
-                        Polygons = ofType,
-                        Labels = ofType.Select(_ => (uint)type).ToList()
-                    }));
-                }
+                    Header = Header($"ev{type},{frame}"),
+                    Polygons = ofType,
+                    Labels = ofType.Select(_ => (uint)type).ToList()
+                }));
+            }
         }
 
         static RosHeader Header(string frameId) => new RosHeader { Stamp = RosTime.FromDateTime(DateTime.UtcNow), FrameId = frameId };

@@ -18,7 +18,6 @@ namespace Obroria.Tests
         static (RunningApp App, Thing Thing, LandingPage Landing) SignedInWithMappingRobot()
         {
             var app = RunningApp.Start();
-            var welcome = app.WaitForPage<WelcomePage>();
             Thing thing;
             lock (app.Cloud.Store.Gate)
             {
@@ -30,15 +29,25 @@ namespace Obroria.Tests
                     ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 90, ["state"] = "normal" } }
                 };
             }
-            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var modal = app.WaitForPage<SignInModalPage>();
-            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            var signIn = app.WaitForPage<SignInPage>();
+            Tap<WelcomePage, SignInModalPage>(app, welcome => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var signIn = Tap<SignInModalPage, SignInPage>(app, modal => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
             app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
             return (app, thing, app.WaitForPage<LandingPage>());
         }
 
-        /// <summary>Taps the robot on the home page; its product page shows the robot view and the robot's map.</summary>
+        /// <summary>Taps on the page shown until the next page opens (a tap while the page is still being replaced is lost).</summary>
+        static TNext Tap<TPage, TNext>(RunningApp app, Action<TPage> tap) where TPage : Page where TNext : Page
+        {
+            for (var attempt = 1; ; attempt++)
+            {
+                var page = app.WaitForPage<TPage>();
+                app.OnUi(() => tap(page));
+                try { return app.WaitForPage<TNext>(attempt < 3 ? 3 : 20); }
+                catch (TimeoutException) when (attempt < 3) { }
+            }
+        }
+
+        /// <summary>Taps the robot on the home page; its product page shows the robot view and the map the robot sends it.</summary>
         static ProductControlMappingRobotView OpenRobot(RunningApp app, LandingPage landing)
         {
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the robot is shown online");
@@ -62,6 +71,27 @@ namespace Obroria.Tests
         static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
+        /// <summary>
+        /// Taps once the robot view holds all of the robot's last area lists, the robot held quiet meanwhile. (Under a test
+        /// runner ReactiveUI's main-thread scheduler is the current thread, so each list arriving replaces the view's list,
+        /// null first, on the MQTT thread, not on the UI thread that a command reads it on.)
+        /// </summary>
+        static void TapWithMapSettled(RunningApp app, Thing thing, ProductControlMappingRobotView view, Action tap)
+        {
+            var until = DateTime.UtcNow.AddSeconds(20);
+            for (; ; System.Threading.Thread.Sleep(50))
+                lock (app.Cloud.Store.Gate)
+                {
+                    var sent = app.Cloud.Store.MapOf(thing).AreasSent;
+                    if (app.OnUi(() => view.ViewModel.AreaListData?.RosHeader.Frame_id.StartsWith("ev9,") == true && view.ViewModel.AreaListData.RosHeader.Stamp >= sent))
+                    {
+                        app.OnUi(tap);
+                        return;
+                    }
+                    if (DateTime.UtcNow > until) throw new TimeoutException("the robot's area lists never settled");
+                }
+        }
+
         /// <summary>As the platform lays out a shown page: its map fills the screen's width (the host's 1080 pixels at density 2.75).</summary>
         static MapView LaidOut(RunningApp app, Page page) => app.OnUi(() =>
         {
@@ -76,7 +106,7 @@ namespace Obroria.Tests
             var (app, thing, landing) = SignedInWithMappingRobot();
             using var _ = app;
             var view = OpenRobot(app, landing);
-            app.OnUi(() => view.ViewModel.EditCommand.Execute().Subscribe());
+            TapWithMapSettled(app, thing, view, () => view.ViewModel.EditCommand.Execute().Subscribe());
             var edit = app.WaitForPage<MappingEditPage>();
             LaidOut(app, edit);
             app.OnUi(() => edit.ViewModel.AddKeepInZoneCommand.Execute().Subscribe());
@@ -98,8 +128,8 @@ namespace Obroria.Tests
             }
 
             view = OpenRobot(app, landing);
-            app.WaitUntil(() => view.ViewModel.AreaListData.CleanAreaDryPolygonsStamped.Count == 1 && view.ViewModel.AreaListData.VirtualWallPolygonsStamped.Count == 1, "the robot's areas are shown");
-            app.OnUi(() => view.ViewModel.TargetedCleanCommand.Execute().Subscribe());
+            app.WaitUntil(() => view.ViewModel.AreaListData?.CleanAreaDryPolygonsStamped.Count == 1 && view.ViewModel.AreaListData?.VirtualWallPolygonsStamped.Count == 1, "the robot's areas are shown");
+            TapWithMapSettled(app, thing, view, () => view.ViewModel.TargetedCleanCommand.Execute().Subscribe());
             var clean = app.WaitForPage<MappingTargetedCleanPage>();
             var map = LaidOut(app, clean);
             // As a tap on the zone does.
@@ -135,8 +165,8 @@ namespace Obroria.Tests
                 map.Areas.Add(Area(7, 4, 0.05f, 0.05f, 0.05f, 1.4f, 1.9f, 1.4f, 1.9f, 0.05f));
             }
             var view = OpenRobot(app, landing);
-            app.WaitUntil(() => view.ViewModel.AreaListData.VirtualWallPolygonsStamped.Count == 1 && view.ViewModel.AreaListData.RoomPolygonsStamped.Count == 1, "the robot's areas are shown");
-            app.OnUi(() => view.ViewModel.EditCommand.Execute().Subscribe());
+            app.WaitUntil(() => view.ViewModel.AreaListData?.VirtualWallPolygonsStamped.Count == 1 && view.ViewModel.AreaListData?.RoomPolygonsStamped.Count == 1, "the robot's areas are shown");
+            TapWithMapSettled(app, thing, view, () => view.ViewModel.EditCommand.Execute().Subscribe());
             var edit = app.WaitForPage<MappingEditPage>();
             LaidOut(app, edit);
             app.OnUi(() => edit.ViewModel.RemoveAllCommand.Execute().Subscribe());
