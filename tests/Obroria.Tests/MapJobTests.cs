@@ -177,5 +177,27 @@ namespace Obroria.Tests
                 Assert.Equal("at7,ai4", app.Cloud.Store.Maps[thing.Name].Areas.Single().Header.FrameId);
             Assert.True(app.OnUi(() => edit.ViewModel.KeepInsRemainingCount == 10 && edit.ViewModel.KeepOutsRemainingCount == 10 && edit.ViewModel.VirtualWallsRemainingCount == 10));
         }
+    
+        [Fact]
+        public void OneTimeZoneIsCleanedWithoutBeingKept()
+        {
+            var (app, thing, landing) = SignedInWithMappingRobot();
+            using var _ = app;
+            var view = OpenRobot(app, landing);
+            TapWithMapSettled(app, thing, view, () => view.ViewModel.TargetedCleanCommand.Execute().Subscribe());
+            var clean = app.WaitForPage<MappingTargetedCleanPage>();
+            LaidOut(app, clean);
+            app.OnUi(() => clean.ViewModel.AddRemoveTemporaryKeepInZoneCommand.Execute().Subscribe());
+            app.WaitUntil(() => clean.ViewModel.StartCleaningButtonEnabled, "a one-time zone is drawn and selected");
+            app.OnUi(() => clean.ViewModel.StartCleaningCommand.Execute().Subscribe());
+            app.WaitForPage<ProductControlPageV2>();
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.LastOrDefault()?["cmd"]?.ToString() == "tempZoneClean"; }, "the robot is sent to clean the one-time zone");
+            lock (app.Cloud.Store.Gate)
+            {
+                Assert.False(string.IsNullOrEmpty(thing.Commands.Last()["data"]?.ToString()));
+                Assert.Equal("cleaning", thing.Reported["state"]["state"].ToString());
+                Assert.Empty(app.Cloud.Store.MapOf(thing).Areas);
+            }
+        }
     }
 }
