@@ -1,0 +1,133 @@
+using System;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Text.Json.Nodes;
+using Obroria.Stubs.Cloud;
+using Obroria.Ui.Landing;
+using Obroria.Ui.ProductControl.Scheduling;
+using Obroria.Ui.ProductControlV2;
+using Obroria.Views;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    public class AirPurifierJobTests
+    {
+        static JsonObject Purifier() => new JsonObject
+        {
+            ["state"] = new JsonObject { ["unit"] = "yes", ["wifi"] = new JsonObject { ["connected"] = true }, ["mode"] = new JsonObject { ["fan"] = "auto" }, ["display"] = new JsonObject { ["mode"] = "auto" } }
+        };
+
+        /// <summary>Signs in an account that owns one purifier (model 3138), seeded as given, and opens it from the home page.</summary>
+        static (RunningApp App, Thing Thing, ProductControlPageV2 Page) OpenedPurifier(Action<Store, Thing> seed = null)
+        {
+            var app = RunningApp.Start();
+            var welcome = app.WaitForPage<WelcomePage>();
+            Thing thing;
+            lock (app.Cloud.Store.Gate)
+            {
+                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
+                thing = app.Cloud.Store.AddProduct(user, "3138");
+                thing.Reported = Purifier();
+                seed?.Invoke(app.Cloud.Store, thing);
+            }
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<SignInModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            var signIn = app.WaitForPage<SignInPage>();
+            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
+            return (app, thing, OpenFromHome(app));
+        }
+
+        static ProductControlPageV2 OpenFromHome(RunningApp app)
+        {
+            var landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the purifier is shown online");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            return app.WaitForPage<ProductControlPageV2>();
+        }
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+
+        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of the given kind, shown in it.</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page, ProductControlPages kind) where T : View => app.OnUi(() =>
+        {
+            var carousel = Descendants(page).OfType<CarouselView>().First();
+            var item = carousel.ItemsSource.Cast<IProductControlPageType>().First(i => i.GetPageType() == kind);
+            var view = (T)((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(item, carousel).CreateContent();
+            view.BindingContext = item;
+            view.Parent = carousel;
+            return view;
+        });
+
+        static void WaitForCloud(RunningApp app, Func<bool> condition, string what)
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
+                lock (app.Cloud.Store.Gate)
+                    if (condition())
+                        return;
+            throw new TimeoutException(what + " never happened\n" + app.Log);
+        }
+
+        static JsonObject Cleanings(RunningApp app, Thing thing)
+        {
+            lock (app.Cloud.Store.Gate)
+                return (JsonObject)(thing.Reported["settings"]?["cleanings"]?.DeepClone() ?? new JsonObject());
+        }
+
+        [Fact]
+        public void ScheduleIsAddedWithFanAndLightingToggledAndDeleted()
+        {
+            var (app, thing, page) = OpenedPurifier((store, _) => store.Features.Add(new JsonObject { ["feature"] = "AirSchedulingEnabled", ["sku"] = "3138", ["status"] = true }));
+            using var _ = app;
+            var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            app.WaitUntil(() => list.ViewModel.CurrentConnectedDevice != null, "the schedule list shows the purifier");
+            app.OnUi(() => list.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            var edit = app.WaitForPage<AirEditSchedulePage>();
+            app.OnUi(() =>
+            {
+                edit.ViewModel.Name = "Nights";
+                edit.ViewModel.ScheduleTime = new TimeSpan(22, 15, 0);
+                edit.ViewModel.DaySelected.Execute("3").Subscribe();
+                edit.ViewModel.EditFanSpeedOrLightingCommand.Execute().Subscribe();
+            });
+            var fan = (EditScheduleFanSpeedAndLightingContent)app.WaitForPage<EditScheduleFanSpeedAndLightingView>().PopupContent;
+            app.OnUi(() =>
+            {
+                fan.ViewModel.SelectedFanSpeedMode = Obroria.RobotCore.Models.AirFanPowerLevel.Level_Two;
+                fan.ViewModel.SelectedLightingMode = Obroria.RobotCore.Models.DisplayIntensity.Off;
+                fan.ViewModel.ApplyCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => edit.ViewModel.SelectedLightingMode == Obroria.RobotCore.Models.DisplayIntensity.Off && !PopupNavigation.Instance.PopupStack.Any(), "the fan and lighting are chosen");
+            app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
+            WaitForCloud(app, () => Cleanings(app, thing).Count == 1, "schedule saved on the purifier");
+            var saved = Cleanings(app, thing).Single();
+            Assert.Equal("Nights", Json.Str(saved.Value, "label"));
+            Assert.Equal("22:15", Json.Str(saved.Value, "start"));
+            Assert.Equal("mode2", Json.Str(saved.Value, "airFanSpeed"));
+            Assert.Equal("off", Json.Str(saved.Value, "display"));
+            page = app.WaitForPage<ProductControlPageV2>();
+
+            list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            app.WaitUntil(() => list.ViewModel.ScheduledCleanings?.Count == 1, "schedule listed");
+            app.OnUi(() =>
+            {
+                var listed = list.ViewModel.ScheduledCleanings.Single();
+                listed.Enabled = false;
+                list.ViewModel.ScheduleToggledCommand.Execute(listed).Subscribe();
+            });
+            WaitForCloud(app, () => Json.Bool(Cleanings(app, thing)[saved.Key], "enable") == false, "schedule switched off on the purifier");
+
+            app.OnUi(() => list.ViewModel.EditScheduleCommand.Execute(list.ViewModel.ScheduledCleanings.Single()).Subscribe());
+            edit = app.WaitForPage<AirEditSchedulePage>();
+            app.WaitUntil(() => edit.ViewModel.Name == "Nights" && edit.ViewModel.IsEditingSchedule, "the schedule is opened for editing");
+            app.OnUi(() => edit.ViewModel.DeleteSelectedSchedule.Execute().Subscribe());
+            var confirm = app.WaitForPage<DeleteScheduleAlertView>();
+            app.OnUi(() => ((DeleteScheduleAlertContent)confirm.PopupContent).ViewModel.ApplyCommand.Execute().Subscribe());
+            WaitForCloud(app, () => Cleanings(app, thing).Count == 0, "schedule deleted on the purifier");
+        }
+    }
+}
