@@ -44,6 +44,7 @@ namespace Obroria.Stubs.Cloud
         public JsonObject PairingLog;
         public Dictionary<string, double> ConsumableHours = new Dictionary<string, double>(); // cleaning hours each consumable lasts
         public Dictionary<string, DateTime> ConsumableReset = new Dictionary<string, DateTime>();
+        public List<AirReading> Readings = new List<AirReading>();                     // what an air purifier sent on its realtime topic
     }
 
     public class Store
@@ -161,7 +162,7 @@ namespace Obroria.Stubs.Cloud
         static void ApplyAirCommand(Thing t, JsonObject command)
         {
             if (t.Reported["state"] is not JsonObject unit) t.Reported["state"] = unit = new JsonObject();
-            if (Json.Bool(command, "powerOn") is bool on) unit["unit"] = on ? "yes" : "no";
+            if (Json.Bool(command, "powerOn") is bool on) { unit["unit"] = on ? "yes" : "no"; AirCare.Power(t, on); }
             if (Json.Str(command["mode"], "fanSpeed") is string fan) unit["mode"] = new JsonObject { ["fan"] = fan };
             if (Json.Str(command["display"], "mode") is string display) unit["display"] = new JsonObject { ["mode"] = display };
         }

@@ -131,13 +131,13 @@ namespace Obroria.Stubs.Cloud
             });
 
             // History, from the clean sessions the robot ran (a command into a cleaning state opens one, leaving it closes it).
-            app.On(store, "GET", "/history/summaries", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
+            app.On(store, "GET", "/history/summaries", r => History(store, r, "serialNumbers", (t, sessions) => AirCare.Summary(t, Bound(r.Query("startDate"), DateTime.MinValue), Bound(r.Query("endDate"), DateTime.MaxValue), new JsonObject
             {
                 ["thingName"] = t.Name,
                 ["serial"] = t.Serial,
                 ["baseSku"] = t.Sku,
                 ["days"] = Json.Array(sessions.GroupBy(s => s.Start.Date), d => new JsonObject { ["date"] = d.Key.ToString("yyyy-MM-ddT00:00:00Z"), ["value"] = Math.Round(d.Sum(Minutes), 1) })
-            }));
+            })));
             app.On(store, "GET", "/history/sessions", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
             {
                 ["thingName"] = t.Name,

@@ -20,8 +20,8 @@ namespace Obroria.Tests
             ["state"] = new JsonObject { ["unit"] = "yes", ["wifi"] = new JsonObject { ["connected"] = true }, ["mode"] = new JsonObject { ["fan"] = "auto" }, ["display"] = new JsonObject { ["mode"] = "auto" } }
         };
 
-        /// <summary>Signs in an account that owns one purifier (model 3138), seeded as given, and opens it from the home page.</summary>
-        static (RunningApp App, Thing Thing, ProductControlPageV2 Page) OpenedPurifier(Action<Store, Thing> seed = null)
+        /// <summary>Signs in an account that owns one purifier (model 3138, or 2847 for the 280), seeded as given, and opens it from the home page.</summary>
+        static (RunningApp App, Thing Thing, ProductControlPageV2 Page) OpenedPurifier(Action<Store, Thing> seed = null, string sku = "3138")
         {
             var app = RunningApp.Start();
             var welcome = app.WaitForPage<WelcomePage>();
@@ -29,9 +29,15 @@ namespace Obroria.Tests
             lock (app.Cloud.Store.Gate)
             {
                 var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
-                thing = app.Cloud.Store.AddProduct(user, "3138");
+                thing = app.Cloud.Store.AddProduct(user, sku);
                 thing.Reported = Purifier();
                 seed?.Invoke(app.Cloud.Store, thing);
+            }
+            // The app reads the feature flags as it starts: a flag the service's operators set is seen from the next start.
+            if (app.Cloud.Store.Features.Count > 0)
+            {
+                app.Restart();
+                welcome = app.WaitForPage<WelcomePage>();
             }
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();
@@ -128,6 +134,36 @@ namespace Obroria.Tests
             var confirm = app.WaitForPage<DeleteScheduleAlertView>();
             app.OnUi(() => ((DeleteScheduleAlertContent)confirm.PopupContent).ViewModel.ApplyCommand.Execute().Subscribe());
             WaitForCloud(app, () => Cleanings(app, thing).Count == 0, "schedule deleted on the purifier");
+        }
+    
+        /// <summary>The purifier ran for an hour and sent two readings: the cloud's record of it.</summary>
+        static void RanAndSentReadings(Store store, Thing thing)
+        {
+            thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddMinutes(-61), End = DateTime.UtcNow.AddMinutes(-1) });
+            store.Telemetry(thing, 10, 0);
+            thing.Reported["state"]["mode"] = new JsonObject { ["fan"] = "mode3" };
+            store.Telemetry(thing, 20, 2);
+        }
+
+        [Fact]
+        public void HistoryShowsTheReadingsAndRunTimeTheCloudRecorded()
+        {
+            var (app, _, page) = OpenedPurifier(RanAndSentReadings);
+            using var _ = app;
+            var history = ShowCarouselPage<AirCareHistoryView>(app, page, ProductControlPages.history);
+            app.WaitUntil(() => history.ViewModel.ProductSummary.ColumnOneValue == "15", "the average particle level of the day is shown");
+            Assert.NotEqual(Obroria.ViewModels.AirCareHistoryViewModel.EmptyLabelText, app.OnUi(() => history.ViewModel.ProductSummary.ColumnTwoValue));
+            Assert.False(app.OnUi(() => history.ViewModel.ShowNoRunDataView));
+        }
+
+        [Fact]
+        public void Air280HistoryShowsTheAverageVocLevel()
+        {
+            var (app, _, page) = OpenedPurifier(RanAndSentReadings, "2847");
+            using var _ = app;
+            var history = ShowCarouselPage<AirCare280HistoryView>(app, page, ProductControlPages.airHistory280);
+            app.WaitUntil(() => history.ViewModel.ProductSummary?.ColumnOneValue?.StartsWith("Moderate") == true, "the average VOC level of the day is shown");
+            Assert.False(app.OnUi(() => history.ViewModel.ShowNoRunDataView));
         }
     }
 }
