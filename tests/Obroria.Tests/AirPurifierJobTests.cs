@@ -154,6 +154,9 @@ namespace Obroria.Tests
             app.WaitUntil(() => history.ViewModel.ProductSummary.ColumnOneValue == "15", "the average particle level of the day is shown");
             Assert.NotEqual(Obroria.ViewModels.AirCareHistoryViewModel.EmptyLabelText, app.OnUi(() => history.ViewModel.ProductSummary.ColumnTwoValue));
             Assert.False(app.OnUi(() => history.ViewModel.ShowNoRunDataView));
+            // The day before, the purifier sent nothing.
+            app.OnUi(() => history.ViewModel.BackDateCommand.Execute().Subscribe());
+            app.WaitUntil(() => history.ViewModel.ShowNoRunDataView && history.ViewModel.ProductSummary.ColumnOneValue == Obroria.ViewModels.AirCareHistoryViewModel.EmptyLabelText, "the day before shows no run");
         }
 
         [Fact]
@@ -164,6 +167,53 @@ namespace Obroria.Tests
             var history = ShowCarouselPage<AirCare280HistoryView>(app, page, ProductControlPages.airHistory280);
             app.WaitUntil(() => history.ViewModel.ProductSummary?.ColumnOneValue?.StartsWith("Moderate") == true, "the average VOC level of the day is shown");
             Assert.False(app.OnUi(() => history.ViewModel.ShowNoRunDataView));
+        }
+    
+        [Fact]
+        public void MaintenanceShowsFilterLifeAndResetsIt()
+        {
+            var (app, thing, page) = OpenedPurifier((store, t) =>
+            {
+                t.ConsumableHours["pmFilter"] = 100;
+                t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-12), End = DateTime.UtcNow.AddHours(-2) });
+            });
+            using var _ = app;
+            var view = ShowCarouselPage<AirCareMaintenanceView>(app, page, ProductControlPages.maintenance);
+            app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "the filter is shown with 90% of its life left");
+            app.OnUi(() => view.ViewModel.ConsumableUsageList.Single().ResetUsageCommand.Execute().Subscribe());
+            var reset = app.WaitForPage<Obroria.Ui.ProductControl.Maintenance.ConsumableResetModal>();
+            app.OnUi(() => ((Obroria.Ui.ProductControl.Maintenance.ConsumableResetContent)reset.PopupContent).ViewModel.ResetCommand.Execute().Subscribe());
+            WaitForCloud(app, () => thing.ConsumableReset.ContainsKey("pmFilter"), "the filter reset on the purifier");
+            view = ShowCarouselPage<AirCareMaintenanceView>(app, page, ProductControlPages.maintenance);
+            app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "100%", "the filter is shown new");
+        }
+    
+        [Fact]
+        public void DismissedLowFilterAlertIsStoredOnThePhoneUntilANewFilter()
+        {
+            var (app, thing, page) = OpenedPurifier((store, t) =>
+            {
+                t.ConsumableHours["carbonFilter"] = 100;
+                t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-98), End = DateTime.UtcNow.AddHours(-1) });
+            });
+            using var _ = app;
+            var control = ShowCarouselPage<ProductControlAirCareView>(app, page, ProductControlPages.airControl);
+            app.WaitUntil(() => control.ViewModel.HasWarning, "the low carbon filter banner is shown");
+            app.OnUi(() => control.ViewModel.DismissWarningBannerCommand.Execute().Subscribe());
+            app.WaitUntil(() => !control.ViewModel.HasWarning, "the banner is dismissed");
+
+            // The dismissal is kept in the phone's store, where the next view of the purifier reads it.
+            var things = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<Obroria.RobotCore.Devices.IThingsCacheRepository>());
+            Assert.True(app.OnUi(() => things.GetThingAlertPreferences(thing.Name).ProductAlertPreferences[Obroria.RobotCore.Content.Models.DeviceAlertType.FilterLow]));
+            control = ShowCarouselPage<ProductControlAirCareView>(app, page, ProductControlPages.airControl);
+            app.WaitUntil(() => !control.ViewModel.ShowNotConnectedToMqttMsg, "the purifier is shown online");
+            System.Threading.Thread.Sleep(1000);
+            Assert.False(app.OnUi(() => control.ViewModel.HasWarning));
+
+            // A new filter: the alerts are on again.
+            lock (app.Cloud.Store.Gate) thing.ConsumableReset["carbonFilter"] = DateTime.UtcNow;
+            control = ShowCarouselPage<ProductControlAirCareView>(app, page, ProductControlPages.airControl);
+            app.WaitUntil(() => !things.GetThingAlertPreferences(thing.Name).ProductAlertPreferences[Obroria.RobotCore.Content.Models.DeviceAlertType.FilterLow], "the low filter alert is on again");
         }
     }
 }
