@@ -136,6 +136,45 @@ namespace Obroria.Tests
             WaitForCloud(app, () => Cleanings(app, thing).Count == 0, "schedule deleted on the purifier");
         }
     
+        [Fact]
+        public void ScheduleIsNotSavedWithoutANameAndDaysNorWhenTheCloudRefusesIt()
+        {
+            var (app, thing, page) = OpenedPurifier((store, _) => store.Features.Add(new JsonObject { ["feature"] = "AirSchedulingEnabled", ["sku"] = "3138", ["status"] = true }));
+            using var _ = app;
+            var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            app.WaitUntil(() => list.ViewModel.CurrentConnectedDevice != null, "the schedule list shows the purifier");
+            app.OnUi(() => list.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            var edit = app.WaitForPage<AirEditSchedulePage>();
+            app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
+            app.WaitUntil(() => edit.ViewModel.ShowNameError && edit.ViewModel.ShowDaysError, "the name and the days are asked for");
+
+            // The purifier was given away meanwhile: the cloud refuses the schedule, and the page stays with an error.
+            lock (app.Cloud.Store.Gate) thing.OwnerId = "someone else";
+            app.OnUi(() => { edit.ViewModel.Name = "Mornings"; edit.ViewModel.DaySelected.Execute("1").Subscribe(); });
+            app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
+            var error = app.WaitForPage<Obroria.Ui.Modals.MultiOptionModal>();
+            app.OnUi(() => error.ViewModel.Options.Single().Command.Execute(null));
+            app.WaitUntil(() => !PopupNavigation.Instance.PopupStack.Any(), "the error closes");
+            Assert.IsType<AirEditSchedulePage>(app.VisiblePages().Last());
+            Assert.Empty(Cleanings(app, thing));
+        }
+
+        [Fact]
+        public void SchedulesTheCloudHoldsAreListedAndTwoAtOnceAreFlagged()
+        {
+            var (app, _, page) = OpenedPurifier((store, t) =>
+            {
+                store.Features.Add(new JsonObject { ["feature"] = "AirSchedulingEnabled", ["sku"] = "3138", ["status"] = true });
+                JsonObject Cleaning(string start) => new JsonObject { ["enable"] = true, ["label"] = "at " + start, ["start"] = start, ["days"] = new JsonArray("1", "2"), ["on"] = true, ["airFanSpeed"] = "auto", ["display"] = "auto" };
+                t.Reported["settings"] = new JsonObject { ["cleanings"] = new JsonObject { ["a"] = Cleaning("07:00"), ["b"] = Cleaning("07:02") } };
+            });
+            using var _ = app;
+            var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            app.WaitUntil(() => list.ViewModel.ScheduledCleanings?.Count == 2 && list.ViewModel.ScheduleConflictIsVisible, "both schedules are listed with a conflict");
+            app.OnUi(() => list.ViewModel.AlertBannerCommand.Execute().Subscribe());
+            app.WaitForPage<ScheduleConflictAlertView>();
+        }
+
         /// <summary>The purifier ran for an hour and sent two readings: the cloud's record of it.</summary>
         static void RanAndSentReadings(Store store, Thing thing)
         {
