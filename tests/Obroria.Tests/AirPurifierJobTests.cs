@@ -24,7 +24,6 @@ namespace Obroria.Tests
         static (RunningApp App, Thing Thing, ProductControlPageV2 Page) OpenedPurifier(Action<Store, Thing> seed = null, string sku = "3138")
         {
             var app = RunningApp.Start();
-            var welcome = app.WaitForPage<WelcomePage>();
             Thing thing;
             lock (app.Cloud.Store.Gate)
             {
@@ -35,24 +34,30 @@ namespace Obroria.Tests
             }
             // The app reads the feature flags as it starts: a flag the service's operators set is seen from the next start.
             if (app.Cloud.Store.Features.Count > 0)
-            {
                 app.Restart();
-                welcome = app.WaitForPage<WelcomePage>();
-            }
-            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var modal = app.WaitForPage<SignInModalPage>();
-            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            var signIn = app.WaitForPage<SignInPage>();
+            Tap<WelcomePage, SignInModalPage>(app, w => w.ViewModel.SignInCommand.Execute().Subscribe());
+            var signIn = Tap<SignInModalPage, SignInPage>(app, m => m.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
             app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
             return (app, thing, OpenFromHome(app));
+        }
+
+        /// <summary>Taps on the page shown until the next page opens (a tap while the page is still being replaced is lost).</summary>
+        static TNext Tap<TPage, TNext>(RunningApp app, Action<TPage> tap) where TPage : Page where TNext : Page
+        {
+            for (var attempt = 1; ; attempt++)
+            {
+                var page = app.WaitForPage<TPage>();
+                app.OnUi(() => tap(page));
+                try { return app.WaitForPage<TNext>(attempt < 3 ? 3 : 20); }
+                catch (TimeoutException) when (attempt < 3) { }
+            }
         }
 
         static ProductControlPageV2 OpenFromHome(RunningApp app)
         {
             var landing = app.WaitForPage<LandingPage>();
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the purifier is shown online");
-            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
-            return app.WaitForPage<ProductControlPageV2>();
+            return Tap<LandingPage, ProductControlPageV2>(app, l => l.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, l.ViewModel.DurableCardList.First(), 0)));
         }
 
         static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
