@@ -31,7 +31,7 @@ namespace Obroria.Stubs.Cloud
             if (!on && open != null) open.End = DateTime.UtcNow;
         }
 
-        /// <summary>A purifier's readings in the period and their averages, with the minutes it ran then, added to its summary.</summary>
+        /// <summary>A purifier that sent readings in the period: its summary holds them, and its measurements are their averages and the minutes it ran then.</summary>
         public static JsonObject Summary(Thing t, DateTime from, DateTime to, JsonObject device)
         {
             var readings = t.Readings.Where(r => r.At >= from && r.At <= to).ToList();
