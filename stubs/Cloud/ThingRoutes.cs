@@ -131,7 +131,7 @@ namespace Obroria.Stubs.Cloud
             });
 
             // History, from the clean sessions the robot ran (a command into a cleaning state opens one, leaving it closes it).
-            app.On(store, "GET", "/history/summaries", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
+            app.On(store, "GET", "/history/summaries", r => History(store, r, "serialNumbers", (t, sessions) => AirCare.Summary(t, Bound(r.Query("startDate"), DateTime.MinValue), Bound(r.Query("endDate"), DateTime.MaxValue), new JsonObject
             {
                 ["thingName"] = t.Name,
                 ["serial"] = t.Serial,
@@ -140,7 +140,7 @@ namespace Obroria.Stubs.Cloud
                 // The period's totals; each session runs one clean cycle (as /history/sessions reports it).
                 ["measurements"] = new JsonArray(new JsonObject { ["key"] = "cleanCount", ["value"] = sessions.Count }, new JsonObject { ["key"] = "rinseCount", ["value"] = sessions.Count },
                     new JsonObject { ["key"] = "durationMinutes", ["value"] = Math.Round(sessions.Sum(Minutes), 1) })
-            }));
+            })));
             app.On(store, "GET", "/history/sessions", r => History(store, r, "serialNumbers", (t, sessions) => new JsonObject
             {
                 ["thingName"] = t.Name,

@@ -1,0 +1,263 @@
+using System;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Text.Json.Nodes;
+using Obroria.Stubs.Cloud;
+using Obroria.Ui.Landing;
+using Obroria.Ui.ProductControl.Scheduling;
+using Obroria.Ui.ProductControlV2;
+using Obroria.Views;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    public class AirPurifierJobTests
+    {
+        static JsonObject Purifier() => new JsonObject
+        {
+            ["state"] = new JsonObject { ["unit"] = "yes", ["wifi"] = new JsonObject { ["connected"] = true }, ["mode"] = new JsonObject { ["fan"] = "auto" }, ["display"] = new JsonObject { ["mode"] = "auto" } }
+        };
+
+        /// <summary>Signs in an account that owns one purifier (model 3138, or 2847 for the 280), seeded as given, and opens it from the home page.</summary>
+        static (RunningApp App, Thing Thing, ProductControlPageV2 Page) OpenedPurifier(Action<Store, Thing> seed = null, string sku = "3138")
+        {
+            var app = RunningApp.Start();
+            Thing thing;
+            lock (app.Cloud.Store.Gate)
+            {
+                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
+                thing = app.Cloud.Store.AddProduct(user, sku);
+                thing.Reported = Purifier();
+                seed?.Invoke(app.Cloud.Store, thing);
+            }
+            // The app reads the feature flags as it starts: a flag the service's operators set is seen from the next start.
+            if (app.Cloud.Store.Features.Count > 0)
+                app.Restart();
+            Tap<WelcomePage, SignInModalPage>(app, w => w.ViewModel.SignInCommand.Execute().Subscribe());
+            var signIn = Tap<SignInModalPage, SignInPage>(app, m => m.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
+            return (app, thing, OpenFromHome(app));
+        }
+
+        /// <summary>Taps on the page shown until the next page opens (a tap while the page is still being replaced is lost).</summary>
+        static TNext Tap<TPage, TNext>(RunningApp app, Action<TPage> tap) where TPage : Page where TNext : Page
+        {
+            for (var attempt = 1; ; attempt++)
+            {
+                var page = app.WaitForPage<TPage>();
+                app.OnUi(() => tap(page));
+                try { return app.WaitForPage<TNext>(attempt < 3 ? 3 : 20); }
+                catch (TimeoutException) when (attempt < 3) { }
+            }
+        }
+
+        static ProductControlPageV2 OpenFromHome(RunningApp app)
+        {
+            var landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the purifier is shown online");
+            return Tap<LandingPage, ProductControlPageV2>(app, l => l.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, l.ViewModel.DurableCardList.First(), 0)));
+        }
+
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
+            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+
+        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of the given kind, shown in it.</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page, ProductControlPages kind) where T : View => app.OnUi(() =>
+        {
+            var carousel = Descendants(page).OfType<CarouselView>().First();
+            var item = carousel.ItemsSource.Cast<IProductControlPageType>().First(i => i.GetPageType() == kind);
+            var view = (T)((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(item, carousel).CreateContent();
+            view.BindingContext = item;
+            view.Parent = carousel;
+            return view;
+        });
+
+        static void WaitForCloud(RunningApp app, Func<bool> condition, string what)
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
+                lock (app.Cloud.Store.Gate)
+                    if (condition())
+                        return;
+            throw new TimeoutException(what + " never happened\n" + app.Log);
+        }
+
+        static JsonObject Cleanings(RunningApp app, Thing thing)
+        {
+            lock (app.Cloud.Store.Gate)
+                return (JsonObject)(thing.Reported["settings"]?["cleanings"]?.DeepClone() ?? new JsonObject());
+        }
+
+        [Fact]
+        public void ScheduleIsAddedWithFanAndLightingToggledAndDeleted()
+        {
+            var (app, thing, page) = OpenedPurifier((store, _) => store.Features.Add(new JsonObject { ["feature"] = "AirSchedulingEnabled", ["sku"] = "3138", ["status"] = true }));
+            using var _ = app;
+            var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            app.WaitUntil(() => list.ViewModel.CurrentConnectedDevice != null, "the schedule list shows the purifier");
+            app.OnUi(() => list.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            var edit = app.WaitForPage<AirEditSchedulePage>();
+            app.OnUi(() =>
+            {
+                edit.ViewModel.Name = "Nights";
+                edit.ViewModel.ScheduleTime = new TimeSpan(22, 15, 0);
+                edit.ViewModel.DaySelected.Execute("3").Subscribe();
+                edit.ViewModel.EditFanSpeedOrLightingCommand.Execute().Subscribe();
+            });
+            var fan = (EditScheduleFanSpeedAndLightingContent)app.WaitForPage<EditScheduleFanSpeedAndLightingView>().PopupContent;
+            app.OnUi(() =>
+            {
+                fan.ViewModel.SelectedFanSpeedMode = Obroria.RobotCore.Models.AirFanPowerLevel.Level_Two;
+                fan.ViewModel.SelectedLightingMode = Obroria.RobotCore.Models.DisplayIntensity.Off;
+                fan.ViewModel.ApplyCommand.Execute().Subscribe();
+            });
+            app.WaitUntil(() => edit.ViewModel.SelectedLightingMode == Obroria.RobotCore.Models.DisplayIntensity.Off && !PopupNavigation.Instance.PopupStack.Any(), "the fan and lighting are chosen");
+            app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
+            WaitForCloud(app, () => Cleanings(app, thing).Count == 1, "schedule saved on the purifier");
+            var saved = Cleanings(app, thing).Single();
+            Assert.Equal("Nights", Json.Str(saved.Value, "label"));
+            Assert.Equal("22:15", Json.Str(saved.Value, "start"));
+            Assert.Equal("mode2", Json.Str(saved.Value, "airFanSpeed"));
+            Assert.Equal("off", Json.Str(saved.Value, "display"));
+            page = app.WaitForPage<ProductControlPageV2>();
+
+            list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            app.WaitUntil(() => list.ViewModel.ScheduledCleanings?.Count == 1, "schedule listed");
+            app.OnUi(() =>
+            {
+                var listed = list.ViewModel.ScheduledCleanings.Single();
+                listed.Enabled = false;
+                list.ViewModel.ScheduleToggledCommand.Execute(listed).Subscribe();
+            });
+            WaitForCloud(app, () => Json.Bool(Cleanings(app, thing)[saved.Key], "enable") == false, "schedule switched off on the purifier");
+
+            app.OnUi(() => list.ViewModel.EditScheduleCommand.Execute(list.ViewModel.ScheduledCleanings.Single()).Subscribe());
+            edit = app.WaitForPage<AirEditSchedulePage>();
+            app.WaitUntil(() => edit.ViewModel.Name == "Nights" && edit.ViewModel.IsEditingSchedule, "the schedule is opened for editing");
+            app.OnUi(() => edit.ViewModel.DeleteSelectedSchedule.Execute().Subscribe());
+            var confirm = app.WaitForPage<DeleteScheduleAlertView>();
+            app.OnUi(() => ((DeleteScheduleAlertContent)confirm.PopupContent).ViewModel.ApplyCommand.Execute().Subscribe());
+            WaitForCloud(app, () => Cleanings(app, thing).Count == 0, "schedule deleted on the purifier");
+        }
+    
+        [Fact]
+        public void ScheduleIsNotSavedWithoutANameAndDaysNorWhenTheCloudRefusesIt()
+        {
+            var (app, thing, page) = OpenedPurifier((store, _) => store.Features.Add(new JsonObject { ["feature"] = "AirSchedulingEnabled", ["sku"] = "3138", ["status"] = true }));
+            using var _ = app;
+            var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            app.WaitUntil(() => list.ViewModel.CurrentConnectedDevice != null, "the schedule list shows the purifier");
+            app.OnUi(() => list.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            var edit = app.WaitForPage<AirEditSchedulePage>();
+            app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
+            app.WaitUntil(() => edit.ViewModel.ShowNameError && edit.ViewModel.ShowDaysError, "the name and the days are asked for");
+
+            // The purifier was given away meanwhile: the cloud refuses the schedule, and the page stays with an error.
+            lock (app.Cloud.Store.Gate) thing.OwnerId = "someone else";
+            app.OnUi(() => { edit.ViewModel.Name = "Mornings"; edit.ViewModel.DaySelected.Execute("1").Subscribe(); });
+            app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
+            var error = app.WaitForPage<Obroria.Ui.Modals.MultiOptionModal>();
+            app.OnUi(() => error.ViewModel.Options.Single().Command.Execute(null));
+            app.WaitUntil(() => !PopupNavigation.Instance.PopupStack.Any(), "the error closes");
+            Assert.IsType<AirEditSchedulePage>(app.VisiblePages().Last());
+            Assert.Empty(Cleanings(app, thing));
+        }
+
+        [Fact]
+        public void SchedulesTheCloudHoldsAreListedAndTwoAtOnceAreFlagged()
+        {
+            var (app, _, page) = OpenedPurifier((store, t) =>
+            {
+                store.Features.Add(new JsonObject { ["feature"] = "AirSchedulingEnabled", ["sku"] = "3138", ["status"] = true });
+                JsonObject Cleaning(string start) => new JsonObject { ["enable"] = true, ["label"] = "at " + start, ["start"] = start, ["days"] = new JsonArray("1", "2"), ["on"] = true, ["airFanSpeed"] = "auto", ["display"] = "auto" };
+                t.Reported["settings"] = new JsonObject { ["cleanings"] = new JsonObject { ["a"] = Cleaning("07:00"), ["b"] = Cleaning("07:02") } };
+            });
+            using var _ = app;
+            var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            app.WaitUntil(() => list.ViewModel.ScheduledCleanings?.Count == 2 && list.ViewModel.ScheduleConflictIsVisible, "both schedules are listed with a conflict");
+            app.OnUi(() => list.ViewModel.AlertBannerCommand.Execute().Subscribe());
+            app.WaitForPage<ScheduleConflictAlertView>();
+        }
+
+        /// <summary>The purifier ran for an hour and sent two readings: the cloud's record of it.</summary>
+        static void RanAndSentReadings(Store store, Thing thing)
+        {
+            thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddMinutes(-61), End = DateTime.UtcNow.AddMinutes(-1) });
+            store.Telemetry(thing, 10, 0);
+            thing.Reported["state"]["mode"] = new JsonObject { ["fan"] = "mode3" };
+            store.Telemetry(thing, 20, 2);
+        }
+
+        [Fact]
+        public void HistoryShowsTheReadingsAndRunTimeTheCloudRecorded()
+        {
+            var (app, _, page) = OpenedPurifier(RanAndSentReadings);
+            using var _ = app;
+            var history = ShowCarouselPage<AirCareHistoryView>(app, page, ProductControlPages.history);
+            app.WaitUntil(() => history.ViewModel.ProductSummary.ColumnOneValue == "15", "the average particle level of the day is shown");
+            Assert.NotEqual(Obroria.ViewModels.AirCareHistoryViewModel.EmptyLabelText, app.OnUi(() => history.ViewModel.ProductSummary.ColumnTwoValue));
+            Assert.False(app.OnUi(() => history.ViewModel.ShowNoRunDataView));
+            // The day before, the purifier sent nothing.
+            app.OnUi(() => history.ViewModel.BackDateCommand.Execute().Subscribe());
+            app.WaitUntil(() => history.ViewModel.ShowNoRunDataView && history.ViewModel.ProductSummary.ColumnOneValue == Obroria.ViewModels.AirCareHistoryViewModel.EmptyLabelText, "the day before shows no run");
+        }
+
+        [Fact]
+        public void Air280HistoryShowsTheAverageVocLevel()
+        {
+            var (app, _, page) = OpenedPurifier(RanAndSentReadings, "2847");
+            using var _ = app;
+            var history = ShowCarouselPage<AirCare280HistoryView>(app, page, ProductControlPages.airHistory280);
+            app.WaitUntil(() => history.ViewModel.ProductSummary?.ColumnOneValue?.StartsWith("Moderate") == true, "the average VOC level of the day is shown");
+            Assert.False(app.OnUi(() => history.ViewModel.ShowNoRunDataView));
+        }
+    
+        [Fact]
+        public void MaintenanceShowsFilterLifeAndResetsIt()
+        {
+            var (app, thing, page) = OpenedPurifier((store, t) =>
+            {
+                t.ConsumableHours["pmFilter"] = 100;
+                t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-12), End = DateTime.UtcNow.AddHours(-2) });
+            });
+            using var _ = app;
+            var view = ShowCarouselPage<AirCareMaintenanceView>(app, page, ProductControlPages.maintenance);
+            app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "the filter is shown with 90% of its life left");
+            app.OnUi(() => view.ViewModel.ConsumableUsageList.Single().ResetUsageCommand.Execute().Subscribe());
+            var reset = app.WaitForPage<Obroria.Ui.ProductControl.Maintenance.ConsumableResetModal>();
+            app.OnUi(() => ((Obroria.Ui.ProductControl.Maintenance.ConsumableResetContent)reset.PopupContent).ViewModel.ResetCommand.Execute().Subscribe());
+            WaitForCloud(app, () => thing.ConsumableReset.ContainsKey("pmFilter"), "the filter reset on the purifier");
+            view = ShowCarouselPage<AirCareMaintenanceView>(app, page, ProductControlPages.maintenance);
+            app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "100%", "the filter is shown new");
+        }
+    
+        [Fact]
+        public void DismissedLowFilterAlertIsStoredOnThePhoneUntilANewFilter()
+        {
+            var (app, thing, page) = OpenedPurifier((store, t) =>
+            {
+                t.ConsumableHours["carbonFilter"] = 100;
+                t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-98), End = DateTime.UtcNow.AddHours(-1) });
+            });
+            using var _ = app;
+            var control = ShowCarouselPage<ProductControlAirCareView>(app, page, ProductControlPages.airControl);
+            app.WaitUntil(() => control.ViewModel.HasWarning, "the low carbon filter banner is shown");
+            app.OnUi(() => control.ViewModel.DismissWarningBannerCommand.Execute().Subscribe());
+            app.WaitUntil(() => !control.ViewModel.HasWarning, "the banner is dismissed");
+
+            // The dismissal is kept in the phone's store, where the next view of the purifier reads it.
+            var things = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<Obroria.RobotCore.Devices.IThingsCacheRepository>());
+            Assert.True(app.OnUi(() => things.GetThingAlertPreferences(thing.Name).ProductAlertPreferences[Obroria.RobotCore.Content.Models.DeviceAlertType.FilterLow]));
+            control = ShowCarouselPage<ProductControlAirCareView>(app, page, ProductControlPages.airControl);
+            app.WaitUntil(() => !control.ViewModel.ShowNotConnectedToMqttMsg, "the purifier is shown online");
+            System.Threading.Thread.Sleep(1000);
+            Assert.False(app.OnUi(() => control.ViewModel.HasWarning));
+
+            // A new filter: the alerts are on again.
+            lock (app.Cloud.Store.Gate) thing.ConsumableReset["carbonFilter"] = DateTime.UtcNow;
+            control = ShowCarouselPage<ProductControlAirCareView>(app, page, ProductControlPages.airControl);
+            app.WaitUntil(() => !things.GetThingAlertPreferences(thing.Name).ProductAlertPreferences[Obroria.RobotCore.Content.Models.DeviceAlertType.FilterLow], "the low filter alert is on again");
+        }
+    }
+}
