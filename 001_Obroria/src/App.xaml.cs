@@ -30,13 +30,13 @@ namespace Obroria
         public void BootstrapApp(IEnumerable<Action<SimpleInjector.Container>> registrations, IAppConfiguration appConfiguration)
         {
             // The platform's registrations hold the IAppConfiguration already.
-            _obroriaApp = AppBootstrapper.Bootstrap(registrations.ToList());
+            // With no tokens handed in, the handler starts from the stored credentials. It is set as the API is built,
+            // since services built with the container (MQTT, for the products in the cache) call it at once.
+            _obroriaApp = AppBootstrapper.Bootstrap(registrations.Append(c => c.RegisterInitializer<IObroriaApi>(api => api.SetHttpHandler(new RefreshTokenHandler(c.GetInstance<ICredentialsService>(), null, null,
+                c.GetInstance<IAppStoreForSagas>(), c.GetInstance<ILegacyTokenService>(), c.GetInstance<IAuth0TokenService>(),
+                new ObroriaHttpHandler(c.GetInstance<IDeviceInfo>(), c.GetInstance<IHttpMessageHandlerFactory>().GetMessageHandler()))))).ToList());
             var container = _obroriaApp.Container;
             AppBootstrapper.RegisterTransitionHandlers(Navigator, container);
-            // With no tokens handed in, the handler starts from the stored credentials.
-            container.GetInstance<IObroriaApi>().SetHttpHandler(new RefreshTokenHandler(container.GetInstance<ICredentialsService>(), null, null,
-                container.GetInstance<IAppStoreForSagas>(), container.GetInstance<ILegacyTokenService>(), container.GetInstance<IAuth0TokenService>(),
-                new ObroriaHttpHandler(container.GetInstance<IDeviceInfo>(), container.GetInstance<IHttpMessageHandlerFactory>().GetMessageHandler())));
             MainPage = _obroriaApp.GetStartupPage();
             // Its outcome is dispatched; the navigation saga routes it to the welcome, terms or landing page.
             _ = container.GetInstance<IAppInitializationService>().Initialize();

@@ -1,0 +1,53 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Obroria.Stubs.Cloud;
+using Obroria.Ui.Landing;
+using Obroria.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Obroria.Tests
+{
+    public class RestartJobTests
+    {
+        /// <summary>
+        /// Signed in one day, the app opened again the next: the products held from the day before make MQTT connect
+        /// while the app is still being built, and the live status must still arrive.
+        /// </summary>
+        [Fact]
+        public void AfterARestartHomeShowsLiveStatusAndOpensTheProduct()
+        {
+            using var app = RunningApp.Start();
+            // Signed out, the start shows the welcome page twice (the strings update finding no session, then the login check).
+            app.WaitUntil(() => System.Text.RegularExpressions.Regex.Matches(app.Log.ToString(), "page: Obroria.Views.WelcomePage").Count >= 2, "start-up settled");
+            var welcome = app.WaitForPage<WelcomePage>();
+            Thing thing;
+            lock (app.Cloud.Store.Gate)
+            {
+                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
+                thing = app.Cloud.Store.AddProduct(user, "2291");
+                thing.Reported = new JsonObject { ["status"] = new JsonObject { ["state"] = "idle", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 80, ["state"] = "normal" } } };
+            }
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<SignInModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            var signIn = app.WaitForPage<SignInPage>();
+            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
+            var landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "product card shown");
+
+            app.Restart();
+            landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the robot is shown online");
+            lock (app.Cloud.Store.Gate)
+            {
+                app.Cloud.Store.SetOperatingState(thing, "cleaning");
+                app.Cloud.Store.Announce(thing);
+            }
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Single().DurableOperationStatus == "ROBOT_CLEANING_STATUS", "the card shows the robot cleaning");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            app.WaitForPage<ProductControlPage>();
+        }
+    }
+}
