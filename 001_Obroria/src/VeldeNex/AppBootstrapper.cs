@@ -1450,6 +1450,12 @@ namespace Obroria.VeldeNex
                         await (App.Navigator.Navigation.ModalStack.Any() ? App.Navigator.PopModalAsync() : App.Navigator.PopAsync());
                     }
 
+                    // A schedule saved on its map area page closes the schedule page below it too.
+                    if (action is Redux.Actions.ConnectedDevices.CloseSchedulePage { Saved: true })
+                    {
+                        await App.Navigator.PopAsync();
+                    }
+
                     // Popups close themselves through these; the top popup, modal or page goes.
                     if (action is Redux.Actions.ProductControl.Consumables.CloseConsumableInformationModal || action is Redux.Actions.NotificationCenter.CloseErrorPopup || action is CloseFilterModal
                         || action is CloseMaintenanceTypeInformation || action is Redux.Actions.ConnectedDevices.CloseResetModal || action is CloseScheduleAlert || action is Redux.Actions.ConnectedDevices.CloseStopModal
