@@ -16,7 +16,7 @@ namespace Obroria.Tests
         static (RunningApp App, Thing Thing, LandingPage Landing) SignedIn(string sku, JsonObject reported, Action<Store, Thing> seed = null)
         {
             var app = RunningApp.Start();
-            var welcome = app.WaitForPage<WelcomePage>();
+            var welcome = app.WaitForWelcome();
             Thing thing;
             lock (app.Cloud.Store.Gate)
             {

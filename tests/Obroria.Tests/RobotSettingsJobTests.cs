@@ -26,6 +26,7 @@ namespace Obroria.Tests
                 thing = app.Cloud.Store.AddProduct(user, sku);
                 thing.Reported = reported ?? thing.Reported;
             }
+            app.WaitForWelcome();
             var modal = Tap<WelcomePage, SignInModalPage>(app, welcome => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var signIn = Tap<SignInModalPage, SignInPage>(app, m => m.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
             app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });

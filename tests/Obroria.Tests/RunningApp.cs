@@ -131,6 +131,16 @@ namespace Obroria.Tests
             throw new TimeoutException($"{typeof(T).Name} never appeared; on screen: {string.Join(", ", VisiblePages().Select(p => p.GetType().Name))}\n{Log}");
         }
 
+        /// <summary>
+        /// The welcome page once a signed-out start has settled: the app shows it when the (authenticated) strings update
+        /// finds no session, and again after the login check; a page opened from the first is lost with it.
+        /// </summary>
+        public Obroria.Views.WelcomePage WaitForWelcome()
+        {
+            WaitUntil(() => System.Text.RegularExpressions.Regex.Matches(Log.ToString(), "page: Obroria.Views.WelcomePage").Count >= 2, "start-up settled");
+            return WaitForPage<Obroria.Views.WelcomePage>();
+        }
+
         /// <summary>Waits until the condition holds (read on the UI thread).</summary>
         public void WaitUntil(Func<bool> condition, string what, int seconds = 20)
         {

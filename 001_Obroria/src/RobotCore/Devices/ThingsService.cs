@@ -143,13 +143,15 @@ namespace Obroria.RobotCore.Devices
             // seeded from the cache.
             LoadCache();
 
+            // A shadow message reads the device and its cached details, merges and stores them under the update lock,
+            // so a local update made meanwhile (a schedule just saved) is not overwritten with what was read before it.
             _thingUpdatesDisposable =
                 _messageChannel.DeviceUpdatesObservable.Subscribe(updateDeviceMessage =>
-                    ProcessDeviceUpdate(updateDeviceMessage));
+                    { lock (_updateDeviceLock) ProcessDeviceUpdate(updateDeviceMessage); });
 
             _thingsDeltaDisposable =
                 _messageChannel.DeviceDeltaObservable.Subscribe(deltaMsg =>
-                    ProcessDeviceDeltaUpdate(deltaMsg));
+                    { lock (_updateDeviceLock) ProcessDeviceDeltaUpdate(deltaMsg); });
 
             _aircareTelemetryDisposable =
                 _messageChannel.AirCareTelemetryObservable.Subscribe(telemetryMsg =>
