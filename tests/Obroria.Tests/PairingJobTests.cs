@@ -31,7 +31,7 @@ namespace Obroria.Tests
             {
                 try
                 {
-                    var welcome = app.WaitForPage<WelcomePage>();
+                    var welcome = app.WaitForWelcome();
                     app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
                     var modal = app.WaitForPage<SignInModalPage>(3);
                     app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());

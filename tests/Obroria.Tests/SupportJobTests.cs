@@ -23,7 +23,7 @@ namespace Obroria.Tests
         static RunningApp SignedIn(bool withProduct = false, Action<RunningApp> cloud = null)
         {
             var app = RunningApp.Start();
-            var welcome = app.WaitForPage<WelcomePage>();
+            var welcome = app.WaitForWelcome();
             lock (app.Cloud.Store.Gate)
             {
                 app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "ann@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "ann@example.com", ["country"] = "US" } };

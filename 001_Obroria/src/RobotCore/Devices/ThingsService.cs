@@ -635,6 +635,8 @@ namespace Obroria.RobotCore.Devices
                         Name = details.FriendlyName,
                         ModelNumber = details.Sku,
                         BaseModelNumber = details.BaseSku,
+                        // Saving the device saves its details: without the serial it would wipe the one the cloud gave.
+                        SerialNumber = details.SerialNumber,
                         IsConnected = false,
                         OperationMode = OperationStatusType.Connecting,
                         Cleanings = details.Schedules
