@@ -113,6 +113,13 @@ namespace Obroria.Tests
             return view;
         });
 
+        /// <summary>Waits until the view model takes a robot command again: it drops those sent within a second of the last.</summary>
+        static void WaitForThrottle(RunningApp app, object viewModel)
+        {
+            var throttle = (Obroria.Utils.Throttle)viewModel.GetType().GetField("_throttleOperationMode", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(viewModel);
+            app.WaitUntil(() => throttle.IsThrottleOpen(), "robot commands taken again");
+        }
+
         [Fact]
         public void MappingRobotStartsPausesAndDocksOverMqtt()
         {
@@ -127,13 +134,13 @@ namespace Obroria.Tests
             app.WaitUntil(() => view.ViewModel.CurrentConnectedDevice?.IsConnected == true, "the robot view shows the robot");
             app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
             app.WaitUntil(() => State(app, thing, "state") == "cleaning" && view.ViewModel.CurrentConnectedDevice.OperationMode == Obroria.RobotCore.Models.OperationStatusType.Cleaning, "the robot cleans");
-            System.Threading.Thread.Sleep(1000);
+            WaitForThrottle(app, view.ViewModel);
             app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
             app.WaitUntil(() => State(app, thing, "state") == "paused", "the robot pauses");
-            System.Threading.Thread.Sleep(1000);
+            WaitForThrottle(app, view.ViewModel);
             app.OnUi(() => view.ViewModel.RobotDockCommand.Execute().Subscribe());
             app.WaitUntil(() => State(app, thing, "state") == "docking" && view.ViewModel.CurrentConnectedDevice.OperationMode == Obroria.RobotCore.Models.OperationStatusType.Docking, "the robot docks");
-            System.Threading.Thread.Sleep(1000);
+            WaitForThrottle(app, view.ViewModel);
             app.OnUi(() => view.ViewModel.LocateRobotCommand.Execute().Subscribe());
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.Last()["state"]?.ToString() == "ping"; }, "the robot is asked to chime");
             Assert.Equal("docking", State(app, thing, "state"));
