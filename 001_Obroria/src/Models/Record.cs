@@ -15,9 +15,10 @@ namespace Obroria.Models
     public abstract class Record
     {
         /// <summary>
-        /// Getter cache keyed by runtime type, filled on the first use of each type.
+        /// Getter cache keyed by runtime type, filled on the first use of each type. Records are made on the UI thread
+        /// and on message threads at once, so the cache is a concurrent one (a plain dictionary was corrupted for good).
         /// </summary>
-        private static Dictionary<Type, Func<object, object[]>> _getValues = new Dictionary<Type, Func<object, object[]>>();
+        private static System.Collections.Concurrent.ConcurrentDictionary<Type, Func<object, object[]>> _getValues = new System.Collections.Concurrent.ConcurrentDictionary<Type, Func<object, object[]>>();
 
         // Language extension trick using Lazy<T>
         // Simply use ValuesFor(obj)
