@@ -44,9 +44,10 @@ namespace Obroria.Stubs.Cloud
         public JsonObject PairingLog;
         public Dictionary<string, double> ConsumableHours = new Dictionary<string, double>(); // cleaning hours each consumable lasts
         public Dictionary<string, DateTime> ConsumableReset = new Dictionary<string, DateTime>();
+        public List<AirReading> Readings = new List<AirReading>();                     // what an air purifier sent on its realtime topic
     }
 
-    public class Store
+    public partial class Store
     {
         public const int ExpiresIn = 3600;
         public readonly object Gate = new object();
@@ -61,6 +62,8 @@ namespace Obroria.Stubs.Cloud
         public readonly Dictionary<string, byte[]> FirmwareImages = new Dictionary<string, byte[]>();
         /// <summary>Each product's support content by SKU ({"video": [...], "document": [...]}), as its editors publish it.</summary>
         public readonly Dictionary<string, JsonObject> Content = new Dictionary<string, JsonObject>();
+        /// <summary>Each product's automatic replenishment offer by SKU ({"callToActionUrl": ...}), as its editors publish it.</summary>
+        public readonly Dictionary<string, JsonObject> Replenishment = new Dictionary<string, JsonObject>();
         /// <summary>The robot whose access point the phone is on: the last one the app asked a pairing token for.</summary>
         public Thing ApRobot;
         /// <summary>Set by the broker: publishes a message to every subscriber.</summary>
@@ -161,7 +164,7 @@ namespace Obroria.Stubs.Cloud
         static void ApplyAirCommand(Thing t, JsonObject command)
         {
             if (t.Reported["state"] is not JsonObject unit) t.Reported["state"] = unit = new JsonObject();
-            if (Json.Bool(command, "powerOn") is bool on) unit["unit"] = on ? "yes" : "no";
+            if (Json.Bool(command, "powerOn") is bool on) { unit["unit"] = on ? "yes" : "no"; AirCare.Power(t, on); }
             if (Json.Str(command["mode"], "fanSpeed") is string fan) unit["mode"] = new JsonObject { ["fan"] = fan };
             if (Json.Str(command["display"], "mode") is string display) unit["display"] = new JsonObject { ["mode"] = display };
         }
@@ -170,17 +173,7 @@ namespace Obroria.Stubs.Cloud
         void ApplyMapControl(Thing t, JsonObject map)
         {
             var commands = (map["cmd"] as JsonArray)?.Select(c => c?.ToString()).ToList() ?? new List<string>();
-            if (!commands.Contains("createArea") && !commands.Contains("deleteArea")) return;
-            var mapId = Json.Str(map, "mapid") ?? "0";
-            if (t.Reported["areas"] is not JsonObject areas) t.Reported["areas"] = areas = new JsonObject();
-            if (areas[mapId] is not JsonObject onMap) areas[mapId] = onMap = new JsonObject();
-            var areaId = Json.Str(map, "areaid");
-            if (commands.Contains("createArea")) onMap[areaId ?? Json.Str(map, "id") ?? onMap.Count.ToString()] = map["data"]?.DeepClone();
-            if (commands.Contains("deleteArea"))
-            {
-                if (areaId != null) onMap.Remove(areaId);
-                else onMap.Clear();
-            }
+            if (commands.Contains("createArea") || commands.Contains("deleteArea")) MapOf(t).Control(commands, map);
         }
 
         /// <summary>The state a robot enters on a command verb (clean, pause, dock; a ping only chimes); a state named outright stays.</summary>
