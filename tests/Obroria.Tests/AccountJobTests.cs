@@ -330,7 +330,7 @@ namespace Obroria.Tests
             WaitForWelcome(app);
             lock (app.Cloud.Store.Gate) app.Cloud.Store.Features.Add(new System.Text.Json.Nodes.JsonObject { ["feature"] = "Auth0LoginEnabled", ["status"] = true });
             app.Restart();
-            var welcome = app.WaitForPage<WelcomePage>();
+            var welcome = app.WaitForWelcome();
             app.WaitUntil(() => welcome.ViewModel.Auth0Mode && !welcome.ViewModel.SignUpVisible, "Auth0 mode");
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var alert = app.WaitForPage<ErrorAlert>();

@@ -35,6 +35,7 @@ namespace Obroria.Tests
             // The app reads the feature flags as it starts: a flag the service's operators set is seen from the next start.
             if (app.Cloud.Store.Features.Count > 0)
                 app.Restart();
+            app.WaitForWelcome();
             Tap<WelcomePage, SignInModalPage>(app, w => w.ViewModel.SignInCommand.Execute().Subscribe());
             var signIn = Tap<SignInModalPage, SignInPage>(app, m => m.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
             app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });

@@ -29,6 +29,7 @@ namespace Obroria.Tests
                     ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 90, ["state"] = "normal" } }
                 };
             }
+            app.WaitForWelcome();
             Tap<WelcomePage, SignInModalPage>(app, welcome => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var signIn = Tap<SignInModalPage, SignInPage>(app, modal => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
             app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });

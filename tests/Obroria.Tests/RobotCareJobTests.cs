@@ -19,7 +19,7 @@ namespace Obroria.Tests
         static (RunningApp App, Thing Thing) Opened(string sku, JsonObject reported, Action<Store, Thing> seed = null)
         {
             var app = RunningApp.Start();
-            var welcome = app.WaitForPage<WelcomePage>();
+            var welcome = app.WaitForWelcome();
             Thing thing;
             lock (app.Cloud.Store.Gate)
             {
@@ -32,7 +32,7 @@ namespace Obroria.Tests
             {
                 // Feature flags are read as the app starts.
                 app.Restart();
-                welcome = app.WaitForPage<WelcomePage>();
+                welcome = app.WaitForWelcome();
             }
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();

@@ -132,12 +132,16 @@ namespace Obroria.Tests
         }
 
         /// <summary>
-        /// The welcome page once a signed-out start has settled: the app shows it when the (authenticated) strings update
-        /// finds no session, and again after the login check; a page opened from the first is lost with it.
+        /// The welcome page once a signed-out start (the last one) has settled: the app shows it when the (authenticated)
+        /// strings update finds no session, and again after the login check; a page opened from the first is lost with it.
         /// </summary>
         public Obroria.Views.WelcomePage WaitForWelcome()
         {
-            WaitUntil(() => System.Text.RegularExpressions.Regex.Matches(Log.ToString(), "page: Obroria.Views.WelcomePage").Count >= 2, "start-up settled");
+            WaitUntil(() =>
+            {
+                var log = Log.ToString();
+                return System.Text.RegularExpressions.Regex.Matches(log.Substring(Math.Max(0, log.LastIndexOf("MainActivity created", StringComparison.Ordinal))), "page: Obroria.Views.WelcomePage").Count >= 2;
+            }, "start-up settled");
             return WaitForPage<Obroria.Views.WelcomePage>();
         }
 
