@@ -26,19 +26,9 @@ namespace Obroria.Tests
         static string AlertText(ErrorAlert alert) =>
             ((Xamarin.Forms.StackLayout)alert.FindByName("AlertContentLayout")).Children.OfType<ErrorAlertContent>().Single().ViewModel.AlertDescription;
 
-        /// <summary>
-        /// The welcome page once start-up has settled: signed out, the app shows it after the login check and again when
-        /// the (authenticated) strings update finds no session.
-        /// </summary>
-        static WelcomePage WaitForWelcome(RunningApp app)
-        {
-            app.WaitUntil(() => System.Text.RegularExpressions.Regex.Matches(app.Log.ToString(), "page: Obroria.Views.WelcomePage").Count >= 2, "start-up settled");
-            return app.WaitForPage<WelcomePage>();
-        }
-
         static SignInPage OpenSignIn(RunningApp app)
         {
-            var welcome = WaitForWelcome(app);
+            var welcome = app.WaitForWelcome();
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();
             app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
@@ -132,7 +122,7 @@ namespace Obroria.Tests
         /// <summary>Welcome, sign up with e-mail, the terms of the first country (the US) read and agreed to.</summary>
         static CreateAccountPage OpenCreateAccount(RunningApp app)
         {
-            var welcome = WaitForWelcome(app);
+            var welcome = app.WaitForWelcome();
             app.OnUi(() => welcome.ViewModel.SignUpCommand.Execute().Subscribe());
             var modal = app.WaitForPage<CreateAccountModalPage>();
             app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
@@ -327,7 +317,7 @@ namespace Obroria.Tests
         public void Auth0SignInRefusedShowsTheError()
         {
             using var app = RunningApp.Start();
-            WaitForWelcome(app);
+            app.WaitForWelcome();
             lock (app.Cloud.Store.Gate) app.Cloud.Store.Features.Add(new System.Text.Json.Nodes.JsonObject { ["feature"] = "Auth0LoginEnabled", ["status"] = true });
             app.Restart();
             var welcome = app.WaitForWelcome();
@@ -344,7 +334,7 @@ namespace Obroria.Tests
         public void SocialSignInWithoutTheIdentityServerShowsTheError()
         {
             using var app = RunningApp.Start();
-            var welcome = WaitForWelcome(app);
+            var welcome = app.WaitForWelcome();
             app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var modal = app.WaitForPage<SignInModalPage>();
             app.OnUi(() => modal.ViewModel.GoogleLoginCommand.Execute().Subscribe());
@@ -358,7 +348,7 @@ namespace Obroria.Tests
         public void SocialSignUpAgreesToTermsThenShowsTheSignInError()
         {
             using var app = RunningApp.Start();
-            var welcome = WaitForWelcome(app);
+            var welcome = app.WaitForWelcome();
             app.OnUi(() => welcome.ViewModel.SignUpCommand.Execute().Subscribe());
             var modal = app.WaitForPage<CreateAccountModalPage>();
             app.OnUi(() => modal.ViewModel.GoogleLoginCommand.Execute().Subscribe());

@@ -19,9 +19,7 @@ namespace Obroria.Tests
         public void AfterARestartHomeShowsLiveStatusAndOpensTheProduct()
         {
             using var app = RunningApp.Start();
-            // Signed out, the start shows the welcome page twice (the strings update finding no session, then the login check).
-            app.WaitUntil(() => System.Text.RegularExpressions.Regex.Matches(app.Log.ToString(), "page: Obroria.Views.WelcomePage").Count >= 2, "start-up settled");
-            var welcome = app.WaitForPage<WelcomePage>();
+            var welcome = app.WaitForWelcome();
             Thing thing;
             lock (app.Cloud.Store.Gate)
             {

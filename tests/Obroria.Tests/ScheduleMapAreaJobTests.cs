@@ -61,6 +61,7 @@ namespace Obroria.Tests
                     Polygon = new RosPolygon { Points = new[] { (0.5f, 0.5f), (0.5f, 0.8f), (0.8f, 0.8f), (0.8f, 0.5f) }.Select(p => new RosPoint32 { X = p.Item1, Y = p.Item2 }).ToList() }
                 });
             }
+            app.WaitForWelcome();
             Tap<WelcomePage, SignInModalPage>(app, welcome => welcome.ViewModel.SignInCommand.Execute().Subscribe());
             var signIn = Tap<SignInModalPage, SignInPage>(app, modal => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
             app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
