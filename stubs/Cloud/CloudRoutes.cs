@@ -146,26 +146,36 @@ namespace Obroria.Stubs.Cloud
                 });
             }, anonymous: true);
 
-            // Start-up: the app is always the latest version, no feature flag is set, no newer strings exist.
-            app.On(store, "POST", "/check-version", r => Json.Ok(new JsonObject
+            // Start-up: the latest app version, the feature flags and the newer strings are what operators published.
+            app.On(store, "POST", "/check-version", r =>
             {
-                ["forceUpdate"] = false,
-                ["isLatestVersion"] = true,
-                ["latestVersion"] = Json.Str(r.Body, "version"),
-                ["platform"] = Json.Str(r.Body, "platform")
-            }), anonymous: true);
+                var version = Json.Str(r.Body, "version");
+                var latest = store.LatestAppVersions.GetValueOrDefault(Json.Str(r.Body, "platform") ?? "") ?? version;
+                return Json.Ok(new JsonObject
+                {
+                    ["forceUpdate"] = false,
+                    ["isLatestVersion"] = !Version.TryParse(version, out var running) || !Version.TryParse(latest, out var released) || running >= released,
+                    ["latestVersion"] = latest,
+                    ["platform"] = Json.Str(r.Body, "platform")
+                });
+            }, anonymous: true);
             app.On(store, "GET", "/mobile-features", r => Json.Ok(new JsonObject { ["items"] = new JsonObject
             {
                 ["Items"] = Json.Array(store.Features, f => { var flag = f.DeepClone(); flag["appSpec"] = r.Query("appSpec"); return flag; })
             } }), anonymous: true);
-            app.On(store, "GET", "/languages/{code}/versions/latest", r => Json.Error(404, "No newer strings"));
+            app.On(store, "GET", "/languages/{code}/versions/latest", r =>
+                store.Strings.TryGetValue(r.Route("code"), out var strings) && int.TryParse(Json.Str(strings, "version"), out var latest)
+                    && (!int.TryParse(r.Query("current"), out var current) || current < latest)
+                    ? Json.Ok(new JsonObject { ["language"] = r.Route("code"), ["version"] = latest.ToString(), ["strings"] = strings["strings"]?.DeepClone() })
+                    : Json.Error(404, "No newer strings"));
             // Product content for the SKUs this user's products carry.
             app.On(store, "GET", "/content/product", r => Json.Ok(Json.Array(store.ThingsOf(r.User).Select(t => t.Sku).Where(s => s != null).Distinct(),
                 sku => new JsonObject { ["sku"] = sku, ["productContent"] = store.Content.TryGetValue(sku, out var content) ? content.DeepClone() : null,
                     ["obroriaAutoReplenishment"] = store.Replenishment.TryGetValue(sku, out var offer) ? offer.DeepClone() : null })));
 
-            // Support: the stores and support languages of a country come from .NET's region and culture data.
-            app.On(store, "GET", "/international-countries/stores", r => Json.Ok(new JsonObject { ["stores"] = new JsonArray() }));
+            // Support: a country's stores are what operators set; its support languages come from .NET's region and culture data.
+            app.On(store, "GET", "/international-countries/stores", r =>
+                Json.Ok(new JsonObject { ["stores"] = store.RetailStores.TryGetValue(r.Query("countryCode") ?? "", out var stores) ? stores.DeepClone() : new JsonArray() }));
             app.On(store, "GET", "/international-countries/languages", r =>
             {
                 var country = r.Query("countryCode") ?? "";

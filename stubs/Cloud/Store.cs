@@ -64,6 +64,12 @@ namespace Obroria.Stubs.Cloud
         public readonly Dictionary<string, JsonObject> Content = new Dictionary<string, JsonObject>();
         /// <summary>Each product's automatic replenishment offer by SKU ({"callToActionUrl": ...}), as its editors publish it.</summary>
         public readonly Dictionary<string, JsonObject> Replenishment = new Dictionary<string, JsonObject>();
+        /// <summary>The app's latest released version per platform (none: the version the app runs is the latest).</summary>
+        public readonly Dictionary<string, string> LatestAppVersions = new Dictionary<string, string>();
+        /// <summary>The latest strings of each language ({"version": "3", "strings": {...}}), as translators publish them.</summary>
+        public readonly Dictionary<string, JsonObject> Strings = new Dictionary<string, JsonObject>();
+        /// <summary>The stores of each country that sell the products ([{"name", "url"}]), as the service's operators set them.</summary>
+        public readonly Dictionary<string, JsonArray> RetailStores = new Dictionary<string, JsonArray>();
         /// <summary>The robot whose access point the phone is on: the last one the app asked a pairing token for.</summary>
         public Thing ApRobot;
         /// <summary>Set by the broker: publishes a message to every subscriber.</summary>
