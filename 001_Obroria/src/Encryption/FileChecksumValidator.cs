@@ -20,7 +20,7 @@ namespace Obroria.Encryption
         /// </summary>
         public bool IsChecksumValid(IFileSystemService fileSystemService, ICryptoService cryptoService, string firmwareFileName, string sha256)
         {
-            var path = Path.Combine(fileSystemService.GetDocumentsFolder(), "firmware", firmwareFileName ?? string.Empty);
+            var path = Path.Combine(fileSystemService.GetDocumentsFolder(), RobotCore.Api.Client.DownloadService.FIRMWARE_FOLDER_NAME, firmwareFileName ?? string.Empty);
             if (!File.Exists(path))
             {
                 StructuredLogger.Warn($"Firmware file {firmwareFileName} not found for its checksum");
