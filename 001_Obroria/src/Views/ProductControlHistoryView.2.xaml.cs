@@ -459,9 +459,9 @@ namespace Obroria.Views
         private static string Translate(string key) =>
             (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
 
-        // The chart refresh below belongs to the Windows head: it reads GraphItems and other members
-        // that this page's view model does not have, so only that build compiles it.
-#if WINDOWS_UWP
+        // Left out of the build: the chart refresh below reads GraphItems, _critSec, CurrentDataPoints and
+        // History, which exist nowhere; the lifetime labels it sets are bound in ProductControlHistoryView.xaml.cs.
+#if false
         private void DataLoaded()
         {
             if (HistoryChart != null)
