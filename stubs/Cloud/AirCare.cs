@@ -23,14 +23,6 @@ namespace Obroria.Stubs.Cloud
             store.Publish($"{t.Name}/realtime_dev", new JsonObject { ["pmValue_2_5"] = pm, ["vocValue"] = voc });
         }
 
-        /// <summary>Switching a purifier on starts a run, switching it off ends it.</summary>
-        public static void Power(Thing t, bool on)
-        {
-            var open = t.Sessions.LastOrDefault(s => s.End == default);
-            if (on && open == null) t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow });
-            if (!on && open != null) open.End = DateTime.UtcNow;
-        }
-
         /// <summary>A purifier that sent readings in the period: its summary holds them, and its measurements are their averages and the minutes it ran then.</summary>
         public static JsonObject Summary(Thing t, DateTime from, DateTime to, JsonObject device)
         {

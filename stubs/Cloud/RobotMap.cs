@@ -49,6 +49,9 @@ namespace Obroria.Stubs.Cloud
             return match.Success ? int.Parse(match.Groups[1].Value) : -1;
         }
 
+        /// <summary>The commands a map control names in its "cmd" list.</summary>
+        public static List<string> Commands(JsonObject control) => (control["cmd"] as JsonArray)?.Select(c => c?.ToString()).ToList() ?? new List<string>();
+
         /// <summary>The zone commands: createArea replaces the areas with the set the app sent, deleteArea drops one, or all
         /// its clean zones, keep-outs and walls (rooms and clean spots stay).</summary>
         public void Control(List<string> commands, JsonObject control)
@@ -135,8 +138,7 @@ namespace Obroria.Stubs.Cloud
         /// on {stage}/{thing}/mapping/{n}.</summary>
         public void AnswerMapControl(Thing t, string stage, JsonObject control)
         {
-            var commands = (control["cmd"] as JsonArray)?.Select(c => c?.ToString()).ToList() ?? new List<string>();
-            foreach (var (topic, payload) in MapOf(t).Answer(commands))
+            foreach (var (topic, payload) in MapOf(t).Answer(RobotMap.Commands(control)))
                 PublishBytes($"{stage}/{t.Name}/mapping/{topic}", payload);
         }
     }

@@ -170,7 +170,7 @@ namespace Obroria.Stubs.Cloud
         static void ApplyAirCommand(Thing t, JsonObject command)
         {
             if (t.Reported["state"] is not JsonObject unit) t.Reported["state"] = unit = new JsonObject();
-            if (Json.Bool(command, "powerOn") is bool on) { unit["unit"] = on ? "yes" : "no"; AirCare.Power(t, on); }
+            if (Json.Bool(command, "powerOn") is bool on) { unit["unit"] = on ? "yes" : "no"; Run(t, on); }
             if (Json.Str(command["mode"], "fanSpeed") is string fan) unit["mode"] = new JsonObject { ["fan"] = fan };
             if (Json.Str(command["display"], "mode") is string display) unit["display"] = new JsonObject { ["mode"] = display };
         }
@@ -178,7 +178,7 @@ namespace Obroria.Stubs.Cloud
         /// <summary>The zone commands of a map control: createArea keeps the area the app sent, deleteArea drops one or all.</summary>
         void ApplyMapControl(Thing t, JsonObject map)
         {
-            var commands = (map["cmd"] as JsonArray)?.Select(c => c?.ToString()).ToList() ?? new List<string>();
+            var commands = RobotMap.Commands(map);
             if (commands.Contains("createArea") || commands.Contains("deleteArea")) MapOf(t).Control(commands, map);
         }
 
@@ -192,15 +192,23 @@ namespace Obroria.Stubs.Cloud
             _ => command
         };
 
+        /// <summary>Where a robot reports its status: "state" on a 3.x robot (it reports "sv"), "status" on a legacy one.</summary>
+        public static string StatusKey(Thing t) => t.Reported["sv"] != null ? "state" : "status";
+
         public void SetOperatingState(Thing t, string state)
         {
-            var holder = t.Reported["sv"] != null ? "state" : "status";
+            var holder = StatusKey(t);
             if (t.Reported[holder] is not JsonObject status) t.Reported[holder] = status = new JsonObject();
             status["state"] = state;
+            Run(t, state.StartsWith("clean", StringComparison.OrdinalIgnoreCase) || state.Equals("spot", StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>A product that starts (a robot cleaning, a purifier switched on) opens a run; one that stops closes it.</summary>
+        static void Run(Thing t, bool on)
+        {
             var open = t.Sessions.LastOrDefault(s => s.End == default);
-            var cleaning = state.StartsWith("clean", StringComparison.OrdinalIgnoreCase) || state.Equals("spot", StringComparison.OrdinalIgnoreCase);
-            if (cleaning && open == null) t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow });
-            if (!cleaning && open != null) open.End = DateTime.UtcNow;
+            if (on && open == null) t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow });
+            if (!on && open != null) open.End = DateTime.UtcNow;
         }
 
         public void Announce(Thing t)

@@ -43,6 +43,8 @@ namespace Obroria.Stubs.Cloud
             });
         }
 
+        static string Newest(IEnumerable<string> versions) => versions.Where(v => v != null).OrderBy(v => v).LastOrDefault();
+
         static double Minutes(CleanSession s) => ((s.End == default ? DateTime.UtcNow : s.End) - s.Start).TotalMinutes;
 
         public static void Map(WebApplication app, Store store)
@@ -201,7 +203,7 @@ namespace Obroria.Stubs.Cloud
                 var robots = store.Things.Values.Where(t => t.Name == r.Query("serialNumber") || (t.Sku != null && t.Sku == r.Query("sku")));
                 var skus = robots.Select(t => t.Sku).Append(r.Query("sku")).Where(s => s != null).ToList();
                 var released = store.FirmwareImages.Keys.Select(k => k.Split('/')).Where(k => skus.Contains(k[0]) && k[1] == type).Select(k => k[2]);
-                var version = robots.Select(t => t.Firmware.GetValueOrDefault(type)).Concat(released).Where(v => v != null).OrderBy(v => v).LastOrDefault();
+                var version = Newest(robots.Select(t => t.Firmware.GetValueOrDefault(type)).Concat(released));
                 if (version == null) return Json.Error(404, "No firmware known");
                 var image = skus.Select(s => $"{s}/{type}/{version}").FirstOrDefault(store.FirmwareImages.ContainsKey);
                 return Json.Ok(new JsonObject { ["firmwareId"] = $"{type}-{version}", ["firmwareVersion"] = version, ["firmwareBinaryUrl"] = image == null ? null : $"{r.BaseUrl}/firmware/files/{image}/manifest" });
@@ -227,7 +229,7 @@ namespace Obroria.Stubs.Cloud
                 var updates = new JsonArray();
                 foreach (var (type, running) in new[] { ("wifi", r.Query("wifiVersion")), ("main", r.Query("mainVersion")), ("language", r.Query("languageVersion")) })
                 {
-                    var latest = store.Things.Values.Where(t => t.Sku == sku).Select(t => t.Firmware.GetValueOrDefault(type)).Where(v => v != null).OrderBy(v => v).LastOrDefault();
+                    var latest = Newest(store.Things.Values.Where(t => t.Sku == sku).Select(t => t.Firmware.GetValueOrDefault(type)));
                     if (latest != null && string.CompareOrdinal(latest, running ?? "") > 0)
                         updates.Add(new JsonObject { ["type"] = type, ["version"] = latest, ["sequence"] = 1, ["language"] = type == "language" ? r.Query("locale") : null });
                 }
@@ -245,7 +247,7 @@ namespace Obroria.Stubs.Cloud
                 t.Firmware[type] = Json.Str(r.Body, "toVersion") ?? Json.Str(r.Body, "locale") ?? "";
                 if (type == "language") store.ApplyToRobot(t, new JsonObject { [t.Reported["sv"] != null ? "settings" : "userConfig"] = new JsonObject { ["ui"] = new JsonObject { ["language"] = Json.Str(r.Body, "locale") } } });
                 // The robot then reports the version it runs in its shadow's version block.
-                else store.ApplyToRobot(t, new JsonObject { [t.Reported["sv"] != null ? "state" : "status"] = new JsonObject { ["version"] = new JsonObject { [type] = new JsonObject { ["app"] = t.Firmware[type] } } } });
+                else store.ApplyToRobot(t, new JsonObject { [Store.StatusKey(t)] = new JsonObject { ["version"] = new JsonObject { [type] = new JsonObject { ["app"] = t.Firmware[type] } } } });
                 var jobId = Guid.NewGuid().ToString("N");
                 t.Job = new JsonObject { ["date"] = DateTime.UtcNow.ToString("o"), ["status"] = "SUCCEEDED", ["jobId"] = jobId, ["progress"] = "100" };
                 return Json.Ok(new JsonObject { ["jobId"] = jobId });
