@@ -1,5 +1,6 @@
 // Stand-in for the cloud's and the robots' state: one in-memory store behind the REST routes, the MQTT broker and the
-// robot's access-point routes. It starts empty; every record in it comes from what the app sent.
+// robot's access-point routes. It starts empty; every record in it comes from what the app sent, or what a test
+// publishes as the service's operators would (feature flags, content, firmware images, strings, stores).
 using System;
 using System.Collections.Generic;
 using System.Linq;

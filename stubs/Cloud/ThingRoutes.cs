@@ -196,7 +196,7 @@ namespace Obroria.Stubs.Cloud
                 })
             }));
 
-            // Firmware: there is no firmware catalogue here, so the versions the robots run are the latest ones.
+            // Firmware: the latest version is the newest a robot of the model runs or that was released for it (FirmwareImages).
             app.On(store, "GET", "/firmware/latest", r =>
             {
                 var type = r.Query("type") ?? "wifi";
