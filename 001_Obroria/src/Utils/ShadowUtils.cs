@@ -2,9 +2,9 @@ namespace Obroria.Utils
 {
     using Obroria.RobotCore.Content.Models;
     
-    public class ShadowUtils
+    public static class ShadowUtils
     {
-        public static bool IsNamedShadow(ModelType modelType)
+        public static bool IsNamedShadow(this ModelType modelType)
         {
             // Only SpinWave2 counts; every other model type returns false.
             return modelType.Equals(ModelType.SpinWave2);
