@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using AutoMapper;
-using Newtonsoft.Json;
 using Obroria.Mqtt;
 using Obroria.RobotCore.Api;
 using Obroria.RobotCore.Models;
@@ -28,10 +27,10 @@ namespace Obroria.RobotCore.Devices.Updaters
             => SendCommand(thingName, new AirCareCommand { PowerOnUnit = isOn });
 
         public Task UpdateFanSpeed(string thingName, AirFanPowerLevel fanPowerLevel)
-            => SendCommand(thingName, new AirCareCommand { Mode = new AirCareMode { FanSpeedSetting = JsonName(fanPowerLevel) } });
+            => SendCommand(thingName, new AirCareCommand { Mode = new AirCareMode { FanSpeedSetting = _mapper.Map<string>(fanPowerLevel) } });
 
         public Task UpdateDisplayIntensity(string thingName, DisplayIntensity displayIntensity)
-            => SendCommand(thingName, new AirCareCommand { Display = new AirCareDisplay { DisplayMode = JsonName(displayIntensity) } });
+            => SendCommand(thingName, new AirCareCommand { Display = new AirCareDisplay { DisplayMode = _mapper.Map<string>(displayIntensity) } });
 
         /// <summary>
         /// Sent without waiting; a failure is only logged.
@@ -49,7 +48,5 @@ namespace Obroria.RobotCore.Devices.Updaters
             if (!await _mqttService.PublishShadowUpdate(thingName, update))
                 throw new DeviceUpdateFailedException();
         }
-
-        private static string JsonName(Enum value) => JsonConvert.SerializeObject(value).Trim('"');
     }
 }
