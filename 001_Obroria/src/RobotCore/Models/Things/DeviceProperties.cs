@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using Obroria.RobotCore.Models.IotDevice.Robot.Properties;
 
 namespace Obroria.RobotCore.Models.Things
 {
@@ -23,15 +24,11 @@ namespace Obroria.RobotCore.Models.Things
         public ConsumableResetPayload Usage { get; }
     }
 
-    public class ConsumableResetPayload
+    public class ConsumableResetPayload : ResetResetProperty
     {
-        public ConsumableResetPayload(string[] consumables)
+        public ConsumableResetPayload(string[] consumables) : base(consumables)
         {
-            Reset = consumables;
         }
-
-        [JsonProperty("reset")]
-        public string[] Reset { get; }
     }
 
     /// <summary>
@@ -48,14 +45,10 @@ namespace Obroria.RobotCore.Models.Things
         public FormulaAndConsumableResetPayload Usage { get; }
     }
 
-    public class FormulaAndConsumableResetPayload : ConsumableResetPayload
+    public class FormulaAndConsumableResetPayload : SetFormulaSettingProperty
     {
-        public FormulaAndConsumableResetPayload(int formula, string[] consumables) : base(consumables)
+        public FormulaAndConsumableResetPayload(int formula, string[] consumables) : base(formula, consumables)
         {
-            Formula = formula;
         }
-
-        [JsonProperty("formula")]
-        public int Formula { get; }
     }
 }
