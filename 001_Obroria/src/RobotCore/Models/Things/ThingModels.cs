@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Obroria.Models;
-using Obroria.Utils;
 
 namespace Obroria.RobotCore.Models.Things
 {
@@ -63,7 +62,11 @@ namespace Obroria.RobotCore.Models.Things
         public OtaPhaseType Phase { get; set; }
         public int PercentComplete { get; set; }
 
-        public TimeSpan GetElapsedTime() => DateTimeOffset.UtcNow - DateUtils.ConvertUnixTimeStamp(Date);
+        public TimeSpan GetElapsedTime()
+        {
+            var changedAt = Date > 100000000000 ? DateTimeOffset.FromUnixTimeMilliseconds(Date) : DateTimeOffset.FromUnixTimeSeconds(Date);
+            return DateTimeOffset.UtcNow - changedAt;
+        }
     }
 
     /// <summary>
