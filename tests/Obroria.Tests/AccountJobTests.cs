@@ -23,6 +23,9 @@ namespace Obroria.Tests
             return user;
         }
 
+        /// <summary>No loading holds the pages input-transparent (read on the UI thread).</summary>
+        static bool Usable() => !((App)Xamarin.Forms.Application.Current).GetRegisteredInstance<Obroria.VeldeNex.IAppStore>().State.LoadingSpinnerVisible;
+
         static string AlertText(ErrorAlert alert) =>
             ((Xamarin.Forms.StackLayout)alert.FindByName("AlertContentLayout")).Children.OfType<ErrorAlertContent>().Single().ViewModel.AlertDescription;
 
@@ -74,6 +77,7 @@ namespace Obroria.Tests
             app.OnUi(() => terms.ViewModel.TermsSubmitCommand.Execute().Subscribe());
             app.WaitForPage<LandingPage>();
             Assert.Equal("terms-us", user.AcceptedTermsId);
+            app.WaitUntil(Usable, "the landing page usable");
         }
     
         [Fact]
@@ -134,7 +138,9 @@ namespace Obroria.Tests
             app.OnUi(() => eula.Navigation.PopAsync());
             app.WaitUntil(() => terms.Navigation.NavigationStack.Last() == terms, "terms text closed");
             app.OnUi(() => terms.ViewModel.TermsSubmitCommand.Execute().Subscribe());
-            return app.WaitForPage<CreateAccountPage>();
+            var page = app.WaitForPage<CreateAccountPage>();
+            app.WaitUntil(Usable, "the account form usable");
+            return page;
         }
 
         static void FillAndSubmit(RunningApp app, CreateAccountPage page, string email) => app.OnUi(() =>
@@ -169,6 +175,7 @@ namespace Obroria.Tests
             var alert = app.WaitForPage<ErrorAlert>();
             app.WaitUntil(() => AlertText(alert) == TranslateExtension.StringProviderService.GetString("create_account_email_taken_error_message"), "the address-taken message");
             Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
+            app.WaitUntil(Usable, "the account form usable again");
         }
     
         /// <summary>Signed in, then Account from the menu.</summary>

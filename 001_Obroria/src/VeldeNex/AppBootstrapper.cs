@@ -961,6 +961,7 @@ namespace Obroria.VeldeNex
                         || action is Redux.Actions.Menu.OpenHomePage || action is Redux.Actions.Alexa.DoneSelected || action is Redux.Actions.ConnectedDevices.DeleteDeviceSuccess)
                     {
                         await NavigateToLandingPage();
+                        DispatchLoadingComplete();
                     }
 
                     if (action is Redux.Actions.WelcomePage.SignInSelected)
@@ -1000,6 +1001,7 @@ namespace Obroria.VeldeNex
                             var page = container.GetInstance<CreateAccountPage>();
                             page.ViewModel.Initialize(termsAgreeSelected.SelectedCountry, termsAgreeSelected.AcceptedTermsId);
                             await App.Navigator.PushAsync(page, true);
+                            DispatchLoadingComplete();
                         }
                     }
 

@@ -4,6 +4,7 @@ using Obroria.Redux;
 using Obroria.Redux.Actions;
 using Obroria.Redux.Actions.Auth;
 using Obroria.Redux.Actions.ErrorAlerts;
+using Obroria.Redux.Actions.Loading;
 using Obroria.Redux.Actions.Users;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Time;
@@ -81,6 +82,11 @@ namespace Obroria.RobotCore.Auth
                                                 new Dictionary<string, string> { {AnalyticsConstants.StartUp.CreateAccountPage, AnalyticsConstants.StartUp.AccountCreationError } } );
                     analyticsService.TrackEvent(AnalyticsConstants.StartUp.CreateAccountPage, AnalyticsConstants.StartUp.AccountCreationError, "Error", ex.StackTrace);
                     appStoreForSagas.Dispatch(new ShowErrorAlert(_errorTitle, createAccountGeneralErrorMessage));
+                }
+                finally
+                {
+                    // Ends the loading the form started, on every path.
+                    appStoreForSagas.Dispatch(new LoadingComplete());
                 }
 			});
         }
