@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reactive.Linq;
 using Obroria.Internationalization;
 using Obroria.Stubs.Cloud;
 using Obroria.Ui.Account;
@@ -316,6 +317,32 @@ namespace Obroria.Tests
             });
             app.WaitUntil(() => Json.Str(user.Data, "language") == chosen, "language saved");
             app.WaitUntil(() => !page.Navigation.NavigationStack.Contains(page), "back on the account page");
+        }
+
+        /// <summary>Back while the language is being saved cancels the request (the cloud holds it meanwhile): the save
+        /// ends without an error (on a phone an error the page leaves unobserved ends the app), on the account page.</summary>
+        [Fact]
+        public void LanguageSaveLeftWithBackEndsQuietly()
+        {
+            using var app = RunningApp.Start();
+            var account = OpenAccount(app, AddUser(app));
+            app.OnUi(() => account.ViewModel.AccountPreferencesCommand.Execute().Subscribe());
+            var page = app.WaitForPage<AccountPreferences>();
+            app.WaitUntil(() => page.ViewModel.SupportedLanguages?.Count > 0, "languages listed");
+            Exception thrown = null;
+            page.ViewModel.SaveChangesCommand.ThrownExceptions.Subscribe(e => thrown = e);
+            lock (app.Cloud.Store.Gate)
+            {
+                app.OnUi(() =>
+                {
+                    ((Xamarin.Forms.Picker)page.FindByName("LanguagePicker")).SelectedIndex = page.ViewModel.SupportedLanguages.Count - 1;
+                    page.ViewModel.SaveChangesCommand.Execute().Subscribe();
+                    return page.Navigation.PopAsync();
+                });
+                app.WaitUntil(() => !page.ViewModel.SaveChangesCommand.IsExecuting.FirstAsync().Wait(), "the save cancelled");
+            }
+            app.WaitUntil(() => App.Navigator.CurrentNavigationPage?.CurrentPage is AccountPage, "back on the account page");
+            Assert.Null(thrown);
         }
     
         /// <summary>With Auth0 sign-in switched on, the welcome page signs in through Auth0, which cannot be reached here: the

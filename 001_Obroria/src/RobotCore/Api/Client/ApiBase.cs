@@ -86,7 +86,7 @@ namespace Obroria.RobotCore.Api.Client
                 }
                 return result;
             }
-            catch (HttpRequestException ex)
+            catch (Exception ex) when (ex is HttpRequestException || ex is OperationCanceledException)
             {
                 StructuredLogger.Warn($"{method} {uri.AbsolutePath} failed: {ex.Message}");
                 return new ApiClientResult<T> { StatusCode = 0, Result = Option<T>.None };
