@@ -360,6 +360,11 @@ namespace Obroria.Tests
             var alert = app.WaitForPage<ErrorAlert>();
             app.WaitUntil(() => AlertText(alert) == TranslateExtension.StringProviderService.GetString("auth0_sign_in_processing_internal_error_message"), "the Auth0 error");
             Assert.DoesNotContain(app.VisiblePages(), p => p is LandingPage);
+            // The operator withdraws it: the next start signs in without Auth0 again.
+            lock (app.Cloud.Store.Gate) app.Cloud.Store.Features.Clear();
+            app.Restart();
+            welcome = app.WaitForWelcome();
+            app.WaitUntil(() => welcome.ViewModel.SignUpVisible, "the standard sign-in");
         }
     
         /// <summary>Social sign-in goes through the identity server, which is not run here: the sign-in cannot start and the

@@ -557,11 +557,10 @@ namespace Obroria.RobotCore.Api.Client
             {
                 var response = await GetAsyncWithoutToken<FlagStatusResultWrapperResponse>("/mobile-features?appSpec=" + appSpecPayload);
                 // Returns null, not an empty list, when the wrapper or either level of items is
-                // missing. An empty Items list also ends in null, since Items[0] throws and the
-                // catch below returns null.
+                // missing. An empty Items list is returned as it is.
                 if (response != null && response.Item != null && response.Item.Items != null)
                 {
-                    StructuredLogger.Debug($"GetFlagStatusResult Api client "+response.Item.Items[0].Appspec);
+                    StructuredLogger.Debug($"GetFlagStatusResult Api client "+response.Item.Items.FirstOrDefault()?.Appspec);
                     return response.Item.Items.ToList();
                 }
                 
