@@ -147,6 +147,7 @@ namespace Obroria.Stubs.Cloud
             }, anonymous: true);
 
             // Start-up: the latest app version, the feature flags and the newer strings are what operators published.
+            // The app sends its version as "version (build)"; the version part is compared.
             app.On(store, "POST", "/check-version", r =>
             {
                 var version = Json.Str(r.Body, "version");
@@ -154,7 +155,7 @@ namespace Obroria.Stubs.Cloud
                 return Json.Ok(new JsonObject
                 {
                     ["forceUpdate"] = false,
-                    ["isLatestVersion"] = !Version.TryParse(version, out var running) || !Version.TryParse(latest, out var released) || running >= released,
+                    ["isLatestVersion"] = !Version.TryParse(version?.Split(' ')[0], out var running) || !Version.TryParse(latest, out var released) || running >= released,
                     ["latestVersion"] = latest,
                     ["platform"] = Json.Str(r.Body, "platform")
                 });

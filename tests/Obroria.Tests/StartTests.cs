@@ -21,6 +21,20 @@ namespace Obroria.Tests
             Assert.True(log.IndexOf("page: Obroria.Views.SpinnerPage", StringComparison.Ordinal) < log.IndexOf("page: Obroria.Views.WelcomePage", StringComparison.Ordinal), log);
         }
 
+        /// <summary>A newer version of the app is published: the start offers it, and goes on once it is put off.</summary>
+        [Fact]
+        public void NewerAppVersionIsOfferedAtTheStart()
+        {
+            using var app = RunningApp.Start();
+            app.WaitForWelcome();
+            lock (app.Cloud.Store.Gate) app.Cloud.Store.LatestAppVersions["android"] = "2.0.0";
+            app.Restart();
+            var offer = app.WaitForPage<Obroria.Ui.Modals.MultiOptionModal>();
+            Assert.Equal("icon_white_update", offer.ViewModel.ModalIcon);
+            app.OnUi(() => offer.ViewModel.Options[1].Command.Execute(null));
+            app.WaitForWelcome();
+        }
+
         /// <summary>Every page and view with XAML that the app's container can make loads its XAML (what a page does
         /// after that with a product or pairing context it has not been given is the jobs' tests' matter).</summary>
         [Fact]
