@@ -58,6 +58,9 @@ namespace Obroria.Tests
             app.OnUi(() => contact.ViewModel.EmailCustomerCareCommand.Execute().Subscribe());
             var email = app.WaitForPage<EmailSupportPage>();
             app.WaitUntil(() => email.ViewModel.AvailablePhoneSupportLanguages?.Count > 0, "the support languages");
+            // No phone in the profile, the field untouched: it is marked missing.
+            app.OnUi(() => email.ViewModel.SubmitCommand.Execute().Subscribe());
+            app.WaitUntil(() => email.ViewModel.PhoneError, "the phone marked missing");
             app.OnUi(() =>
             {
                 email.ViewModel.PhoneNumber = "2025550123";

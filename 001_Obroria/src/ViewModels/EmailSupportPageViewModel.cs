@@ -347,14 +347,14 @@ namespace Obroria.ViewModels
                 // From here on, edits to the phone, topic and comments fields update their error
                 // flags as they happen.
                 startValidation = true;
-                if (PhoneNumber.Length == 0
+                if (string.IsNullOrEmpty(PhoneNumber)
                     || UserComments.Length == 0
                     || SelectedTopic == -1
                   )
                 {
                     // All three flags are set together, so every missing field is marked at once
                     // rather than one per tap.
-                    PhoneError = PhoneNumber.Length == 0;
+                    PhoneError = string.IsNullOrEmpty(PhoneNumber);
                     TopicError = SelectedTopic == -1;
                     CommentsError = UserComments.Length == 0;
                     return;
