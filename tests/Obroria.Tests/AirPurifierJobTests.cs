@@ -234,6 +234,23 @@ namespace Obroria.Tests
         }
     
         [Fact]
+        public void Air280MoreInfoOpensTheMaintenanceTab()
+        {
+            var (app, _, page) = OpenedPurifier((store, t) =>
+            {
+                t.ConsumableHours["carbonFilter"] = 100;
+                t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-98), End = DateTime.UtcNow.AddHours(-1) });
+            }, "2847");
+            using var _ = app;
+            var control = ShowCarouselPage<ProductControlAirCare280View>(app, page, ProductControlPages.airControl280);
+            app.WaitUntil(() => control.ViewModel.HasWarning, "the low carbon filter banner is shown");
+            app.OnUi(() => control.ViewModel.WarningTappedCommand.Execute().Subscribe());
+            // The carousel scrolls to its Position (its renderer, not in the host yet, then moves CurrentItem).
+            app.WaitUntil(() => page.ViewModel.AirMaintenancePagePosition is var maintenance && Descendants(page).OfType<CarouselView>().Single().Position == maintenance
+                && Descendants(page).OfType<Obroria.Controls.ScrollableTabSelector>().SelectMany(Descendants).OfType<Button>().ElementAt(maintenance).TextColor == Obroria.ObroriaColor.Cyan, "the maintenance tab is shown");
+        }
+
+        [Fact]
         public void DismissedLowFilterAlertIsStoredOnThePhoneUntilANewFilter()
         {
             var (app, thing, page) = OpenedPurifier((store, t) =>

@@ -100,7 +100,15 @@ namespace Obroria.Tests
             var stop = (Obroria.Ui.ProductControl.StopModalContent)app.WaitForPage<Obroria.Ui.ProductControl.StopModalPage>().PopupContent;
             app.OnUi(() => stop.ViewModel.DockButtonCommand.Execute().Subscribe());
             app.WaitUntil(() => State(app, thing) == "docking" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.OfType<Obroria.Ui.ProductControl.StopModalPage>().Any(), "the robot docks and the stop modal closes");
+            TapTab(app, page, "HISTORY");
+            app.WaitUntil(() => page.ViewModel.CurrentPage is ProductControlHistoryView, "the history tab shows the history");
+            TapTab(app, page, "ROBOT");
+            app.WaitUntil(() => page.ViewModel.CurrentPage is ProductControlRobotView, "the robot tab shows the robot");
         }
+
+        /// <summary>Taps the product page's tab with the given automation id.</summary>
+        static void TapTab(RunningApp app, Page page, string tab) =>
+            app.OnUi(() => Descendants(page).OfType<Button>().Single(b => b.AutomationId == tab && b.Parent?.Parent is Obroria.Controls.ScrollableTabSelector).SendClicked());
 
         /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
         static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.OnUi(() =>
@@ -144,6 +152,11 @@ namespace Obroria.Tests
             app.OnUi(() => view.ViewModel.LocateRobotCommand.Execute().Subscribe());
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.Last()["state"]?.ToString() == "ping"; }, "the robot is asked to chime");
             Assert.Equal("docking", State(app, thing, "state"));
+            // The carousel scrolls to its Position (its renderer, not in the host yet, then moves CurrentItem).
+            TapTab(app, page, "MAINTENANCE");
+            app.WaitUntil(() => Descendants(page).OfType<CarouselView>().Single() is var c && c.Position == 3, "the last tab shows the maintenance page");
+            TapTab(app, page, "SPINWAVE2");
+            app.WaitUntil(() => Descendants(page).OfType<CarouselView>().Single() is var c && c.Position == 0, "the first tab shows the robot");
             app.OnUi(() => page.ViewModel.CloseModalCommand.Execute().Subscribe());
             app.WaitForPage<LandingPage>();
         }

@@ -6,8 +6,8 @@ namespace Obroria.Controls
 {
     /// <summary>
     /// A horizontal row of tab buttons, one per ItemsSource entry (text to automation id). A tap
-    /// makes the tapped tab the SelectedPage and the previous one the LastSelectedPage; while
-    /// ButtonsDisabled is set only the first tab can be chosen.
+    /// makes the tapped tab the SelectedPage (counted from 1, as the product pages count theirs) and
+    /// the previous one the LastSelectedPage; while ButtonsDisabled is set only the first tab can be chosen.
     /// </summary>
     public class ScrollableTabSelector : ScrollView
     {
@@ -57,7 +57,7 @@ namespace Obroria.Controls
             foreach (var (tab, index) in (ItemsSource ?? new Dictionary<string, string>()).Select((tab, index) => (tab, index)))
             {
                 var button = new Button { Text = tab.Key, AutomationId = tab.Value, BackgroundColor = Color.Transparent };
-                button.Clicked += (s, e) => SelectedPage = index;
+                button.Clicked += (s, e) => SelectedPage = index + 1;
                 _tabs.Children.Add(button);
             }
             UpdateSelection(SelectedPage);
@@ -71,7 +71,7 @@ namespace Obroria.Controls
             {
                 var button = (Button)_tabs.Children[i];
                 button.IsEnabled = !ButtonsDisabled || i == 0;
-                button.TextColor = i == SelectedPage ? ObroriaColor.Cyan : ObroriaColor.InactiveWhite;
+                button.TextColor = i + 1 == SelectedPage ? ObroriaColor.Cyan : ObroriaColor.InactiveWhite;
             }
         }
     }

@@ -104,7 +104,8 @@ namespace Obroria.Views
 
             // Subscribed here and unsubscribed in OnDisappearing; without the pair, each
             // reappearance would add another handler.
-            MessagingCenter.Subscribe<ProductControlAirCareView>(this, "GoToAirCareMaintenance", (sender) => { ViewModel.SelectedPageIndex = ViewModel.AirMaintenancePagePosition; });
+            MessagingCenter.Subscribe<ProductControlAirCareView>(this, "GoToAirCareMaintenance", (sender) => { ViewModel.SelectedPageIndex = ViewModel.AirMaintenancePagePosition + 1; });
+            MessagingCenter.Subscribe<ProductControlAirCare280View>(this, "GoToAirCareMaintenance", (sender) => { ViewModel.SelectedPageIndex = ViewModel.AirMaintenancePagePosition + 1; });
             base.OnAppearing();
         }
 
@@ -120,6 +121,7 @@ namespace Obroria.Views
             // Must match the subscriber type and message name used in OnAppearing, or the handler
             // stays registered.
             MessagingCenter.Unsubscribe<ProductControlAirCareView>(this, "GoToAirCareMaintenance");
+            MessagingCenter.Unsubscribe<ProductControlAirCare280View>(this, "GoToAirCareMaintenance");
             _productController.OnDisappearing();
             base.OnDisappearing();
         }
