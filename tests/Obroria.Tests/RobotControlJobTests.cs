@@ -204,8 +204,9 @@ namespace Obroria.Tests
                 fan.ViewModel.ApplyCommand.Execute().Subscribe();
             });
             app.WaitUntil(() => Unit("mode")?["fan"]?.ToString() == "mode3" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.OfType<Obroria.Ui.ProductControlV2.Products.Air.AirCareSettingsModal>().Any(), "the fan runs at level three and the panel closes");
-            app.Cloud.Store.Publish($"{thing.Name}/realtime_dev", new JsonObject { ["pmValue_2_5"] = 42, ["vocValue"] = 1 });
-            app.WaitUntil(() => view.ViewModel.AirQualityValue == "042", "the particle reading is shown");
+            app.Cloud.Store.Publish($"{thing.Name}/realtime_dev", new JsonObject { ["pmValue_2_5"] = 180, ["vocValue"] = 1 });
+            app.WaitUntil(() => view.ViewModel.AirQualityValue == "180", "the particle reading is shown");
+            Assert.Equal(Obroria.Utils.Aircare280GraphingUtils.POOR_AIR_QUALITY_COLOR, app.OnUi(() => view.ViewModel.AirQualityValueColor));
         }
 
         [Fact]

@@ -278,12 +278,12 @@ namespace Obroria.Utils
 				if (prevColor == POOR_AIR_QUALITY_COLOR && ppmValue.Value >= IMPROVING_VOC_EXIT_THRESHOLD_POOR 
                     || (prevColor != POOR_AIR_QUALITY_COLOR && ppmValue.Value >= WORSENING_VOC_ENTRANCE_THRESHOLD_POOR))
 				{
-					currentColor = GOOD_AIR_QUALITY_COLOR;
+					currentColor = POOR_AIR_QUALITY_COLOR;
 				}
 				else if (prevColor == MODERATE_AIR_QUALITY_COLOR && ppmValue.Value >= IMPROVING_VOC_EXIT_THRESHOLD_MODERATE
                          || (prevColor != MODERATE_AIR_QUALITY_COLOR && ppmValue.Value >= WORSENING_VOC_ENTRANCE_THRESHOLD_MODERATE))
 				{
-					currentColor = GOOD_AIR_QUALITY_COLOR;
+					currentColor = MODERATE_AIR_QUALITY_COLOR;
 				}
 			} 
 			// No previous color -- usually the first datapoint
@@ -292,11 +292,11 @@ namespace Obroria.Utils
 				{
 					if (ppmValue.Value >= WORSENING_VOC_ENTRANCE_THRESHOLD_POOR)
 					{
-						currentColor = GOOD_AIR_QUALITY_COLOR;
+						currentColor = POOR_AIR_QUALITY_COLOR;
 					}
 					else if (ppmValue.Value >= WORSENING_VOC_ENTRANCE_THRESHOLD_MODERATE)
 					{
-						currentColor = GOOD_AIR_QUALITY_COLOR;
+						currentColor = MODERATE_AIR_QUALITY_COLOR;
 					}
 				}
 			}
