@@ -132,10 +132,18 @@ namespace Obroria.Tests
                 list.ViewModel.ScheduleToggledCommand.Execute(listed).Subscribe();
             });
             WaitForCloud(app, () => Json.Bool(Cleanings(app, thing)[saved.Key], "enable") == false, "schedule switched off on the purifier");
+            // The phone keeps it off, and the purifier's next report shows it so.
+            var things = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<Obroria.RobotCore.Devices.IThingsCacheRepository>());
+            app.WaitUntil(() => things.GetThingDetails(thing.Name).Schedules[saved.Key].Enabled == false, "the schedule kept off on the phone");
+            var shown = app.OnUi(() => list.ViewModel.ScheduledCleanings);
+            lock (app.Cloud.Store.Gate) app.Cloud.Store.Announce(thing);
+            app.WaitUntil(() => list.ViewModel.ScheduledCleanings != shown, "the purifier's report is listed");
+            Assert.False(app.OnUi(() => list.ViewModel.ScheduledCleanings.Single().Enabled));
 
-            app.OnUi(() => list.ViewModel.EditScheduleCommand.Execute(list.ViewModel.ScheduledCleanings.Single()).Subscribe());
+            // A tap on the row (as the list's renderer reports it) opens the schedule with its trash button.
+            app.OnUi(() => Descendants(list).OfType<ListView>().Single().NotifyRowTapped(0));
             edit = app.WaitForPage<AirEditSchedulePage>();
-            app.WaitUntil(() => edit.ViewModel.Name == "Nights" && edit.ViewModel.IsEditingSchedule, "the schedule is opened for editing");
+            app.WaitUntil(() => edit.ViewModel.Name == "Nights" && Descendants(edit).OfType<Button>().Single(b => b.AutomationId == "DeleteScheduleButton").IsVisible, "the schedule is opened for editing");
             app.OnUi(() => edit.ViewModel.DeleteSelectedSchedule.Execute().Subscribe());
             var confirm = app.WaitForPage<DeleteScheduleAlertView>();
             app.OnUi(() => ((DeleteScheduleAlertContent)confirm.PopupContent).ViewModel.ApplyCommand.Execute().Subscribe());

@@ -166,8 +166,9 @@ namespace Obroria.Tests
             });
             WaitForCloud(app, () => Json.Bool(Cleanings(app, thing)[saved.Key], "enable") == false, "schedule switched off on the robot");
 
-            app.OnUi(() => schedules.ViewModel.EditScheduleCommand.Execute(schedules.ViewModel.ScheduledCleanings.Single()).Subscribe());
+            app.OnUi(() => schedules.FindByName<ListView>("ScheduleListView").NotifyRowTapped(0));
             edit = app.WaitForPage<EditSchedulePage>();
+            app.WaitUntil(() => edit.FindByName<View>("DeleteScheduleButton")?.IsVisible == true, "the schedule opens with its trash button");
             app.OnUi(() => edit.ViewModel.DeleteSelectedSchedule.Execute().Subscribe());
             var confirm = app.WaitForPage<DeleteScheduleAlertView>();
             app.OnUi(() => ((DeleteScheduleAlertContent)confirm.PopupContent).ViewModel.ApplyCommand.Execute().Subscribe());

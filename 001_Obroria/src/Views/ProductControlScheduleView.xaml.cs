@@ -41,7 +41,7 @@ namespace Obroria.Views
                 return;
             }
 
-            ViewModel.EditScheduleCommand.Execute(e.Item as ProductSchedule);
+            ViewModel.EditScheduleCommand.Execute(e.Item as ProductSchedule).Subscribe();
             // Clears the selection so the tapped row doesn't stay highlighted.
             ScheduleListView.SelectedItem = null;
         }

@@ -88,6 +88,10 @@ namespace Obroria.RobotCore.Devices
                 try
                 {
                     await _deviceUpdater.UpdateDevice(action.ThingName, action.Update);
+                    // Kept with the thing too, as a saved schedule is: a shadow update rebuilds the device from what is kept.
+                    var device = _thingsService.GetThing(action.ThingName);
+                    device.Cleanings = action.Update.userConfig.schedule;
+                    _thingsService.UpdateThingLocally(device);
                 }
                 catch (Exception ex)
                 {

@@ -108,7 +108,12 @@ namespace Obroria.Ui.ProductControl.Scheduling
             set => this.RaiseAndSetIfChanged(ref _pageTitle, value);
         }
 
-        public bool IsEditingSchedule { get; private set; }
+        private bool _isEditingSchedule;
+        public bool IsEditingSchedule
+        {
+            get => _isEditingSchedule;
+            private set => this.RaiseAndSetIfChanged(ref _isEditingSchedule, value);
+        }
 
         public string Name
         {

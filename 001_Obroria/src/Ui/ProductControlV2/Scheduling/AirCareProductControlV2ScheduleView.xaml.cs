@@ -87,7 +87,7 @@ namespace Obroria.Ui.ProductControlV2.Scheduling
             ProductSchedule schdl = e.Item as ProductSchedule;
             // ViewModel may have been cleared; falls back to the instance kept at construction.
             ViewModel = ViewModel ?? V2ScheduleViewModel;
-            ViewModel.EditScheduleCommand.Execute(schdl);
+            ViewModel.EditScheduleCommand.Execute(schdl).Subscribe();
             // Clears the row highlight after the editor opens.
             ScheduleListView.SelectedItem = null;
         }     

@@ -106,7 +106,7 @@ namespace Obroria.Ui.ProductControlV2.Scheduling
             var value = e.Item as ProductSchedule;
             // ViewModel can be null here, so the cached registered instance is used instead.
             ViewModel = ViewModel ?? V2ScheduleViewModel;
-            ViewModel.EditScheduleCommand.Execute(value);
+            ViewModel.EditScheduleCommand.Execute(value).Subscribe();
             ((ListView)sender).SelectedItem = null;
         }
 
