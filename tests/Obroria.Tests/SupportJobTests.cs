@@ -86,7 +86,18 @@ namespace Obroria.Tests
             app.WaitUntil(() => product.ViewModel.UserGuides.Count == 1, "the product's guides");
             app.OnUi(() => product.ViewModel.SelectUserGuideCommand.Execute(product.ViewModel.UserGuides[0]).Subscribe());
             Assert.Equal(media + "guide.pdf", app.WaitForPage<UserGuidePage>().ViewModel.UserGuideUrl);
+            app.OnUi(() => App.Navigator.PopAsync());
 
+            // A tap on the page's video card plays it.
+            var cards = app.OnUi(() => (Obroria.Controls.HorizontalScrollView)product.FindByName("VideosScroll"));
+            app.WaitUntil(() => (cards.Content as Xamarin.Forms.Layout<Xamarin.Forms.View>)?.Children.Count == 1, "the product's video card");
+            app.OnUi(() =>
+            {
+                var card = ((Xamarin.Forms.Layout<Xamarin.Forms.View>)cards.Content).Children[0];
+                card.GestureRecognizers.OfType<Xamarin.Forms.TapGestureRecognizer>().Last().SendTapped(card);
+            });
+            var played = app.WaitForPage<VideoPlayerPage>();
+            app.WaitUntil(() => (played.ViewModel.VideoWebViewSource as Xamarin.Forms.HtmlWebViewSource)?.Html.Contains(media + "tank.mp4") == true, "the card's video playing");
             app.OnUi(() => App.Navigator.PopAsync());
             app.OnUi(() => product.ViewModel.AllVideosCommand.Execute().Subscribe());
             var videos = app.WaitForPage<SupportProductVideosPage>();

@@ -8,7 +8,8 @@ namespace Obroria.Controls
 {
     /// <summary>
     /// A scroll view holding one templated view per item of ItemsSource, stacked along its
-    /// Orientation. A tap on an item raises ItemSelected and runs SelectedCommand with the item.
+    /// Orientation. A tap on an item raises ItemSelected with the item and runs SelectedCommand with
+    /// the item's view (the video card that the pages' open-player commands take).
     /// </summary>
     public class ItemsScrollView : ScrollView
     {
@@ -51,7 +52,7 @@ namespace Obroria.Controls
                 {
                     var view = CreateItemView(item);
                     var tap = new TapGestureRecognizer();
-                    tap.Tapped += (s, e) => OnItemTapped(item);
+                    tap.Tapped += (s, e) => OnItemTapped(item, view);
                     view.GestureRecognizers.Add(tap);
                     stack.Children.Add(view);
                 }
@@ -61,11 +62,11 @@ namespace Obroria.Controls
 
         protected virtual View CreateItemView(object item) => ItemViews.Create(ItemTemplate, item, this);
 
-        void OnItemTapped(object item)
+        void OnItemTapped(object item, View view)
         {
             ItemSelected?.Invoke(this, new ItemTappedEventArgs(ItemsSource, item));
-            if (SelectedCommand?.CanExecute(item) == true)
-                SelectedCommand.Execute(item);
+            if (SelectedCommand?.CanExecute(view) == true)
+                SelectedCommand.Execute(view);
         }
     }
 }
