@@ -155,7 +155,7 @@ namespace Obroria.Stubs.Cloud
                         ["receivedTime"] = Ms(s.Start),
                         ["startTime"] = Ms(s.Start),
                         ["endTime"] = Ms(s.End == default ? DateTime.UtcNow : s.End),
-                        ["runTime"] = Math.Round(Minutes(s) * 60),
+                        ["runTime"] = Math.Round(Minutes(s), 1),
                         ["distance"] = 0,
                         ["cycles"] = 1,
                         ["commands"] = new JsonArray()

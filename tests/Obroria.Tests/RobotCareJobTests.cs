@@ -171,6 +171,8 @@ namespace Obroria.Tests
             app.OnUi(() => page.ViewModel.SelectedPageIndex = 4);
             var view = app.OnUi(() => (ProductControlMaintenanceView)page.ViewModel.CurrentPage);
             app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "the filter shown with 90% of its life left");
+            var rows = app.OnUi(() => Descendants(view).OfType<Obroria.Controls.GridViewList>().Single(g => g.AutomationId == "ConsumablesContainer"));
+            app.WaitUntil(() => rows.Children.Count == 1 && rows.Children[0].FindByName<Label>("PercentageLabel").Text == "90%", "the filter's row shows the same");
             app.OnUi(() => view.ViewModel.ShowFilterInfoModalCommand.Execute().Subscribe());
             var filter = app.WaitForPage<Obroria.Ui.ProductControl.FilterInfoModalPage>();
             app.OnUi(() => ((Obroria.Ui.ProductControl.FilterInfoModalContent)filter.PopupContent).ViewModel.CloseModalCommand.Execute().Subscribe());
@@ -183,8 +185,9 @@ namespace Obroria.Tests
         [Fact]
         public void MappingRobotHistoryDayOpensItsSessions()
         {
+            var start = DateTime.UtcNow.AddHours(-3);
             var (app, thing) = Opened("3377", MappingRobot, (store, t) =>
-                t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-3), End = DateTime.UtcNow.AddHours(-2) }));
+                t.Sessions.Add(new CleanSession { Start = start, End = start.AddMinutes(30) }));
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
             var history = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page);
@@ -192,6 +195,36 @@ namespace Obroria.Tests
             app.OnUi(() => history.ViewModel.HistoryItemsListView.First().CleanDates.First().DetailedHistoryCommand.Execute(null));
             var detail = app.WaitForPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryDetailView>();
             app.WaitUntil(() => detail.ViewModel.SessionSummary != null, "the day's session shown");
+            // The half-hour run shows as 30 minutes.
+            var strings = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<Obroria.Internationalization.IStringProvider>());
+            Assert.Equal(("30", strings.GetString("history_chart_duration_units_minutes")), app.OnUi(() => (detail.ViewModel.SessionSummary.ColumnOneValue, detail.ViewModel.SessionSummary.ColumnOneDescriptor)));
+        }
+
+        [Fact]
+        public void MappingRobotPageOutlivesTheAppGoingToTheBackground()
+        {
+            var (app, thing) = Opened("3377", MappingRobot);
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var robot = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.ProductControlMappingRobotView>(app, page);
+            // The robot's first map asks the page's 3-second refresh for the whole map; Home is pressed before it runs,
+            // and the refresh runs with the app in the background, its MQTT connection closed. On a phone an exception
+            // on the refresh's thread ends the app; here the runner writes it to stderr, watched for two refreshes.
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => robot.ViewModel.HasMap, TimeSpan.FromSeconds(20)), "the robot's map never came\n" + app.Log);
+            var errors = new System.IO.StringWriter();
+            var stderr = Console.Error;
+            Console.SetError(System.IO.TextWriter.Synchronized(errors));
+            try
+            {
+                app.OnUi(() =>
+                {
+                    Android.App.Instrumentation.CallActivityOnPause(app.Host.MainActivity);
+                    Android.App.Instrumentation.CallActivityOnStop(app.Host.MainActivity);
+                });
+                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(7));
+            }
+            finally { Console.SetError(stderr); }
+            Assert.DoesNotContain("DeviceUpdateFailedException", errors.ToString());
         }
 
         [Fact]

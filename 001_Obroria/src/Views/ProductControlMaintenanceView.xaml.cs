@@ -112,6 +112,11 @@ namespace Obroria.Views
                 .DisposeWith(disposable);
             
             this.OneWayBind(ViewModel,
+                    vm => vm.ConsumableUsageList,
+                    v => v.ConsumablesContainer.ItemsSource)
+                .DisposeWith(disposable);
+
+            this.OneWayBind(ViewModel,
                     vm => vm.Videos,
                     v => v.VideosScroll.ItemsSource)
                 .DisposeWith(disposable);

@@ -13,6 +13,7 @@ using Obroria.RobotCore.Mqtt;
 using Obroria.RobotCore.Mqtt.Translators.MappingTranslators;
 using Obroria.Utils;
 using Obroria.Utils.Mapping;
+using StructuredLogging;
 
 namespace Obroria.RobotCore.Devices.Updaters
 {
@@ -37,6 +38,10 @@ namespace Obroria.RobotCore.Devices.Updaters
             _appConfiguration = appConfiguration;
         }
 
+        /// <summary>
+        /// The map page asks from its timers, which go on while the app is in the background with MQTT
+        /// closed: a request that cannot be sent is dropped (the page asks again as it refreshes).
+        /// </summary>
         public Task UpdateMapControl(string thingName, string mapId, int commandId, MapDataCommand[] commandList, TimeSpan? updateRate = default,
             int? poseFrom = default, int? poseTo = default)
         {
@@ -48,6 +53,10 @@ namespace Obroria.RobotCore.Devices.Updaters
                 UpdRate = updateRate.HasValue ? (int?)updateRate.Value.TotalSeconds : null,
                 PathRange = poseFrom.HasValue && poseTo.HasValue ? new[] { poseFrom.Value, poseTo.Value } : null,
                 CommandSource = CommandSource
+            }).ContinueWith(task =>
+            {
+                if (task.IsFaulted)
+                    StructuredLogger.Warn($"Map request {commandId} for {thingName} not sent: {task.Exception.GetBaseException().Message}");
             });
         }
 
