@@ -69,13 +69,36 @@ namespace Obroria.Tests
             var zone = app.OnUi(() => { manage.ViewModel.SelectedTimezone = manage.ViewModel.AvailableTimezones.Length - 1; manage.ViewModel.SaveTimezoneCommand.Execute().Subscribe(); return manage.ViewModel.AvailableTimezones.Last(); });
             WaitForCloud(app, () => Json.Str(thing.UserConfig, "timezoneName") == zone, "time zone set in the cloud");
 
-            // Change Wi-Fi: a robot whose connection details the phone does not hold is paired again from its product details.
+            // Change Wi-Fi: a robot whose connection details the phone does not hold is found again from its product details and
+            // its QR code, joined to the new network, and the change confirmed.
             app.OnUi(() => manage.ViewModel.WifiSettingsSelectedCommand.Execute().Subscribe());
             var wifi = app.WaitForPage<WiFiSettingsPage>();
             app.OnUi(() => wifi.ViewModel.ChangeCommand.Execute().Subscribe());
             var confirm = app.WaitForPage<MultiOptionModal>();
             app.OnUi(() => confirm.ViewModel.Options[0].Command.Execute(null));
-            app.WaitForPage<FindProductDetailsSelectionPage>();
+            var selection = app.WaitForPage<FindProductDetailsSelectionPage>();
+            app.WaitUntil(() => selection.ViewModel.Products?.Count > 0, "products offered");
+            app.OnUi(() => selection.ViewModel.OnProductSelected(selection.ViewModel.Products.Single()));
+            var turnOn = app.WaitForPage<TurnOnProductPage>();
+            app.OnUi(() => turnOn.ViewModel.PowerOnButtonCommand.Execute().Subscribe());
+            var details = app.WaitForPage<FindProductDetailsPage>();
+            app.OnUi(() => details.ViewModel.FoundProductDetailsCommand.Execute().Subscribe());
+            var setUp = app.WaitForPage<SetUpProductPage>();
+            app.OnUi(() => setUp.ViewModel.GetStartedWithPairingCommand.Execute().Subscribe());
+            var scan = app.WaitForPage<ScanQRCodePage>();
+            lock (app.Cloud.Store.Gate)
+                app.Cloud.Store.KnownNetworks.Add("NewHomeNet");
+            app.OnUi(() => scan.ViewModel.HandleBarcodeScan(new Obroria.Models.BarcodeScanResult { Value = $"https://qr.example/p?SKU=2291&SN={thing.Serial}&WIFI=T:WPA;S:Robot_A1B2C3D4E5F6;P:secret" }));
+            var carousel = app.WaitForPage<Obroria.Ui.Provisioning.PairingCarouselPage>();
+            app.WaitUntil(() => carousel.ViewModel.CurrentScreen is Obroria.Ui.Provisioning.ConnectionSuccessfulView, "robot access point joined", 30);
+            app.OnUi(() => ((Obroria.Ui.Provisioning.ConnectionSuccessfulView)carousel.ViewModel.CurrentScreen).ViewModel.NextCommand.Execute().Subscribe());
+            app.WaitUntil(() => (carousel.ViewModel.CurrentScreen as Obroria.Ui.Provisioning.WifiSelectNetworkView)?.ViewModel.WifiNetworks.Any(n => n.SsidName == "NewHomeNet") == true, "robot's scan listed", 30);
+            app.OnUi(() => { var networks = ((Obroria.Ui.Provisioning.WifiSelectNetworkView)carousel.ViewModel.CurrentScreen).ViewModel; networks.NetworkSelectedCommand.Execute(networks.WifiNetworks.First(n => n.SsidName == "NewHomeNet")).Subscribe(); });
+            var password = app.WaitForPage<Obroria.Ui.Provisioning.WifiPasswordPage>();
+            app.OnUi(() => { password.ViewModel.Password = "new-secret"; password.ViewModel.NextCommand.Execute().Subscribe(); });
+            app.WaitUntil(() => carousel.ViewModel.CurrentScreen is Obroria.Ui.Pairing.Wifi.WiFiChangedSuccessView, "the Wi-Fi change confirmed", 30);
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal("NewHomeNet", thing.HomeSsid);
         }
 
         [Theory]
@@ -192,6 +215,9 @@ namespace Obroria.Tests
             app.WaitUntil(() => history.ViewModel.LifeTimeCleans.StartsWith("1 "), "lifetime clean count shown");
             app.WaitUntil(() => history.ViewModel.CommandItemsListView.Any(), "commands listed");
             Assert.NotEqual(ProductControlHistoryViewModel.EmptyLabelText, app.OnUi(() => history.ViewModel.LifeTimeDuration));
+            // The week's summary card shows the clean and its time.
+            Label Shown(string name) => Descendants(history).OfType<Label>().Single(l => l.AutomationId == name);
+            app.WaitUntil(() => Shown("ColumnThreeValue").Text == "1" && Shown("ColumnOneValue").Text == "45", "the week's summary shown");
         }
 
         static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>

@@ -52,8 +52,9 @@ namespace Obroria.ViewModels
         {
             LoadingSpinnerIsVisibleObservable = store.Observe(LoadingSpinnerVisible);
 
-            // Pairing hands off straight to the wizard service without touching the loading state.
-            GetStartedWithPairingCommand = ReactiveCommand.Create(() => { durableWizardService.GetProductDetails(PairingType.Pairing); });
+            // Pairing hands off straight to the wizard service without touching the loading state. The
+            // flow keeps the type it began with (a new product, a Wi-Fi change or a firmware update).
+            GetStartedWithPairingCommand = ReactiveCommand.Create(() => { durableWizardService.GetProductDetails(durableWizardService.PairingType); });
             SkipPairingCommand = ReactiveCommand.Create(() =>
             {
                 // The spinner starts before the skip action is dispatched. This view model never

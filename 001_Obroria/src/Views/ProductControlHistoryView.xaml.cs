@@ -50,6 +50,17 @@ namespace Obroria.Views
 				.Subscribe()
 				.DisposeWith(disposable);
 
+			// The period's summary card: each column's icon, value and descriptor follow ProductSummary.
+			this.OneWayBind(ViewModel, vm => vm.ProductSummary.ColumnOneIcon, v => v.ColumnOneIcon.Source).DisposeWith(disposable);
+			this.OneWayBind(ViewModel, vm => vm.ProductSummary.ColumnTwoIcon, v => v.ColumnTwoIcon.Source).DisposeWith(disposable);
+			this.OneWayBind(ViewModel, vm => vm.ProductSummary.ColumnThreeIcon, v => v.ColumnThreeIcon.Source).DisposeWith(disposable);
+			this.OneWayBind(ViewModel, vm => vm.ProductSummary.ColumnOneValue, v => v.ColumnOneValue.Text).DisposeWith(disposable);
+			this.OneWayBind(ViewModel, vm => vm.ProductSummary.ColumnTwoValue, v => v.ColumnTwoValue.Text).DisposeWith(disposable);
+			this.OneWayBind(ViewModel, vm => vm.ProductSummary.ColumnThreeValue, v => v.ColumnThreeValue.Text).DisposeWith(disposable);
+			this.OneWayBind(ViewModel, vm => vm.ProductSummary.ColumnOneDescriptor, v => v.ColumnOneDescription.Text).DisposeWith(disposable);
+			this.OneWayBind(ViewModel, vm => vm.ProductSummary.ColumnTwoDescriptor, v => v.ColumnTwoDescription.Text).DisposeWith(disposable);
+			this.OneWayBind(ViewModel, vm => vm.ProductSummary.ColumnThreeDescriptor, v => v.ColumnThreeDescription.Text).DisposeWith(disposable);
+
             this.Bind(ViewModel,
                       vm => vm.HistoryDataChart.ChartXAxisInterval,
                       v => v.ChartXAxis.Interval)
