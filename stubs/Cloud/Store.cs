@@ -154,6 +154,12 @@ namespace Obroria.Stubs.Cloud
                 if (desired[replaced] != null && (replaced != "command" || state != null)) t.Reported.Remove(replaced);     // a new robot command replaces the last one
             Json.Merge(t.Reported, desired);
             if (desired["userConfig"] is JsonObject uc) Json.Merge(t.UserConfig, uc);
+            // The robot runs at the fan speed it was given, and its status reports it.
+            if (Json.Str(desired["userConfig"] ?? desired["settings"], "fanSpeed") is string fanSpeed)
+            {
+                if (t.Reported[StatusKey(t)] is not JsonObject status) t.Reported[StatusKey(t)] = status = new JsonObject();
+                status["fanSpeed"] = fanSpeed;
+            }
             if (command != null && state == null) ApplyAirCommand(t, command);
             if (command != null)
             {

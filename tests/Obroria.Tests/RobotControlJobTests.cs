@@ -44,6 +44,9 @@ namespace Obroria.Tests
         static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
+        static System.Collections.Generic.IEnumerable<Element> Ancestors(Element e) =>
+            e.Parent == null ? Enumerable.Empty<Element>() : new[] { e.Parent }.Concat(Ancestors(e.Parent));
+
         [Fact]
         public void HomeShowsLiveStatusAndOpensTheProduct()
         {
@@ -204,11 +207,13 @@ namespace Obroria.Tests
             ProductControlRobotView robot = null;
             app.WaitUntil(() => (robot = Descendants(page).OfType<ProductControlRobotView>().FirstOrDefault()) != null && robot.ViewModel.CurrentConnectedDevice != null, "the robot view shows the robot");
             app.OnUi(() => robot.ViewModel.RobotSettingsCommand.Execute().Subscribe());
-            var settings = ((Obroria.Ui.ProductControl.DurableSettingsContentView)app.WaitForPage<Obroria.Ui.ProductControl.DurableSettingsModal>().PopupContent).ViewModel;
-            app.WaitUntil(() => settings.FanSpeeds?.Any() == true, "the fan speeds are offered");
+            var content = (Obroria.Ui.ProductControl.DurableSettingsContentView)app.WaitForPage<Obroria.Ui.ProductControl.DurableSettingsModal>().PopupContent;
+            var settings = content.ViewModel;
+            var fanSpeeds = app.OnUi(() => content.FindByName<FlexLayout>("FanSpeedListGrid"));
+            app.WaitUntil(() => fanSpeeds.Children.OfType<Button>().Any(), "the fan speeds are offered");
             app.OnUi(() =>
             {
-                settings.SelectFanSpeedCommand.Execute(settings.FanSpeeds.First(f => f.FanSpeed == Obroria.RobotCore.Models.FanSpeedType.High)).Subscribe();
+                ((IButtonController)fanSpeeds.Children.OfType<Button>().Single(b => ((Obroria.ViewModels.FanSpeedModel)b.BindingContext).FanSpeed == Obroria.RobotCore.Models.FanSpeedType.High)).SendClicked();
                 settings.DockAfterCleanClicked.Execute().Subscribe();
                 settings.ApplyCommand.Execute().Subscribe();
             });
@@ -217,7 +222,13 @@ namespace Obroria.Tests
             {
                 Assert.Equal("high", thing.Reported["userConfig"]["fanSpeed"].ToString());
                 Assert.Equal("true", thing.Reported["userConfig"]["returnToDock"].ToString());
+                // The robot's next report keeps the fan speed it was given.
+                thing.Reported["status"]["battery"]["level"] = 50;
+                app.Cloud.Store.Announce(thing);
             }
+            var things = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<Obroria.RobotCore.Devices.IThingsService>());
+            app.WaitUntil(() => things.GetThing(thing.Name).BatteryLevel == 50, "the robot's next report");
+            Assert.Equal(Obroria.RobotCore.Models.FanSpeedType.High, app.OnUi(() => things.GetThing(thing.Name).FanSpeed));
         }
 
         /// <summary>A V1 robot running wifi firmware 1.0 while another robot of its model already runs 1.1; its settings page opened.</summary>
@@ -244,6 +255,13 @@ namespace Obroria.Tests
             app.OnUi(() => settings.ViewModel.FirmwareSelectedCommand.Execute().Subscribe());
             var firmware = app.WaitForPage<ProductFirmwarePage>();
             app.WaitUntil(() => firmware.ViewModel.InstalledFirmwareVersion == "1.0" && firmware.ViewModel.AvailableFirmwareVersion == "1.1", "the newer firmware is offered");
+            // Back on the online robot's settings, the firmware entry shows the known update; a tap opens it again.
+            app.OnUi(() => App.Navigator.PopAsync());
+            var entry = app.OnUi(() => settings.FindByName<StackLayout>("FirmwareStatus"));
+            app.WaitUntil(() => Ancestors(entry).Prepend(entry).OfType<VisualElement>().All(e => e.IsVisible), "the firmware entry shown");
+            app.OnUi(() => entry.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(entry));
+            firmware = app.WaitForPage<ProductFirmwarePage>();
+            app.WaitUntil(() => firmware.ViewModel.AvailableFirmwareVersion == "1.1", "the newer firmware is offered again");
             app.OnUi(() => firmware.ViewModel.UpdateFirmwareCommand.Execute().Subscribe());
             app.WaitUntil(() => firmware.ViewModel.InstalledFirmwareVersion == "1.1", "the robot runs the new firmware");
             lock (app.Cloud.Store.Gate)
