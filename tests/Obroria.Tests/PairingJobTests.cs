@@ -1,9 +1,11 @@
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
+using Obroria.RobotCore.Content.Models;
 using Obroria.Stubs.Cloud;
 using Obroria.Ui.Provisioning;
 using Obroria.Views;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
 
@@ -14,13 +16,14 @@ namespace Obroria.Tests
         const string RobotQr = "https://qr.example/p?SKU=2291&SN=SN123&WIFI=T:WPA;S:Robot_A1B2C3D4E5F6;P:secret";
 
         /// <summary>A user with accepted terms signs in through the welcome and sign-in pages.</summary>
-        static void SignIn(RunningApp app)
+        static void SignIn(RunningApp app, Action<User> owns = null)
         {
             lock (app.Cloud.Store.Gate)
             {
                 var user = new User { Id = Guid.NewGuid().ToString(), Email = "pat@example.com", Password = "Secret123!", AcceptedTermsId = "terms-us" };
                 user.Data = new JsonObject { ["firstname"] = "Pat", ["email"] = user.Email, ["country"] = "US", ["landingPagePreferences"] = new JsonObject() };
                 app.Cloud.Store.Users[user.Id] = user;
+                owns?.Invoke(user);
                 app.Cloud.Store.KnownNetworks.Add("HomeNet");
                 // A robot of this model paired before: the cloud offers the model for pairing.
                 app.Cloud.Store.Things["SN000"] = new Thing { Name = "SN000", Serial = "SN000", Sku = "2291" };
@@ -48,26 +51,43 @@ namespace Obroria.Tests
             app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
         }
 
-        /// <summary>Signed in, Add product in the menu, the product chosen, turned on and its details found: the set-up page.</summary>
-        static SetUpProductPage SetUpProduct(RunningApp app)
+        /// <summary>
+        /// Signed in, Add product in the menu, the product chosen, turned on (a robot; over its bumper page if asked) and its
+        /// details found (the page shows the product's picture): the set-up page.
+        /// </summary>
+        static SetUpProductPage SetUpProduct(RunningApp app, ModelType model = ModelType.IconPet, string picture = "product_details_icon_pet", bool bumper = false)
         {
             SignIn(app);
             var menu = app.OnUi(() => (Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout);
             app.OnUi(() => menu.ViewModel.AddProductCommand.Execute().Subscribe());
             var selection = app.WaitForPage<FindProductDetailsSelectionPage>();
-            app.WaitUntil(() => selection.ViewModel.Products?.Count > 0, "products offered for pairing");
-            app.OnUi(() => selection.ViewModel.OnProductSelected(selection.ViewModel.Products.Single()));
-            var turnOn = app.WaitForPage<TurnOnProductPage>();
-            app.OnUi(() => turnOn.ViewModel.PowerOnButtonCommand.Execute().Subscribe());
+            app.WaitUntil(() => selection.ViewModel.Products?.Any(p => p.Type == model) == true, "product offered for pairing");
+            app.OnUi(() => selection.ViewModel.OnProductSelected(selection.ViewModel.Products.Single(p => p.Type == model)));
+            if (model != ModelType.Air320)
+            {
+                var turnOn = app.WaitForPage<TurnOnProductPage>();
+                if (bumper)
+                {
+                    app.OnUi(() => turnOn.ViewModel.R5BumperPageCommand.Execute().Subscribe());
+                    var bumperPage = app.WaitForPage<R5BumperPage>();
+                    Assert.NotNull(app.OnUi(() => bumperPage.ViewModel.R5BumperImage));
+                    app.OnUi(() => bumperPage.ViewModel.PowerOnButtonCommand.Execute().Subscribe());
+                }
+                else
+                    app.OnUi(() => turnOn.ViewModel.PowerOnButtonCommand.Execute().Subscribe());
+            }
             var details = app.WaitForPage<FindProductDetailsPage>();
+            Assert.Equal(model, app.OnUi(() => Obroria.VeldeNex.ObroriaApp.Current.Container.GetInstance<Obroria.VeldeNex.IAppStore>().State.CurrentModelType.Value));
+            app.WaitUntil(() => details.FindByName<Label>("ProductDetailsTitle").IsVisible
+                && (details.FindByName<Image>("DurableImage").Source as FileImageSource)?.File == picture, "product's details shown");
             app.OnUi(() => details.ViewModel.FoundProductDetailsCommand.Execute().Subscribe());
             return app.WaitForPage<SetUpProductPage>();
         }
 
         /// <summary>From the set-up page's Get started, the robot's QR code scanned: the pairing carousel.</summary>
-        static PairingCarouselPage ScanRobot(RunningApp app, string qr = RobotQr)
+        static PairingCarouselPage ScanRobot(RunningApp app, string qr = RobotQr, ModelType model = ModelType.IconPet, string picture = "product_details_icon_pet")
         {
-            var setUp = SetUpProduct(app);
+            var setUp = SetUpProduct(app, model, picture);
             app.OnUi(() => setUp.ViewModel.GetStartedWithPairingCommand.Execute().Subscribe());
             var scan = app.WaitForPage<ScanQRCodePage>();
             app.OnUi(() => scan.ViewModel.HandleBarcodeScan(new Obroria.Models.BarcodeScanResult { Value = qr }));
@@ -106,7 +126,7 @@ namespace Obroria.Tests
         public void RegisterProductWithoutPairing()
         {
             using var app = RunningApp.Start();
-            var setUp = SetUpProduct(app);
+            var setUp = SetUpProduct(app, bumper: true);
             app.OnUi(() => setUp.ViewModel.SkipPairingCommand.Execute().Subscribe());
             var skip = app.WaitForPage<Obroria.Ui.Pairing.SkipSetupPage>();
             app.OnUi(() => ((Obroria.Ui.Pairing.SkipSetupView)skip.PopupContent).ViewModel.RegisterAProductCommand.Execute().Subscribe());
@@ -179,6 +199,77 @@ namespace Obroria.Tests
             Assert.Equal(Obroria.Ui.Pairing.DeviceConnection.DeviceConnectionErrorReason.InvalidProductSsid, app.OnUi(() => content.ViewModel.ErrorReason));
             lock (app.Cloud.Store.Gate)
                 Assert.False(app.Cloud.Store.Things.ContainsKey("SN123"));
+
+            // Try again fails the same way: the alert is replaced by the new one, not stacked under it.
+            app.OnUi(() => content.ViewModel.TryAgainCommand.Execute().Subscribe());
+            app.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 1 && PopupNavigation.Instance.PopupStack[0] != alert, "alert replaced");
+            content = (Obroria.Ui.Pairing.DeviceConnection.DeviceConnectionErrorAlertContent)app.WaitForPage<Obroria.Ui.Pairing.DeviceConnection.DeviceConnectionErrorAlertView>().PopupContent;
+
+            // Scan QR code closes the alert over the scan page; the code entered by hand there pairs the robot.
+            app.OnUi(() => content.ViewModel.ScanQRCodeCommand.Execute().Subscribe());
+            var scan = app.WaitForPage<ScanQRCodePage>();
+            app.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 0 && Obroria.App.Navigator.CurrentPage == scan, "alert closed over the scan page");
+            app.OnUi(() => scan.ViewModel.ContinueToManualEntryCommand.Execute().Subscribe());
+            var manual = app.WaitForPage<QRCodeManualEntryPage>();
+            app.WaitUntil(() => !manual.FindByName<VisualElement>("NextButton").InputTransparent, "Next takes taps");
+            app.OnUi(() =>
+            {
+                manual.ViewModel.SelectedModelNumber = "2291";
+                manual.ViewModel.RobotSerialNumber = "1234567890";
+                manual.ViewModel.RobotSsid = "A1B2C3D4E5F6";
+                manual.ViewModel.RobotWifiPassword = "secret";
+                manual.ViewModel.NextSelectedCommand.Execute().Subscribe();
+            });
+            var carousel = app.WaitForPage<PairingCarouselPage>();
+            Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined");
+        }
+
+        [Fact]
+        public void PairAirPurifier()
+        {
+            using var app = RunningApp.Start();
+            lock (app.Cloud.Store.Gate)
+                app.Cloud.Store.Things["SN900"] = new Thing { Name = "SN900", Serial = "SN900", Sku = "3138" };
+            var carousel = ScanRobot(app, "https://qr.example/p?SKU=3138&SN=SN901&WIFI=T:WPA;S:Purifier_A1B2C3D4E5F7;P:secret", ModelType.Air320, "product_details_aircare");
+
+            var joined = Screen<ConnectionSuccessfulView>(app, carousel, "purifier access point joined");
+            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            Screen<WifiSelectNetworkView>(app, carousel, "home network list");
+        }
+
+        [Fact]
+        public void WarrantyOfARobotAlreadyInTheAccount()
+        {
+            using var app = RunningApp.Start();
+            Thing robot = null;
+            SignIn(app, user => robot = app.Cloud.Store.AddProduct(user, "2291"));
+            var landing = app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "robot on the home page");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            var manage = app.WaitForPage<ManageDurablePage>();
+            app.WaitUntil(() => manage.ViewModel.DurableSerialNumber == robot.Serial, "robot's serial shown");
+
+            // Unregistered: the form is submitted with the robot's serial.
+            app.OnUi(() => manage.ViewModel.WarrantySelectedCommand.Execute().Subscribe());
+            var warranty = app.WaitForPage<WarrantySettingsPage>();
+            app.WaitUntil(() => warranty.ViewModel.AvailablePurchaseLocations?.Length > 0, "stores listed");
+            app.OnUi(() => warranty.ViewModel.SelectedPurchaseLocation = 0);
+            app.WaitUntil(() => warranty.FindByName<VisualElement>("SubmitWarrantyButton").IsEnabled, "Submit enabled");
+            app.OnUi(() => warranty.ViewModel.RegisterRobotCommand.Execute().Subscribe());
+            var success = app.WaitForPage<Obroria.Ui.ProductControl.Warranty.WarrantySuccessModal.WarrantySuccessModalPage>();
+            lock (app.Cloud.Store.Gate)
+                Assert.Equal(robot.Serial, app.Cloud.Store.Users.Values.Single().Registrations.Single()["SerialNumber"]?.ToString());
+
+            // The registration the cloud keeps for it is shown when its warranty is opened again.
+            app.OnUi(() => ((Obroria.Ui.ProductControl.Warranty.WarrantySuccessModal.WarrantySuccessModalContent)success.PopupContent).ViewModel.OkCommand.Execute().Subscribe());
+            app.WaitUntil(() => PopupNavigation.Instance.PopupStack.Count == 0, "success closed");
+            app.OnUi(() => Obroria.App.Navigator.PopAsync());
+            app.WaitUntil(() => Obroria.App.Navigator.CurrentPage == manage, "back in the robot's settings");
+            app.OnUi(() => manage.ViewModel.WarrantySelectedCommand.Execute().Subscribe());
+            app.WaitUntil(() => Obroria.App.Navigator.CurrentPage is WarrantySettingsPage page && page != warranty
+                && page.ViewModel.AlreadyRegisteredFieldsAreVisible && page.ViewModel.RegistrationPurchaseLocation == warranty.ViewModel.AvailablePurchaseLocations[0], "registration shown");
         }
 
         [Fact]

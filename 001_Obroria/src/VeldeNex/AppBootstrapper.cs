@@ -846,15 +846,17 @@ namespace Obroria.VeldeNex
                         await TouchRouteAndMaybePopToRoot(typeof(SetUpProductPage), showSetUpProductPage.ShouldPush == false);
                     }
 
-                    if (action is ShowR5BumperPage)
+                    if (action is ShowR5BumperPage showR5BumperPage)
                     {
                         await TouchRouteAndMaybePopToRoot(typeof(R5BumperPage));
+                        (App.Navigator.CurrentPage as R5BumperPage)?.ViewModel.Initialize(showR5BumperPage.ModelType);
                     }
 
                     if (action is ShowFindProductDetailsPage showFindProductDetailsPage)
                     {
                         await TouchRouteAndMaybePopToRoot(typeof(FindProductDetailsPage));
                         (App.Navigator.CurrentPage as FindProductDetailsPage)?.ViewModel.Initialize(showFindProductDetailsPage.IsInitializedFromManualEntry);
+                        (App.Navigator.CurrentPage as FindProductDetailsPage)?.Initialize(showFindProductDetailsPage.ModelType);
                     }
 
                     if (action is OkFoundItSelected)
@@ -866,6 +868,7 @@ namespace Obroria.VeldeNex
                     if (action is ContinueToManualEntryCommand || action is NavigateToEnterQRCodeManuallyPage)
                     {
                         await TouchRouteAndMaybePopToRoot(typeof(QRCodeManualEntryPage));
+                        DispatchLoadingComplete();
                     }
 
                     if (action is RobotAlreadySetUp)

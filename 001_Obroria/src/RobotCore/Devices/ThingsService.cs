@@ -688,6 +688,7 @@ namespace Obroria.RobotCore.Devices
                     BaseModelNumber = t.BaseSku,
                     ThingName = t.ThingName,
                     Name = t.FriendlyName,
+                    SerialNumber = t.SerialNumber,
                     IsConnected = false,
                 };
                 // Another sync may have added it (and its shadow) since the list was filtered.

@@ -273,10 +273,12 @@ namespace Obroria.Ui.Provisioning
                         // service.
                         _connectionResult =
                             await _durableWifiConnectionService.ConnectToDurablesWifi(durableInfo, pairingType,_connectionResult);
-                        // A success or a user cancel shows no modal. Every other status goes to
-                        // the error modal.
+                        // A success or a user cancel shows no modal, nor does a failure the
+                        // service has already handled (its alert is shown). Every other status
+                        // goes to the error modal.
                         if (_connectionResult.status != Status.Success &&
-                            _connectionResult.status != Status.Cancelled)
+                            _connectionResult.status != Status.Cancelled &&
+                            _connectionResult.status != Status.ErrorHandled)
                         {
                             await PresentErrorModal(_connectionResult.status, durableInfo.ProductType.ModelType);
                         }
