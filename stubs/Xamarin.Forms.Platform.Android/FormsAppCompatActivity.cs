@@ -2,7 +2,8 @@
 // Application. It makes the application current, shows its MainPage and drives its life cycle as Xamarin.Forms does
 // on a device (SendStart on the first start, SendSleep on stop, SendResume on the next resume). The Platform shows a
 // page the way the Android platform does without drawing it: it sends Appearing and Disappearing as pages come and go
-// (MainPage changes, NavigationPage pushes and pops, modal pages), and it serves the app's modal navigation.
+// (MainPage changes, NavigationPage pushes and pops, modal pages), and it serves the app's modal navigation. A page
+// that appears gets the item views of its item controls (ItemViews.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -86,8 +87,15 @@ namespace Xamarin.Forms.Platform.Android
             this.application = application;
             application.NavigationProxy.Inner = this;
             application.PropertyChanged += OnApplicationPropertyChanged;
+            application.PageAppearing += OnPageAppearing;
+            application.DescendantAdded += OnDescendantAdded;
             Show(application.MainPage);
         }
+
+        // The page gets its renderer as it appears, and with it the renderers of its item controls.
+        static void OnPageAppearing(object sender, Page page) => ItemViews.AttachTree(page);
+
+        static void OnDescendantAdded(object sender, ElementEventArgs e) => ItemViews.Attach(e.Element);
 
         Page Top => modals.LastOrDefault() ?? application.MainPage;
 
@@ -236,6 +244,8 @@ namespace Xamarin.Forms.Platform.Android
                 Disappear(modal);
             Disappear(shown);
             application.PropertyChanged -= OnApplicationPropertyChanged;
+            application.PageAppearing -= OnPageAppearing;
+            application.DescendantAdded -= OnDescendantAdded;
             if (application.NavigationProxy.Inner == this)
                 application.NavigationProxy.Inner = null;
         }

@@ -54,17 +54,8 @@ namespace Obroria.Tests
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the robot is shown online");
             app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
             var page = app.WaitForPage<ProductControlPageV2>();
-            // As the platform's carousel renderer does: the robot view its template gives, shown in it.
-            var view = app.OnUi(() =>
-            {
-                var carousel = Descendants(page).OfType<CarouselView>().First();
-                var selector = (DataTemplateSelector)carousel.ItemTemplate;
-                var item = carousel.ItemsSource.Cast<object>().First(i => selector.SelectTemplate(i, carousel).CreateContent() is ProductControlMappingRobotView);
-                var robot = (ProductControlMappingRobotView)selector.SelectTemplate(item, carousel).CreateContent();
-                robot.BindingContext = item;
-                robot.Parent = carousel;
-                return robot;
-            });
+            // The robot view the page's carousel shows first.
+            var view = app.WaitForView<ProductControlMappingRobotView>(page);
             app.WaitUntil(() => view.ViewModel.HasMap && view.ViewModel.AreaListData != null, "the robot's map and areas are shown");
             return view;
         }

@@ -56,7 +56,7 @@ namespace Obroria.Tests
             app.OnUi(() => menu.ViewModel.AddProductCommand.Execute().Subscribe());
             var selection = app.WaitForPage<FindProductDetailsSelectionPage>();
             app.WaitUntil(() => selection.ViewModel.Products?.Count > 0, "products offered for pairing");
-            app.OnUi(() => selection.ViewModel.OnProductSelected(selection.ViewModel.Products.Single()));
+            app.TapItem(app.WaitForView<View>(selection, v => v.Parent is CollectionView));
             var turnOn = app.WaitForPage<TurnOnProductPage>();
             app.OnUi(() => turnOn.ViewModel.PowerOnButtonCommand.Execute().Subscribe());
             var details = app.WaitForPage<FindProductDetailsPage>();
@@ -74,10 +74,11 @@ namespace Obroria.Tests
             return app.WaitForPage<PairingCarouselPage>();
         }
 
-        static T Screen<T>(RunningApp app, PairingCarouselPage carousel, string what) where T : class
+        /// <summary>The screen of type T, once the pairing step reaches it and the carousel shows it.</summary>
+        static T Screen<T>(RunningApp app, PairingCarouselPage carousel, string what) where T : Element
         {
             app.WaitUntil(() => carousel.ViewModel.CurrentScreen is T, what, 30);
-            return app.OnUi(() => carousel.ViewModel.CurrentScreen as T);
+            return app.WaitForView<T>(carousel);
         }
 
         /// <summary>
@@ -152,7 +153,7 @@ namespace Obroria.Tests
             var carousel = ScanRobot(app);
 
             var joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined");
-            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            app.Press(joined, "NextButton");
             var needed = app.WaitForPage<FirmwareUpdateNeededPage>();
             app.OnUi(() => needed.ViewModel.UpdateFirmwareCommand.Execute().Subscribe());
             var updating = app.WaitForPage<UpdatingFirmwareLoadingPage>();
@@ -164,7 +165,7 @@ namespace Obroria.Tests
             app.OnUi(() => updating.ViewModel.NextCommand.Execute().Subscribe());
             app.WaitUntil(() => Obroria.App.Navigator.CurrentPage == carousel, "update pages closed");
             joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined again");
-            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            app.Press(joined, "NextButton");
             Screen<WifiSelectNetworkView>(app, carousel, "home network list");
         }
 
@@ -188,24 +189,17 @@ namespace Obroria.Tests
             var carousel = ScanRobot(app);
 
             var joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined");
-            app.OnUi(() => joined.ViewModel.NextCommand.Execute().Subscribe());
+            app.Press(joined, "NextButton");
             var select = Screen<WifiSelectNetworkView>(app, carousel, "home network list");
-            app.WaitUntil(() => select.ViewModel.WifiNetworks.Any(n => n.SsidName == "HomeNet"), "robot's scan listed");
-            app.OnUi(() => select.ViewModel.NetworkSelectedCommand.Execute(select.ViewModel.WifiNetworks.First(n => n.SsidName == "HomeNet")).Subscribe());
+            app.TapItem(app.WaitForView<ViewCell>(select, c => (c.BindingContext as Obroria.RobotCore.Api.Client.Models.Ssid)?.SsidName == "HomeNet"));
             var password = app.WaitForPage<WifiPasswordPage>();
-            app.OnUi(() =>
-            {
-                password.ViewModel.Password = "home-secret";
-                password.ViewModel.NextCommand.Execute().Subscribe();
-            });
+            app.Type(app.WaitForView<Entry>(password, e => e.StyleId == "PasswordEntry"), "home-secret");
+            app.Press(password, "NextButton");
             var complete = Screen<FinalizingCompleteView>(app, carousel, "pairing session completed");
-            app.OnUi(() => complete.ViewModel.NextCommand.Execute().Subscribe());
+            app.Press(complete, "NextButton");
             var name = Screen<NameRobotView>(app, carousel, "name robot");
-            app.OnUi(() =>
-            {
-                name.ViewModel.Name = "Rover";
-                name.ViewModel.NextCommand.Execute().Subscribe();
-            });
+            app.Type(app.WaitForView<Entry>(name, e => e.StyleId == "NameEntry"), "Rover");
+            app.Press(name, "NextButton");
             var warranty = app.WaitForPage<RobotPairingWarrantyPage>();
             app.WaitUntil(() => warranty.ViewModel.AvailablePurchaseLocations?.Length > 0, "stores listed");
             app.OnUi(() =>

@@ -102,16 +102,8 @@ namespace Obroria.Tests
             app.WaitUntil(() => State(app, thing) == "docking" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.OfType<Obroria.Ui.ProductControl.StopModalPage>().Any(), "the robot docks and the stop modal closes");
         }
 
-        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.OnUi(() =>
-        {
-            var carousel = Descendants(page).OfType<CarouselView>().First();
-            var item = carousel.ItemsSource.Cast<object>().First(i => ((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(i, carousel).CreateContent() is T);
-            var view = (T)((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(item, carousel).CreateContent();
-            view.BindingContext = item;
-            view.Parent = carousel;
-            return view;
-        });
+        /// <summary>The view of type T that the product page's carousel shows (its first page: the product's controls).</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.WaitForView<T>(page);
 
         /// <summary>Waits until the view model takes a robot command again: it drops those sent within a second of the last.</summary>
         static void WaitForThrottle(RunningApp app, object viewModel)
@@ -144,6 +136,9 @@ namespace Obroria.Tests
             app.OnUi(() => view.ViewModel.LocateRobotCommand.Execute().Subscribe());
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.Last()["state"]?.ToString() == "ping"; }, "the robot is asked to chime");
             Assert.Equal("docking", State(app, thing, "state"));
+            // A tab pressed: the carousel shows the view of the page it selects in place of the robot view.
+            app.Press(page, "HISTORY");
+            app.WaitForView<View>(page, v => v.Parent is CarouselView c && v.BindingContext == c.CurrentItem && c.CurrentItem != page.ViewModel.CarouselPages[0]);
             app.OnUi(() => page.ViewModel.CloseModalCommand.Execute().Subscribe());
             app.WaitForPage<LandingPage>();
         }

@@ -158,6 +158,37 @@ namespace Obroria.Tests
             throw new TimeoutException($"{what} never happened; on screen: {string.Join(", ", VisiblePages().Select(p => p.GetType().Name))}\n{Log}");
         }
 
+        /// <summary>The element and everything below it in the logical tree, with the rows and item views the host made.</summary>
+        public static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren
+            .Concat(e is ListView list ? Xamarin.Forms.Platform.Android.ItemViews.Rows(list) : Enumerable.Empty<Element>()).SelectMany(Descendants));
+
+        /// <summary>Waits until a view of type T (that matches) is shown under root, and returns it.</summary>
+        public T WaitForView<T>(Element root, Func<T, bool> match = null) where T : Element
+        {
+            T found = null;
+            WaitUntil(() => (found = Descendants(root).OfType<T>().FirstOrDefault(v => match?.Invoke(v) ?? true)) != null, typeof(T).Name + " shown");
+            return found;
+        }
+
+        /// <summary>The user presses the button named so (or with that automation id) under root, once it takes a touch
+        /// (enabled, visible, not input-transparent).</summary>
+        public void Press(Element root, string name)
+        {
+            Button button = null;
+            WaitUntil(() => (button = Descendants(root).OfType<Button>().FirstOrDefault(b => b.StyleId == name || b.AutomationId == name)) != null
+                && Ancestors(button).All(v => v.IsEnabled && v.IsVisible && !v.InputTransparent), name + " pressable");
+            OnUi(() => button.SendClicked());
+        }
+
+        static IEnumerable<VisualElement> Ancestors(Element e) =>
+            e == null ? Enumerable.Empty<VisualElement>() : Ancestors(e.Parent).Concat((e as VisualElement) is { } v ? new[] { v } : Array.Empty<VisualElement>());
+
+        /// <summary>The user types the text into the entry, as its renderer hands it on.</summary>
+        public void Type(Entry entry, string text) => OnUi(() => ((IElementController)entry).SetValueFromRenderer(Entry.TextProperty, text));
+
+        /// <summary>The user taps a list's row, or an item view of a collection or carousel (or a part of one).</summary>
+        public void TapItem(Element element) => OnUi(() => Xamarin.Forms.Platform.Android.ItemViews.Tap(element));
+
         public void Dispose()
         {
             End();

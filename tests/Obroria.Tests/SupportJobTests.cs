@@ -156,7 +156,7 @@ namespace Obroria.Tests
             var center = (NotificationCenterContent)app.OnUi(() => ((Xamarin.Forms.ScrollView)popup.FindByName("ContentView")).Content);
             app.WaitUntil(() => center.ViewModel.Messages.SingleOrDefault()?.MessageTitle == "Time for a new filter", "the message");
 
-            app.OnUi(() => center.ViewModel.ClearAllCommand.Execute().Subscribe());
+            app.Press(app.WaitForView<Obroria.Controls.MessageCard>(center), "ClearButton");
             app.WaitUntil(() => center.ViewModel.Messages.Count == 0, "the messages cleared");
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return app.Cloud.Store.Users["u1"].Notifications[0]["deleted"] != null; }, "the message deleted in the cloud");
 
