@@ -1,6 +1,7 @@
 // Stand-in for the Android OS's part in running the app, and no more: it reads the app's AndroidManifest.xml, creates
 // the application context and the launcher activity (MainActivity), and runs OnCreate, OnStart and OnResume on the one
-// UI thread. It prints each activity as it is created, resumed and destroyed, and the type of each page that appears.
+// UI thread. It prints each activity as it is created, resumed and destroyed, the type of each page that appears, and
+// each alert dialog the app shows (`alert: title: message [buttons]`), whose buttons a user (a test) presses.
 // An intent the app starts goes to the app's activity whose intent filter takes it (as the OIDC and Auth0 callbacks
 // do), else it is printed as handed to another app (the browser). On Ctrl+C or at the end of standard input the
 // activity is finished: OnPause, OnStop and OnDestroy run.
@@ -48,6 +49,7 @@ namespace AndroidHost
         readonly Looper looper;
         readonly ManualResetEventSlim exited = new ManualResetEventSlim();
         readonly List<Activity> activities = new List<Activity>();
+        readonly List<AlertDialog> alerts = new List<AlertDialog>();
         Application application;
         int exitCode;
 
@@ -68,6 +70,7 @@ namespace AndroidHost
             {
                 application = Instrumentation.NewApplication(typeof(Application), manifestPath, FindResourceClass(), settings);
                 application.ActivityRequested += intent => Post(() => Deliver(intent));
+                application.DialogShown += dialog => ShowAlert((AlertDialog)dialog);
                 application.OnCreate();
                 var launcher = manifest.Element("application").Elements("activity").First(a => a.Elements("intent-filter")
                     .Any(f => f.Elements("category").Any(c => (string)c.Attribute(A + "name") == "android.intent.category.LAUNCHER")));
@@ -83,6 +86,26 @@ namespace AndroidHost
         public Activity MainActivity => activities.FirstOrDefault();
 
         public void Post(Action action) => looper.Post(action);
+
+        /// <summary>The alert dialogs on screen, the last shown on top (read on the UI thread).</summary>
+        public IReadOnlyList<AlertDialog> Alerts => alerts.Where(a => a.IsShowing).ToList();
+
+        /// <summary>The user presses the button of the top alert dialog that reads the text.</summary>
+        public void PressAlertButton(string text) => Post(() =>
+        {
+            var alert = Alerts.Last();
+            alert.Press(Buttons.First(b => alert.GetButton((int)b).Text == text));
+        });
+
+        static readonly DialogButtonType[] Buttons = { DialogButtonType.Negative, DialogButtonType.Neutral, DialogButtonType.Positive };
+
+        void ShowAlert(AlertDialog alert)
+        {
+            alerts.RemoveAll(a => !a.IsShowing);
+            alerts.Add(alert);
+            var buttons = Buttons.Select(b => alert.GetButton((int)b).Text).Where(t => t != null).Select(t => $" [{t}]");
+            output.WriteLine($"alert: {alert.Title}: {alert.Message}{string.Concat(buttons)}");
+        }
 
         /// <summary>Creates the app's service whose intent filter takes the action, with the application as its context, as
         /// Android does when such an intent arrives (a push message reaches the messaging service so).</summary>

@@ -31,6 +31,11 @@ namespace Android.App
         /// <summary>What the host hands each started activity (Instrumentation.StartActivity does it).</summary>
         public event Action<Intent> ActivityRequested;
 
+        /// <summary>Each dialog shown in a window of the app, for the host to show.</summary>
+        public event Action<Dialog> DialogShown;
+
+        internal void OnDialogShown(Dialog dialog) => DialogShown?.Invoke(dialog);
+
         public virtual void OnCreate() { }
 
         internal void Attach(PackageManifest manifest, Type resourceClass)
@@ -184,17 +189,49 @@ namespace Android.App
 
     public class Dialog : Java.Lang.Object, IDialogInterface
     {
-        public Dialog(Context context) { }
-        public virtual void Show() => showListener?.OnShow(this);
-        public virtual void Dismiss() { }
+        readonly Context context;
+        public Dialog(Context context) { this.context = context; }
+        public bool IsShowing { get; private set; }
+
+        // A dialog is a window of its own: the application hands it to the host, which shows windows.
+        public virtual void Show()
+        {
+            IsShowing = true;
+            (context?.ApplicationContext as Application)?.OnDialogShown(this);
+            showListener?.OnShow(this);
+        }
+
+        public virtual void Dismiss() => IsShowing = false;
         IDialogInterfaceOnShowListener showListener;
         public void SetOnShowListener(IDialogInterfaceOnShowListener listener) => showListener = listener;
     }
 
     public class AlertDialog : Dialog
     {
+        readonly Dictionary<int, Android.Widget.Button> buttons = new Dictionary<int, Android.Widget.Button>();
+        readonly Dictionary<int, EventHandler<DialogClickEventArgs>> listeners = new Dictionary<int, EventHandler<DialogClickEventArgs>>();
+
         public AlertDialog(Context context) : base(context) { }
-        public Android.Widget.Button GetButton(int whichButton) => new Android.Widget.Button(null);
+        public string Title { get; private set; }
+        public string Message { get; private set; }
+        public void SetTitle(string title) => Title = title;
+        public void SetMessage(string message) => Message = message;
+
+        public Android.Widget.Button GetButton(int whichButton)
+            => buttons.TryGetValue(whichButton, out var button) ? button : buttons[whichButton] = new Android.Widget.Button(null);
+
+        public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
+        {
+            GetButton(whichButton).Text = text;
+            listeners[whichButton] = handler;
+        }
+
+        /// <summary>The user presses one of the dialog's buttons: the dialog closes and the button's listener runs.</summary>
+        public void Press(DialogButtonType which)
+        {
+            Dismiss();
+            listeners.GetValueOrDefault((int)which)?.Invoke(this, new DialogClickEventArgs((int)which));
+        }
     }
 
     public class DatePickerDialog : AlertDialog

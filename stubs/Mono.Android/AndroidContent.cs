@@ -172,6 +172,12 @@ namespace Android.Content
     }
 
     public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
+
+    public class DialogClickEventArgs : EventArgs
+    {
+        public DialogClickEventArgs(int which) { Which = which; }
+        public int Which { get; }
+    }
 }
 
 namespace Android.Content.PM

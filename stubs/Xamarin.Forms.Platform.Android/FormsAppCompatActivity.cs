@@ -3,13 +3,18 @@
 // on a device (SendStart on the first start, SendSleep on stop, SendResume on the next resume). The Platform shows a
 // page the way the Android platform does without drawing it: it sends Appearing and Disappearing as pages come and go
 // (MainPage changes, NavigationPage pushes and pops, modal pages), and it serves the app's modal navigation. A page
-// that appears gets the item views of its item controls (ItemViews.cs).
+// that appears gets its platform (Page.DisplayAlert waits for it) and the item views of its item controls (ItemViews.cs);
+// an alert request of a page is shown as Android's alert dialog, and the button the user presses answers it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
+using Android.Content;
 using Android.OS;
 using AndroidX.AppCompat.App;
+using Xamarin.Forms.Internals;
+using AlertDialog = Android.App.AlertDialog;
 
 namespace Xamarin.Forms.Platform.Android
 {
@@ -31,7 +36,7 @@ namespace Xamarin.Forms.Platform.Android
         {
             this.application = application ?? throw new ArgumentNullException(nameof(application));
             Xamarin.Forms.Application.SetCurrentApplication(application);
-            platform = new Platform(application);
+            platform = new Platform(application, this);
         }
 
         protected override void OnStart()
@@ -77,25 +82,51 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>What is on screen: the MainPage and the modal pages over it.</summary>
     class Platform : INavigation, IDisposable
     {
+        // Forms lets only its own platform assemblies set this; the stand-in, not one of them by name, sets it so.
+        static readonly PropertyInfo IsPlatformEnabled = typeof(VisualElement).GetProperty(nameof(VisualElement.IsPlatformEnabled));
         readonly Application application;
+        readonly Context context;
         readonly List<Page> modals = new List<Page>();
         readonly HashSet<NavigationPage> watched = new HashSet<NavigationPage>();
         Page shown;
 
-        public Platform(Application application)
+        public Platform(Application application, Context context)
         {
             this.application = application;
+            this.context = context;
             application.NavigationProxy.Inner = this;
             application.PropertyChanged += OnApplicationPropertyChanged;
             application.PageAppearing += OnPageAppearing;
             application.DescendantAdded += OnDescendantAdded;
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, OnAlertRequested);
             Show(application.MainPage);
         }
 
         // The page gets its renderer as it appears, and with it the renderers of its item controls.
-        static void OnPageAppearing(object sender, Page page) => ItemViews.AttachTree(page);
+        static void OnPageAppearing(object sender, Page page)
+        {
+            IsPlatformEnabled.SetValue(page, true);
+            ItemViews.AttachTree(page);
+        }
 
         static void OnDescendantAdded(object sender, ElementEventArgs e) => ItemViews.Attach(e.Element);
+
+        // As Android's platform answers DisplayAlert: an alert dialog with the accept and cancel buttons.
+        void OnAlertRequested(Page sender, AlertArguments arguments)
+        {
+            var root = (Element)sender;
+            while (root.Parent != null)
+                root = root.Parent;
+            if (root != application)
+                return;
+            var alert = new AlertDialog(context);
+            alert.SetTitle(arguments.Title);
+            alert.SetMessage(arguments.Message);
+            if (arguments.Accept != null)
+                alert.SetButton((int)DialogButtonType.Positive, arguments.Accept, (o, e) => arguments.SetResult(true));
+            alert.SetButton((int)DialogButtonType.Negative, arguments.Cancel, (o, e) => arguments.SetResult(false));
+            alert.Show();
+        }
 
         Page Top => modals.LastOrDefault() ?? application.MainPage;
 
@@ -246,6 +277,7 @@ namespace Xamarin.Forms.Platform.Android
             application.PropertyChanged -= OnApplicationPropertyChanged;
             application.PageAppearing -= OnPageAppearing;
             application.DescendantAdded -= OnDescendantAdded;
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             if (application.NavigationProxy.Inner == this)
                 application.NavigationProxy.Inner = null;
         }

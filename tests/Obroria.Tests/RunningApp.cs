@@ -189,6 +189,14 @@ namespace Obroria.Tests
         /// <summary>The user taps a list's row, or an item view of a collection or carousel (or a part of one).</summary>
         public void TapItem(Element element) => OnUi(() => Xamarin.Forms.Platform.Android.ItemViews.Tap(element));
 
+        /// <summary>Waits for the app's alert dialog with the title, and presses its button that reads the text.</summary>
+        public void PressAlert(string title, string button)
+        {
+            WaitUntil(() => Host.Alerts.LastOrDefault()?.Title == title, $"the alert \"{title}\"");
+            Host.PressAlertButton(button);
+            WaitUntil(() => Host.Alerts.All(a => a.Title != title), $"the alert \"{title}\" closed");
+        }
+
         public void Dispose()
         {
             End();

@@ -262,5 +262,31 @@ namespace Obroria.Tests
             var settings = app.WaitForPage<ManageDashReplenishmentSettingsPage>();
             app.WaitUntil(() => settings.ViewModel.SettingsPageUrl?.EndsWith("access_token=tok1") == true, "the settings page of the registration");
         }
+
+        [Fact]
+        public void DashReplenishmentTurnedOff_AsksFirstAndOnlyOKRemovesTheRegistration()
+        {
+            using var app = SignedIn(withProduct: true, a => a.Cloud.Store.Users["u1"].Drs = new JsonObject { ["SN1"] = new JsonObject { ["thingId"] = "SN1", ["replenishmentId"] = "r1", ["drsToken"] = "tok1" } });
+            var landing = app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => landing.ViewModel.DurableCardList?.Count == 1, "the product on the landing page");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new Xamarin.Forms.ItemTappedEventArgs(null, landing.ViewModel.DurableCardList[0], 0)));
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            var hub = app.WaitForPage<ManageDurablePage>();
+            app.WaitUntil(() => hub.ViewModel.HasReplenishableThing, "the product's replenishment state");
+            app.OnUi(() => hub.ViewModel.DashReplenishmentSelectedCommand.Execute().Subscribe());
+            var manage = app.WaitForPage<ManageDashReplenishmentPage>();
+            var strings = app.OnUi(() => ((App)Xamarin.Forms.Application.Current).GetRegisteredInstance<Obroria.Internationalization.IStringProvider>());
+            var title = strings.GetString("manage_replenishment_deregister_confirm_title");
+
+            app.Press(manage, "DeregisterButton");
+            app.PressAlert(title, strings.GetString("manage_replenishment_deregister_confirm_cancel"));
+            lock (app.Cloud.Store.Gate)
+                Assert.True(app.Cloud.Store.Users["u1"].Drs.ContainsKey("SN1"));
+            app.Press(manage, "DeregisterButton");
+            app.PressAlert(title, strings.GetString("manage_replenishment_deregister_confirm_accept"));
+            app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return app.Cloud.Store.Users["u1"].Drs.Count == 0; }, "the registration removed");
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(app.Log.ToString(), "alert: " + title).Count);
+        }
     }
 }
