@@ -113,16 +113,8 @@ namespace Obroria.Tests
         static void TapTab(RunningApp app, Page page, string tab) =>
             app.OnUi(() => Descendants(page).OfType<Button>().Single(b => b.AutomationId == tab && b.Parent?.Parent is Obroria.Controls.ScrollableTabSelector).SendClicked());
 
-        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.OnUi(() =>
-        {
-            var carousel = Descendants(page).OfType<CarouselView>().First();
-            var item = carousel.ItemsSource.Cast<object>().First(i => ((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(i, carousel).CreateContent() is T);
-            var view = (T)((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(item, carousel).CreateContent();
-            view.BindingContext = item;
-            view.Parent = carousel;
-            return view;
-        });
+        /// <summary>The view of type T that the product page's carousel shows (its first page: the product's controls).</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.WaitForView<T>(page);
 
         /// <summary>Waits until the view model takes a robot command again: it drops those sent within a second of the last.</summary>
         static void WaitForThrottle(RunningApp app, object viewModel)
@@ -155,9 +147,8 @@ namespace Obroria.Tests
             app.OnUi(() => view.ViewModel.LocateRobotCommand.Execute().Subscribe());
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.Last()["state"]?.ToString() == "ping"; }, "the robot is asked to chime");
             Assert.Equal("docking", State(app, thing, "state"));
-            // The carousel scrolls to its Position (its renderer, not in the host yet, then moves CurrentItem).
             TapTab(app, page, "MAINTENANCE");
-            app.WaitUntil(() => Descendants(page).OfType<CarouselView>().Single() is var c && c.Position == 3, "the last tab shows the maintenance page");
+            app.WaitForView<View>(page, v => v.Parent is CarouselView c && c.Position == 3 && v.BindingContext == c.CurrentItem);
             TapTab(app, page, "SPINWAVE2");
             app.WaitUntil(() => Descendants(page).OfType<CarouselView>().Single() is var c && c.Position == 0, "the first tab shows the robot");
             app.OnUi(() => page.ViewModel.CloseModalCommand.Execute().Subscribe());
