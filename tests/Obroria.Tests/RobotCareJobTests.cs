@@ -48,17 +48,12 @@ namespace Obroria.Tests
         static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
-        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of type T, shown in it.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.OnUi(() =>
+        /// <summary>The user presses the product page's tab with the given automation id: the view of type T that its carousel then shows.</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page, string tab) where T : View
         {
-            var carousel = Descendants(page).OfType<CarouselView>().First();
-            var selector = (DataTemplateSelector)carousel.ItemTemplate;
-            var item = carousel.ItemsSource.Cast<object>().First(i => selector.SelectTemplate(i, carousel).CreateContent() is T);
-            var view = (T)selector.SelectTemplate(item, carousel).CreateContent();
-            view.BindingContext = item;
-            view.Parent = carousel;
-            return view;
-        });
+            app.Press(app.OnUi(() => page.FindByName<Obroria.Controls.ScrollableTabSelector>("TabScroller")), tab);
+            return app.WaitForView<T>(page);
+        }
 
         static void WaitForCloud(RunningApp app, Func<bool> condition, string what)
         {
@@ -87,10 +82,10 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var history = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Crosswave7.MultisurfaceHistoryView>(app, page);
+            var history = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Crosswave7.MultisurfaceHistoryView>(app, page, "HISTORY");
             app.WaitUntil(() => history.ViewModel.LifeTimeCleans?.StartsWith("1 ") == true, "the lifetime clean count shown");
 
-            var control = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page);
+            var control = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page, "CROSSWAVE");
             app.WaitUntil(() => control.ViewModel.CurrentDevice != null, "the unit shown");
             app.OnUi(() => control.ViewModel.ShowCleanCycleCommand.Execute().Subscribe());
             var cycle = app.WaitForPage<CleanCyclePage>();
@@ -116,7 +111,7 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var control = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page);
+            var control = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page, "CROSSWAVE");
             app.WaitUntil(() => control.ViewModel.ConsumablesUsageList?.First().PercentageText == "90%", "the filter shown with 90% of its life left");
             app.OnUi(() => control.ViewModel.ConsumablesUsageList.First().InformationCommand.Execute().Subscribe());
             var maintenance = app.WaitForPage<MultisurfaceMaintenance>();
@@ -190,7 +185,7 @@ namespace Obroria.Tests
                 t.Sessions.Add(new CleanSession { Start = start, End = start.AddMinutes(30) }));
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var history = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page);
+            var history = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page, "HISTORY");
             app.WaitUntil(() => history.ViewModel.HistoryItemsListView?.Any() == true, "the cleaning days listed");
             app.OnUi(() => history.ViewModel.HistoryItemsListView.First().CleanDates.First().DetailedHistoryCommand.Execute(null));
             var detail = app.WaitForPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryDetailView>();
@@ -206,7 +201,7 @@ namespace Obroria.Tests
             var (app, thing) = Opened("3377", MappingRobot);
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var robot = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.ProductControlMappingRobotView>(app, page);
+            var robot = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.ProductControlMappingRobotView>(app, page, "SPINWAVE2");
             // The robot's first map asks the page's 3-second refresh for the whole map; Home is pressed before it runs,
             // and the refresh runs with the app in the background, its MQTT connection closed. On a phone an exception
             // on the refresh's thread ends the app; here the runner writes it to stderr, watched for two refreshes.

@@ -153,6 +153,39 @@ namespace Obroria.Tests
                 return (JsonObject)(thing.Reported["settings"]?["cleanings"]?.DeepClone() ?? new JsonObject());
         }
 
+        /// <summary>The user presses the add button in the schedule list's header (a ListView's header is not among its logical children).</summary>
+        static void PressAddSchedule(RunningApp app, View schedules) =>
+            app.Press(app.OnUi(() => ((IListViewController)schedules.FindByName<ListView>("ScheduleListView")).HeaderElement), "AddScheduleButton");
+
+        // The list of schedules is made again for each report of the robot, which under the test runner reaches the view
+        // model on an MQTT thread (on a phone, on the UI thread, as the user's touches): a switch or row the list replaces
+        // meanwhile takes no touch, and the view model ignores a switch turned while it makes the list.
+
+        /// <summary>The user switches the listed schedule off, and again while the list shows it on, until the robot holds it off.</summary>
+        static void SwitchOff(RunningApp app, Thing thing, View schedules, string id)
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(20); Json.Bool(Cleanings(app, thing)[id], "enable") != false; System.Threading.Thread.Sleep(500))
+            {
+                Assert.True(DateTime.UtcNow < until, "the schedule never switched off on the robot\n" + app.Log);
+                app.OnUi(() =>
+                {
+                    if (RunningApp.Descendants(schedules).OfType<Switch>().FirstOrDefault(s => s.BindingContext != null) is { IsToggled: true } toggle)
+                        ((IElementController)toggle).SetValueFromRenderer(Switch.IsToggledProperty, false);
+                });
+            }
+        }
+
+        /// <summary>The user taps the listed schedule's row, again if the list had just replaced it, and the schedule opens.</summary>
+        static EditSchedulePage OpenSchedule(RunningApp app, View schedules)
+        {
+            for (var attempt = 1; ; attempt++)
+            {
+                try { app.TapItem(app.WaitForView<ViewCell>(schedules)); }
+                catch (AggregateException e) when (attempt < 3 && e.InnerException is InvalidOperationException) { continue; }
+                return app.WaitForPage<EditSchedulePage>();
+            }
+        }
+
         [Fact]
         public void ScheduleIsAddedToggledAndDeleted()
         {
@@ -162,7 +195,7 @@ namespace Obroria.Tests
             app.OnUi(() => control.ViewModel.SelectedPageIndex = 2);
             var schedules = app.OnUi(() => (ProductControlScheduleView)control.ViewModel.CurrentPage);
 
-            app.OnUi(() => schedules.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            PressAddSchedule(app, schedules);
             var edit = app.WaitForPage<EditSchedulePage>();
             app.OnUi(() =>
             {
@@ -181,16 +214,9 @@ namespace Obroria.Tests
             app.WaitUntil(() => (control.ViewModel.CurrentPage as ProductControlScheduleView)?.ViewModel.ScheduledCleanings?.Count == 1, "schedule listed");
             schedules = app.OnUi(() => (ProductControlScheduleView)control.ViewModel.CurrentPage);
 
-            app.OnUi(() =>
-            {
-                var listed = schedules.ViewModel.ScheduledCleanings.Single();
-                listed.Enabled = false;
-                schedules.ViewModel.ScheduleToggledCommand.Execute(listed).Subscribe();
-            });
-            WaitForCloud(app, () => Json.Bool(Cleanings(app, thing)[saved.Key], "enable") == false, "schedule switched off on the robot");
+            SwitchOff(app, thing, schedules, saved.Key);
 
-            app.OnUi(() => schedules.FindByName<ListView>("ScheduleListView").NotifyRowTapped(0));
-            edit = app.WaitForPage<EditSchedulePage>();
+            edit = OpenSchedule(app, schedules);
             app.WaitUntil(() => edit.FindByName<View>("DeleteScheduleButton")?.IsVisible == true, "the schedule opens with its trash button");
             app.OnUi(() => edit.ViewModel.DeleteSelectedSchedule.Execute().Subscribe());
             var confirm = app.WaitForPage<DeleteScheduleAlertView>();
@@ -224,17 +250,12 @@ namespace Obroria.Tests
         static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
             new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
-        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of the given kind, shown in it.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page, Obroria.Ui.ProductControlV2.ProductControlPages kind) where T : View => app.OnUi(() =>
+        /// <summary>The user presses the product page's tab with the given automation id: the view of type T that its carousel then shows.</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page, string tab) where T : View
         {
-            var carousel = Descendants(page).OfType<CarouselView>().First();
-            var selector = (DataTemplateSelector)carousel.ItemTemplate;
-            var item = carousel.ItemsSource.Cast<Obroria.Ui.ProductControlV2.IProductControlPageType>().First(i => i.GetPageType() == kind);
-            var view = (T)selector.SelectTemplate(item, carousel).CreateContent();
-            view.BindingContext = item;
-            view.Parent = carousel;
-            return view;
-        });
+            app.Press(app.OnUi(() => page.FindByName<Obroria.Controls.ScrollableTabSelector>("TabScroller")), tab);
+            return app.WaitForView<T>(page);
+        }
 
         [Fact]
         public void MaintenanceShowsConsumableLifeResetsItAndPlaysVideos()
@@ -247,15 +268,15 @@ namespace Obroria.Tests
                 thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-12), End = DateTime.UtcNow.AddHours(-2) });
             }
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<MappingMaintenanceView>(app, page, Obroria.Ui.ProductControlV2.ProductControlPages.mappingMaintenance);
+            var view = ShowCarouselPage<MappingMaintenanceView>(app, page, "MAINTENANCE");
             app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "filter shown with 90% of its life left");
 
             app.OnUi(() => view.ViewModel.ConsumableUsageList.Single().ResetUsageCommand.Execute().Subscribe());
             var reset = app.WaitForPage<Obroria.Ui.ProductControl.Maintenance.ConsumableResetModal>();
             app.OnUi(() => ((Obroria.Ui.ProductControl.Maintenance.ConsumableResetContent)reset.PopupContent).ViewModel.ResetCommand.Execute().Subscribe());
             WaitForCloud(app, () => thing.ConsumableReset.ContainsKey("filter"), "filter reset on the robot");
-            view = ShowCarouselPage<MappingMaintenanceView>(app, page, Obroria.Ui.ProductControlV2.ProductControlPages.mappingMaintenance);
-            app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "100%", "filter shown new");
+            var rows = app.OnUi(() => view.FindByName<Obroria.Controls.GridViewList>("ConsumablesContainer"));
+            app.WaitUntil(() => rows.Children.SingleOrDefault()?.FindByName<Label>("PercentageLabel").Text == "100%", "the filter's row shows it new");
 
             app.OnUi(() => view.ViewModel.OpenVideoPlayerCommand.Execute(new Obroria.Controls.VideoCardContent { VideoUrl = app.Cloud.CloudUrl + "/videos/filter.mp4" }).Subscribe());
             app.WaitForPage<Obroria.Ui.Landing.VideoPlayerPage>();
@@ -272,7 +293,7 @@ namespace Obroria.Tests
                 thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-3), End = DateTime.UtcNow.AddHours(-2) });
             }
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page, Obroria.Ui.ProductControlV2.ProductControlPages.mappingHistory);
+            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page, "HISTORY");
             app.WaitUntil(() => view.ViewModel.LifeTimeCleans.StartsWith("2 "), "lifetime clean count shown");
         }
 
@@ -282,21 +303,16 @@ namespace Obroria.Tests
             var (app, thing) = SignedInWithProduct("3377", new JsonObject { ["sv"] = "3.0", ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true } });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.ProductControlV2ScheduleView>(app, page, Obroria.Ui.ProductControlV2.ProductControlPages.mappingSchedule);
+            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.ProductControlV2ScheduleView>(app, page, "SCHEDULE");
             app.WaitUntil(() => view.ViewModel.CurrentConnectedDevice != null, "schedule view shows the robot");
-            var edit = Tap<ProductControlPageV2, EditSchedulePage>(app, _ => view.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            PressAddSchedule(app, view);
+            var edit = app.WaitForPage<EditSchedulePage>();
             app.OnUi(() => { edit.ViewModel.Name = "Evenings"; edit.ViewModel.DaySelected.Execute("5").Subscribe(); });
             app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
             WaitForCloud(app, () => Cleanings(app, thing).Count == 1, "schedule saved on the robot");
             var id = Cleanings(app, thing).Single().Key;
             app.WaitUntil(() => view.ViewModel.ScheduledCleanings?.Count == 1, "schedule listed");
-            app.OnUi(() =>
-            {
-                var listed = view.ViewModel.ScheduledCleanings.Single();
-                listed.Enabled = false;
-                view.ViewModel.ScheduleToggledCommand.Execute(listed).Subscribe();
-            });
-            WaitForCloud(app, () => Json.Bool(Cleanings(app, thing)[id], "enable") == false, "schedule switched off on the robot");
+            SwitchOff(app, thing, view, id);
         }
     }
 }

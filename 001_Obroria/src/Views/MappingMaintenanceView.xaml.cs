@@ -35,12 +35,14 @@ namespace Obroria.Views
 
             var productController = app.GetRegisteredInstance<Ui.ProductControlV2.IProductController>();
 
-            // Bindings below go to the product controller's disposable, not to the activation's
-            // `d`, so they stay live after deactivation until that controller is disposed.
-            var wireUpEventsDisposible = productController.Disposable;
-
             this.WhenActivated(d =>
             {
+                // Bindings below go to the product controller's disposable, not to the activation's
+                // `d`, so they stay live after deactivation until that controller is disposed. It is
+                // read at each activation: the product page gives the controller a new one each time
+                // it comes back on screen.
+                var wireUpEventsDisposible = productController.Disposable;
+
                 // Logs only when the product controller's disposable is disposed, not when this
                 // view deactivates.
                 Disposable.Create(() => StructuredLogger.Trace("Disposing of product control maintenance view",
