@@ -61,19 +61,19 @@ namespace Obroria.Tests
             return Tap<LandingPage, ProductControlPageV2>(app, l => l.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, l.ViewModel.DurableCardList.First(), 0)));
         }
 
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
-            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) => RunningApp.Descendants(e);
 
-        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of the given kind, shown in it.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page, ProductControlPages kind) where T : View => app.OnUi(() =>
+        /// <summary>Taps the product page's tab of the page of the given kind, and takes the view its carousel shows for it.</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page, ProductControlPages kind) where T : View
         {
-            var carousel = Descendants(page).OfType<CarouselView>().First();
-            var item = carousel.ItemsSource.Cast<IProductControlPageType>().First(i => i.GetPageType() == kind);
-            var view = (T)((DataTemplateSelector)carousel.ItemTemplate).SelectTemplate(item, carousel).CreateContent();
-            view.BindingContext = item;
-            view.Parent = carousel;
-            return view;
-        });
+            var carousel = app.WaitForView<CarouselView>(page);
+            var index = app.OnUi(() => carousel.ItemsSource.Cast<IProductControlPageType>().ToList().FindIndex(i => i.GetPageType() == kind));
+            app.OnUi(() => Descendants(page).OfType<Obroria.Controls.ScrollableTabSelector>().SelectMany(Descendants).OfType<Button>().ElementAt(index).SendClicked());
+            return app.WaitForView<T>(carousel, v => v.Parent == carousel && carousel.Position == index && v.BindingContext == carousel.CurrentItem);
+        }
+
+        /// <summary>The header of the list under the view, shown above its rows.</summary>
+        static Element ListHeader(RunningApp app, View view) => app.OnUi(() => ((IListViewController)Descendants(view).OfType<ListView>().Single()).HeaderElement);
 
         static void WaitForCloud(RunningApp app, Func<bool> condition, string what)
         {
@@ -97,7 +97,7 @@ namespace Obroria.Tests
             using var _ = app;
             var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
             app.WaitUntil(() => list.ViewModel.CurrentConnectedDevice != null, "the schedule list shows the purifier");
-            app.OnUi(() => list.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            app.Press(ListHeader(app, list), "AddScheduleButton");
             var edit = app.WaitForPage<AirEditSchedulePage>();
             app.OnUi(() =>
             {
@@ -125,12 +125,9 @@ namespace Obroria.Tests
 
             list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
             app.WaitUntil(() => list.ViewModel.ScheduledCleanings?.Count == 1, "schedule listed");
-            app.OnUi(() =>
-            {
-                var listed = list.ViewModel.ScheduledCleanings.Single();
-                listed.Enabled = false;
-                list.ViewModel.ScheduleToggledCommand.Execute(listed).Subscribe();
-            });
+            // The user switches the row's schedule off, as the switch's renderer hands it on.
+            var toggle = app.WaitForView<Obroria.Controls.CustomSwitch>(list, s => s.IsToggled);
+            app.OnUi(() => ((IElementController)toggle).SetValueFromRenderer(Switch.IsToggledProperty, false));
             WaitForCloud(app, () => Json.Bool(Cleanings(app, thing)[saved.Key], "enable") == false, "schedule switched off on the purifier");
             // The phone keeps it off, and the purifier's next report shows it so.
             var things = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<Obroria.RobotCore.Devices.IThingsCacheRepository>());
@@ -140,8 +137,15 @@ namespace Obroria.Tests
             app.WaitUntil(() => list.ViewModel.ScheduledCleanings != shown, "the purifier's report is listed");
             Assert.False(app.OnUi(() => list.ViewModel.ScheduledCleanings.Single().Enabled));
 
-            // A tap on the row (as the list's renderer reports it) opens the schedule with its trash button.
-            app.OnUi(() => Descendants(list).OfType<ListView>().Single().NotifyRowTapped(0));
+            // A tap on the row opens the schedule with its trash button. Each report of the purifier lists the rows anew:
+            // the row on screen as the finger lands is the one tapped.
+            app.WaitUntil(() =>
+            {
+                var row = Descendants(list).OfType<ViewCell>().FirstOrDefault(c => c.Parent is ListView && (c.BindingContext as Obroria.RobotCore.Models.ProductSchedule)?.Name == "Nights");
+                if (row != null)
+                    Xamarin.Forms.Platform.Android.ItemViews.Tap(row);
+                return row != null;
+            }, "the row is tapped");
             edit = app.WaitForPage<AirEditSchedulePage>();
             app.WaitUntil(() => edit.ViewModel.Name == "Nights" && Descendants(edit).OfType<Button>().Single(b => b.AutomationId == "DeleteScheduleButton").IsVisible, "the schedule is opened for editing");
             app.OnUi(() => edit.ViewModel.DeleteSelectedSchedule.Execute().Subscribe());
@@ -157,7 +161,7 @@ namespace Obroria.Tests
             using var _ = app;
             var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
             app.WaitUntil(() => list.ViewModel.CurrentConnectedDevice != null, "the schedule list shows the purifier");
-            app.OnUi(() => list.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            app.Press(ListHeader(app, list), "AddScheduleButton");
             var edit = app.WaitForPage<AirEditSchedulePage>();
             app.OnUi(() => edit.ViewModel.SaveCommand.Execute().Subscribe());
             app.WaitUntil(() => edit.ViewModel.ShowNameError && edit.ViewModel.ShowDaysError, "the name and the days are asked for");
@@ -232,13 +236,13 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var view = ShowCarouselPage<AirCareMaintenanceView>(app, page, ProductControlPages.maintenance);
-            app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "the filter is shown with 90% of its life left");
-            app.OnUi(() => view.ViewModel.ConsumableUsageList.Single().ResetUsageCommand.Execute().Subscribe());
+            app.WaitForView<Label>(view, l => l.AutomationId == "ConsumableUsageStatus_PMFILTER" && l.Text == "90%");
+            var resetButton = app.WaitForView<Obroria.Controls.ImageButton>(view, b => b.AutomationId == "ResetConsumable_PMFILTER");
+            app.OnUi(() => resetButton.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(resetButton));
             var reset = app.WaitForPage<Obroria.Ui.ProductControl.Maintenance.ConsumableResetModal>();
             app.OnUi(() => ((Obroria.Ui.ProductControl.Maintenance.ConsumableResetContent)reset.PopupContent).ViewModel.ResetCommand.Execute().Subscribe());
             WaitForCloud(app, () => thing.ConsumableReset.ContainsKey("pmFilter"), "the filter reset on the purifier");
-            view = ShowCarouselPage<AirCareMaintenanceView>(app, page, ProductControlPages.maintenance);
-            app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "100%", "the filter is shown new");
+            app.WaitUntil(() => Descendants(view).OfType<Label>().Any(l => l.AutomationId == "ConsumableUsageStatus_PMFILTER" && l.Text == "100%"), "the filter's row on screen shows it new");
         }
     
         [Fact]
@@ -253,8 +257,9 @@ namespace Obroria.Tests
             var control = ShowCarouselPage<ProductControlAirCare280View>(app, page, ProductControlPages.airControl280);
             app.WaitUntil(() => control.ViewModel.HasWarning, "the low carbon filter banner is shown");
             app.OnUi(() => control.ViewModel.WarningTappedCommand.Execute().Subscribe());
-            // The carousel scrolls to its Position (its renderer, not in the host yet, then moves CurrentItem).
-            app.WaitUntil(() => page.ViewModel.AirMaintenancePagePosition is var maintenance && Descendants(page).OfType<CarouselView>().Single().Position == maintenance
+            // The carousel shows the maintenance page, and its tab is the selected one.
+            app.WaitForView<AirCareMaintenanceView>(page, v => v.Parent is CarouselView c && c.Position == page.ViewModel.AirMaintenancePagePosition);
+            app.WaitUntil(() => page.ViewModel.AirMaintenancePagePosition is var maintenance
                 && Descendants(page).OfType<Obroria.Controls.ScrollableTabSelector>().SelectMany(Descendants).OfType<Button>().ElementAt(maintenance).TextColor == Obroria.ObroriaColor.Cyan, "the maintenance tab is shown");
         }
 
@@ -269,20 +274,23 @@ namespace Obroria.Tests
             using var _ = app;
             var control = ShowCarouselPage<ProductControlAirCareView>(app, page, ProductControlPages.airControl);
             app.WaitUntil(() => control.ViewModel.HasWarning, "the low carbon filter banner is shown");
-            app.OnUi(() => control.ViewModel.DismissWarningBannerCommand.Execute().Subscribe());
+            app.Press(control, "CloseWarningButton");
             app.WaitUntil(() => !control.ViewModel.HasWarning, "the banner is dismissed");
 
-            // The dismissal is kept in the phone's store, where the next view of the purifier reads it.
+            // The dismissal is kept in the phone's store, where the purifier's next report reads it.
             var things = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<Obroria.RobotCore.Devices.IThingsCacheRepository>());
             Assert.True(app.OnUi(() => things.GetThingAlertPreferences(thing.Name).ProductAlertPreferences[Obroria.RobotCore.Content.Models.DeviceAlertType.FilterLow]));
-            control = ShowCarouselPage<ProductControlAirCareView>(app, page, ProductControlPages.airControl);
+            lock (app.Cloud.Store.Gate) app.Cloud.Store.Announce(thing);
             app.WaitUntil(() => !control.ViewModel.ShowNotConnectedToMqttMsg, "the purifier is shown online");
             System.Threading.Thread.Sleep(1000);
             Assert.False(app.OnUi(() => control.ViewModel.HasWarning));
 
-            // A new filter: the alerts are on again.
-            lock (app.Cloud.Store.Gate) thing.ConsumableReset["carbonFilter"] = DateTime.UtcNow;
-            control = ShowCarouselPage<ProductControlAirCareView>(app, page, ProductControlPages.airControl);
+            // A new filter, and the purifier reports: the alerts are on again.
+            lock (app.Cloud.Store.Gate)
+            {
+                thing.ConsumableReset["carbonFilter"] = DateTime.UtcNow;
+                app.Cloud.Store.Announce(thing);
+            }
             app.WaitUntil(() => !things.GetThingAlertPreferences(thing.Name).ProductAlertPreferences[Obroria.RobotCore.Content.Models.DeviceAlertType.FilterLow], "the low filter alert is on again");
         }
     }

@@ -29,20 +29,16 @@ namespace Obroria.Tests
             }
         }
 
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
-            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) => RunningApp.Descendants(e);
 
-        /// <summary>As the platform's carousel renderer does: the view its template gives for the page of the given kind, shown in it.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page, ProductControlPages kind) where T : View => app.OnUi(() =>
+        /// <summary>Taps the product page's tab of the page of the given kind, and takes the view its carousel shows for it.</summary>
+        static T ShowCarouselPage<T>(RunningApp app, Page page, ProductControlPages kind) where T : View
         {
-            var carousel = Descendants(page).OfType<CarouselView>().First();
-            var selector = (DataTemplateSelector)carousel.ItemTemplate;
-            var item = carousel.ItemsSource.Cast<IProductControlPageType>().First(i => i.GetPageType() == kind);
-            var view = (T)selector.SelectTemplate(item, carousel).CreateContent();
-            view.BindingContext = item;
-            view.Parent = carousel;
-            return view;
-        });
+            var carousel = app.WaitForView<CarouselView>(page);
+            var index = app.OnUi(() => carousel.ItemsSource.Cast<IProductControlPageType>().ToList().FindIndex(i => i.GetPageType() == kind));
+            app.OnUi(() => Descendants(page).OfType<Obroria.Controls.ScrollableTabSelector>().SelectMany(Descendants).OfType<Button>().ElementAt(index).SendClicked());
+            return app.WaitForView<T>(carousel, v => v.Parent == carousel && carousel.Position == index && v.BindingContext == carousel.CurrentItem);
+        }
 
         [Fact]
         public void ScheduleCleansTheZonePickedOnTheMap()
@@ -75,7 +71,8 @@ namespace Obroria.Tests
 
             var schedules = ShowCarouselPage<ProductControlV2ScheduleView>(app, page, ProductControlPages.mappingSchedule);
             app.WaitUntil(() => schedules.ViewModel.CurrentConnectedDevice != null, "schedule view shows the robot");
-            var edit = Tap<ProductControlPageV2, EditSchedulePage>(app, _ => schedules.ViewModel.AddScheduleCommand.Execute().Subscribe());
+            app.Press(app.OnUi(() => ((IListViewController)Descendants(schedules).OfType<ListView>().Single()).HeaderElement), "AddScheduleButton");
+            var edit = app.WaitForPage<EditSchedulePage>();
             app.WaitUntil(() => edit.ViewModel.MapDataPresent, "cleaning selected areas is offered");
             app.OnUi(() =>
             {

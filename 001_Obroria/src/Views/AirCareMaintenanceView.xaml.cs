@@ -31,13 +31,14 @@ namespace Obroria.Views
             stringProvider = application.GetRegisteredInstance<IStringProvider>();
             xamarinFormsDevice = application.GetRegisteredInstance<IXamarinFormsDevice>();
             var productController = application.GetRegisteredInstance<IProductController>();
-            var disposable = productController.Disposable;
             
             // Every binding below is disposed with the product controller's disposable rather than
             // d, so it is torn down only when the product controller disposes it, not when this
-            // view deactivates.
+            // view deactivates. The controller gets a new one each time the product page
+            // activates, so it is read as the view activates.
             this.WhenActivated(d =>
             {
+                var disposable = productController.Disposable;
                 // Logs when the product controller's disposable is disposed, which is when these
                 // bindings end.
                 Disposable.Create(() => StructuredLogger.Trace("Disposing of product control maintenance view"))
