@@ -138,11 +138,9 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPage>();
-            app.OnUi(() => page.ViewModel.SelectedPageIndex = 2);
-            var history = app.OnUi(() => (Obroria.Ui.ProductControl.Crosswave.CrosswaveHistoryView)page.ViewModel.CurrentPage);
+            var history = ShowCarouselPage<Obroria.Ui.ProductControl.Crosswave.CrosswaveHistoryView>(app, page, "HISTORY");
             app.WaitUntil(() => history.ViewModel.LifeTimeCleans?.StartsWith("1 ") == true, "the lifetime clean count shown");
-            app.OnUi(() => page.ViewModel.SelectedPageIndex = 1);
-            var control = app.OnUi(() => (ProductControlCrosswaveView)page.ViewModel.CurrentPage);
+            var control = ShowCarouselPage<ProductControlCrosswaveView>(app, page, "CROSSWAVE");
             app.WaitUntil(() => control.ViewModel.ConsumablesUsageList?.Count == 3 && control.ViewModel.ConsumablesUsageList[1].PercentageText == "90%", "the brush roll shown with 90% of its life left");
             app.OnUi(() => control.ViewModel.ConsumablesUsageList[1].InformationCommand.Execute().Subscribe());
             var maintenance = app.WaitForPage<CrosswaveMaintenance>();
@@ -163,8 +161,7 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPage>();
-            app.OnUi(() => page.ViewModel.SelectedPageIndex = 4);
-            var view = app.OnUi(() => (ProductControlMaintenanceView)page.ViewModel.CurrentPage);
+            var view = ShowCarouselPage<ProductControlMaintenanceView>(app, page, "MAINTENANCE");
             app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "the filter shown with 90% of its life left");
             var rows = app.OnUi(() => Descendants(view).OfType<Obroria.Controls.GridViewList>().Single(g => g.AutomationId == "ConsumablesContainer"));
             app.WaitUntil(() => rows.Children.Count == 1 && rows.Children[0].FindByName<Label>("PercentageLabel").Text == "90%", "the filter's row shows the same");

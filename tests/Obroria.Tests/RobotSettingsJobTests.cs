@@ -192,8 +192,7 @@ namespace Obroria.Tests
             var (app, thing) = SignedInWithProduct("2291");
             using var _ = app;
             var control = app.WaitForPage<ProductControlPage>();
-            app.OnUi(() => control.ViewModel.SelectedPageIndex = 2);
-            var schedules = app.OnUi(() => (ProductControlScheduleView)control.ViewModel.CurrentPage);
+            var schedules = ShowCarouselPage<ProductControlScheduleView>(app, control, "SCHEDULE");
 
             PressAddSchedule(app, schedules);
             var edit = app.WaitForPage<EditSchedulePage>();
@@ -237,8 +236,7 @@ namespace Obroria.Tests
                 thing.Commands.Add(new JsonObject { ["state"] = "clean", ["receivedTime"] = new DateTimeOffset(start).ToUnixTimeMilliseconds() });
             }
             var control = app.WaitForPage<ProductControlPage>();
-            app.OnUi(() => control.ViewModel.SelectedPageIndex = 3);
-            var history = app.OnUi(() => (ProductControlHistoryView)control.ViewModel.CurrentPage);
+            var history = ShowCarouselPage<ProductControlHistoryView>(app, control, "HISTORY");
             app.WaitUntil(() => history.ViewModel.LifeTimeCleans.StartsWith("1 "), "lifetime clean count shown");
             app.WaitUntil(() => history.ViewModel.CommandItemsListView.Any(), "commands listed");
             Assert.NotEqual(ProductControlHistoryViewModel.EmptyLabelText, app.OnUi(() => history.ViewModel.LifeTimeDuration));

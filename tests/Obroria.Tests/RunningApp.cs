@@ -36,6 +36,18 @@ namespace Obroria.Tests
             return true;
         });
 
+        // The app runs here as on a phone: ReactiveUI is told this is no unit test runner before it loads, so its
+        // main-thread scheduler is the UI thread (under a runner it would be the calling thread).
+#pragma warning disable CA2255
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void RunAsOnAPhone() => Splat.ModeDetector.OverrideModeDetector(new PhoneModeDetector());
+#pragma warning restore CA2255
+
+        sealed class PhoneModeDetector : Splat.IModeDetector
+        {
+            public bool? InUnitTestRunner() => false;
+        }
+
         RunningApp(CloudServer cloud, bool ownsCloud, string dataDir)
         {
             Cloud = cloud;

@@ -40,6 +40,16 @@ namespace Obroria.Tests
         [Fact]
         public void EveryPageAndViewTheContainerMakesLoadsItsXaml()
         {
+            // Views made here outside their flow (no product chosen) may break their pipelines, which on a phone ends
+            // the app on its UI thread: only their XAML is checked here.
+            var onError = ReactiveUI.RxApp.DefaultExceptionHandler;
+            ReactiveUI.RxApp.DefaultExceptionHandler = System.Reactive.Observer.Create<Exception>(_ => { });
+            try { LoadEachXaml(); }
+            finally { ReactiveUI.RxApp.DefaultExceptionHandler = onError; }
+        }
+
+        static void LoadEachXaml()
+        {
             using var app = RunningApp.Start();
             app.WaitForPage<WelcomePage>();
             var xamlTypes = typeof(App).Assembly.GetTypes()
