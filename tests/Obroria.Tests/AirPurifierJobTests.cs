@@ -142,14 +142,9 @@ namespace Obroria.Tests
             app.WaitUntil(() =>
             {
                 var row = Descendants(list).OfType<ViewCell>().FirstOrDefault(c => c.Parent is ListView && (c.BindingContext as Obroria.RobotCore.Models.ProductSchedule)?.Name == "Nights");
-                try
-                {
-                    if (row != null)
-                        Xamarin.Forms.Platform.Android.ItemViews.Tap(row);
-                    return row != null;
-                }
-                // Under a test runner the report is listed off the UI thread, and may take the row away as it is tapped.
-                catch (InvalidOperationException) { return false; }
+                if (row != null)
+                    Xamarin.Forms.Platform.Android.ItemViews.Tap(row);
+                return row != null;
             }, "the row is tapped");
             edit = app.WaitForPage<AirEditSchedulePage>();
             app.WaitUntil(() => edit.ViewModel.Name == "Nights" && Descendants(edit).OfType<Button>().Single(b => b.AutomationId == "DeleteScheduleButton").IsVisible, "the schedule is opened for editing");

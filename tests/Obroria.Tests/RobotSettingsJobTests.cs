@@ -157,33 +157,32 @@ namespace Obroria.Tests
         static void PressAddSchedule(RunningApp app, View schedules) =>
             app.Press(app.OnUi(() => ((IListViewController)schedules.FindByName<ListView>("ScheduleListView")).HeaderElement), "AddScheduleButton");
 
-        // The list of schedules is made again for each report of the robot, which under the test runner reaches the view
-        // model on an MQTT thread (on a phone, on the UI thread, as the user's touches): a switch or row the list replaces
-        // meanwhile takes no touch, and the view model ignores a switch turned while it makes the list.
+        // The list of schedules is made again for each report of the robot and of its map: the row on screen as the
+        // finger lands is the one touched.
 
-        /// <summary>The user switches the listed schedule off, and again while the list shows it on, until the robot holds it off.</summary>
+        /// <summary>The user switches the listed schedule off, and the robot holds it off.</summary>
         static void SwitchOff(RunningApp app, Thing thing, View schedules, string id)
         {
-            for (var until = DateTime.UtcNow.AddSeconds(20); Json.Bool(Cleanings(app, thing)[id], "enable") != false; System.Threading.Thread.Sleep(500))
+            app.WaitUntil(() =>
             {
-                Assert.True(DateTime.UtcNow < until, "the schedule never switched off on the robot\n" + app.Log);
-                app.OnUi(() =>
-                {
-                    if (RunningApp.Descendants(schedules).OfType<Switch>().FirstOrDefault(s => s.BindingContext != null) is { IsToggled: true } toggle)
-                        ((IElementController)toggle).SetValueFromRenderer(Switch.IsToggledProperty, false);
-                });
-            }
+                var toggle = RunningApp.Descendants(schedules).OfType<Switch>().FirstOrDefault(s => s.BindingContext != null && s.IsToggled);
+                ((IElementController)toggle)?.SetValueFromRenderer(Switch.IsToggledProperty, false);
+                return toggle != null;
+            }, "the schedule's switch turned off");
+            WaitForCloud(app, () => Json.Bool(Cleanings(app, thing)[id], "enable") == false, "the schedule switched off on the robot");
         }
 
-        /// <summary>The user taps the listed schedule's row, again if the list had just replaced it, and the schedule opens.</summary>
+        /// <summary>The user taps the listed schedule's row, and the schedule opens.</summary>
         static EditSchedulePage OpenSchedule(RunningApp app, View schedules)
         {
-            for (var attempt = 1; ; attempt++)
+            app.WaitUntil(() =>
             {
-                try { app.TapItem(app.WaitForView<ViewCell>(schedules)); }
-                catch (AggregateException e) when (attempt < 3 && e.InnerException is InvalidOperationException) { continue; }
-                return app.WaitForPage<EditSchedulePage>();
-            }
+                var row = RunningApp.Descendants(schedules).OfType<ViewCell>().FirstOrDefault();
+                if (row != null)
+                    Xamarin.Forms.Platform.Android.ItemViews.Tap(row);
+                return row != null;
+            }, "the schedule's row tapped");
+            return app.WaitForPage<EditSchedulePage>();
         }
 
         [Fact]
