@@ -10,6 +10,7 @@ using Obroria.Views;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
+using static Obroria.Tests.RunningApp;
 
 namespace Obroria.Tests
 {
@@ -61,17 +62,6 @@ namespace Obroria.Tests
             return Tap<LandingPage, ProductControlPageV2>(app, l => l.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, l.ViewModel.DurableCardList.First(), 0)));
         }
 
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) => RunningApp.Descendants(e);
-
-        /// <summary>Taps the product page's tab of the page of the given kind, and takes the view its carousel shows for it.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page, ProductControlPages kind) where T : View
-        {
-            var carousel = app.WaitForView<CarouselView>(page);
-            var index = app.OnUi(() => carousel.ItemsSource.Cast<IProductControlPageType>().ToList().FindIndex(i => i.GetPageType() == kind));
-            app.OnUi(() => Descendants(page).OfType<Obroria.Controls.ScrollableTabSelector>().SelectMany(Descendants).OfType<Button>().ElementAt(index).SendClicked());
-            return app.WaitForView<T>(carousel, v => v.Parent == carousel && carousel.Position == index && v.BindingContext == carousel.CurrentItem);
-        }
-
         /// <summary>The header of the list under the view, shown above its rows.</summary>
         static Element ListHeader(RunningApp app, View view) => app.OnUi(() => ((IListViewController)Descendants(view).OfType<ListView>().Single()).HeaderElement);
 
@@ -95,7 +85,7 @@ namespace Obroria.Tests
         {
             var (app, thing, page) = OpenedPurifier((store, _) => store.Features.Add(new JsonObject { ["feature"] = "AirSchedulingEnabled", ["sku"] = "3138", ["status"] = true }));
             using var _ = app;
-            var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            var list = app.ShowTab<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(page, ProductControlPages.airSchedule);
             app.WaitUntil(() => list.ViewModel.CurrentConnectedDevice != null, "the schedule list shows the purifier");
             app.Press(ListHeader(app, list), "AddScheduleButton");
             var edit = app.WaitForPage<AirEditSchedulePage>();
@@ -123,7 +113,7 @@ namespace Obroria.Tests
             Assert.Equal("off", Json.Str(saved.Value, "display"));
             page = app.WaitForPage<ProductControlPageV2>();
 
-            list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            list = app.ShowTab<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(page, ProductControlPages.airSchedule);
             app.WaitUntil(() => list.ViewModel.ScheduledCleanings?.Count == 1, "schedule listed");
             // The user switches the row's schedule off, as the switch's renderer hands it on.
             var toggle = app.WaitForView<Obroria.Controls.CustomSwitch>(list, s => s.IsToggled);
@@ -159,7 +149,7 @@ namespace Obroria.Tests
         {
             var (app, thing, page) = OpenedPurifier((store, _) => store.Features.Add(new JsonObject { ["feature"] = "AirSchedulingEnabled", ["sku"] = "3138", ["status"] = true }));
             using var _ = app;
-            var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            var list = app.ShowTab<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(page, ProductControlPages.airSchedule);
             app.WaitUntil(() => list.ViewModel.CurrentConnectedDevice != null, "the schedule list shows the purifier");
             app.Press(ListHeader(app, list), "AddScheduleButton");
             var edit = app.WaitForPage<AirEditSchedulePage>();
@@ -187,7 +177,7 @@ namespace Obroria.Tests
                 t.Reported["settings"] = new JsonObject { ["cleanings"] = new JsonObject { ["a"] = Cleaning("07:00"), ["b"] = Cleaning("07:02") } };
             });
             using var _ = app;
-            var list = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(app, page, ProductControlPages.airSchedule);
+            var list = app.ShowTab<Obroria.Ui.ProductControlV2.Scheduling.AirCareProductControlV2ScheduleView>(page, ProductControlPages.airSchedule);
             app.WaitUntil(() => list.ViewModel.ScheduledCleanings?.Count == 2 && list.ViewModel.ScheduleConflictIsVisible, "both schedules are listed with a conflict");
             app.OnUi(() => list.ViewModel.AlertBannerCommand.Execute().Subscribe());
             app.WaitForPage<ScheduleConflictAlertView>();
@@ -207,7 +197,7 @@ namespace Obroria.Tests
         {
             var (app, _, page) = OpenedPurifier(RanAndSentReadings);
             using var _ = app;
-            var history = ShowCarouselPage<AirCareHistoryView>(app, page, ProductControlPages.history);
+            var history = app.ShowTab<AirCareHistoryView>(page, ProductControlPages.history);
             app.WaitUntil(() => history.ViewModel.ProductSummary.ColumnOneValue == "15", "the average particle level of the day is shown");
             Assert.NotEqual(Obroria.ViewModels.AirCareHistoryViewModel.EmptyLabelText, app.OnUi(() => history.ViewModel.ProductSummary.ColumnTwoValue));
             Assert.False(app.OnUi(() => history.ViewModel.ShowNoRunDataView));
@@ -221,7 +211,7 @@ namespace Obroria.Tests
         {
             var (app, _, page) = OpenedPurifier(RanAndSentReadings, "2847");
             using var _ = app;
-            var history = ShowCarouselPage<AirCare280HistoryView>(app, page, ProductControlPages.airHistory280);
+            var history = app.ShowTab<AirCare280HistoryView>(page, ProductControlPages.airHistory280);
             app.WaitUntil(() => history.ViewModel.ProductSummary?.ColumnOneValue?.StartsWith("Moderate") == true, "the average VOC level of the day is shown");
             Assert.False(app.OnUi(() => history.ViewModel.ShowNoRunDataView));
         }
@@ -235,7 +225,7 @@ namespace Obroria.Tests
                 t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-12), End = DateTime.UtcNow.AddHours(-2) });
             });
             using var _ = app;
-            var view = ShowCarouselPage<AirCareMaintenanceView>(app, page, ProductControlPages.maintenance);
+            var view = app.ShowTab<AirCareMaintenanceView>(page, ProductControlPages.maintenance);
             app.WaitForView<Label>(view, l => l.AutomationId == "ConsumableUsageStatus_PMFILTER" && l.Text == "90%");
             var resetButton = app.WaitForView<Obroria.Controls.ImageButton>(view, b => b.AutomationId == "ResetConsumable_PMFILTER");
             app.OnUi(() => resetButton.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(resetButton));
@@ -254,7 +244,7 @@ namespace Obroria.Tests
                 t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-98), End = DateTime.UtcNow.AddHours(-1) });
             }, "2847");
             using var _ = app;
-            var control = ShowCarouselPage<ProductControlAirCare280View>(app, page, ProductControlPages.airControl280);
+            var control = app.ShowTab<ProductControlAirCare280View>(page, ProductControlPages.airControl280);
             app.WaitUntil(() => control.ViewModel.HasWarning, "the low carbon filter banner is shown");
             app.OnUi(() => control.ViewModel.WarningTappedCommand.Execute().Subscribe());
             // The carousel shows the maintenance page, and its tab is the selected one.
@@ -272,7 +262,7 @@ namespace Obroria.Tests
                 t.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-98), End = DateTime.UtcNow.AddHours(-1) });
             });
             using var _ = app;
-            var control = ShowCarouselPage<ProductControlAirCareView>(app, page, ProductControlPages.airControl);
+            var control = app.ShowTab<ProductControlAirCareView>(page, ProductControlPages.airControl);
             app.WaitUntil(() => control.ViewModel.HasWarning, "the low carbon filter banner is shown");
             app.Press(control, "CloseWarningButton");
             app.WaitUntil(() => !control.ViewModel.HasWarning, "the banner is dismissed");

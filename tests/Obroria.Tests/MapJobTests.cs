@@ -9,6 +9,7 @@ using Obroria.Ui.ProductControlV2.Products.Mapping;
 using Obroria.Views;
 using Xamarin.Forms;
 using Xunit;
+using static Obroria.Tests.RunningApp;
 
 namespace Obroria.Tests
 {
@@ -59,9 +60,6 @@ namespace Obroria.Tests
             app.WaitUntil(() => view.ViewModel.HasMap && view.ViewModel.AreaListData != null, "the robot's map and areas are shown");
             return view;
         }
-
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
-            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
         /// <summary>
         /// Taps once the robot view holds all of the robot's last area lists, the robot held quiet meanwhile. (Under a test

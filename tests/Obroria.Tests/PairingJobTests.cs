@@ -239,6 +239,16 @@ namespace Obroria.Tests
             Screen<WifiSelectNetworkView>(app, carousel, "home network list");
         }
 
+        /// <summary>From the home page, the settings of its first robot.</summary>
+        static ManageDurablePage OpenSettings(RunningApp app, Obroria.Ui.Landing.LandingPage landing)
+        {
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "robot on the home page");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            var control = app.WaitForPage<ProductControlPage>();
+            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
+            return app.WaitForPage<ManageDurablePage>();
+        }
+
         [Fact]
         public void WarrantyOfARobotAlreadyInTheAccount()
         {
@@ -246,11 +256,7 @@ namespace Obroria.Tests
             Thing robot = null;
             SignIn(app, user => robot = app.Cloud.Store.AddProduct(user, "2291"));
             var landing = app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
-            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "robot on the home page");
-            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
-            var control = app.WaitForPage<ProductControlPage>();
-            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
-            var manage = app.WaitForPage<ManageDurablePage>();
+            var manage = OpenSettings(app, landing);
             app.WaitUntil(() => manage.ViewModel.DurableSerialNumber == robot.Serial, "robot's serial shown");
 
             // Unregistered: the form is submitted with the robot's serial.
@@ -303,11 +309,7 @@ namespace Obroria.Tests
             var landing = app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
 
             // The robot's warranty in its settings shows the registration the cloud keeps.
-            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "robot on the home page");
-            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
-            var control = app.WaitForPage<ProductControlPage>();
-            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
-            var manage = app.WaitForPage<ManageDurablePage>();
+            var manage = OpenSettings(app, landing);
             app.WaitUntil(() => manage.ViewModel.SerialNumber == "SN123", "robot's settings loaded");
             app.OnUi(() => manage.ViewModel.WarrantySelectedCommand.Execute().Subscribe());
             var warrantySettings = app.WaitForPage<WarrantySettingsPage>();

@@ -6,6 +6,7 @@ using Obroria.Stubs.Cloud;
 using Obroria.Views;
 using Xamarin.Forms;
 using Xunit;
+using static Obroria.Tests.RunningApp;
 
 namespace Obroria.Tests
 {
@@ -45,16 +46,6 @@ namespace Obroria.Tests
             return (app, thing);
         }
 
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
-            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
-
-        /// <summary>The user presses the product page's tab with the given automation id: the view of type T that its carousel then shows.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page, string tab) where T : View
-        {
-            app.Press(app.OnUi(() => page.FindByName<Obroria.Controls.ScrollableTabSelector>("TabScroller")), tab);
-            return app.WaitForView<T>(page);
-        }
-
         static void WaitForCloud(RunningApp app, Func<bool> condition, string what)
         {
             for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
@@ -82,10 +73,10 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var history = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Crosswave7.MultisurfaceHistoryView>(app, page, "HISTORY");
+            var history = app.ShowTab<Obroria.Ui.ProductControlV2.Products.Crosswave7.MultisurfaceHistoryView>(page, "HISTORY");
             app.WaitUntil(() => history.ViewModel.LifeTimeCleans?.StartsWith("1 ") == true, "the lifetime clean count shown");
 
-            var control = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page, "CROSSWAVE");
+            var control = app.ShowTab<ProductControlCrosswaveX7View>(page, "CROSSWAVE");
             app.WaitUntil(() => control.ViewModel.CurrentDevice != null, "the unit shown");
             app.OnUi(() => control.ViewModel.ShowCleanCycleCommand.Execute().Subscribe());
             var cycle = app.WaitForPage<CleanCyclePage>();
@@ -111,7 +102,7 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var control = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page, "CROSSWAVE");
+            var control = app.ShowTab<ProductControlCrosswaveX7View>(page, "CROSSWAVE");
             app.WaitUntil(() => control.ViewModel.ConsumablesUsageList?.First().PercentageText == "90%", "the filter shown with 90% of its life left");
             app.OnUi(() => control.ViewModel.ConsumablesUsageList.First().InformationCommand.Execute().Subscribe());
             var maintenance = app.WaitForPage<MultisurfaceMaintenance>();
@@ -138,9 +129,9 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPage>();
-            var history = ShowCarouselPage<Obroria.Ui.ProductControl.Crosswave.CrosswaveHistoryView>(app, page, "HISTORY");
+            var history = app.ShowTab<Obroria.Ui.ProductControl.Crosswave.CrosswaveHistoryView>(page, "HISTORY");
             app.WaitUntil(() => history.ViewModel.LifeTimeCleans?.StartsWith("1 ") == true, "the lifetime clean count shown");
-            var control = ShowCarouselPage<ProductControlCrosswaveView>(app, page, "CROSSWAVE");
+            var control = app.ShowTab<ProductControlCrosswaveView>(page, "CROSSWAVE");
             app.WaitUntil(() => control.ViewModel.ConsumablesUsageList?.Count == 3 && control.ViewModel.ConsumablesUsageList[1].PercentageText == "90%", "the brush roll shown with 90% of its life left");
             app.OnUi(() => control.ViewModel.ConsumablesUsageList[1].InformationCommand.Execute().Subscribe());
             var maintenance = app.WaitForPage<CrosswaveMaintenance>();
@@ -161,7 +152,7 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPage>();
-            var view = ShowCarouselPage<ProductControlMaintenanceView>(app, page, "MAINTENANCE");
+            var view = app.ShowTab<ProductControlMaintenanceView>(page, "MAINTENANCE");
             app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "the filter shown with 90% of its life left");
             var rows = app.OnUi(() => Descendants(view).OfType<Obroria.Controls.GridViewList>().Single(g => g.AutomationId == "ConsumablesContainer"));
             app.WaitUntil(() => rows.Children.Count == 1 && rows.Children[0].FindByName<Label>("PercentageLabel").Text == "90%", "the filter's row shows the same");
@@ -182,7 +173,7 @@ namespace Obroria.Tests
                 t.Sessions.Add(new CleanSession { Start = start, End = start.AddMinutes(30) }));
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var history = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page, "HISTORY");
+            var history = app.ShowTab<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(page, "HISTORY");
             app.WaitUntil(() => history.ViewModel.HistoryItemsListView?.Any() == true, "the cleaning days listed");
             app.OnUi(() => history.ViewModel.HistoryItemsListView.First().CleanDates.First().DetailedHistoryCommand.Execute(null));
             var detail = app.WaitForPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryDetailView>();
@@ -198,7 +189,7 @@ namespace Obroria.Tests
             var (app, thing) = Opened("3377", MappingRobot);
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var robot = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.ProductControlMappingRobotView>(app, page, "SPINWAVE2");
+            var robot = app.ShowTab<Obroria.Ui.ProductControlV2.Products.Mapping.ProductControlMappingRobotView>(page, "SPINWAVE2");
             // The robot's first map asks the page's 3-second refresh for the whole map; Home is pressed before it runs,
             // and the refresh runs with the app in the background, its MQTT connection closed. On a phone an exception
             // on the refresh's thread ends the app; here the runner writes it to stderr, watched for two refreshes.

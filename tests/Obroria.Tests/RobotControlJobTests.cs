@@ -7,6 +7,7 @@ using Obroria.Ui.Landing;
 using Obroria.Views;
 using Xamarin.Forms;
 using Xunit;
+using static Obroria.Tests.RunningApp;
 
 namespace Obroria.Tests
 {
@@ -40,9 +41,6 @@ namespace Obroria.Tests
         };
 
         static T Find<T>(RunningApp app, Element root) where T : Element => app.OnUi(() => Descendants(root).OfType<T>().FirstOrDefault());
-
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
-            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
 
         static System.Collections.Generic.IEnumerable<Element> Ancestors(Element e) =>
             e.Parent == null ? Enumerable.Empty<Element>() : new[] { e.Parent }.Concat(Ancestors(e.Parent));
@@ -103,18 +101,11 @@ namespace Obroria.Tests
             var stop = (Obroria.Ui.ProductControl.StopModalContent)app.WaitForPage<Obroria.Ui.ProductControl.StopModalPage>().PopupContent;
             app.OnUi(() => stop.ViewModel.DockButtonCommand.Execute().Subscribe());
             app.WaitUntil(() => State(app, thing) == "docking" && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.OfType<Obroria.Ui.ProductControl.StopModalPage>().Any(), "the robot docks and the stop modal closes");
-            TapTab(app, page, "HISTORY");
+            app.ShowTab<ProductControlHistoryView>(page, "HISTORY");
             app.WaitUntil(() => page.ViewModel.CurrentPage is ProductControlHistoryView, "the history tab shows the history");
-            TapTab(app, page, "ROBOT");
+            app.ShowTab<ProductControlRobotView>(page, "ROBOT");
             app.WaitUntil(() => page.ViewModel.CurrentPage is ProductControlRobotView, "the robot tab shows the robot");
         }
-
-        /// <summary>Taps the product page's tab with the given automation id.</summary>
-        static void TapTab(RunningApp app, Page page, string tab) =>
-            app.OnUi(() => Descendants(page).OfType<Button>().Single(b => b.AutomationId == tab && b.Parent?.Parent is Obroria.Controls.ScrollableTabSelector).SendClicked());
-
-        /// <summary>The view of type T that the product page's carousel shows (its first page: the product's controls).</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page) where T : View => app.WaitForView<T>(page);
 
         /// <summary>Waits until the view model takes a robot command again: it drops those sent within a second of the last.</summary>
         static void WaitForThrottle(RunningApp app, object viewModel)
@@ -133,7 +124,7 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.ProductControlMappingRobotView>(app, page);
+            var view = app.WaitForView<Obroria.Ui.ProductControlV2.Products.Mapping.ProductControlMappingRobotView>(page);
             app.WaitUntil(() => view.ViewModel.CurrentConnectedDevice?.IsConnected == true, "the robot view shows the robot");
             app.OnUi(() => view.ViewModel.RobotControlCommand.Execute().Subscribe());
             app.WaitUntil(() => State(app, thing, "state") == "cleaning" && view.ViewModel.CurrentConnectedDevice.OperationMode == Obroria.RobotCore.Models.OperationStatusType.Cleaning, "the robot cleans");
@@ -147,9 +138,9 @@ namespace Obroria.Tests
             app.OnUi(() => view.ViewModel.LocateRobotCommand.Execute().Subscribe());
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return thing.Commands.Last()["state"]?.ToString() == "ping"; }, "the robot is asked to chime");
             Assert.Equal("docking", State(app, thing, "state"));
-            TapTab(app, page, "MAINTENANCE");
+            app.ShowTab<View>(page, "MAINTENANCE");
             app.WaitForView<View>(page, v => v.Parent is CarouselView c && c.Position == 3 && v.BindingContext == c.CurrentItem);
-            TapTab(app, page, "SPINWAVE2");
+            app.ShowTab<View>(page, "SPINWAVE2");
             app.WaitUntil(() => Descendants(page).OfType<CarouselView>().Single() is var c && c.Position == 0, "the first tab shows the robot");
             app.OnUi(() => page.ViewModel.CloseModalCommand.Execute().Subscribe());
             app.WaitForPage<LandingPage>();
@@ -164,7 +155,7 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<ProductControlCrosswaveX7View>(app, page);
+            var view = app.WaitForView<ProductControlCrosswaveX7View>(page);
             app.WaitUntil(() => view.ViewModel.CurrentDevice?.IsCharging == true && view.ViewModel.ErrorMessage == "", "the status shows the unit charging without error");
             lock (app.Cloud.Store.Gate)
             {
@@ -183,7 +174,7 @@ namespace Obroria.Tests
             });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<ProductControlAirCareView>(app, page);
+            var view = app.WaitForView<ProductControlAirCareView>(page);
             JsonNode Unit(string key) { lock (app.Cloud.Store.Gate) return thing.Reported["state"][key]?.DeepClone(); }
             app.WaitUntil(() => view.ViewModel.MqttDisconnectedTitle != null && !view.ViewModel.ShowNotConnectedToMqttMsg, "the purifier is shown online");
             app.OnUi(() => view.ViewModel.PowerToggleCommand.Execute().Subscribe());

@@ -10,6 +10,7 @@ using Obroria.ViewModels;
 using Obroria.Views;
 using Xamarin.Forms;
 using Xunit;
+using static Obroria.Tests.RunningApp;
 
 namespace Obroria.Tests
 {
@@ -191,7 +192,7 @@ namespace Obroria.Tests
             var (app, thing) = SignedInWithProduct("2291");
             using var _ = app;
             var control = app.WaitForPage<ProductControlPage>();
-            var schedules = ShowCarouselPage<ProductControlScheduleView>(app, control, "SCHEDULE");
+            var schedules = app.ShowTab<ProductControlScheduleView>(control, "SCHEDULE");
 
             PressAddSchedule(app, schedules);
             var edit = app.WaitForPage<EditSchedulePage>();
@@ -235,23 +236,13 @@ namespace Obroria.Tests
                 thing.Commands.Add(new JsonObject { ["state"] = "clean", ["receivedTime"] = new DateTimeOffset(start).ToUnixTimeMilliseconds() });
             }
             var control = app.WaitForPage<ProductControlPage>();
-            var history = ShowCarouselPage<ProductControlHistoryView>(app, control, "HISTORY");
+            var history = app.ShowTab<ProductControlHistoryView>(control, "HISTORY");
             app.WaitUntil(() => history.ViewModel.LifeTimeCleans.StartsWith("1 "), "lifetime clean count shown");
             app.WaitUntil(() => history.ViewModel.CommandItemsListView.Any(), "commands listed");
             Assert.NotEqual(ProductControlHistoryViewModel.EmptyLabelText, app.OnUi(() => history.ViewModel.LifeTimeDuration));
             // The week's summary card shows the clean and its time.
             Label Shown(string name) => Descendants(history).OfType<Label>().Single(l => l.AutomationId == name);
             app.WaitUntil(() => Shown("ColumnThreeValue").Text == "1" && Shown("ColumnOneValue").Text == "45", "the week's summary shown");
-        }
-
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) =>
-            new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
-
-        /// <summary>The user presses the product page's tab with the given automation id: the view of type T that its carousel then shows.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page, string tab) where T : View
-        {
-            app.Press(app.OnUi(() => page.FindByName<Obroria.Controls.ScrollableTabSelector>("TabScroller")), tab);
-            return app.WaitForView<T>(page);
         }
 
         [Fact]
@@ -265,7 +256,7 @@ namespace Obroria.Tests
                 thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-12), End = DateTime.UtcNow.AddHours(-2) });
             }
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<MappingMaintenanceView>(app, page, "MAINTENANCE");
+            var view = app.ShowTab<MappingMaintenanceView>(page, "MAINTENANCE");
             app.WaitUntil(() => view.ViewModel.ConsumableUsageList?.SingleOrDefault()?.PercentageText == "90%", "filter shown with 90% of its life left");
 
             app.OnUi(() => view.ViewModel.ConsumableUsageList.Single().ResetUsageCommand.Execute().Subscribe());
@@ -290,7 +281,7 @@ namespace Obroria.Tests
                 thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddHours(-3), End = DateTime.UtcNow.AddHours(-2) });
             }
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(app, page, "HISTORY");
+            var view = app.ShowTab<Obroria.Ui.ProductControlV2.Products.Mapping.MappingHistoryView>(page, "HISTORY");
             app.WaitUntil(() => view.ViewModel.LifeTimeCleans.StartsWith("2 "), "lifetime clean count shown");
         }
 
@@ -300,7 +291,7 @@ namespace Obroria.Tests
             var (app, thing) = SignedInWithProduct("3377", new JsonObject { ["sv"] = "3.0", ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true } });
             using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
-            var view = ShowCarouselPage<Obroria.Ui.ProductControlV2.Scheduling.ProductControlV2ScheduleView>(app, page, "SCHEDULE");
+            var view = app.ShowTab<Obroria.Ui.ProductControlV2.Scheduling.ProductControlV2ScheduleView>(page, "SCHEDULE");
             app.WaitUntil(() => view.ViewModel.CurrentConnectedDevice != null, "schedule view shows the robot");
             PressAddSchedule(app, view);
             var edit = app.WaitForPage<EditSchedulePage>();

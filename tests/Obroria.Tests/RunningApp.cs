@@ -182,6 +182,22 @@ namespace Obroria.Tests
             return found;
         }
 
+        /// <summary>The user presses the product page's tab with the given automation id: the view of type T that its carousel then shows.</summary>
+        public T ShowTab<T>(Page page, string tab) where T : View
+        {
+            Press(OnUi(() => page.FindByName<Obroria.Controls.ScrollableTabSelector>("TabScroller")), tab);
+            return WaitForView<T>(page);
+        }
+
+        /// <summary>Taps the product page's tab of the page of the given kind, and takes the view its carousel shows for it.</summary>
+        public T ShowTab<T>(Page page, Obroria.Ui.ProductControlV2.ProductControlPages kind) where T : View
+        {
+            var carousel = WaitForView<CarouselView>(page);
+            var index = OnUi(() => carousel.ItemsSource.Cast<Obroria.Ui.ProductControlV2.IProductControlPageType>().ToList().FindIndex(i => i.GetPageType() == kind));
+            OnUi(() => Descendants(page).OfType<Obroria.Controls.ScrollableTabSelector>().SelectMany(Descendants).OfType<Button>().ElementAt(index).SendClicked());
+            return WaitForView<T>(carousel, v => v.Parent == carousel && carousel.Position == index && v.BindingContext == carousel.CurrentItem);
+        }
+
         /// <summary>The user presses the button named so (or with that automation id) under root, once it takes a touch
         /// (enabled, visible, not input-transparent).</summary>
         public void Press(Element root, string name)

@@ -12,6 +12,7 @@ using Obroria.Ui.ProductControlV2.Scheduling;
 using Obroria.Views;
 using Xamarin.Forms;
 using Xunit;
+using static Obroria.Tests.RunningApp;
 
 namespace Obroria.Tests
 {
@@ -27,17 +28,6 @@ namespace Obroria.Tests
                 try { return app.WaitForPage<TNext>(attempt < 3 ? 3 : 20); }
                 catch (TimeoutException) when (attempt < 3) { }
             }
-        }
-
-        static System.Collections.Generic.IEnumerable<Element> Descendants(Element e) => RunningApp.Descendants(e);
-
-        /// <summary>Taps the product page's tab of the page of the given kind, and takes the view its carousel shows for it.</summary>
-        static T ShowCarouselPage<T>(RunningApp app, Page page, ProductControlPages kind) where T : View
-        {
-            var carousel = app.WaitForView<CarouselView>(page);
-            var index = app.OnUi(() => carousel.ItemsSource.Cast<IProductControlPageType>().ToList().FindIndex(i => i.GetPageType() == kind));
-            app.OnUi(() => Descendants(page).OfType<Obroria.Controls.ScrollableTabSelector>().SelectMany(Descendants).OfType<Button>().ElementAt(index).SendClicked());
-            return app.WaitForView<T>(carousel, v => v.Parent == carousel && carousel.Position == index && v.BindingContext == carousel.CurrentItem);
         }
 
         [Fact]
@@ -66,10 +56,10 @@ namespace Obroria.Tests
             app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
             var page = app.WaitForPage<ProductControlPageV2>();
             // The robot view, the product page's first, asks the robot for its map.
-            var robot = ShowCarouselPage<ProductControlMappingRobotView>(app, page, ProductControlPages.mappingRobot);
+            var robot = app.ShowTab<ProductControlMappingRobotView>(page, ProductControlPages.mappingRobot);
             app.WaitUntil(() => robot.ViewModel.AreaListData?.CleanAreaDryPolygonsStamped.Count == 1, "the robot's map and zone are shown");
 
-            var schedules = ShowCarouselPage<ProductControlV2ScheduleView>(app, page, ProductControlPages.mappingSchedule);
+            var schedules = app.ShowTab<ProductControlV2ScheduleView>(page, ProductControlPages.mappingSchedule);
             app.WaitUntil(() => schedules.ViewModel.CurrentConnectedDevice != null, "schedule view shows the robot");
             app.Press(app.OnUi(() => ((IListViewController)Descendants(schedules).OfType<ListView>().Single()).HeaderElement), "AddScheduleButton");
             var edit = app.WaitForPage<EditSchedulePage>();

@@ -258,10 +258,9 @@ namespace Obroria.Tests
             app.WaitForPage<ContactUsPage>();
         }
 
-        [Fact]
-        public void DashReplenishmentManagement_ARegisteredProductOpensItsSettings()
+        /// <summary>From the landing page, the product's settings hub and its Dash Replenishment page.</summary>
+        static ManageDashReplenishmentPage OpenDashReplenishment(RunningApp app)
         {
-            using var app = SignedIn(withProduct: true, a => a.Cloud.Store.Users["u1"].Drs = new JsonObject { ["SN1"] = new JsonObject { ["thingId"] = "SN1", ["replenishmentId"] = "r1", ["drsToken"] = "tok1" } });
             var landing = app.WaitForPage<LandingPage>();
             app.WaitUntil(() => landing.ViewModel.DurableCardList?.Count == 1, "the product on the landing page");
             app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new Xamarin.Forms.ItemTappedEventArgs(null, landing.ViewModel.DurableCardList[0], 0)));
@@ -270,7 +269,14 @@ namespace Obroria.Tests
             var hub = app.WaitForPage<ManageDurablePage>();
             app.WaitUntil(() => hub.ViewModel.HasReplenishableThing, "the product's replenishment state");
             app.OnUi(() => hub.ViewModel.DashReplenishmentSelectedCommand.Execute().Subscribe());
-            var manage = app.WaitForPage<ManageDashReplenishmentPage>();
+            return app.WaitForPage<ManageDashReplenishmentPage>();
+        }
+
+        [Fact]
+        public void DashReplenishmentManagement_ARegisteredProductOpensItsSettings()
+        {
+            using var app = SignedIn(withProduct: true, a => a.Cloud.Store.Users["u1"].Drs = new JsonObject { ["SN1"] = new JsonObject { ["thingId"] = "SN1", ["replenishmentId"] = "r1", ["drsToken"] = "tok1" } });
+            var manage = OpenDashReplenishment(app);
             app.WaitUntil(() => manage.ViewModel.ManageSettingsCommand.CanExecute.FirstAsync().Wait(), "the registration");
             app.OnUi(() => manage.ViewModel.ManageSettingsCommand.Execute().Subscribe());
             var settings = app.WaitForPage<ManageDashReplenishmentSettingsPage>();
@@ -281,15 +287,7 @@ namespace Obroria.Tests
         public void DashReplenishmentTurnedOff_AsksFirstAndOnlyOKRemovesTheRegistration()
         {
             using var app = SignedIn(withProduct: true, a => a.Cloud.Store.Users["u1"].Drs = new JsonObject { ["SN1"] = new JsonObject { ["thingId"] = "SN1", ["replenishmentId"] = "r1", ["drsToken"] = "tok1" } });
-            var landing = app.WaitForPage<LandingPage>();
-            app.WaitUntil(() => landing.ViewModel.DurableCardList?.Count == 1, "the product on the landing page");
-            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new Xamarin.Forms.ItemTappedEventArgs(null, landing.ViewModel.DurableCardList[0], 0)));
-            var control = app.WaitForPage<ProductControlPage>();
-            app.OnUi(() => control.ViewModel.ManageDurableCommand.Execute().Subscribe());
-            var hub = app.WaitForPage<ManageDurablePage>();
-            app.WaitUntil(() => hub.ViewModel.HasReplenishableThing, "the product's replenishment state");
-            app.OnUi(() => hub.ViewModel.DashReplenishmentSelectedCommand.Execute().Subscribe());
-            var manage = app.WaitForPage<ManageDashReplenishmentPage>();
+            var manage = OpenDashReplenishment(app);
             var strings = app.OnUi(() => ((App)Xamarin.Forms.Application.Current).GetRegisteredInstance<Obroria.Internationalization.IStringProvider>());
             var title = strings.GetString("manage_replenishment_deregister_confirm_title");
 
