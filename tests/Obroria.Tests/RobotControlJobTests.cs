@@ -225,6 +225,14 @@ namespace Obroria.Tests
             var things = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<Obroria.RobotCore.Devices.IThingsService>());
             app.WaitUntil(() => things.GetThing(thing.Name).BatteryLevel == 50, "the robot's next report");
             Assert.Equal(Obroria.RobotCore.Models.FanSpeedType.High, app.OnUi(() => things.GetThing(thing.Name).FanSpeed));
+            // Reopened, the settings show dock after clean ticked, and Apply with nothing changed keeps it.
+            app.OnUi(() => robot.ViewModel.RobotSettingsCommand.Execute().Subscribe());
+            content = (Obroria.Ui.ProductControl.DurableSettingsContentView)app.WaitForPage<Obroria.Ui.ProductControl.DurableSettingsModal>().PopupContent;
+            var dock = app.OnUi(() => content.FindByName<Button>("DockAfterCleanButton"));
+            app.WaitUntil(() => (dock.ImageSource as FileImageSource)?.File == "icon_checked", "dock after clean reopens ticked", 5);
+            app.Press(content, "ApplyButton");
+            app.WaitUntil(() => !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.OfType<Obroria.Ui.ProductControl.DurableSettingsModal>().Any(), "the settings close again");
+            lock (app.Cloud.Store.Gate) Assert.Equal("true", thing.Reported["userConfig"]["returnToDock"].ToString());
         }
 
         /// <summary>A V1 robot running wifi firmware 1.0 while another robot of its model already runs 1.1; its settings page opened.</summary>

@@ -179,6 +179,7 @@ namespace Obroria.RobotCore.Mqtt.Translators
                             FanSpeed = EnumUtils<FanSpeedType>.ConvertToEnum(reported.Status.FanSpeed, FanSpeedType.Mid),
                             FluidDispenseRate = EnumUtils<FluidDispenseRateType>.ConvertToEnum(reported.Status.PumpMode, FluidDispenseRateType.Mid),
                             CleanDuration = reported.UserConfig?.CleanDuration ?? 0,
+                            ReturnToDock = reported.UserConfig?.ReturnToDock ?? false,
                             CleanPattern = EnumUtils<CleanPatternType>.ConvertToEnum(cleanPattern, CleanPatternType.Auto),
                             DurableUILanguage = reported.UserConfig?.Ui?.Language ?? string.Empty,
                             IsCharging = reported.Status.Battery?.IsCharging ?? false,
