@@ -117,6 +117,7 @@ namespace Obroria.Tests
             app.OnUi(() => ((Obroria.Ui.ProductControl.CrosswaveMaintenance.CrosswaveResetContent)reset.PopupContent).ViewModel.ResetCommand.Execute().Subscribe());
             WaitForCloud(app, () => thing.ConsumableReset.ContainsKey("filter"), "the filter reset on the unit");
             WaitForTop<MultisurfaceMaintenance>(app);
+            app.WaitUntil(() => maintenance.FindByName<Label>("PercentageLabel").Text == "100%", "the maintenance page shows the reset filter with 100% of its life left");
         }
 
         [Fact]

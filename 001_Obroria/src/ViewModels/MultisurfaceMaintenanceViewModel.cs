@@ -206,8 +206,9 @@ namespace Obroria.ViewModels
 			_userRegion ??= await _userService.GetUserRegion();
 
 			// Runs before the product details fetch so the wear display does not wait on that
-			// call.
+			// call. The cloud is asked again on each report, so a reset shows once the robot reports it.
 			UpdateUsageInfo();
+			_ = _thingsService.RefreshDeviceUsage(currentDevice.ThingName);
 
 			var productDetailsList = await _productService.GetProductDetails(false);
 			StructuredLogger.Debug($"Is Finished List={productDetailsList}");
