@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android (Android.Net, Android.Net.Wifi, Android.Locations, Android.Provider): the phone's
 // network stack as the app sees it. The phone starts on its home Wi-Fi; a request for a named Wi-Fi network joins
-// it (the phone is in range of what it is asked to join), and releasing the request goes back home. Each change is
-// broadcast as android.net.conn.CONNECTIVITY_CHANGE to the registered receivers.
+// it (the phone is in range of what it is asked to join), and releasing the last request that holds it goes back
+// home. Each change is broadcast as android.net.conn.CONNECTIVITY_CHANGE to the registered receivers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,9 +89,9 @@ namespace Android.Net
         public void RequestNetwork(NetworkRequest request, NetworkCallback networkCallback, int timeoutMs)
         {
             var ssid = (request.Specifier as Wifi.WifiNetworkSpecifier)?.Ssid;
-            var network = new Network(ssid == null ? Wifi.ConnectionInfo.NetworkId : Wifi.Join(ssid));
+            Network network;
             lock (requests)
-                requests[networkCallback] = network;
+                requests[networkCallback] = network = new Network(ssid == null ? Wifi.ConnectionInfo.NetworkId : Wifi.Join(ssid));
             Task.Run(() => networkCallback.OnAvailable(network));
             if (ssid != null)
                 Broadcast();
@@ -100,14 +100,18 @@ namespace Android.Net
         public void UnregisterNetworkCallback(NetworkCallback networkCallback)
         {
             bool had;
+            Network network;
             lock (requests)
-                had = requests.Remove(networkCallback);
+                had = requests.Remove(networkCallback, out network);
             if (!had)
                 throw new Java.Lang.IllegalArgumentException("NetworkCallback was not registered");
-            // The phone takes a moment to leave the requested network and rejoin its own.
+            // The phone takes a moment to leave the requested network and rejoin its own, unless a request still holds it.
             Task.Delay(500).ContinueWith(_ =>
             {
-                if (Wifi.LeaveRequested())
+                bool left;
+                lock (requests)
+                    left = !requests.Values.Any(n => n.NetId == network.NetId) && Wifi.LeaveRequested();
+                if (left)
                     Broadcast();
             });
         }

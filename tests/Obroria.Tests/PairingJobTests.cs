@@ -223,7 +223,9 @@ namespace Obroria.Tests
                 manual.ViewModel.NextSelectedCommand.Execute().Subscribe();
             });
             var carousel = app.WaitForPage<PairingCarouselPage>();
-            Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined");
+            var joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined");
+            app.Press(joined, "NextButton");
+            Screen<WifiSelectNetworkView>(app, carousel, "home network list");
         }
 
         [Fact]
@@ -286,7 +288,13 @@ namespace Obroria.Tests
             using var app = RunningApp.Start();
             var carousel = ScanRobot(app);
 
+            // Back out of the carousel to the scan page and scan again: the robot's network, asked for anew, stays joined.
             var joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined");
+            app.Press(carousel, "WebViewBackButton");
+            var scan = app.WaitForPage<ScanQRCodePage>();
+            app.OnUi(() => scan.ViewModel.HandleBarcodeScan(new Obroria.Models.BarcodeScanResult { Value = RobotQr }));
+            carousel = app.WaitForPage<PairingCarouselPage>();
+            joined = Screen<ConnectionSuccessfulView>(app, carousel, "robot access point joined again");
             app.Press(joined, "NextButton");
             var select = Screen<WifiSelectNetworkView>(app, carousel, "home network list");
             app.TapItem(app.WaitForView<ViewCell>(select, c => (c.BindingContext as Obroria.RobotCore.Api.Client.Models.Ssid)?.SsidName == "HomeNet"));

@@ -1339,6 +1339,7 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.PairingWizard.Start)
                     {
                         await TouchRouteAndMaybePopToRoot(typeof(PairingCarouselPage));
+                        DispatchLoadingComplete();
                     }
 
                     if (action is Redux.Actions.FinalizePairing.FinalizingFailed || action is Redux.Actions.FinalizePairing.ProductFailedToConnectToCloud)

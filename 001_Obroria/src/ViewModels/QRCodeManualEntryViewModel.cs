@@ -284,8 +284,8 @@ namespace Obroria.ViewModels
             NextSelectedCommand = ReactiveCommand.Create(() =>
             {
                 // Every path must end the spinner. The invalid-input path and an unknown model
-                // number dispatch LoadingComplete; on success the spinner is left to whatever
-                // follows the wizard starting.
+                // number dispatch LoadingComplete; on success the route that opens the pairing
+                // carousel ends it.
                 _store.Dispatch(new Redux.Actions.Loading.LoadingStarted());
 
                 // From now on, each field setter also shows its own error.
