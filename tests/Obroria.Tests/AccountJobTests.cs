@@ -72,12 +72,21 @@ namespace Obroria.Tests
         {
             using var app = RunningApp.Start();
             var user = AddUser(app, termsAccepted: false);
+            lock (app.Cloud.Store.Gate) user.Data["country"] = "DE";
             SignIn(app);
             var terms = app.WaitForPage<TermsAndConditionsPage>();
             app.WaitUntil(() => terms.ViewModel.SelectedCountry?.IsoShortName == "US" && !terms.ViewModel.ShowSpinner, "countries loaded");
             app.OnUi(() => terms.ViewModel.TermsSubmitCommand.Execute().Subscribe());
+
+            // The US terms do not cover a German account: the terms page comes again, usable, for the German ones.
+            var first = terms;
+            app.WaitUntil(() => (terms = App.Navigator.CurrentNavigationPage?.CurrentPage as TermsAndConditionsPage) != null && terms != first, "the terms page again");
+            var picker = (Xamarin.Forms.Picker)terms.FindByName("CountryPicker");
+            app.WaitUntil(() => !picker.InputTransparent, "the country picker usable");
+            app.OnUi(() => picker.SelectedIndex = terms.ViewModel.Countries.FindIndex(c => c.IsoShortName == "DE"));
+            app.Press(terms, "AgreeButton");
             app.WaitForPage<LandingPage>();
-            Assert.Equal("terms-us", user.AcceptedTermsId);
+            Assert.Equal("terms-de", user.AcceptedTermsId);
             app.WaitUntil(Usable, "the landing page usable");
         }
     

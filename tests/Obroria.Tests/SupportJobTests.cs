@@ -174,6 +174,14 @@ namespace Obroria.Tests
             app.WaitUntil(() => center.ViewModel.Messages.Count == 0, "the messages cleared");
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return app.Cloud.Store.Users["u1"].Notifications[0]["deleted"] != null; }, "the message deleted in the cloud");
 
+            // Opened again with no new message: the spinner goes all the same.
+            var close = (Xamarin.Forms.TapGestureRecognizer)popup.FindByName("ClosePopupGesture");
+            app.OnUi(() => close.SendTapped((Xamarin.Forms.View)close.Parent));
+            app.WaitUntil(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count == 0, "the center closed");
+            app.OnUi(() => landing.ViewModel.NotificationCenterCommand.Execute().Subscribe());
+            popup = app.WaitForPage<NotificationCenterPopupPage>();
+            app.WaitUntil(() => !((Xamarin.Forms.Image)popup.FindByName("LoadingSpinner")).IsVisible, "the spinner gone");
+
             // A push message is shown in the status bar.
             var manager = (NotificationManager)app.Host.MainActivity.GetSystemService(Android.Content.Context.NotificationService);
             app.OnUi(() => ((FirebaseMessageService)app.Host.StartService("com.google.firebase.MESSAGING_EVENT"))

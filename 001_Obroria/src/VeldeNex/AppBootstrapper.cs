@@ -958,6 +958,7 @@ namespace Obroria.VeldeNex
                         page.ViewModel.IsTermsAndConditionsPendingAfterSignIn = true;
                         page.ViewModel.ShouldShowLandingPage = action is Redux.Actions.Auth.CreatedAccount;
                         await App.Navigator.SetMainPage(page, false);
+                        DispatchLoadingComplete();
                     }
 
                     if (action is Redux.Actions.Initialization.LoginSuccess || action is Redux.Actions.Auth.CreatedAccount { HasAcceptedTerms: true }
@@ -1094,6 +1095,7 @@ namespace Obroria.VeldeNex
                     if (action is Redux.Actions.NotificationCenter.OpenNotificationCenter)
                     {
                         await App.Navigator.PushPopupAsync(container.GetInstance<Obroria.Ui.NotificationCenter.NotificationCenterPopupPage>(), true);
+                        DispatchLoadingComplete();
                     }
 
                     if (action is Redux.Actions.NotificationCenter.UpdateNotificationFailed)
