@@ -24,61 +24,12 @@ namespace Obroria.Tests
         /// <summary>Signs in an account that owns one purifier (model 3138, or 2847 for the 280), seeded as given, and opens it from the home page.</summary>
         static (RunningApp App, Thing Thing, ProductControlPageV2 Page) OpenedPurifier(Action<Store, Thing> seed = null, string sku = "3138")
         {
-            var app = RunningApp.Start();
-            Thing thing;
-            lock (app.Cloud.Store.Gate)
-            {
-                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
-                thing = app.Cloud.Store.AddProduct(user, sku);
-                thing.Reported = Purifier();
-                seed?.Invoke(app.Cloud.Store, thing);
-            }
-            // The app reads the feature flags as it starts: a flag the service's operators set is seen from the next start.
-            if (app.Cloud.Store.Features.Count > 0)
-                app.Restart();
-            app.WaitForWelcome();
-            Tap<WelcomePage, SignInModalPage>(app, w => w.ViewModel.SignInCommand.Execute().Subscribe());
-            var signIn = Tap<SignInModalPage, SignInPage>(app, m => m.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
-            return (app, thing, OpenFromHome(app));
-        }
-
-        /// <summary>Taps on the page shown until the next page opens (a tap while the page is still being replaced is lost).</summary>
-        static TNext Tap<TPage, TNext>(RunningApp app, Action<TPage> tap) where TPage : Page where TNext : Page
-        {
-            for (var attempt = 1; ; attempt++)
-            {
-                var page = app.WaitForPage<TPage>();
-                app.OnUi(() => tap(page));
-                try { return app.WaitForPage<TNext>(attempt < 3 ? 3 : 20); }
-                catch (TimeoutException) when (attempt < 3) { }
-            }
-        }
-
-        static ProductControlPageV2 OpenFromHome(RunningApp app)
-        {
-            var landing = app.WaitForPage<LandingPage>();
-            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the purifier is shown online");
-            return Tap<LandingPage, ProductControlPageV2>(app, l => l.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, l.ViewModel.DurableCardList.First(), 0)));
+            var (app, thing) = Opened(sku, Purifier(), seed);
+            return (app, thing, app.WaitForPage<ProductControlPageV2>());
         }
 
         /// <summary>The header of the list under the view, shown above its rows.</summary>
         static Element ListHeader(RunningApp app, View view) => app.OnUi(() => ((IListViewController)Descendants(view).OfType<ListView>().Single()).HeaderElement);
-
-        static void WaitForCloud(RunningApp app, Func<bool> condition, string what)
-        {
-            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
-                lock (app.Cloud.Store.Gate)
-                    if (condition())
-                        return;
-            throw new TimeoutException(what + " never happened\n" + app.Log);
-        }
-
-        static JsonObject Cleanings(RunningApp app, Thing thing)
-        {
-            lock (app.Cloud.Store.Gate)
-                return (JsonObject)(thing.Reported["settings"]?["cleanings"]?.DeepClone() ?? new JsonObject());
-        }
 
         [Fact]
         public void ScheduleIsAddedWithFanAndLightingToggledAndDeleted()

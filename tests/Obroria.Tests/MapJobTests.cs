@@ -16,38 +16,11 @@ namespace Obroria.Tests
     public class MapJobTests
     {
         /// <summary>A signed-in account with one docked mapping robot, on the home page.</summary>
-        static (RunningApp App, Thing Thing, LandingPage Landing) SignedInWithMappingRobot()
+        static (RunningApp App, Thing Thing, LandingPage Landing) SignedInWithMappingRobot() => SignedInOwner("3377", new JsonObject
         {
-            var app = RunningApp.Start();
-            Thing thing;
-            lock (app.Cloud.Store.Gate)
-            {
-                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
-                thing = app.Cloud.Store.AddProduct(user, "3377");
-                thing.Reported = new JsonObject
-                {
-                    ["sv"] = "3.0",
-                    ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 90, ["state"] = "normal" } }
-                };
-            }
-            app.WaitForWelcome();
-            Tap<WelcomePage, SignInModalPage>(app, welcome => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var signIn = Tap<SignInModalPage, SignInPage>(app, modal => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
-            return (app, thing, app.WaitForPage<LandingPage>());
-        }
-
-        /// <summary>Taps on the page shown until the next page opens (a tap while the page is still being replaced is lost).</summary>
-        static TNext Tap<TPage, TNext>(RunningApp app, Action<TPage> tap) where TPage : Page where TNext : Page
-        {
-            for (var attempt = 1; ; attempt++)
-            {
-                var page = app.WaitForPage<TPage>();
-                app.OnUi(() => tap(page));
-                try { return app.WaitForPage<TNext>(attempt < 3 ? 3 : 20); }
-                catch (TimeoutException) when (attempt < 3) { }
-            }
-        }
+            ["sv"] = "3.0",
+            ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 90, ["state"] = "normal" } }
+        });
 
         /// <summary>Taps the robot on the home page; its product page shows the robot view and the map the robot sends it.</summary>
         static ProductControlMappingRobotView OpenRobot(RunningApp app, LandingPage landing)

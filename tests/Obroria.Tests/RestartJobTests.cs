@@ -18,21 +18,8 @@ namespace Obroria.Tests
         [Fact]
         public void AfterARestartHomeShowsLiveStatusAndOpensTheProduct()
         {
-            using var app = RunningApp.Start();
-            var welcome = app.WaitForWelcome();
-            Thing thing;
-            lock (app.Cloud.Store.Gate)
-            {
-                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
-                thing = app.Cloud.Store.AddProduct(user, "2291");
-                thing.Reported = new JsonObject { ["status"] = new JsonObject { ["state"] = "idle", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 80, ["state"] = "normal" } } };
-            }
-            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var modal = app.WaitForPage<SignInModalPage>();
-            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            var signIn = app.WaitForPage<SignInPage>();
-            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
-            var landing = app.WaitForPage<LandingPage>();
+            var (app, thing, landing) = RunningApp.SignedInOwner("2291", new JsonObject { ["status"] = new JsonObject { ["state"] = "idle", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 80, ["state"] = "normal" } } });
+            using var _ = app;
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "product card shown");
 
             app.Restart();

@@ -16,53 +16,6 @@ namespace Obroria.Tests
         static readonly JsonObject MappingRobot = new JsonObject { ["sv"] = "3.0", ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true } };
         static readonly JsonObject CrossWave = new JsonObject { ["state"] = new JsonObject { ["wifi"] = new JsonObject { ["connected"] = true }, ["battery"] = new JsonObject { ["isCharging"] = true, ["state"] = "full" } } };
 
-        /// <summary>Signs in an account owning one product of the given model, with what the cloud holds for it, and opens it from the home page.</summary>
-        static (RunningApp App, Thing Thing) Opened(string sku, JsonObject reported, Action<Store, Thing> seed = null)
-        {
-            var app = RunningApp.Start();
-            var welcome = app.WaitForWelcome();
-            Thing thing;
-            lock (app.Cloud.Store.Gate)
-            {
-                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
-                thing = app.Cloud.Store.AddProduct(user, sku);
-                thing.Reported = (JsonObject)reported.DeepClone();
-                seed?.Invoke(app.Cloud.Store, thing);
-            }
-            if (app.Cloud.Store.Features.Count > 0)
-            {
-                // Feature flags are read as the app starts.
-                app.Restart();
-                welcome = app.WaitForWelcome();
-            }
-            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var modal = app.WaitForPage<SignInModalPage>();
-            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            var signIn = app.WaitForPage<SignInPage>();
-            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
-            var landing = app.WaitForPage<Obroria.Ui.Landing.LandingPage>();
-            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the product is shown online");
-            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
-            return (app, thing);
-        }
-
-        static void WaitForCloud(RunningApp app, Func<bool> condition, string what)
-        {
-            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
-                lock (app.Cloud.Store.Gate)
-                    if (condition())
-                        return;
-            throw new TimeoutException(what + " never happened\n" + app.Log);
-        }
-
-        static void WaitForTop<T>(RunningApp app) where T : Page
-        {
-            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
-                if (app.VisiblePages().Last() is T)
-                    return;
-            throw new TimeoutException($"{typeof(T).Name} is not on top: {string.Join(", ", app.VisiblePages().Select(p => p.GetType().Name))}\n{app.Log}");
-        }
-
         [Fact]
         public void CrossWaveX7HistoryCleanCycleAndFloorTypes()
         {

@@ -13,27 +13,6 @@ namespace Obroria.Tests
 {
     public class RobotControlJobTests
     {
-        /// <summary>Signs in an account that owns one product of the given model, reporting the given shadow, on the home page.</summary>
-        static (RunningApp App, Thing Thing, LandingPage Landing) SignedIn(string sku, JsonObject reported, Action<Store, Thing> seed = null)
-        {
-            var app = RunningApp.Start();
-            var welcome = app.WaitForWelcome();
-            Thing thing;
-            lock (app.Cloud.Store.Gate)
-            {
-                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
-                thing = app.Cloud.Store.AddProduct(user, sku);
-                thing.Reported = reported;
-                seed?.Invoke(app.Cloud.Store, thing);
-            }
-            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var modal = app.WaitForPage<SignInModalPage>();
-            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            var signIn = app.WaitForPage<SignInPage>();
-            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
-            return (app, thing, app.WaitForPage<LandingPage>());
-        }
-
         static JsonObject V1Robot(string state) => new JsonObject
         {
             ["status"] = new JsonObject { ["state"] = state, ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 80, ["state"] = "normal" } },
@@ -48,7 +27,7 @@ namespace Obroria.Tests
         [Fact]
         public void HomeShowsLiveStatusAndOpensTheProduct()
         {
-            var (app, thing, landing) = SignedIn("2291", V1Robot("idle"));
+            var (app, thing, landing) = SignedInOwner("2291", V1Robot("idle"));
             using var _ = app;
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the robot is shown online");
             lock (app.Cloud.Store.Gate)
@@ -69,15 +48,6 @@ namespace Obroria.Tests
         }
 
         static Obroria.Ui.Hamburger.MenuPageViewModel Menu() => ((Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout).ViewModel;
-
-        /// <summary>Signs in, then taps the product on the home page.</summary>
-        static (RunningApp App, Thing Thing) Opened(string sku, JsonObject reported, Action<Store, Thing> seed = null)
-        {
-            var (app, thing, landing) = SignedIn(sku, reported, seed);
-            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the product is shown online");
-            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
-            return (app, thing);
-        }
 
         static string State(RunningApp app, Thing thing, string holder = "status")
         {

@@ -19,34 +19,10 @@ namespace Obroria.Tests
         /// <summary>Signs in an account that owns one product of the given model and opens it from the home page.</summary>
         static (RunningApp App, Thing Thing) SignedInWithProduct(string sku, JsonObject reported = null)
         {
-            var app = RunningApp.Start();
-            Thing thing;
-            lock (app.Cloud.Store.Gate)
-            {
-                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
-                thing = app.Cloud.Store.AddProduct(user, sku);
-                thing.Reported = reported ?? thing.Reported;
-            }
-            app.WaitForWelcome();
-            var modal = Tap<WelcomePage, SignInModalPage>(app, welcome => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var signIn = Tap<SignInModalPage, SignInPage>(app, m => m.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
-            var landing = app.WaitForPage<LandingPage>();
+            var (app, thing, landing) = SignedInOwner(sku, reported);
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(), "product card shown");
             app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
             return (app, thing);
-        }
-
-        /// <summary>Taps on the page shown until the next page opens (a tap while the page is still being replaced is lost).</summary>
-        static TNext Tap<TPage, TNext>(RunningApp app, Action<TPage> tap) where TPage : Page where TNext : Page
-        {
-            for (var attempt = 1; ; attempt++)
-            {
-                var page = app.WaitForPage<TPage>();
-                app.OnUi(() => tap(page));
-                try { return app.WaitForPage<TNext>(attempt < 3 ? 3 : 20); }
-                catch (TimeoutException) when (attempt < 3) { }
-            }
         }
 
         static ManageDurablePage OpenSettings(RunningApp app)
@@ -128,30 +104,6 @@ namespace Obroria.Tests
                 Assert.Null(thing.OwnerId);
                 Assert.Equal(!factoryReset, app.Cloud.Store.Things.ContainsKey(thing.Name));
             }
-        }
-
-        /// <summary>Waits until the cloud holds what the condition reads (read off the UI thread, under the store's lock).</summary>
-        static void WaitForCloud(RunningApp app, Func<bool> condition, string what)
-        {
-            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
-                lock (app.Cloud.Store.Gate)
-                    if (condition())
-                        return;
-            throw new TimeoutException(what + " never happened\n" + app.Log);
-        }
-
-        static void WaitForTop<T>(RunningApp app) where T : Page
-        {
-            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
-                if (app.VisiblePages().Last() is T)
-                    return;
-            throw new TimeoutException($"{typeof(T).Name} is not on top: {string.Join(", ", app.VisiblePages().Select(p => p.GetType().Name))}\n{app.Log}");
-        }
-
-        static JsonObject Cleanings(RunningApp app, Thing thing)
-        {
-            lock (app.Cloud.Store.Gate)
-                return (JsonObject)(thing.Reported["settings"]?["cleanings"]?.DeepClone() ?? new JsonObject());
         }
 
         /// <summary>The user presses the add button in the schedule list's header (a ListView's header is not among its logical children).</summary>

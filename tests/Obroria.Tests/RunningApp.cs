@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reactive.Linq;
+using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
 using AndroidHost;
@@ -157,6 +159,39 @@ namespace Obroria.Tests
             return WaitForPage<Obroria.Views.WelcomePage>();
         }
 
+        /// <summary>Starts the app and signs in an account that owns one product of the given model, reporting the given
+        /// shadow, seeded as given: its home page. The app reads feature flags as it starts, so with any set it starts again.</summary>
+        public static (RunningApp App, Thing Thing, Obroria.Ui.Landing.LandingPage Landing) SignedInOwner(string sku, JsonObject reported = null, Action<Store, Thing> seed = null)
+        {
+            var app = Start();
+            Thing thing;
+            lock (app.Cloud.Store.Gate)
+            {
+                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
+                thing = app.Cloud.Store.AddProduct(user, sku);
+                thing.Reported = (JsonObject)reported?.DeepClone() ?? thing.Reported;
+                seed?.Invoke(app.Cloud.Store, thing);
+            }
+            if (app.Cloud.Store.Features.Count > 0)
+                app.Restart();
+            var welcome = app.WaitForWelcome();
+            app.OnUi(() => welcome.ViewModel.SignInCommand.Execute().Subscribe());
+            var modal = app.WaitForPage<Obroria.Views.SignInModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            var signIn = app.WaitForPage<Obroria.Views.SignInPage>();
+            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
+            return (app, thing, app.WaitForPage<Obroria.Ui.Landing.LandingPage>());
+        }
+
+        /// <summary>As <see cref="SignedInOwner"/>, then the user taps the product on the home page once it shows online.</summary>
+        public static (RunningApp App, Thing Thing) Opened(string sku, JsonObject reported, Action<Store, Thing> seed = null)
+        {
+            var (app, thing, landing) = SignedInOwner(sku, reported, seed);
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the product is shown online");
+            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+            return (app, thing);
+        }
+
         /// <summary>Waits until the condition holds (read on the UI thread).</summary>
         public void WaitUntil(Func<bool> condition, string what, int seconds = 20)
         {
@@ -168,6 +203,32 @@ namespace Obroria.Tests
                 Thread.Sleep(100);
             }
             throw new TimeoutException($"{what} never happened; on screen: {string.Join(", ", VisiblePages().Select(p => p.GetType().Name))}\n{Log}");
+        }
+
+        /// <summary>Waits until the cloud holds what the condition reads (read off the UI thread, under the store's lock).</summary>
+        public static void WaitForCloud(RunningApp app, Func<bool> condition, string what)
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
+                lock (app.Cloud.Store.Gate)
+                    if (condition())
+                        return;
+            throw new TimeoutException(what + " never happened\n" + app.Log);
+        }
+
+        /// <summary>Waits until a page of type T is the top one on screen (popups included).</summary>
+        public static void WaitForTop<T>(RunningApp app) where T : Page
+        {
+            for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; System.Threading.Thread.Sleep(100))
+                if (app.VisiblePages().Last() is T)
+                    return;
+            throw new TimeoutException($"{typeof(T).Name} is not on top: {string.Join(", ", app.VisiblePages().Select(p => p.GetType().Name))}\n{app.Log}");
+        }
+
+        /// <summary>The robot's reported schedules, as the cloud holds them.</summary>
+        public static JsonObject Cleanings(RunningApp app, Thing thing)
+        {
+            lock (app.Cloud.Store.Gate)
+                return (JsonObject)(thing.Reported["settings"]?["cleanings"]?.DeepClone() ?? new JsonObject());
         }
 
         /// <summary>The element and everything below it in the logical tree, with the rows and item views the host made.</summary>

@@ -18,42 +18,16 @@ namespace Obroria.Tests
 {
     public class ScheduleMapAreaJobTests
     {
-        /// <summary>Taps on the page shown until the next page opens (a tap while the page is still being replaced is lost).</summary>
-        static TNext Tap<TPage, TNext>(RunningApp app, Action<TPage> tap) where TPage : Page where TNext : Page
-        {
-            for (var attempt = 1; ; attempt++)
-            {
-                var page = app.WaitForPage<TPage>();
-                app.OnUi(() => tap(page));
-                try { return app.WaitForPage<TNext>(attempt < 3 ? 3 : 20); }
-                catch (TimeoutException) when (attempt < 3) { }
-            }
-        }
-
         [Fact]
         public void ScheduleCleansTheZonePickedOnTheMap()
         {
-            var app = RunningApp.Start();
-            using var _ = app;
-            Thing thing;
-            lock (app.Cloud.Store.Gate)
-            {
-                var user = app.Cloud.Store.Users["u1"] = new User { Id = "u1", Email = "owner@example.com", Password = "pw", AcceptedTermsId = "terms-us", Data = new JsonObject { ["email"] = "owner@example.com", ["country"] = "US" } };
-                thing = app.Cloud.Store.AddProduct(user, "3377");
-                thing.Reported = new JsonObject { ["sv"] = "3.0", ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true } };
-                app.Cloud.Store.MapOf(thing).Areas.Add(new RosPolygonStamped
+            var (app, thing) = Opened("3377", new JsonObject { ["sv"] = "3.0", ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true } }, (store, t) =>
+                store.MapOf(t).Areas.Add(new RosPolygonStamped
                 {
                     Header = new RosHeader { FrameId = "at1,ai5" },
                     Polygon = new RosPolygon { Points = new[] { (0.5f, 0.5f), (0.5f, 0.8f), (0.8f, 0.8f), (0.8f, 0.5f) }.Select(p => new RosPoint32 { X = p.Item1, Y = p.Item2 }).ToList() }
-                });
-            }
-            app.WaitForWelcome();
-            Tap<WelcomePage, SignInModalPage>(app, welcome => welcome.ViewModel.SignInCommand.Execute().Subscribe());
-            var signIn = Tap<SignInModalPage, SignInPage>(app, modal => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
-            app.OnUi(() => { signIn.ViewModel.Email = "owner@example.com"; signIn.ViewModel.Password = "pw"; signIn.ViewModel.SignInCommand.Execute().Subscribe(); });
-            var landing = app.WaitForPage<LandingPage>();
-            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the robot is shown online");
-            app.OnUi(() => landing.ViewModel.LaunchProductControl(null, new ItemTappedEventArgs(null, landing.ViewModel.DurableCardList.First(), 0)));
+                }));
+            using var _ = app;
             var page = app.WaitForPage<ProductControlPageV2>();
             // The robot view, the product page's first, asks the robot for its map.
             var robot = app.ShowTab<ProductControlMappingRobotView>(page, ProductControlPages.mappingRobot);
