@@ -94,7 +94,7 @@ namespace Obroria.Controls
 
         private void SetFontSize()
         {
-            var width = Application.Current.MainPage.Width;
+            var width = Application.Current.MainPage?.Width ?? -1;
 
             // Before the page is laid out its Width is -1, which also passes this test, so
             // small-screen values are applied immediately.
@@ -106,7 +106,7 @@ namespace Obroria.Controls
 
         private void SetHeight()
         {
-            var width = Application.Current.MainPage.Width;
+            var width = Application.Current.MainPage?.Width ?? -1;
 
             if (width <= AdaptiveMaxWidth)
             {
@@ -116,7 +116,7 @@ namespace Obroria.Controls
 
         private void SetWidth()
         {
-            var width = Application.Current.MainPage.Width;
+            var width = Application.Current.MainPage?.Width ?? -1;
 
             // An AdaptiveWidth of 0 (the default) leaves WidthRequest untouched.
             if (width <= AdaptiveMaxWidth && AdaptiveWidth > 0)
