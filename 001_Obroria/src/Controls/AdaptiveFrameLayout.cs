@@ -90,10 +90,10 @@ namespace Obroria.Controls
 
         private void SetCornerRadius()
         {
-            var width = Application.Current.MainPage.Width;
+            var width = Application.Current.MainPage?.Width ?? -1;
 
-            // Width is -1 until the page is laid out, which also satisfies this check.
-            if (width <= AdaptiveMaxWidth)
+            // Width is -1 until the page is laid out, so that case is skipped here.
+            if (width >= 0 && width <= AdaptiveMaxWidth)
             {
                 // The int is converted to the Frame's float CornerRadius.
                 CornerRadius = AdaptiveCornerRadius;
@@ -102,9 +102,9 @@ namespace Obroria.Controls
 
         private void SetMargin()
         {
-            var width = Application.Current.MainPage.Width;
+            var width = Application.Current.MainPage?.Width ?? -1;
 
-            if (width <= AdaptiveMaxWidth)
+            if (width >= 0 && width <= AdaptiveMaxWidth)
             {
                 // Padding switches together with margin under the same test. The zero defaults
                 // mean a narrow screen clears any margin or padding set directly on the Frame
