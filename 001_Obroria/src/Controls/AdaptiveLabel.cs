@@ -53,7 +53,7 @@ namespace Obroria.Controls
 
         private void SetFontSize()
         {
-            var width = Application.Current.MainPage.Width;
+            var width = Application.Current?.MainPage?.Width ?? -1;
 
             // The width > 0 test skips the -1 width reported before layout. The font therefore
             // changes only once the page has a real size, on a later allocation or property
