@@ -89,7 +89,13 @@ namespace Obroria.Controls
 
         private void SetSpacing()
         {
-            var width = Application.Current.MainPage.Width;
+            var mainPage = Application.Current?.MainPage;
+            if (mainPage == null)
+            {
+                return;
+            }
+
+            var width = mainPage.Width;
 
             // An AdaptiveSpacing of 0 (the default) leaves Spacing alone, so zero spacing cannot
             // be chosen adaptively. The int is widened to the double Spacing.
@@ -101,11 +107,17 @@ namespace Obroria.Controls
 
         private void SetMargin()
         {
-            var width = Application.Current.MainPage.Width;  
+            var mainPage = Application.Current?.MainPage;
+            if (mainPage == null)
+            {
+                return;
+            }
 
-            // The -1 width before layout passes this test too. The zero defaults for margin and
+            var width = mainPage.Width;  
+
+            // The -1 width before layout is skipped here. The zero defaults for margin and
             // padding clear any values set directly on the layout on narrow screens.
-            if(width <= AdaptiveMaxWidth)
+            if(width >= 0 && width <= AdaptiveMaxWidth)
             {
                 Margin = AdaptiveMargin;
                 Padding = AdaptivePadding;
