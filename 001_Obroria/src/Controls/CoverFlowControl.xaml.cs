@@ -22,7 +22,7 @@ namespace Obroria.Controls
 			set { SetValue(ItemsSourceProperty, value); }
 		}
 
-		public BindableProperty SlideColorProperty = BindableProperty.Create("SlideColor", typeof(Color), typeof(HorizontalSnapScrollView),
+		public static readonly BindableProperty SlideColorProperty = BindableProperty.Create("SlideColor", typeof(Color), typeof(CoverFlowControl),
 								defaultValue: Color.White, propertyChanged: HandleBindingPropertyChangedDelegate);
 
 		public Color SlideColor
@@ -31,7 +31,7 @@ namespace Obroria.Controls
 			set { SetValue(SlideColorProperty, value); }
 		}
 
-		public BindableProperty TextContentColorProperty = BindableProperty.Create("TextContentColor", typeof(Color), typeof(HorizontalSnapScrollView),
+		public static readonly BindableProperty TextContentColorProperty = BindableProperty.Create("TextContentColor", typeof(Color), typeof(CoverFlowControl),
 					defaultValue: Color.White, propertyChanged: HandleBindingPropertyChangedDelegate);
 
 		public Color TextContentColor
@@ -40,7 +40,7 @@ namespace Obroria.Controls
 			set { SetValue(TextContentColorProperty, value); }
 		}
 
-		public BindableProperty TextHeaderColorProperty = BindableProperty.Create("TextHeaderColor", typeof(Color), typeof(HorizontalSnapScrollView),
+		public static readonly BindableProperty TextHeaderColorProperty = BindableProperty.Create("TextHeaderColor", typeof(Color), typeof(CoverFlowControl),
 			defaultValue: Color.White, propertyChanged: HandleBindingPropertyChangedDelegate);
 
 		public Color TextHeaderColor
