@@ -13,13 +13,20 @@ namespace Obroria.Controls
         /// </summary>
         public event EventHandler<FanSpeedModeSelectedEventArgs> FanControlHandler;
         public static readonly BindableProperty FanModeProperty =
-            BindableProperty.Create(nameof(FanMode), typeof(AirFanPowerLevel), typeof(FanspeedDotsWidget), AirFanPowerLevel.Auto, BindingMode.OneWay);
+            BindableProperty.Create(nameof(FanMode), typeof(AirFanPowerLevel), typeof(FanspeedDotsWidget), AirFanPowerLevel.Auto, BindingMode.OneWay,
+                propertyChanged: (bindable, oldValue, newValue) => ((FanspeedDotsWidget)bindable).ApplyFanMode((AirFanPowerLevel)newValue));
+
+        private void ApplyFanMode(AirFanPowerLevel value)
+        {
+            FanControlDotsToggleButton.IsSelected = value == AirFanPowerLevel.Auto;
+            UpdateFanDots(value);
+        }
 
         public AirFanPowerLevel FanMode
         {
             get => (AirFanPowerLevel)GetValue(FanModeProperty);
-            // Bindings call SetValue directly and skip this setter, so the toggle and dots refresh
-            // only when FanMode is assigned in code.
+            // Bindings call SetValue directly and skip this setter; the property-changed callback
+            // refreshes the toggle and dots for them.
             set
             {
                 SetValue(FanModeProperty, value);
