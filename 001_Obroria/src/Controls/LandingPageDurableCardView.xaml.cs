@@ -144,7 +144,7 @@ namespace Obroria.Controls
             {
                 // Gives UI tests a per-device id. For example, a thing name "abc" yields
                 // "Landing_abc", and an empty name yields "Landing_".
-                AutomationId = $"Landing_{DurableThingName}";
+                SetValue(AutomationIdProperty, $"Landing_{DurableThingName}");
             }
             else if (propertyName == OperationStatusProperty.PropertyName)
             {
@@ -203,7 +203,7 @@ namespace Obroria.Controls
         private void SetBatteryIcon()
         {
             BatteryIcon.Source = ConnectedDevice.GetBatteryStateImage(ChargingStatus, BatteryStatus, useWhiteIcons: true);
-            BatteryIcon.IsVisible = true;
+            BatteryIcon.IsVisible = DurableProductFamily != ProductFamily.AirPurifier;
         }
 
         private void SetConnectivityIcon()
