@@ -127,6 +127,8 @@ namespace Obroria.Controls
 
         protected override void OnPropertyChanged(string propertyName = null)
         {
+            base.OnPropertyChanged(propertyName);
+
             if (propertyName == MessageImageProperty.PropertyName)
             {
                 MessageImageView.Source = MessageImage;
@@ -236,7 +238,7 @@ namespace Obroria.Controls
             }
             else
             {
-                ClickCommand.Execute(obj);
+                ClickCommand?.Execute(obj);
             }
         }
     }
