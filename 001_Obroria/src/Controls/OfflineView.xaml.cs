@@ -29,16 +29,19 @@ namespace Obroria.Controls
                     .DisposeWith(disposable);
 
                 ViewModel.IsErrorMessageVisibleObservable
-                    .BindTo(this, v => v.ErrorContent.IsVisible);
+                    .BindTo(this, v => v.ErrorContent.IsVisible)
+                    .DisposeWith(disposable);
                 // While a retry is loading, the error content ignores taps, so the buttons under
                 // the spinner cannot fire again.
                 ViewModel.IsLoadingVisibleObservable
-                    .BindTo(this, v => v.ErrorContent.InputTransparent);
+                    .BindTo(this, v => v.ErrorContent.InputTransparent)
+                    .DisposeWith(disposable);
 
                 // The spinner is declared after the error content and sized to the parent, so when
                 // visible it covers it.
                 ViewModel.IsLoadingVisibleObservable
-                    .BindTo(this, v => v.LoadingSpinner.IsVisible);
+                    .BindTo(this, v => v.LoadingSpinner.IsVisible)
+                    .DisposeWith(disposable);
 
                 ViewModel.IsLoadingVisibleObservable.Subscribe().DisposeWith(disposable);
                 ViewModel.IsErrorMessageVisibleObservable.Subscribe().DisposeWith(disposable);
