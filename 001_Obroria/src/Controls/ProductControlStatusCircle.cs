@@ -15,12 +15,13 @@ namespace Obroria.Controls
         /// Defaults to Standby, so an unset control draws the Docked/Standby ring style.
         /// </summary>
         public static readonly BindableProperty CurrentOperationModeProperty =
-            BindableProperty.Create(nameof(CurrentOperationMode), typeof(OperationStatusType), typeof(ProductControlStatusCircle), OperationStatusType.Standby);
+            BindableProperty.Create(nameof(CurrentOperationMode), typeof(OperationStatusType), typeof(ProductControlStatusCircle), OperationStatusType.Standby,
+                propertyChanged: (bindable, oldValue, newValue) => ((ProductControlStatusCircle)bindable).InvalidateSurface());
 
         public OperationStatusType CurrentOperationMode
         {
             get => (OperationStatusType)GetValue(CurrentOperationModeProperty);
-            // Only assignments through this setter call InvalidateSurface.
+            // Assignments through this setter and through bindings both call InvalidateSurface.
             set
             {
                 SetValue(CurrentOperationModeProperty, value);
