@@ -45,15 +45,15 @@ namespace Obroria.Fake.Api
 
                 string accessToken = Guid.NewGuid().ToString();
                 string idToken = Guid.NewGuid().ToString();
-                string refreshTokenNew = Guid.NewGuid().ToString();
+                string refreshTokenNew = refreshToken;
                 // The stored expiry and expires_in in the response must both stay at 3600 seconds,
                 // for example issued at 10:00 UTC and expiring at 11:00 UTC.
                 var tokenExpireTime= _clock.UtcNow.AddSeconds(3600);
                 ObroriaCloud.UpdateUserAccessToken(
                     user.Email,
                     accessToken,
-                    idToken,
                     refreshTokenNew,
+                    idToken,
                     tokenExpireTime);
 
                 ApiUtils.SendJsonResponse(context, HttpStatusCode.OK, new
