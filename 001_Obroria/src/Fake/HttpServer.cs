@@ -171,6 +171,7 @@ namespace Obroria.Fake
             byte[] data = System.Text.Encoding.UTF8.GetBytes("");
             context.Response.ContentLength64 = data.Length;
             context.Response.OutputStream.Write(data, 0, data.Length);
+            context.Response.Close();
         }
     }
 }
