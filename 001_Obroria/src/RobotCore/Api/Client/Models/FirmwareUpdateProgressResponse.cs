@@ -30,7 +30,7 @@ namespace Obroria.RobotCore.Api.Client.Models
             
             // Takes the first collected value, expected to be an array whose first element holds
             // the per-type progress.
-            var firmwareType = _json.Values.FirstOrDefault();
+            var firmwareType = _json?.Values.FirstOrDefault();
 
             try
             {
