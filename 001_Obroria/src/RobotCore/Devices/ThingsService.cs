@@ -139,8 +139,8 @@ namespace Obroria.RobotCore.Devices
                 new Dictionary<string, ThingAlertPreferences>();
 
             // The cache is loaded before the message subscriptions, so deltas arriving right away
-            // can find cached devices. LoadCache replaces the subject created above with one
-            // seeded from the cache.
+            // can find cached devices. LoadCache emits the cached devices on the subject created
+            // above.
             LoadCache();
 
             // A shadow message reads the device and its cached details, merges and stores them under the update lock,
@@ -174,8 +174,8 @@ namespace Obroria.RobotCore.Devices
             // A null cache result counts as no devices.
             Dictionary<string, ConnectedDevice> thingsDict =
                 _thingsCacheRepository.GetAll(markAsConnecting: true) ?? InitialThingsDictionary;
-            // A new subject is created here rather than emitting on the existing one.
-            _thingsBehaviorSubject = new BehaviorSubject<Dictionary<string, ConnectedDevice>>(thingsDict);
+            // The cached devices are emitted on the existing subject, so current subscribers receive them.
+            _thingsBehaviorSubject.OnNext(thingsDict);
 
             foreach (KeyValuePair<string, ConnectedDevice> device in thingsDict)
             {
