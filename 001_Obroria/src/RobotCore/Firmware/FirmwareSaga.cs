@@ -240,13 +240,14 @@ namespace Obroria.RobotCore.Firmware
             var didConnect = false;
             var progressCount = 0;
 
-            // Polling stops at 100 progress, any status other than Pending or Error, a lost
-            // connection, or an exception.
+            // Polling stops at 100 progress, any status other than Pending, an Error status or
+            // an unsuccessful result, a lost connection, or an exception.
             while (progress < 100)
             {
                 progressCount++;
                 StructuredLogger.Debug($"Progress Count: {progressCount}");
                 var response = new FirmwareUpdateProgressResponse();
+                var reportedError = false;
                 // The connection is rechecked every round, and losing it ends polling.
                 didConnect = await _wifiConnector.DidAppConnectTo(robotSSID, true);
 
@@ -263,6 +264,7 @@ namespace Obroria.RobotCore.Firmware
                     if (result != null && result.Result.IsSome && result.StatusCode == System.Net.HttpStatusCode.OK)
                     {
                         response = result.Result.Value;
+                        reportedError = response.State == FirmwareDownloadStatus.Error;
                         StructuredLogger.Debug($"Progress: {response.Progress}");
                     }
                     else if (result != null && result.StatusCode == System.Net.HttpStatusCode.NotFound)
@@ -275,6 +277,7 @@ namespace Obroria.RobotCore.Firmware
                     else if (result == null || result.IsSuccess == false)
                     {
                         response.State = FirmwareDownloadStatus.Error;
+                        reportedError = true;
                         StructuredLogger.Error($"There was an error with the firmware status: result was null or was not a success.");
                     }
 
@@ -293,8 +296,9 @@ namespace Obroria.RobotCore.Firmware
 
                 _appStoreForSagas.Dispatch(new UpdateProgress($"{progress}%"));
 
-                if (status != FirmwareDownloadStatus.Pending
-                    && status != FirmwareDownloadStatus.Error)
+                if (reportedError
+                    || (status != FirmwareDownloadStatus.Pending
+                    && status != FirmwareDownloadStatus.Error))
                 {
                     StructuredLogger.Trace($"Reported Status of Firmware: {status}");
                     break;
