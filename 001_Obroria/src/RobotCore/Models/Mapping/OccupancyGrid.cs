@@ -3,13 +3,13 @@ using RobSharper.Ros.MessageEssentials;
 
 namespace Obroria.RobotCore.Models.Mapping
 {
-    [RosMessage("std_msgs/OccupancyGrid")]
+    [RosMessage("nav_msgs/OccupancyGrid")]
     public class OccupancyGrid
     {
         [RosMessageField("Header", "header", 1)]
         public Header Header { get; set; }
         
-        [RosMessageField("MapMetadata", "info", 2)]
+        [RosMessageField("MapMetaData", "info", 2)]
         public MapMetaData Info { get; set; }
         
         /// <summary>
