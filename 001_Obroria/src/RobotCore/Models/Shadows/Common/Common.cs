@@ -101,14 +101,14 @@ namespace Obroria.RobotCore.Models.Shadows.Common
             foreach (var moduleFirmware in VersionInfo)
             {          
                 // need to find the main cpu version info
-                if (moduleFirmware.ModuleVersion == "stm")
+                if (moduleFirmware.ModuleName == "stm")
                 {
-                    // Triggered by any module whose "ver" equals "stm" exactly (case-sensitive,
-                    // unlike the label matches). It then returns at once from that branch; a
-                    // module labelled with the key must exist, because Find returns null
-                    // otherwise.
+                    // Triggered by any module whose "label" equals "stm" exactly (case-sensitive,
+                    // unlike the other label matches). When a module is labelled with the key, its
+                    // "app" entry is returned at once; otherwise the search goes on below.
                     var stmInfo = VersionInfo.Find(s => s.ModuleName.Equals(firmwareKey, System.StringComparison.OrdinalIgnoreCase));
-                    return stmInfo.SoftwareVersions.Find(s => s.FirmwareType.Equals("app", System.StringComparison.OrdinalIgnoreCase));
+                    if (stmInfo != null)
+                        return stmInfo.SoftwareVersions.Find(s => s.FirmwareType.Equals("app", System.StringComparison.OrdinalIgnoreCase));
                 }
 
                 // Label matches ignore case, so "WiFi" and "wifi" are the same key.
