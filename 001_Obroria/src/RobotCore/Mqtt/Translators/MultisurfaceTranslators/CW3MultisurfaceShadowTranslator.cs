@@ -47,7 +47,7 @@ namespace Obroria.RobotCore.Mqtt.Translators.MultisurfaceTranslators
                 var delta = new ConnectedDevice
                 {
                     IsConnected = status.Connected,
-                    BatteryStatus = EnumUtils<BatteryState>.ConvertToEnum(status.Battery.State, BatteryState.Full),
+                    BatteryStatus = status.Battery == null ? BatteryState.Full : EnumUtils<BatteryState>.ConvertToEnum(status.Battery.State, BatteryState.Full),
                     IsCharging = status.Battery?.IsCharging ?? false,
                     FirmwareWifiVersion = status.Version.WiFi,
                     BatteryLevel = status.Battery == null ? 0 : Convert.ToInt32(status.Battery.Level),
