@@ -11,6 +11,7 @@ using Newtonsoft.Json.Linq;
 using StructuredLogging;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace Obroria.RobotCore.Mqtt.Translators
@@ -79,7 +80,7 @@ namespace Obroria.RobotCore.Mqtt.Translators
                                     // Only the part before the first '-' is parsed, so "3.1-beta"
                                     // gives 3.1. When parsing fails, TryParse sets version to 0,
                                     // and the legacy layout is used.
-                                    double.TryParse(sv.Split('-').First(), out version);
+                                    double.TryParse(sv.Split('-').First(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out version);
                                 }
                             }
                         }
