@@ -141,7 +141,7 @@ namespace Obroria.RobotCore.Pairing
                     // It returns early with no failure action dispatched.
                     if (!getTokenForRobotResponse.IsSuccess || !getTokenForRobotResponse.Result.IsSome)
                     {
-                        if (getTokenForRobotResponse.Result.Value.Data?.ErrorCode == null)
+                        if (!getTokenForRobotResponse.Result.IsSome || getTokenForRobotResponse.Result.Value.Data?.ErrorCode == null)
                         {
                             throw new FailedToGetRobotToken();
                         }
@@ -407,7 +407,7 @@ namespace Obroria.RobotCore.Pairing
                     // data that is not empty counts as success.
                     var downloadResult = _downloadService.DownloadAndRetrieveFirmwareFile(cloudResponse.firmwareBinaryUrl, cloudResponse.firmwareVersion);
                     _appStoreForSagas.Dispatch(new DownloadAndFirmwareRetrievalComplete(downloadResult, cloudResponse.firmwareVersion, filename));
-                    return downloadResult?.FileData?.Length != 0;
+                    return (downloadResult?.FileData?.Length ?? 0) != 0;
                 }
                 else
                 {
