@@ -4,6 +4,7 @@ using Obroria.Redux.Actions.Pairing;
 using Obroria.RobotCore.Api.Client;
 using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Auth;
+using StructuredLogging;
 using System;
 using System.Reactive;
 
@@ -39,14 +40,14 @@ namespace Obroria.RobotCore.Pairing
                 {
                     try
                     {
-                        // If the send throws, nothing is dispatched or logged, so anything waiting
-                        // for PairingSendTokenComplete gets no signal.
+                        // If the send throws, the error is logged and PairingSendTokenComplete, which
+                        // clears the token, is not dispatched.
                         var response = await _robotApiClient.SendTokenToRobot(action.Token);
                         _appStoreForSagas.Dispatch(new PairingSendTokenComplete());
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-
+                        StructuredLogger.Error($"Sending the token to the robot failed: {ex}");
                     }
                 }
             );
