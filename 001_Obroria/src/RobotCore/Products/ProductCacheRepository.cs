@@ -37,7 +37,7 @@ namespace Obroria.RobotCore.Products
                     return null;
                 }
             }
-            return productDetailsModel.ToArray();
+            return productDetailsModel?.ToArray();
         }
 
         public bool SaveProductDetailsResponse(GetProductDetailsResponse[] productDetailsResponse)
