@@ -105,7 +105,7 @@ namespace Obroria.RobotCore.Products
 
         public void ClearProductDetails()
         {
-            _productDetailsSubject = new BehaviorSubject<Dictionary<string, ProductDetails>>(null);
+            _productDetailsSubject.OnNext(null);
             // An empty dictionary counts as no data, so the next GetProductDetails call loads
             // again. Because the cache is removed below, that load goes to the network.
             _productDetailsSubject.OnNext(new Dictionary<string, ProductDetails>());
