@@ -175,8 +175,8 @@ namespace Obroria.RobotCore.Startup
                 Settings.LastEnvironmentUsed = _appConfiguration.GetApiStage();
             }
 
-            // This is read after the clears above, so it reflects them. The same value is passed
-            // to ProcessLogin later.
+            // This is read after the clears above, so it reflects them. It is read again before
+            // ProcessLogin later.
             var authInfo = _credentialsService.GetAuthInfo();
 
             SupportedLanguage language;
@@ -222,6 +222,7 @@ namespace Obroria.RobotCore.Startup
                 // If the refresh or the login throws, login is processed again with no auth info,
                 // which gives a signed-out state.
                 await RefreshTokenHandler.Instance.RefreshIfExpired();
+                authInfo = _credentialsService.GetAuthInfo();
                 await _loginService.ProcessLogin(authInfo);
                 StructuredLogger.Debug("Initialization complete");
             }
