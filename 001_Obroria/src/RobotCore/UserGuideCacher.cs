@@ -130,12 +130,11 @@ namespace Obroria.RobotCore
             }
             catch (System.Exception ex)
             {
-                // Exceptions are logged and never rethrown. The caller receives an empty
-                // DownloadedUserGuide instead.
+                // Exceptions are logged and rethrown, so the caller never receives an empty
+                // DownloadedUserGuide.
                 StructuredLogger.Error($"Error while downloading user guide from {userGuide.Url}: {ex}");
+                throw;
             }
-
-            return new DownloadedUserGuide();
         }
     }
 }
