@@ -714,8 +714,9 @@ namespace Obroria.Ui.Account
 
         /// <summary>
         /// Returns true if any address field differs from the original. State and country only
-        /// count when the current selection has a non-null abbreviation. If originalAddress is
-        /// null, every non-null field counts as a change.
+        /// count when the current selection has a non-null abbreviation. A missing original state
+        /// code or postal code counts as empty, as the form holds it. If originalAddress is null,
+        /// every other non-null field counts as a change.
         /// </summary>
         private bool DidAddressChange(BillToAddress originalAddress)
         {
@@ -727,9 +728,9 @@ namespace Obroria.Ui.Account
             return originalAddress?.Address1 != Address1 ||
                    originalAddress?.Address2 != Address2 ||
                    originalAddress?.City != City ||
-                   (originalAddress?.StateCode != addressState?.Abbreviation && addressState?.Abbreviation != null) ||
+                   ((originalAddress?.StateCode ?? string.Empty) != addressState?.Abbreviation && addressState?.Abbreviation != null) ||
                    (originalAddress?.CountryCode != addressCountry?.Abbreviation && addressCountry?.Abbreviation != null) ||
-                   originalAddress?.PostalCode != PostalCode;
+                   (originalAddress?.PostalCode ?? string.Empty) != PostalCode;
         }
 
         /// <summary>
