@@ -36,7 +36,7 @@ namespace Obroria.Ui.Account
         {
             InitializeComponent();
 
-            Title = Resources.NotificationPreferences;
+            Title = Obroria.Localization.Resources.NotificationPreferences;
 
             this.SetupSuccessErrorBehaviors();
         }
