@@ -29,26 +29,20 @@ namespace Obroria.Ui.DashReplenishment
 
         public DashReplenishmentSuccessViewModel(IAppStore store, IStringProvider stringProvider)
         {
-            // Both members below exist only while the view is active: they are rebuilt on each
-            // activation and disposed on deactivation.
-            this.WhenActivated(disposable =>
-            {
-                // WhenAnyValue emits the current flag at once, so the label is set on activation
-                // and follows later changes. True picks the done string, false the next string.
-                _nextCommandLabel = this
-                    .WhenAnyValue(vm => vm.NextButtonIsDoneButton)
-                    .Select(isDoneButton => stringProvider.GetString(isDoneButton ? "dash_replenishment_success_done_button" : "dash_replenishment_success_next_button"))
-                    .ToProperty(this, vm => vm.NextCommandLabel)
-                    .DisposeWith(disposable);
+            // Both members below are built once here, so they exist before the view binds to them.
+            // WhenAnyValue emits the current flag at once, so the label is set on construction
+            // and follows later changes. True picks the done string, false the next string.
+            _nextCommandLabel = this
+                .WhenAnyValue(vm => vm.NextButtonIsDoneButton)
+                .Select(isDoneButton => stringProvider.GetString(isDoneButton ? "dash_replenishment_success_done_button" : "dash_replenishment_success_next_button"))
+                .ToProperty(this, vm => vm.NextCommandLabel);
 
-                // Each press dispatches one NextSelected to the store.
-                NextCommand = ReactiveCommand
-                    .Create(() =>
-                    {
-                        store.Dispatch(new NextSelected());
-                    })
-                    .DisposeWith(disposable);
-            });
+            // Each press dispatches one NextSelected to the store.
+            NextCommand = ReactiveCommand
+                .Create(() =>
+                {
+                    store.Dispatch(new NextSelected());
+                });
         }
     }
 }
