@@ -425,25 +425,30 @@ namespace Obroria.Ui.Landing
                     _refreshingContent.OnNext(true);
                 });
 
-                if (waitRefresh)
+                try
                 {
-                    await _thingsService.SyncThingsAndSubscribe();
+                    if (waitRefresh)
+                    {
+                        await _thingsService.SyncThingsAndSubscribe();
+                    }
+                    else
+                    {
+                        Task.Run(() => _thingsService.SyncThingsAndSubscribe());
+                    }
+                    _stringProvider.FetchLatestStrings();
+                    _productService.GetProductDetails(false);
                 }
-                else
+                finally
                 {
-                    Task.Run(() => _thingsService.SyncThingsAndSubscribe());
+                    _xamarinFormsDevice.BeginInvokeOnMainThread(() =>
+                    {
+                        // Notifications are polled before the flags clear, and both flags are reset
+                        // together on the main thread.
+                        _notificationCenterService.Poll();
+                        _refreshingContentDisplaySpinner.OnNext(false);
+                        _refreshingContent.OnNext(false);
+                    });
                 }
-                _stringProvider.FetchLatestStrings();
-                _productService.GetProductDetails(false);
-
-                _xamarinFormsDevice.BeginInvokeOnMainThread(() =>
-                {
-                    // Notifications are polled before the flags clear, and both flags are reset
-                    // together on the main thread.
-                    _notificationCenterService.Poll();
-                    _refreshingContentDisplaySpinner.OnNext(false);
-                    _refreshingContent.OnNext(false);
-                });
             }
         }
 
