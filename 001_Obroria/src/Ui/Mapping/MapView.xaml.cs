@@ -227,6 +227,7 @@ namespace Obroria.Ui.Mapping
         {
             var mapView = (MapView)bindable;
             mapView.state.IsEditable = (bool)newValue;
+            mapView.Tapped -= mapView.OnTapped;
             if ((bool)newValue)
                 mapView.Tapped += mapView.OnTapped;
         }
