@@ -298,6 +298,8 @@ namespace Obroria.Ui.ProductControl.Scheduling
                     DaySelections[day] = true;
                 }
             }
+
+            this.RaisePropertyChanged(nameof(DaySelections));
         }
 
         public List<string> GetSelectedDays()
