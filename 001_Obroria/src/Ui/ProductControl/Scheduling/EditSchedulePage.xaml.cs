@@ -21,8 +21,11 @@ namespace Obroria.Ui.ProductControl.Scheduling
 
         protected override bool OnBackButtonPressed()
         {
-            ExitPage();
-            return base.OnBackButtonPressed();
+            if (!IsLoading.Local)
+            {
+                ExitPage();
+            }
+            return true;
         }
 
         public override void InitializeController()
@@ -124,7 +127,7 @@ namespace Obroria.Ui.ProductControl.Scheduling
             // zones (100, 50, 20, 10).
             if (percentWidth % 10 == 0)
             {
-                await AreaModeButton.ScaleTo(percentWidth / 10 / 100, OPTIONS_UPDATE_ANIMATION_DURATION, Easing.CubicOut);
+                await AreaModeButton.ScaleTo(percentWidth / 10d / 100, OPTIONS_UPDATE_ANIMATION_DURATION, Easing.CubicOut);
             }
         }
         /// <summary>
