@@ -536,7 +536,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Crosswave7
                             break;
                     }
 
-                    if (dataPoints.Count < dataPointIndex)
+                    if (dataPoints.Count <= dataPointIndex)
                         continue;
                     
                     dataPoints[dataPointIndex].Height += totalCleanSession;
