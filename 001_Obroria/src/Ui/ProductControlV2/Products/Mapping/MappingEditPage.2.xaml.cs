@@ -180,7 +180,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
                     SaveButton.FadeTo(DISABLED_OPACTIY, 300)
                     );
             }
-            else if (DockOverlapMessage.IsVisible)
+            else if (!hasDockOverlap && DockOverlapMessage.IsVisible)
             {
                 await Task.WhenAll(
                     DockOverlapMessage.FadeTo(0, 300),
