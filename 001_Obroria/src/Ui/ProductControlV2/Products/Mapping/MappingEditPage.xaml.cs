@@ -38,9 +38,12 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
                 this.OneWayBind(ViewModel, vm => vm.KeepInsRemainingCount, v => v.KeepInsRemainingLabel.Text).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, vm => vm.KeepOutsRemainingCount, v => v.KeepOutsRemainingLabel.Text).DisposeWith(disposable);
                 this.OneWayBind(ViewModel, vm => vm.VirtualWallsRemainingCount, v => v.VirtualWallsRemainingLabel.Text).DisposeWith(disposable);
-                // The Save button is disabled while a zone overlaps the dock.
-                this.OneWayBind(ViewModel, vm => vm.HasDockOverlap, v => v.SaveButton.IsEnabled, hasDockOverlap => !hasDockOverlap).DisposeWith(disposable);
-                ViewModel.IsDeviceConnectedObservable.BindTo(this, v => v.SaveButton.IsEnabled).DisposeWith(disposable);
+                // The Save button is enabled only while the robot is connected and no zone overlaps the dock.
+                Observable.CombineLatest(
+                        ViewModel.WhenAnyValue(vm => vm.HasDockOverlap),
+                        ViewModel.IsDeviceConnectedObservable,
+                        (hasDockOverlap, isConnected) => isConnected && !hasDockOverlap)
+                    .BindTo(this, v => v.SaveButton.IsEnabled).DisposeWith(disposable);
                 // Rx does not await these async handlers. A new value can start a fade or
                 // animation while the previous one is still running.
                 ViewModel.WhenAnyValue(v => v.ErrorAlertBanner).Subscribe(async x => await SaveButton.FadeTo(x.IsVisible ? DISABLED_OPACTIY : 1)).DisposeWith(disposable);
