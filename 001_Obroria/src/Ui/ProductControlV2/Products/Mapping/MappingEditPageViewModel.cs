@@ -419,10 +419,9 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
             if (arg == 0)
             {
                 MapAreaListData newAreaListData = _originalAreaListData.Clone();
-                // Only clean spots and clean areas from the original snapshot are queued as
+                // Only clean areas from the original snapshot are queued as
                 // deleted. Schedules are therefore looked up only for those areas.
-                IEnumerable<PolygonStamped> polygons = newAreaListData.CleanSpotPolygonsStamped
-                        .Concat(newAreaListData.CleanAreaBothPolygonsStamped)
+                IEnumerable<PolygonStamped> polygons = newAreaListData.CleanAreaBothPolygonsStamped
                         .Concat(newAreaListData.CleanAreaDryPolygonsStamped)
                         .Concat(newAreaListData.CleanAreaWetPolygonsStamped);
                 deletedAreas.AddRange(polygons);
@@ -477,7 +476,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
                     // Only positive ids are matched against schedules.
                     if (areaId > 0)
                     {
-                        foreach (string scheduleId in CurrentConnectedDevice.Cleanings.Keys)
+                        foreach (string scheduleId in CurrentConnectedDevice.Cleanings.Keys.ToList())
                         {
                             RecurringCleaning schedule = CurrentConnectedDevice.Cleanings[scheduleId];
                             if (schedule?.AreaId == areaId)
@@ -493,9 +492,8 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
                                     StructuredLogging.StructuredLogger.Error($"A schedule that contained a removed zone failed to delete. Schedule Id: {scheduleId}");
                                 }
 
-                                // Only the first schedule found for an area is deleted; the loop
-                                // moves on to the next deleted area after it.
-                                break;
+                                // Every schedule found for an area is deleted before the loop
+                                // moves on to the next deleted area.
                             }
                         }
                     }
