@@ -195,7 +195,16 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
                 {
                     CurrentDevice = device;
                     if (!_commandHistoryDataRetrieved)
-                        await GetMappingHistory();
+                    {
+                        try
+                        {
+                            await GetMappingHistory();
+                        }
+                        catch (Exception)
+                        {
+                            HasMapHistoryError = true;
+                        }
+                    }
                     
                     // HasMapHistory is set true at the start of GetMappingHistory and false here
                     // once the awaited load completes. Later emissions skip the load and just set
