@@ -75,7 +75,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
             // Only true timeout values get through. The chart fade-out is not awaited, so it runs
             // alongside the failure label fade-in.
             Observable.Merge(
-                    this.WhenAnyValue(r => r.ViewModel.ChartLoadDidTimeout).Where(t => t), 
+                    this.WhenAnyValue(r => r.ViewModel.ChartLoadDidTimeout).Where(t => t).Select(t => (object)t), 
                     this.WhenAnyValue(r => r.dateRangeSubject)
                 )
                 .Subscribe(async x =>
