@@ -828,7 +828,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
                 var requestId = rnd.Next();
 
                 _store.Dispatch(new UpdateDeviceRequested(newMode, _productController.thingName,
-                    CurrentConnectedDevice.ProductType.ModelType,
+                    _currentModelType,
                     false, false, newMode != OperationCommandType.Ping, "", "",
                     requestId: requestId));
             }
@@ -1191,7 +1191,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
                         modalTitle = _stringProvider.GetString("pc_modal_alert_filter_title")
                             ?.Replace("[Robot Name]", CurrentConnectedDevice.Name);
                         modalBody = _stringProvider.GetString("pc_modal_alert_filter_message");
-                        warningDisplayed = true;
+                        warningDisplayed = _currentAlertType == DeviceAlertType.FilterCritical;
                     }
                 }
 
