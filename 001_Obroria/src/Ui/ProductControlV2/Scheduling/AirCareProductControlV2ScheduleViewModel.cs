@@ -73,9 +73,11 @@ namespace Obroria.Ui.ProductControlV2.Scheduling
                         
                         foreach (var schedule in scheduledCleanings)
                         {
-                            // DateTime.Parse throws on a start time it cannot read, which ends
-                            // this rebuild.
-                            schedule.CleanTime = DateTime.Parse(schedule.CleanTime).ToString(_dateUtilsInterface.GetDeviceTimeFormat());
+                            // A start time that cannot be read is shown as the device reported it.
+                            if (DateTime.TryParse(schedule.CleanTime, out var cleanTime))
+                            {
+                                schedule.CleanTime = cleanTime.ToString(_dateUtilsInterface.GetDeviceTimeFormat());
+                            }
                             schedule.TextColor = schedule.Enabled ? Color.White : ObroriaColor.InactiveWhite;
 
                             // The Ids are the Cleanings keys, so each Add gets a distinct key.
