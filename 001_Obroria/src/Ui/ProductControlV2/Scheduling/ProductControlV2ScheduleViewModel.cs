@@ -191,7 +191,7 @@ namespace Obroria.Ui.ProductControlV2.Scheduling
 
                     Dictionary<string, RecurringCleaning> cleanings = new Dictionary<string, RecurringCleaning>();
 
-                    foreach (var scheduledClean in CurrentConnectedDevice?.Cleanings)
+                    foreach (var scheduledClean in CurrentConnectedDevice?.Cleanings ?? Enumerable.Empty<KeyValuePair<string, RecurringCleaning>>())
                     {
                         // Only schedules that have a MapId and a positive AreaId are checked, so
                         // the others are never disabled here.
