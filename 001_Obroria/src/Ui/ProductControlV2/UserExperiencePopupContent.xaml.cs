@@ -37,8 +37,8 @@ namespace Obroria.Ui.ProductControlV2
                 this.OneWayBind(ViewModel, vm => vm.IsCriticalFeedbackViewVisible, v => v.CriticalFeedbackContainer.IsVisible)
                     .DisposeWith(disposable);
                 // The spinner starts visible in the XAML and stays so until this observable emits.
-                ViewModel.LoadingSpinnerObservable.BindTo(this, v => v.LoadingSpinner.IsVisible);
-                ViewModel.LoadingSpinnerObservable.BindTo(this, v => v.LoadingSpinner.IsVisible);
+                ViewModel.LoadingSpinnerObservable.BindTo(this, v => v.LoadingSpinner.IsVisible).DisposeWith(disposable);
+                ViewModel.LoadingSpinnerObservable.BindTo(this, v => v.LoadingSpinner.IsVisible).DisposeWith(disposable);
                 ViewModel.LoadingSpinnerObservable.Subscribe().DisposeWith(disposable);
             });
         }
