@@ -89,8 +89,11 @@ namespace Obroria.Utils
                 {
                     var task         = taskSelector(element);
                     var disposables  = new CompositeDisposable();
-                    pending.Add(Tuple.Create(task, element, (IDisposable)disposables));
-                    sourceSubscription.Add(disposables);
+                    lock (@lock)
+                    {
+                        pending.Add(Tuple.Create(task, element, (IDisposable)disposables));
+                        sourceSubscription.Add(disposables);
+                    }
 
                     task.ToObservable(Scheduler.Immediate)
                         .Subscribe(taskResult =>
