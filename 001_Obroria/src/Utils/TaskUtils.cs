@@ -37,12 +37,13 @@ namespace Obroria.Utils
             }
             else
             {
-                // A BehaviorSubject lets late subscribers see true while the task still runs.
-                var subject = new BehaviorSubject<bool>(true);
+                // Replaying the last value lets late subscribers see true while the task still runs,
+                // and false once it has finished.
+                var subject = new ReplaySubject<bool>(1);
+                subject.OnNext(true);
                 async void Run()
                 {
-                    // The subject is disposed right after it pushes false.
-                    using (subject)
+                    // The subject completes right after it pushes false.
                     {
                         try
                         {
@@ -56,6 +57,7 @@ namespace Obroria.Utils
                         finally
                         {
                             subject.OnNext(false);
+                            subject.OnCompleted();
                         }
                     }
                 }
