@@ -95,13 +95,13 @@ namespace Obroria.VeldeNex
             string refreshToken = RefreshToken;
             DateTime? expiresAt = ExpiresAt;
 
-            // Only the locals are filled from storage; the properties stay as they were.
+            // Both the locals and the properties are filled from storage.
             if (string.IsNullOrEmpty(refreshToken))
             {
                 AuthInfo authInfo = _credentialsService.GetAuthInfo().Value;
-                refreshToken = authInfo?.RefreshToken;
-                accessToken = authInfo?.AccessToken;
-                expiresAt = authInfo?.ExpiresAt;
+                refreshToken = RefreshToken = authInfo?.RefreshToken;
+                accessToken = AccessToken = authInfo?.AccessToken;
+                expiresAt = ExpiresAt = authInfo?.ExpiresAt;
 
                 if (string.IsNullOrEmpty(refreshToken))
                 {
@@ -125,7 +125,7 @@ namespace Obroria.VeldeNex
             {
                 // Execute the request using the original handler
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-                StructuredLogger.Debug($"HttpClient call: {request}");
+                StructuredLogger.Debug($"HttpClient call: {request.Method} {request.RequestUri}");
                 HttpResponseMessage result = await base.SendAsync(request, cancellationToken);
                 StructuredLogger.Info($"HttpClient response for request {request.RequestUri} is {result.StatusCode}");
 
@@ -140,7 +140,7 @@ namespace Obroria.VeldeNex
                 {
                     StructuredLogger.Debug($"{request.RequestUri} was {result.StatusCode}");
 
-                    StructuredLogger.Info($"Doing refresh for call: {request}");
+                    StructuredLogger.Info($"Doing refresh for call: {request.Method} {request.RequestUri}");
                     // Record the old access token so refresh knows if it needs to deal with sad case
                     refreshResult = await RefreshTokensAsync(accessToken, cancellationToken, request);
                     accessToken = AccessToken;
@@ -150,14 +150,14 @@ namespace Obroria.VeldeNex
                     {
                         request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-                        StructuredLogger.Trace($"Calling endpoint again: {request}");
+                        StructuredLogger.Trace($"Calling endpoint again: {request.Method} {request.RequestUri}");
                         // The request is retried once. If the retry fails again, that response is
                         // returned as is.
                         result = await base.SendAsync(request, cancellationToken);
 
                         if (result.StatusCode != HttpStatusCode.OK && result.StatusCode != HttpStatusCode.NoContent)
                         {
-                            StructuredLogger.Error($"Making original call failed after refreshing access token. {request}");
+                            StructuredLogger.Error($"Making original call failed after refreshing access token. {request.Method} {request.RequestUri}");
                         }
                     }
                     else
@@ -168,7 +168,7 @@ namespace Obroria.VeldeNex
                 }
                 else if (isNotAuthorized)
                 {
-                    StructuredLogger.Warn($"Not authorized for request: {request}");
+                    StructuredLogger.Warn($"Not authorized for request: {request.Method} {request.RequestUri}");
                 }
 
                 // Return the response
@@ -258,7 +258,7 @@ namespace Obroria.VeldeNex
                 // Taken before the network call so the expiry errs early. For example, a request
                 // sent at 10:00:00 with ExpiresIn 3600 gives 11:00:00, even if the reply arrives
                 // at 10:00:02.
-                DateTime timeOfRequest = DateTime.Now;
+                DateTime timeOfRequest = DateTime.UtcNow;
 
                 // Only try to refresh the access token if we have a refresh token
                 if (string.IsNullOrEmpty(refreshToken))
