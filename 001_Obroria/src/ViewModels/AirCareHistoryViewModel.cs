@@ -36,6 +36,7 @@ namespace Obroria.ViewModels
         public static readonly string EmptyLabelText = "--";
 
         private bool _historyDataRetrieved;
+        private int _chartRequestId;
 
         private readonly IStringProvider _stringProvider;
         private readonly ICultureService _cultureService;
@@ -438,23 +439,26 @@ namespace Obroria.ViewModels
             var endDate = GetEndDateForChart();
             
             _airPurifierDataPoints = new List<HistoryChartDataPoint>();
+            var requestId = ++_chartRequestId;
             try
             {
                 // A null thing name is sent as an empty string. Both bounds are local period edges
                 // converted to UTC for the request.
                 var productHistoryResult = await _productHistoryService.GetProductCleanHistoryResult(new List<string>() { this._thingName ?? string.Empty }, startDate.UtcDateTime, endDate.UtcDateTime);
+                if (requestId != _chartRequestId) return;
                 HasHistoryChartError = false;
                 HistoryChartOpacity = 1f;
                 ProcessProductHistoryResult(productHistoryResult);
             }
             catch (Exception ex)
             {
+                if (requestId != _chartRequestId) return;
                 StructuredLogger.Error($"Unable to retrieve history data: {ex}", StructuredLog.SLogProductFamily.Unknown, StructuredLog.SLogSubComponent.Unknown, StructuredLog.SLogCode.Unknown);
                 HasHistoryChartError = true;
                 HistoryChartOpacity = 0.2f;
             }
-            // This runs on both the success path and the failure path, so the loading indicator
-            // always ends.
+            // This runs on both the success path and the failure path of the latest request, so
+            // the loading indicator ends once that request finishes.
             this._store.Dispatch(new LoadingComplete());
         }
 
