@@ -547,7 +547,7 @@ namespace Obroria.ViewModels
                             // This captures the UsageConsumableItem from when the row was built.
                             // UpdateConsumableList never replaces it, so the reset modal gets that
                             // first item, while the device is read at tap time.
-                            _store.Dispatch(new ShowResetModal(CurrentConnectedDevice.ThingName, CurrentConnectedDevice.ProductType.ModelType, uc, isUsageLiquid));
+                            _store.Dispatch(new ShowResetModal(CurrentConnectedDevice.ThingName, CurrentConnectedDevice.ProductType?.ModelType ?? DEFAULT_MODEL_TYPE, uc, isUsageLiquid));
                         })
                     };
                 }).ToList();
