@@ -136,8 +136,8 @@ namespace Obroria.ViewModels
         /// </summary>
         string GetSupportWarning(string countryIso, List<string> availableLanguages)
         {
-            // The "not available" text needs both a missing country and an empty list.
-            if (string.IsNullOrEmpty(countryIso) && availableLanguages?.Count == 0)
+            // The "not available" text is used when the country is missing or the list is empty.
+            if (string.IsNullOrEmpty(countryIso) || availableLanguages?.Count == 0)
             {
                 return _stringProviderService.GetString("phone_support_data_not_available");
             }
