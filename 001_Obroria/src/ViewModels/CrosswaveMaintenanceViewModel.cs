@@ -280,7 +280,8 @@ namespace Obroria.ViewModels
             // to the main thread because the Do block sets bound properties.
             ConsumablesUsageListObservable = this.WhenAnyValue(vm => vm.CurrentDevice)
             .Compact()
-            .SelectMany(currentDevice => _thingsService.ConsumableUsageObservable(currentDevice.ThingName))
+            .Select(currentDevice => _thingsService.ConsumableUsageObservable(currentDevice.ThingName))
+            .Switch()
             .Compact()
             .ObserveOn(RxApp.MainThreadScheduler)
             .Do(thingUsage =>
@@ -311,123 +312,130 @@ namespace Obroria.ViewModels
         //Load product details according to current device.
         private async void LoadDevice(ConnectedDevice currentDevice)
         {
-            CurrentDevice = currentDevice;
-            // Hidden first, so a device without videos or guides does not keep the previous
-            // device's sections visible.
-            ContainerUserGuideIsVisible = false;
-            ContainerHowToIsVisible = false;
-
-            StructuredLogging.StructuredLogger.Debug($"currentDevice.ThingName = {currentDevice.ThingName}");
-            var replenishableThing = await _replenishableThingRepository.GetReplenishableThing(currentDevice.ThingName);
-            StructuredLogging.StructuredLogger.Debug($"After repo call replenishableThing = {replenishableThing}");
-
-            // With this feature on, registration comes from the Alexa link and the delivery date
-            // block below is skipped.
-            var drsThroughAlexa = _featureService.GetStatus("DrsThroughAlexa");
-            if (drsThroughAlexa) {
-                IsRegisteredForDashReplenishment = _replenishableThingRepository.AlexaEnabled;
-            } else {
-                IsRegisteredForDashReplenishment = replenishableThing.IsRegisteredForDashReplenishment;
-            }
-
-            if (IsRegisteredForDashReplenishment && !drsThroughAlexa && replenishableThing.OrderedItems.Any())
+            try
             {
-                // Null when nothing is on order for this consumable. The date then becomes "",
-                // which Convert.ToDateTime rejects, so the catch runs and the date row stays
-                // hidden.
-                var orderInfo = replenishableThing.OrderedItems.GetValueOrDefault(ClickedOnConsumable);
-                var date = orderInfo?.ExpectedDeliveryDate ?? "";
+                CurrentDevice = currentDevice;
+                // Hidden first, so a device without videos or guides does not keep the previous
+                // device's sections visible.
+                ContainerUserGuideIsVisible = false;
+                ContainerHowToIsVisible = false;
 
-                try
-                {
-                    // Parsed with the current culture. A string that cannot be parsed is shown
-                    // unformatted via the catch.
-                    DateTime orderDate = Convert.ToDateTime(date);
-                    _drsOrderEstimatedDeliveryDate = DateUtils.GetFormattedDay(_cultureService, orderDate);
-                } catch(Exception ex)
-                {
-                    StructuredLogging.StructuredLogger.Debug($"Error formatting {date}- {ex}");
-                    _drsOrderEstimatedDeliveryDate = date;
+                StructuredLogging.StructuredLogger.Debug($"currentDevice.ThingName = {currentDevice.ThingName}");
+                var replenishableThing = await _replenishableThingRepository.GetReplenishableThing(currentDevice.ThingName);
+                StructuredLogging.StructuredLogger.Debug($"After repo call replenishableThing = {replenishableThing}");
+
+                // With this feature on, registration comes from the Alexa link and the delivery date
+                // block below is skipped.
+                var drsThroughAlexa = _featureService.GetStatus("DrsThroughAlexa");
+                if (drsThroughAlexa) {
+                    IsRegisteredForDashReplenishment = _replenishableThingRepository.AlexaEnabled;
+                } else {
+                    IsRegisteredForDashReplenishment = replenishableThing.IsRegisteredForDashReplenishment;
                 }
 
-                // Based on the raw string, so an unparseable but non-empty date is still shown.
-                IsExpectedDeliveryDateVisible = !string.IsNullOrEmpty(date);
-
-                string _dateDispalyTemplate = _stringProvider.GetString("dash_replenishment_order_status_delivery_on_label");
-                // The localized template's "[date]" token is replaced with the formatted date. The
-                // label differs from the bare date now in the field, so the change is raised.
-                DRSOrderEstimatedDeliveryDate = _dateDispalyTemplate.Replace("[date]", _drsOrderEstimatedDeliveryDate ?? "");
-            }
-
-            var productDetailsDictionary = await _productDetailsRepository.GetProductDetails();
-
-            StructuredLogging.StructuredLogger.Debug($"Is Finished List={productDetailsDictionary}");
-            // Requires a dictionary entry for the device's ModelNumber. Otherwise the lists and
-            // containers keep their hidden state.
-            if (productDetailsDictionary != null && productDetailsDictionary.Any() && currentDevice != null && productDetailsDictionary.ContainsKey(currentDevice.ModelNumber))
-            {
-                ProductDetails productDetails;
-                productDetailsDictionary.TryGetValue(currentDevice.ModelNumber, out productDetails);
-
-                if (productDetails != null)
+                if (IsRegisteredForDashReplenishment && !drsThroughAlexa && replenishableThing.OrderedItems.Any())
                 {
-                    _consumableProductEcommerce = new List<ConsumableProductEcommerce>();
-                    var consumableList = new List<Consumable>();
+                    // Null when nothing is on order for this consumable. The date then becomes "",
+                    // which Convert.ToDateTime rejects, so the catch runs and the date row stays
+                    // hidden.
+                    var orderInfo = replenishableThing.OrderedItems.GetValueOrDefault(ClickedOnConsumable);
+                    var date = orderInfo?.ExpectedDeliveryDate ?? "";
 
-                    // Lowercased key, e.g. "BrushRoll" looks up "brushroll". A missing key leaves
-                    // consumableList null and the list empty.
-                    consumableList = productDetails.Consumables?.GetValueOrDefault(ClickedOnConsumable.ToLower());
-
-                    if (consumableList != null)
+                    try
                     {
-                        foreach (var consumable in consumableList)
+                        // Parsed with the current culture. A string that cannot be parsed is shown
+                        // unformatted via the catch.
+                        DateTime orderDate = Convert.ToDateTime(date);
+                        _drsOrderEstimatedDeliveryDate = DateUtils.GetFormattedDay(_cultureService, orderDate);
+                    } catch(Exception ex)
+                    {
+                        StructuredLogging.StructuredLogger.Debug($"Error formatting {date}- {ex}");
+                        _drsOrderEstimatedDeliveryDate = date;
+                    }
+
+                    // Based on the raw string, so an unparseable but non-empty date is still shown.
+                    IsExpectedDeliveryDateVisible = !string.IsNullOrEmpty(date);
+
+                    string _dateDispalyTemplate = _stringProvider.GetString("dash_replenishment_order_status_delivery_on_label");
+                    // The localized template's "[date]" token is replaced with the formatted date. The
+                    // label differs from the bare date now in the field, so the change is raised.
+                    DRSOrderEstimatedDeliveryDate = _dateDispalyTemplate.Replace("[date]", _drsOrderEstimatedDeliveryDate ?? "");
+                }
+
+                var productDetailsDictionary = await _productDetailsRepository.GetProductDetails();
+
+                StructuredLogging.StructuredLogger.Debug($"Is Finished List={productDetailsDictionary}");
+                // Requires a dictionary entry for the device's ModelNumber. Otherwise the lists and
+                // containers keep their hidden state.
+                if (productDetailsDictionary != null && productDetailsDictionary.Any() && currentDevice != null && productDetailsDictionary.ContainsKey(currentDevice.ModelNumber))
+                {
+                    ProductDetails productDetails;
+                    productDetailsDictionary.TryGetValue(currentDevice.ModelNumber, out productDetails);
+
+                    if (productDetails != null)
+                    {
+                        _consumableProductEcommerce = new List<ConsumableProductEcommerce>();
+                        var consumableList = new List<Consumable>();
+
+                        // Lowercased key, e.g. "BrushRoll" looks up "brushroll". A missing key leaves
+                        // consumableList null and the list empty.
+                        consumableList = productDetails.Consumables?.GetValueOrDefault(ClickedOnConsumable.ToLower());
+
+                        if (consumableList != null)
                         {
-                            // Entries without e-commerce data are skipped rather than added as
-                            // nulls.
-                            if (consumable?.CosumableProductEcommerce != null)
+                            foreach (var consumable in consumableList)
                             {
-                                _consumableProductEcommerce.Add(consumable?.CosumableProductEcommerce);
+                                // Entries without e-commerce data are skipped rather than added as
+                                // nulls.
+                                if (consumable?.CosumableProductEcommerce != null)
+                                {
+                                    _consumableProductEcommerce.Add(consumable?.CosumableProductEcommerce);
+                                }
                             }
                         }
-                    }
 
-                    // The backing field already holds the rebuilt list. Assigning that same
-                    // reference would compare equal and raise nothing, so a copy is assigned to
-                    // force the change.
-                    ConsumableProductEcommerceList = _consumableProductEcommerce?.ToList() ?? new List<ConsumableProductEcommerce>();
-                    IsConsumableListHeaderTextVisible = ConsumableProductEcommerceList?.Count > 0;
+                        // The backing field already holds the rebuilt list. Assigning that same
+                        // reference would compare equal and raise nothing, so a copy is assigned to
+                        // force the change.
+                        ConsumableProductEcommerceList = _consumableProductEcommerce?.ToList() ?? new List<ConsumableProductEcommerce>();
+                        IsConsumableListHeaderTextVisible = ConsumableProductEcommerceList?.Count > 0;
 
-                    // Left unchanged when there are no videos. Only the container visibility
-                    // reflects the new device.
-                    if (productDetails.Videos != null && productDetails.Videos.Any())
-                    {
-                        SupportVideos = productDetails.Videos;
-                        ContainerHowToIsVisible = true;
-                    }
-
-                    if (productDetails.UserGuides != null && productDetails.UserGuides.Any())
-                    {
-                        UserGuides = productDetails.UserGuides.Select(userGuide =>
+                        // Left unchanged when there are no videos. Only the container visibility
+                        // reflects the new device.
+                        if (productDetails.Videos != null && productDetails.Videos.Any())
                         {
-                            // Every guide uses the same PDF icon whatever its content.
-                            var image = "icon_pdf";
-                            return new SupportProductSelectedUserGuideViewModel
-                            {
-                                ImageSource = ImageSource.FromFile(image),
-                                UserGuideUrl = userGuide.Url,
-                                Name = userGuide.Title,
-                                SelectUserGuideCommand = SelectUserGuideCommand
-                            };
-                        }).ToList();
+                            SupportVideos = productDetails.Videos;
+                            ContainerHowToIsVisible = true;
+                        }
 
-                        ContainerUserGuideIsVisible = true;
+                        if (productDetails.UserGuides != null && productDetails.UserGuides.Any())
+                        {
+                            UserGuides = productDetails.UserGuides.Select(userGuide =>
+                            {
+                                // Every guide uses the same PDF icon whatever its content.
+                                var image = "icon_pdf";
+                                return new SupportProductSelectedUserGuideViewModel
+                                {
+                                    ImageSource = ImageSource.FromFile(image),
+                                    UserGuideUrl = userGuide.Url,
+                                    Name = userGuide.Title,
+                                    SelectUserGuideCommand = SelectUserGuideCommand
+                                };
+                            }).ToList();
+
+                            ContainerUserGuideIsVisible = true;
+                        }
                     }
                 }
-            }
 
-            // Leaves animation off after a reload. Only a later Percentage assignment turns it
-            // back on.
-            ShouldAnimate = false;
+                // Leaves animation off after a reload. Only a later Percentage assignment turns it
+                // back on.
+                ShouldAnimate = false;
+            }
+            catch (Exception error)
+            {
+                StructuredLogging.StructuredLogger.Error($"Error in {nameof(LoadDevice)} - {error}");
+            }
         }
 
         /// <summary>
