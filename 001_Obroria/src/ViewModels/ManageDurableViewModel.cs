@@ -667,7 +667,7 @@ namespace Obroria.ViewModels
                 {
                     Warn(string.Format("Failed to update durable language: {0}", ex));
                     var title = _stringProvider.GetString("error_dialog_title");
-                    var modelType = CurrentConnectedDevice.ProductType.ModelType;
+                    var modelType = CurrentConnectedDevice?.ProductType?.ModelType ?? ModelType.IconPet;
                     var body = _stringNameForModelType.GetProductSpecificTextForModelType(
                         StringNameForModelType.StringName.ErrorUpdatingRobotDescription, modelType);
                     _store.Dispatch(new Redux.Actions.ErrorAlerts.ShowErrorAlert(title, body, "icon_warning_critical"));
@@ -936,14 +936,14 @@ namespace Obroria.ViewModels
                             CurrLanguage = getLanguageDisplayName(_cloudFirmwareUpdater.GetTargetLocale());
                             if (_currLanguage.Equals(string.Empty))
                             {
-                                CurrLanguage = getLanguageDisplayName(_currentConnectedDevice.DurableUILanguage);
+                                CurrLanguage = getLanguageDisplayName(_currentConnectedDevice?.DurableUILanguage);
                             }
                             InProgressImageSource = new EmbeddedResourceImageSource("Obroria.Resources.Animations.update_in_progress.gif", Assembly.Load(new AssemblyName("Obroria")));
                         }
                         else
                         {
                             LanguageUpdateButtonEnabled = true;
-                            CurrLanguage = getLanguageDisplayName(_currentConnectedDevice.DurableUILanguage);
+                            CurrLanguage = getLanguageDisplayName(_currentConnectedDevice?.DurableUILanguage);
                         }
                     });
                 }
