@@ -289,8 +289,15 @@ namespace Obroria.ViewModels
                     .Select(token => !String.IsNullOrEmpty(token))
                     .ToProperty(this, vm => vm.IsDashReplenishmentActive).DisposeWith(disposable);
 
-                await LoadVideoPlayerResources();
-                await GetProductDetails();
+                try
+                {
+                    await LoadVideoPlayerResources();
+                    await GetProductDetails();
+                }
+                catch (Exception exception)
+                {
+                    StructuredLogger.Error($"Unable to load maintenance content: {exception}", SLogProductFamily.Unknown, SLogSubComponent.Unknown);
+                }
             });
 
             SelectUserGuideCommand = ReactiveCommand.Create<SupportProductSelectedUserGuideViewModel>(selected =>
@@ -528,7 +535,7 @@ namespace Obroria.ViewModels
                     {
                         // The device is read when the button is tapped, but the usage item is the
                         // one captured when the row was built.
-                        _store.Dispatch(new ShowResetModal(CurrentConnectedDevice.ThingName, CurrentConnectedDevice.ProductType.ModelType, uc, isUsageLiquid));
+                        _store.Dispatch(new ShowResetModal(CurrentConnectedDevice.ThingName, CurrentConnectedDevice.ProductType?.ModelType ?? DEFAULT_MODEL_TYPE, uc, isUsageLiquid));
                     })
                 };
                 return robotConsumableUsageVm;
