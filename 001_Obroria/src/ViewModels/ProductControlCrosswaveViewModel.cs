@@ -198,7 +198,8 @@ namespace Obroria.ViewModels
                 // Kept for the info command, which reads it when tapped.
                 _modelType = currentDevice?.ProductType?.ModelType ?? ModelType.Unknown;
                 CurrentDevice = currentDevice;
-                ModelNumber = currentDevice.ModelNumber;
+                ModelNumber = currentDevice?.ModelNumber;
+                if (currentDevice == null) return;
                 CrosswaveBatteryIcon =
                     ConnectedDevice.GetBatteryStateImage(CurrentDevice.IsCharging, CurrentDevice.BatteryStatus, true);
                 if (!_historyDataRetrieved && IsAppearing)
@@ -213,7 +214,7 @@ namespace Obroria.ViewModels
             // Emits only after both a spinner state and a device have arrived. Commands are
             // blocked while loading or while the model number is empty.
             CanExecuteCommandObservable = LoadingSpinnerVisibleObservable.CombineLatest(CurrentDeviceObservable,
-                (isLoading, device) => !string.IsNullOrEmpty(device.ModelNumber) && !isLoading);
+                (isLoading, device) => !string.IsNullOrEmpty(device?.ModelNumber) && !isLoading);
 
             // Each usage update rebuilds the whole list, with new item view models and new
             // commands.
@@ -221,6 +222,7 @@ namespace Obroria.ViewModels
             {
                     try
                     {
+                        var previousList = ConsumablesUsageList;
                         ConsumablesUsageList = Models.ConsumableUsageDefinition.UsageDefinitions
                         .Select(usageDefinition =>
                         {
@@ -257,6 +259,10 @@ namespace Obroria.ViewModels
                             };
                         })
                         .ToList();
+                        foreach (var previousItem in previousList)
+                        {
+                            (previousItem.InformationCommand as IDisposable)?.Dispose();
+                        }
                     }
                     catch (ArgumentException e)
                     {
