@@ -140,14 +140,15 @@ namespace Obroria.ViewModels
                                                     // Must be set before the next line, which reads
                                                     // CurrentDevice for the battery icon.
                                                     CurrentDevice = currentDevice;
-                                                    CrosswaveBatteryIcon = ConnectedDevice.GetBatteryStateImage(CurrentDevice.IsCharging, CurrentDevice.BatteryStatus, true);
+                                                    if (CurrentDevice != null)
+                                                        CrosswaveBatteryIcon = ConnectedDevice.GetBatteryStateImage(CurrentDevice.IsCharging, CurrentDevice.BatteryStatus, true);
 
                                                     // A banner needs a non-empty code that, after
                                                     // upper-casing, differs from
                                                     // DeviceError.NoErrorCode, and a connected device. A
                                                     // disconnected device shows no banner even when it
                                                     // reports a code.
-                                                    _hasError = (!string.IsNullOrEmpty(currentDevice.ErrorCode) && (currentDevice.ErrorCode.ToUpper() != DeviceError.NoErrorCode) && currentDevice.IsConnected);
+                                                    _hasError = (!string.IsNullOrEmpty(currentDevice?.ErrorCode) && (currentDevice.ErrorCode.ToUpper() != DeviceError.NoErrorCode) && currentDevice.IsConnected);
 
                                                     if (_hasError)
                                                     {
@@ -168,7 +169,7 @@ namespace Obroria.ViewModels
             // effects.
             CanExecuteCommandObservable = this.LoadingSpinnerVisibleObservable.CombineLatest(CurrentDeviceObservable, (isLoading, device) =>
             {
-                return !String.IsNullOrEmpty(device.ModelNumber) && !isLoading;
+                return !String.IsNullOrEmpty(device?.ModelNumber) && !isLoading;
             });
 
             this.ShowCleanCycleCommand = ReactiveUI.ReactiveCommand.Create(() =>
