@@ -899,7 +899,7 @@ namespace Obroria.ViewModels
                             break;
                     }
 
-                    if (chartData.Count >= index)
+                    if (chartData.Count > index)
                     {
                         chartData[index].Height += value;
 
