@@ -297,8 +297,15 @@ namespace Obroria.ViewModels
             // notifications that feed the streams below.
             async void GetProductDetails()
             {
-                ProductDetailsDictionary = await productService.GetProductDetails(false);
-                ReplenishableThing = await _replenishableThingRepository.GetReplenishableThing(thingName);
+                try
+                {
+                    ProductDetailsDictionary = await productService.GetProductDetails(false);
+                    ReplenishableThing = await _replenishableThingRepository.GetReplenishableThing(thingName);
+                }
+                catch (Exception ex)
+                {
+                    StructuredLogging.StructuredLogger.Debug($"Loading product details failed: {ex.Message}");
+                }
             }
             GetProductDetails();
 
@@ -397,13 +404,13 @@ namespace Obroria.ViewModels
                         Observable.Return(0.0),
                         CurrentDeviceObservable.Select(device => 0.0));
 
-                // ObservableForProperty does not emit the value current at subscription. Only a
-                // later assignment of ProductDetailsDictionary that contains the current Sku
-                // produces details here. The lambda reads the fields, not its arguments.
+                // WhenAnyValue emits the value current at subscription and later assignments. Only
+                // a ProductDetailsDictionary that contains the current Sku produces details here.
+                // The lambda reads the fields, not its arguments.
                 var consumablesDetailsObservable =
                     this.WhenAnyValue(vm => vm.Sku)
-                        .CombineLatest(this.ObservableForProperty(vm => vm.ProductDetailsDictionary)
-                                .Where(dict => ProductDetailsDictionary.ContainsKey(Sku)),
+                        .CombineLatest(this.WhenAnyValue(vm => vm.ProductDetailsDictionary)
+                                .Where(dict => ProductDetailsDictionary?.ContainsKey(Sku) == true),
                             (sku, productDetailsDictionary) =>
                             {
                                 return ProductDetailsDictionary.GetValueOrDefault(Sku);
@@ -703,7 +710,7 @@ namespace Obroria.ViewModels
                     ResetUsageCommand = ReactiveCommand.Create(() =>
                     {
                         // Reads CurrentConnectedDevice when tapped, not when the row is built.
-                        _store.Dispatch(new ShowResetModal(CurrentConnectedDevice.ThingName, CurrentConnectedDevice.ProductType.ModelType, consumable, isUsageLiquid));
+                        _store.Dispatch(new ShowResetModal(CurrentConnectedDevice.ThingName, CurrentConnectedDevice.ProductType?.ModelType ?? deviceModelType, consumable, isUsageLiquid));
                     })
                 };
 
