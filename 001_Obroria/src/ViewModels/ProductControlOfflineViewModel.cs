@@ -41,7 +41,14 @@ namespace Obroria.ViewModels
                 {
                     // Reconnecting first means the sync subscribes over the renewed connection. If
                     // it throws, the sync is skipped for that attempt.
-                    await mqttService.ForceRefreshMqttConnection();
+                    try
+                    {
+                        await mqttService.ForceRefreshMqttConnection();
+                    }
+                    catch (Exception)
+                    {
+                        return false;
+                    }
                     return await thingsService.SyncThingsAndSubscribe();
                 });
 
