@@ -179,7 +179,7 @@ namespace Obroria.ViewModels
                         {
                             TimeSpan.TryParse(other.CleanTime, out var otherTime);
                             TimeSpan timeSpan;
-                            if (_currentConnectedDevice.ProductType.ModelType == ModelType.IconPet)
+                            if (_currentModelType == ModelType.IconPet)
                             {
                                 timeSpan = time - otherTime;
                                 // The gap is absolute and does not wrap past midnight. For
