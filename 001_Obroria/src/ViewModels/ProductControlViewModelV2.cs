@@ -116,7 +116,7 @@ namespace Obroria.ViewModels
                 // We want to delay the update of position because we've a circular binding.
                 // if the user swipes before tab control has been updated it can cause an endless loop.
                 SetCarouselPagePosition(value - 1);
-                CurrentPage = CarouselPages[Position];
+                CurrentPage = CarouselPages[value - 1];
 
                 this.RaiseAndSetIfChanged(ref _selectedPageIndex, value);
             }
