@@ -233,12 +233,11 @@ namespace Obroria.ViewModels
             int localPercentComplete = -1;
             UpdateStatusType localUpdateStatus = this.UpdateStatus;
 
-            // This branch is tested first, so a cloud phase of InProgress or Finalizing only moves
-            // the screen to in-progress when UpdateStatus is already InProgress. The update
-            // command sets that after a successful cloud request, and until then the status
-            // follows the device's own update-available flag.
+            // This branch is tested first. Unless UpdateStatus is already InProgress (the update
+            // command sets that after a successful cloud request) or the cloud phase is InProgress
+            // or Finalizing, the status follows the device's own update-available flag.
             if (!(this.UpdateStatus == UpdateStatusType.InProgress ||
-                  (ota.Phase == OtaPhaseType.InProgress && ota.Phase == OtaPhaseType.Finalizing)) ||
+                  (ota.Phase == OtaPhaseType.InProgress || ota.Phase == OtaPhaseType.Finalizing)) ||
                 (versionChangedByShadow && (ota.Phase == OtaPhaseType.InProgress || ota.Phase ==
                     OtaPhaseType.Finalizing)))
             {
