@@ -90,9 +90,9 @@ namespace Obroria.ViewModels
                     RemoveTitle = _stringNameForModelType.GetProductSpecificTextForModelType(StringNameForModelType.StringName.RemoveRobotLabel, _currentModelType);
                     // The localized text is a format string, and the device name fills its first
                     // placeholder.
-                    RemoveButtonText = string.Format(_stringProvider.GetString("remove_robot_button"), device.Name);
+                    RemoveButtonText = string.Format(_stringProvider.GetString("remove_robot_button"), device?.Name);
                     var text = _stringNameForModelType.GetProductSpecificTextForModelType(StringNameForModelType.StringName.RemoveRobotUnpairingBody, _currentModelType);
-                    RemovalText = string.Format(text, device.Name);
+                    RemovalText = string.Format(text, device?.Name);
                 });
         }
     }
