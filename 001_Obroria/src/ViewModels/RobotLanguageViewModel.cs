@@ -139,7 +139,17 @@ namespace Obroria.ViewModels
                 // view is activated.
                 this.WhenAnyValue(vm => vm.ThingName)
                     .ObserveOn(RxApp.MainThreadScheduler)
-                    .Do(async newThingName => await onThingNameChange(newThingName))
+                    .Do(async newThingName =>
+                    {
+                        try
+                        {
+                            await onThingNameChange(newThingName);
+                        }
+                        catch (Exception ex)
+                        {
+                            StructuredLogger.Error("Exception raised when loading available languages: " + ex.ToString());
+                        }
+                    })
                     .Subscribe()
                     .DisposeWith(disposable);
 
@@ -190,7 +200,7 @@ namespace Obroria.ViewModels
 
                 requestPublishSuccess = await _cloudFirmwareUpdater.RequestLanguageOta(_currentConnectedDevice.ThingName, _selectedLanguage.Name);
             }
-            catch (SystemException ex)
+            catch (Exception ex)
             {
                 StructuredLogger.Error("Exception raised when kicking off cloud updater: " + ex.ToString());
                 requestPublishSuccess = false;
