@@ -45,23 +45,29 @@ namespace Obroria.ViewModels
                 // The spinner shows even when validation fails. It is then cleared straight away
                 // at the end.
                 IsLoadingSpinnerVisible = true;
-
-                startCheckingValidation = true;
-                ShowEmailError = ValidEmail ? false : startCheckingValidation ? true : false;
-                // The password error is set only here, because the Password setter never updates
-                // it.
-                ShowPasswordError = ValidPassword ? false : startCheckingValidation ? true : false;
-
-                if (ValidEmail && ValidPassword)
+                try
                 {
-                    // The success event below is tracked only when this call returns without
-                    // throwing.
-                    await _loginService.ObroriaLogin(Email, Password);
 
-                    _analyticsService.TrackEvent(AnalyticsConstants.StartUp.SignInPage, AnalyticsConstants.StartUp.SignInPageSuccessfulObroriaSignIn);
+                    startCheckingValidation = true;
+                    ShowEmailError = ValidEmail ? false : startCheckingValidation ? true : false;
+                    // The password error is set only here, because the Password setter never updates
+                    // it.
+                    ShowPasswordError = ValidPassword ? false : startCheckingValidation ? true : false;
+
+                    if (ValidEmail && ValidPassword)
+                    {
+                        // The success event below is tracked only when this call returns without
+                        // throwing.
+                        await _loginService.ObroriaLogin(Email, Password);
+
+                        _analyticsService.TrackEvent(AnalyticsConstants.StartUp.SignInPage, AnalyticsConstants.StartUp.SignInPageSuccessfulObroriaSignIn);
+                    }
+
                 }
-
+                finally
+                {
                 IsLoadingSpinnerVisible = false;
+                }
             });
 
             ForgotPasswordCommand = ReactiveCommand.Create(() =>
