@@ -92,6 +92,8 @@ namespace Obroria.ViewModels
             ModelNumberObservable = store.Observe(Projections.CurrentModelNumber)
                                          .Do(async modelNumber =>
                                          {
+                                           try
+                                           {
                                              var productDetailsDictionary = await productDetailsRepository.GetProductDetails();
                                              // A null, empty or non-matching dictionary gives an
                                              // empty list rather than keeping the previous model's
@@ -105,7 +107,7 @@ namespace Obroria.ViewModels
                                                  // The index from Select is what ElementAt in the
                                                  // open command relies on. For example, the third
                                                  // video gets Index 2.
-                                                 IndexedVideoContentList =productDetails != null && productDetails.Videos.Any() ? 
+                                                 IndexedVideoContentList =productDetails != null && productDetails.Videos != null && productDetails.Videos.Any() ? 
                                                                             productDetails.Videos.Select((video, index) => new IndexedVideoContent { Index = index, OpenVideoPlayerCommand = openVideoPlayerCommand, Title = video.Title, ImageUrl = video.Thumbnail, VideoUrl = video.Url }).ToList()
                                                                             : new List<IndexedVideoContent>();
                                              }
@@ -113,6 +115,11 @@ namespace Obroria.ViewModels
                                              {
                                                  IndexedVideoContentList = new List<IndexedVideoContent>();
                                              }
+                                           }
+                                           catch (Exception)
+                                           {
+                                               IndexedVideoContentList = new List<IndexedVideoContent>();
+                                           }
                                          });
         }
     }
