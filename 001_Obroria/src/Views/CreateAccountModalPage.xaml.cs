@@ -55,8 +55,8 @@ namespace Obroria.Views
 
                 // While the spinner shows, the main container ignores touches. The spinner sits
                 // outside that container, so it stays visible above it.
-                ViewModel.LoadingSpinnerVisibleObservable.BindTo(this, v => v.MainContainer.InputTransparent);
-                ViewModel.LoadingSpinnerVisibleObservable.BindTo(this, v => v.LoadingSpinner.IsVisible);
+                ViewModel.LoadingSpinnerVisibleObservable.BindTo(this, v => v.MainContainer.InputTransparent).DisposeWith(disposable);
+                ViewModel.LoadingSpinnerVisibleObservable.BindTo(this, v => v.LoadingSpinner.IsVisible).DisposeWith(disposable);
 
                 ViewModel.LoadingSpinnerVisibleObservable.Subscribe().DisposeWith(disposable);
             });
