@@ -462,6 +462,8 @@ namespace Obroria.Views
         // Left out of the build: the chart refresh below reads GraphItems, _critSec, CurrentDataPoints and
         // History, which exist nowhere; the lifetime labels it sets are bound in ProductControlHistoryView.xaml.cs.
 #if false
+        private bool _graphItemsUpdating;
+
         private void DataLoaded()
         {
             if (HistoryChart != null)
@@ -472,12 +474,13 @@ namespace Obroria.Views
 
             }
             HistoryNoDataView.IsVisible = viewModel.GraphItems.Count == 0;
-            UpdateGraphItems();
+            if (!_graphItemsUpdating)
+                UpdateGraphItems();
         }
 
         private async Task ToggleChart(bool isVisible)
         {
-            await Task.Delay(50).ConfigureAwait(false);
+            await Task.Delay(50);
             // Animates only the first series that can animate, over 2000 ms.
             if ((HistoryChart?.Series?.Any(s => s.CanAnimate))?? false)
                 HistoryChart?.Series?.FirstOrDefault(chart => chart.CanAnimate)?.Animate(2000, true);
@@ -501,7 +504,15 @@ namespace Obroria.Views
             Func<Task> dataLoaded = async () =>
 #pragma warning restore IDE0039 // Use local function
             {
-                DataLoaded();
+                _graphItemsUpdating = true;
+                try
+                {
+                    DataLoaded();
+                }
+                finally
+                {
+                    _graphItemsUpdating = false;
+                }
                 await ToggleChart(true).ConfigureAwait(false);
             };
 
@@ -509,7 +520,7 @@ namespace Obroria.Views
             // resets visibility and starts the animation.
             _ = DeviceUtils.OnMain(async () =>
             {
-                await ToggleChart(false).ConfigureAwait(false);
+                await ToggleChart(false);
                 dataLoaded();
             });
         }
@@ -535,9 +546,9 @@ namespace Obroria.Views
                 {
 
                     await Task.Delay(200).ConfigureAwait(false);
-                    HistoryChart.IsVisible = false;
                     await DeviceUtils.OnMain(() =>
                     {
+                        HistoryChart.IsVisible = false;
                         LifeTimeHistoryDuration.Text = viewModel.LifeTimeHistoryDuration;
                         LifeTimeHistoryDistance.Text = viewModel.LifeTimeHistoryDistance;
                         LifeTimeHistoryCleans.Text = viewModel.LifeTimeHistoryCleans;
