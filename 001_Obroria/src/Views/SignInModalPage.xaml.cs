@@ -52,8 +52,8 @@ namespace Obroria.Views
                 this.BindCommand(ViewModel, vm => vm.AppleLoginCommand, v => v.AppleSignInButton).DisposeWith(disposable);
                 // While the spinner shows, the main container ignores touches, so no second
                 // sign-in or close can start.
-                ViewModel.LoadingSpinnerVisibleObservable.BindTo(this, v => v.MainContainer.InputTransparent);
-                ViewModel.LoadingSpinnerVisibleObservable.BindTo(this, v => v.LoadingSpinner.IsVisible);
+                ViewModel.LoadingSpinnerVisibleObservable.BindTo(this, v => v.MainContainer.InputTransparent).DisposeWith(disposable);
+                ViewModel.LoadingSpinnerVisibleObservable.BindTo(this, v => v.LoadingSpinner.IsVisible).DisposeWith(disposable);
                 ViewModel.LoadingSpinnerVisibleObservable.Subscribe().DisposeWith(disposable);
             });
         }
