@@ -124,7 +124,8 @@ namespace Obroria.Droid.CustomRenderers
                         }
 
                         if (videoView.IsPlaying)
-                            videoView.StopPlayback();
+                            videoView.Pause();
+                        videoView.SeekTo(0);
 
                         break;
                 }
