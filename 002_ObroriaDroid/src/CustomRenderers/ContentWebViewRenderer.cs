@@ -37,6 +37,7 @@ namespace Obroria.Droid.CustomRenderers
             // History holds loaded URLs in order. The WebView navigates back only when more than
             // two remain, but the last entry is always dropped, so page numbering follows the list
             // rather than the browser.
+            if (_xwebView != null)
             _xwebView.GoBackCommand = new Action(delegate
             {
                 if (_xwebView.WebHistory.Count > 2)
@@ -65,10 +66,13 @@ namespace Obroria.Droid.CustomRenderers
                 }
 
                 // Duplicates are skipped, so revisiting a URL does not increase the page count.
-                if (!_xwebView.WebHistory.Contains(url))
-                    _xwebView.WebHistory.Add(url);
+                if (_xwebView != null)
+                {
+                    if (!_xwebView.WebHistory.Contains(url))
+                        _xwebView.WebHistory.Add(url);
 
-                _xwebView.SetPageNumber();
+                    _xwebView.SetPageNumber();
+                }
 
                 base.OnPageFinished(view, url);
             }
