@@ -18,6 +18,7 @@ namespace Obroria.Droid.CustomRenderers
 
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            base.OnElementPropertyChanged(sender, e);
             // An exact type match is required; subclasses of HybridWebView are ignored.
             if (sender.GetType() == typeof(HybridWebView))
             {
@@ -26,7 +27,8 @@ namespace Obroria.Droid.CustomRenderers
                 {
                     // The native WebView is created lazily, on the first change where both Html
                     // and Javascript are non-empty.
-                    if (Control == null)
+                    var created = Control == null;
+                    if (created)
                     {
                         var webView = new WebView(_context);
                         webView.Settings.JavaScriptEnabled = true;
@@ -36,7 +38,8 @@ namespace Obroria.Droid.CustomRenderers
                     // The script is placed before the markup, so it runs before the HTML is
                     // parsed.
                     var source = "<script>" + view.Javascript + "</script>" + view.Html;
-                    Control.LoadDataWithBaseURL("", source, "text/html", "UTF-8", "");
+                    if (created || e.PropertyName == nameof(HybridWebView.Html) || e.PropertyName == nameof(HybridWebView.Javascript))
+                        Control.LoadDataWithBaseURL("", source, "text/html", "UTF-8", "");
                 }
             }
         }
