@@ -27,6 +27,7 @@ namespace Java.Util
         public Locale(string language, string country) { Name = language + "_" + country; }
 
         public string Name { get; }
+        public static Locale ForLanguageTag(string languageTag) => new Locale(languageTag.Replace('-', '_'));
         public static Locale Default { get; set; } = new Locale(CultureInfo.CurrentCulture.Name.Replace('-', '_'));
         public override string ToString() => Name;
     }

@@ -47,7 +47,8 @@ namespace Obroria.Droid.CustomRenderers
 
             // Dialog and text formatting follow the app's UI culture rather than the device
             // locale. Setting Locale.Default changes it for the whole process.
-            Java.Util.Locale culture = new Java.Util.Locale(System.Globalization.CultureInfo.DefaultThreadCurrentUICulture.Name);
+            var uiCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture ?? System.Globalization.CultureInfo.CurrentUICulture;
+            Java.Util.Locale culture = Java.Util.Locale.ForLanguageTag(uiCulture.Name);
             Control.TextLocale = culture;
             Context.Resources.Configuration.Locale = culture;
             Java.Util.Locale.Default = culture;
