@@ -31,6 +31,7 @@ namespace Obroria.Droid.CustomRenderers
 
         private FormsAppCompatActivity _activity;
         private NavigationPage _navPage;
+        private NavigationPage _subscribedNavPage;
         private Page _currentPage;
         private Toolbar _toolbar;
         private AppCompatImageView _toolbarLogoImage;
@@ -61,6 +62,7 @@ namespace Obroria.Droid.CustomRenderers
             if (_navPage == null)
                 return;
             
+            _subscribedNavPage = _navPage;
             _navPage.Pushed += OnPushed;
             _navPage.Popped += OnPopped;
             _navPage.PoppedToRoot += OnPoppedToRoot;
@@ -164,12 +166,13 @@ namespace Obroria.Droid.CustomRenderers
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && _navPage != null)
+            if (disposing && _subscribedNavPage != null)
             {
-                _navPage.Pushed -= OnPushed;
-                _navPage.Popped -= OnPopped;
-                _navPage.PoppedToRoot -= OnPoppedToRoot;
-                _navPage.Appearing -= OnAppearing;
+                _subscribedNavPage.Pushed -= OnPushed;
+                _subscribedNavPage.Popped -= OnPopped;
+                _subscribedNavPage.PoppedToRoot -= OnPoppedToRoot;
+                _subscribedNavPage.Appearing -= OnAppearing;
+                _subscribedNavPage = null;
             }
             
             base.Dispose(disposing);
