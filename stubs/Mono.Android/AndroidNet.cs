@@ -16,6 +16,9 @@ namespace Android.Net
         Uri(string text) { this.text = text; }
 
         public static Uri Parse(string uriString) => new Uri(uriString);
+        // As Java's, it leaves the unreserved marks !'()* as they are (EscapeDataString escapes them).
+        public static string Encode(string s) => s == null ? null : System.Uri.EscapeDataString(s)
+            .Replace("%21", "!").Replace("%27", "'").Replace("%28", "(").Replace("%29", ")").Replace("%2A", "*");
         public override string ToString() => text;
 
         public sealed class Builder : Java.Lang.Object

@@ -24,7 +24,7 @@ namespace Obroria.Droid.CustomRenderers
                 // The hosted viewer page needs JavaScript to render the document.
                 Control.Settings.JavaScriptEnabled = true;
                 // The PDF address is passed to the online viewer as its url query parameter.
-                var pdfUrl = "https://drive.google.com/viewerng/viewer?url=" + pdfWebView.Url;
+                var pdfUrl = "https://drive.google.com/viewerng/viewer?url=" + Android.Net.Uri.Encode(pdfWebView.Url);
                 Control.LoadUrl(pdfUrl);
             }
         }
