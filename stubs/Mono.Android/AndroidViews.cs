@@ -50,6 +50,8 @@ namespace Android.Views
         public MotionEventActions Action { get; set; }
         public float RawX { get; set; }
         public float RawY { get; set; }
+        public float X { get; set; }
+        public float GetX() => X;
     }
 
     public interface IMenuItem : IJavaObject

@@ -118,10 +118,10 @@ namespace Obroria.Droid.CustomRenderers
             if (v is EditText && e.Action == MotionEventActions.Up)
             {
                 var edit = (EditText) v;
-                // RawX is a screen coordinate while Right is relative to the parent, so the hit
-                // test matches only when the field sits near the screen's left edge. Index 2 is
+                // GetX() and Width are both relative to the field itself, so the hit test works
+                // wherever the field sits on screen. Index 2 is
                 // the end drawable set in SetClearButton.
-                if (e.RawX >= (edit.Right - edit.PaddingRight
+                if (e.GetX() >= (edit.Width - edit.PaddingRight
                                - edit.GetCompoundDrawables()[2].Bounds.Width()))
                 {
                     // Returning true consumes the touch, so tapping the icon does not move the
