@@ -45,8 +45,6 @@ namespace Obroria.Droid.CustomRenderers
                 // Both horizontal and vertical padding are scaled by height, keeping the ratio at
                 // 2:1 on every screen.
                 Control.SetPadding((int)ScaleHelper.ScaleForHeight(50), (int)ScaleHelper.ScaleForHeight(25), (int)ScaleHelper.ScaleForHeight(50), (int)ScaleHelper.ScaleForHeight(25));
-                roundedEditor.Placeholder.PadLeft(ScaleHelper.ScaleForHeight(50));
-                roundedEditor.Placeholder.PadRight(ScaleHelper.ScaleForHeight(50));
                 
                 // Focus only changes StrokeColor; the background is redrawn by the
                 // property-changed handler, not here.
