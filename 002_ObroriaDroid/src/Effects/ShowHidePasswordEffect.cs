@@ -70,9 +70,9 @@ namespace Obroria.Droid.Effects
             if (v is EditText && e.Action == MotionEventActions.Up)
             {
                 var editText = (EditText)v;
-                // Compares the screen-space RawX against the view's Right edge minus padding and
+                // Compares the view-relative X against the view's width minus padding and
                 // icon width, so a hit counts only from the icon's left edge outward.
-                if (e.RawX >= (editText.Right - editText.PaddingRight - editText.GetCompoundDrawables()[2].Bounds.Width()))
+                if (e.GetX() >= (editText.Width - editText.PaddingRight - editText.GetCompoundDrawables()[2].Bounds.Width()))
                 {
                     // A null TransformationMethod means the text is currently shown, so this tap
                     // masks it again.
