@@ -74,7 +74,7 @@ namespace Obroria.Droid.Interfaces
             var tcs = new TaskCompletionSource<bool>();
             // Cancellation tears down the pending request as well as cancelling the task, so a
             // cancelled connect never leaves a network request registered.
-            cancellationToken.Register(() =>
+            var cancellationRegistration = cancellationToken.Register(() =>
             {
                 if (_networkCallback != null)
                 {
@@ -97,6 +97,7 @@ namespace Obroria.Droid.Interfaces
             _connectivityManager.RequestNetwork(networkRequest, _networkCallback, _connectivityTimeoutInSeconds * 1000 * 2);
 
             var success = await WaitForTaskOrTimeout(tcs, _connectivityTimeoutInSeconds);
+            cancellationRegistration.Dispose();
             if (!success)
             {
                 UnregisterNetworkCallback();
