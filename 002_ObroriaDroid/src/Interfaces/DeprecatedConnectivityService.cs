@@ -69,7 +69,7 @@ namespace Obroria.Droid.Interfaces
             password = "\"" + password + "\"";
 
             var wifiConfig = new WifiConfiguration { Ssid = ssid, PreSharedKey = password };
-            var newDevice = _wifiManager.ConfiguredNetworks.FirstOrDefault(n => n.Ssid == ssid);
+            var newDevice = _wifiManager.ConfiguredNetworks?.FirstOrDefault(n => n.Ssid == ssid);
 
             // If already connected, just return success
             if (newDevice != null && _wifiManager.ConnectionInfo != null 
@@ -93,7 +93,7 @@ namespace Obroria.Droid.Interfaces
                 StructuredLogger.Debug($"ssid={ssid} addNetwork={networkId}");
                 // AddNetwork returns only an id, so the entry is looked up again; not finding it
                 // means the add failed.
-                newDevice = _wifiManager.ConfiguredNetworks.FirstOrDefault(n => n.Ssid == ssid);
+                newDevice = _wifiManager.ConfiguredNetworks?.FirstOrDefault(n => n.Ssid == ssid);
 
                 if (newDevice == null)
                 {
@@ -178,7 +178,7 @@ namespace Obroria.Droid.Interfaces
                     } while (!tcs.Task.IsCanceled && !tcs.Task.IsFaulted && !tcs.Task.IsCompleted);
                 });
                 
-                return tcs.Task.Result;
+                return tcs.Task.Status == TaskStatus.RanToCompletion && tcs.Task.Result;
             }
 
             // When the join fails and nothing is connected, the phone is asked to rejoin a saved
@@ -199,7 +199,7 @@ namespace Obroria.Droid.Interfaces
             {
                 // Only acts when the phone is currently on this SSID; otherwise returns false
                 // without changes.
-                var device = _wifiManager.ConfiguredNetworks.FirstOrDefault(n => n.Ssid == "\"" + SSID + "\"");
+                var device = _wifiManager.ConfiguredNetworks?.FirstOrDefault(n => n.Ssid == "\"" + SSID + "\"");
                 
                 if (device != null && _wifiManager.ConnectionInfo != null)
                 {
