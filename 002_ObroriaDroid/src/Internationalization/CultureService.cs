@@ -50,7 +50,7 @@ namespace Obroria.Droid.Internationalization
 				var currentCulture = System.Globalization.CultureInfo.CurrentCulture.Name;
 				_selectedCultureInfo = new SelectedCultureInfo
 				{
-					CountryCode = currentCulture.Split('-').ElementAt(1),
+					CountryCode = currentCulture.Split('-').Skip(1).FirstOrDefault(p => p.Length == 2 || p.Length == 3) ?? GetDeviceCountry(),
 					LanguageCode = currentCulture.Split('-').ElementAt(0),
 					CultureInfo = System.Globalization.CultureInfo.CurrentCulture,
 				};
