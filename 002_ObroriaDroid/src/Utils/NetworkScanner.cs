@@ -115,7 +115,7 @@ namespace Obroria.Droid.Utils
         }
 
         /// <summary>
-        /// There is no await here, so the caller's thread is held until the sweep ends. The sweep
+        /// The sweep runs on a separate task that is awaited, so the caller's thread is not held. The sweep
         /// probes one address at a time, waiting up to 1000 ms each, so it can take about 255 s.
         /// </summary>
         public async Task InitializeNetwork()
@@ -154,7 +154,7 @@ namespace Obroria.Droid.Utils
                     }
                 });
                 t.Start();
-                t.Wait();
+                await t;
 
                 foreach (var ip in ipList)
                 {
