@@ -96,9 +96,9 @@ namespace Obroria.Controls
         {
             var width = Application.Current.MainPage?.Width ?? -1;
 
-            // Before the page is laid out its Width is -1, which also passes this test, so
-            // small-screen values are applied immediately.
-            if (width <= AdaptiveMaxWidth)
+            // Before the page is laid out its Width is -1; that case is skipped here, and
+            // small-screen values follow once the page has a real size.
+            if (width >= 0 && width <= AdaptiveMaxWidth)
             {
                 FontSize = AdaptiveFontSize;
             }
@@ -108,7 +108,7 @@ namespace Obroria.Controls
         {
             var width = Application.Current.MainPage?.Width ?? -1;
 
-            if (width <= AdaptiveMaxWidth)
+            if (width >= 0 && width <= AdaptiveMaxWidth)
             {
                 HeightRequest = AdaptiveHeight;
             }
