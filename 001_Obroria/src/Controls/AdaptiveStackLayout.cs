@@ -99,7 +99,7 @@ namespace Obroria.Controls
 
             // An AdaptiveSpacing of 0 (the default) leaves Spacing alone, so zero spacing cannot
             // be chosen adaptively. The int is widened to the double Spacing.
-            if (width <= AdaptiveMaxWidth && AdaptiveSpacing != 0)
+            if (width >= 0 && width <= AdaptiveMaxWidth && AdaptiveSpacing != 0)
             {
                 Spacing = AdaptiveSpacing;
             }
