@@ -315,8 +315,15 @@ namespace Obroria.ViewModels
                 // Video resources are loaded before product details. Setting
                 // ProductDetailsDictionary is what lets the consumable and product-content
                 // pipelines emit.
-                await LoadVideoPlayerResources();
-                await GetProductDetails();
+                try
+                {
+                    await LoadVideoPlayerResources();
+                    await GetProductDetails();
+                }
+                catch (Exception ex)
+                {
+                    StructuredLogger.Error($"Unable to load maintenance content: {ex}");
+                }
             });
 
             SelectUserGuideCommand = ReactiveCommand.Create<SupportProductSelectedUserGuideViewModel>(selected =>
