@@ -53,6 +53,7 @@ namespace Obroria.ViewModels
         private string _currentDateRange;
         private DurableDataCarouselItem _productSummary;
         private bool _showNoRunDataView;
+        private int _chartRequestId;
 
         private readonly string _thingName;
         private List<HistoryChartDataPoint> _airPurifierDataPoints;
@@ -209,11 +210,13 @@ namespace Obroria.ViewModels
 
             StructuredLogger.Debug($"getData: start- {StartDate} end- {EndDate}");
 
+            var requestId = ++_chartRequestId;
             try
             {
                 ProductCleanHistoryResult productHistoryResult =
                     await _productHistoryService.GetProductCleanHistoryResult(new List<string>() { _thingName },
                         StartDate.UtcDateTime, EndDate.UtcDateTime);
+                if (requestId != _chartRequestId) return;
                 ProcessProductHistoryResult(productHistoryResult);
 
                 CurrentDateRange =
@@ -227,9 +230,10 @@ namespace Obroria.ViewModels
             }
             finally
             {
-                // This always pairs with the LoadingStarted dispatch, including on failure, so the
-                // loading state is always released.
-                _store.Dispatch(new LoadingComplete());
+                // The latest request releases the loading state, including on failure. One that a
+                // later request has replaced leaves it to that request.
+                if (requestId == _chartRequestId)
+                    _store.Dispatch(new LoadingComplete());
             }
         }
 
