@@ -521,6 +521,11 @@ namespace Obroria.ViewModels
 
         private string GetSupportWarning(List<string> availableLanguages)
         {
+            // The "not available" text is used when the country is missing or the list is empty.
+            if (string.IsNullOrEmpty(_userCountryIso) || availableLanguages.Count == 0)
+            {
+                return _stringProvider.GetString("phone_support_data_not_available");
+            }
             var country = _stringProvider.GetString("country_"+ _userCountryIso.ToLower());
             // The resource key depends on how many languages are offered; two languages select
             // "phone_support_warning_in_2_language".
