@@ -196,117 +196,124 @@ namespace Obroria.ViewModels
 		/// </summary>
 		private async void LoadDevice(ConnectedDevice currentDevice)
 		{
-			CurrentDevice = currentDevice;
-			// Both sections are hidden first and shown again only when this device has videos or
-			// guides, so an earlier device's sections do not linger.
-			ContainerUserGuideIsVisible = false;
-			ContainerHowToIsVisible = false;
-			StructuredLogger.Debug($"currentDevice.ThingName = {currentDevice.ThingName}");
-			// The region is fetched once per view model; later device emissions reuse it.
-			_userRegion ??= await _userService.GetUserRegion();
-
-			// Runs before the product details fetch so the wear display does not wait on that
-			// call. The cloud is asked again on each report, so a reset shows once the robot reports it.
-			UpdateUsageInfo();
-			_ = _thingsService.RefreshDeviceUsage(currentDevice.ThingName);
-
-			var productDetailsList = await _productService.GetProductDetails(false);
-			StructuredLogger.Debug($"Is Finished List={productDetailsList}");
-
-			// Continues only when the product details contain this device's model number.
-			if (productDetailsList != null && productDetailsList.Any() && currentDevice != null && productDetailsList.ContainsKey(currentDevice.ModelNumber))
+			try
 			{
-				productDetailsList.TryGetValue(currentDevice.ModelNumber, out var productDetailFirst);
+				CurrentDevice = currentDevice;
+				// Both sections are hidden first and shown again only when this device has videos or
+				// guides, so an earlier device's sections do not linger.
+				ContainerUserGuideIsVisible = false;
+				ContainerHowToIsVisible = false;
+				StructuredLogger.Debug($"currentDevice.ThingName = {currentDevice.ThingName}");
+				// The region is fetched once per view model; later device emissions reuse it.
+				_userRegion ??= await _userService.GetUserRegion();
 
-				if (productDetailFirst != null)
+				// Runs before the product details fetch so the wear display does not wait on that
+				// call. The cloud is asked again on each report, so a reset shows once the robot reports it.
+				UpdateUsageInfo();
+				_ = _thingsService.RefreshDeviceUsage(currentDevice.ThingName);
+
+				var productDetailsList = await _productService.GetProductDetails(false);
+				StructuredLogger.Debug($"Is Finished List={productDetailsList}");
+
+				// Continues only when the product details contain this device's model number.
+				if (productDetailsList != null && productDetailsList.Any() && currentDevice != null && productDetailsList.ContainsKey(currentDevice.ModelNumber))
 				{
-					IsReplenishmentEnabled = _featureStatusService.GetStatus("ReplenishmentEnabled", currentDevice.BaseModelNumber, _userRegion);
+					productDetailsList.TryGetValue(currentDevice.ModelNumber, out var productDetailFirst);
 
-					if (IsReplenishmentEnabled)
+					if (productDetailFirst != null)
 					{
-						var actionUrl = productDetailFirst?.ObroriaAutoReplenishment?.CallToActionUrl;
-						var manageUrl = _productService.GetObroriaLocallyStoredUrl(_userRegion, UrlType.AutoReplenishmentManagementUrl, currentDevice.BaseModelNumber);
+						IsReplenishmentEnabled = _featureStatusService.GetStatus("ReplenishmentEnabled", currentDevice.BaseModelNumber, _userRegion);
 
-						// Both URLs are required; otherwise the URLs and enrollment state keep
-						// their earlier values.
-						if (!string.IsNullOrEmpty(manageUrl) && !string.IsNullOrEmpty(actionUrl))
+						if (IsReplenishmentEnabled)
 						{
-							_autoReplenishLearnMoreUrl = actionUrl;
-							_autoReplenishManagementUrl = manageUrl;
+							var actionUrl = productDetailFirst?.ObroriaAutoReplenishment?.CallToActionUrl;
+							var manageUrl = _productService.GetObroriaLocallyStoredUrl(_userRegion, UrlType.AutoReplenishmentManagementUrl, currentDevice.BaseModelNumber);
 
-							var userData = await _userService.UserData();
-
-							// With no user data the enrollment visibility, management flag and
-							// opacity are left as they were.
-							if (userData != null)
+							// Both URLs are required; otherwise the URLs and enrollment state keep
+							// their earlier values.
+							if (!string.IsNullOrEmpty(manageUrl) && !string.IsNullOrEmpty(actionUrl))
 							{
-								// Enrolled users get the full-opacity manage link; others see the
-								// enrollment prompt and a manage link dimmed to 0.4, which the
-								// manage command ignores.
-								if (userData.ObroriaAutoReplenishmentEnrolled)
+								_autoReplenishLearnMoreUrl = actionUrl;
+								_autoReplenishManagementUrl = manageUrl;
+
+								var userData = await _userService.UserData();
+
+								// With no user data the enrollment visibility, management flag and
+								// opacity are left as they were.
+								if (userData != null)
 								{
-									IsAutoReplenishmentEnrollmentVisible = false;
-									_isAutoReplenishmentManagementEnabled = true;
-									AutoReplenishmentManagementOpacity = 1;
-								}
-								else
-								{
-									IsAutoReplenishmentEnrollmentVisible = true;
-									_isAutoReplenishmentManagementEnabled = false;
-									AutoReplenishmentManagementOpacity = 0.4;
+									// Enrolled users get the full-opacity manage link; others see the
+									// enrollment prompt and a manage link dimmed to 0.4, which the
+									// manage command ignores.
+									if (userData.ObroriaAutoReplenishmentEnrolled)
+									{
+										IsAutoReplenishmentEnrollmentVisible = false;
+										_isAutoReplenishmentManagementEnabled = true;
+										AutoReplenishmentManagementOpacity = 1;
+									}
+									else
+									{
+										IsAutoReplenishmentEnrollmentVisible = true;
+										_isAutoReplenishmentManagementEnabled = false;
+										AutoReplenishmentManagementOpacity = 0.4;
+									}
 								}
 							}
 						}
-					}
 
-					_consumableProductEcommerce = new List<ConsumableProductEcommerce>();
-					var consumableList = new List<Consumable>();
+						_consumableProductEcommerce = new List<ConsumableProductEcommerce>();
+						var consumableList = new List<Consumable>();
 
-					// Key is the lowercased type name that Initialize stored in
-					// ClickedOnConsumable, so Initialize must run before device emissions. On a
-					// miss TryGetValue sets consumableList to null, hence the check below; when
-					// Consumables is null the call is skipped and the empty list stays.
-					productDetailFirst.Consumables?.TryGetValue(ClickedOnConsumable.ToLower(), out consumableList);
-					if (consumableList != null)
-					{
-						foreach (var consumable in consumableList)
+						// Key is the lowercased type name that Initialize stored in
+						// ClickedOnConsumable, so Initialize must run before device emissions. On a
+						// miss TryGetValue sets consumableList to null, hence the check below; when
+						// Consumables is null the call is skipped and the empty list stays.
+						productDetailFirst.Consumables?.TryGetValue(ClickedOnConsumable.ToLower(), out consumableList);
+						if (consumableList != null)
 						{
-							if (consumable?.CosumableProductEcommerce != null)
+							foreach (var consumable in consumableList)
 							{
-								_consumableProductEcommerce.Add(consumable?.CosumableProductEcommerce);
+								if (consumable?.CosumableProductEcommerce != null)
+								{
+									_consumableProductEcommerce.Add(consumable?.CosumableProductEcommerce);
+								}
 							}
 						}
-					}
 
-					// Always leaves an empty list rather than null when no purchasable consumables
-					// were found.
-					ConsumableProductEcommerceList = _consumableProductEcommerce?.Any() ?? false ? _consumableProductEcommerce?.AsEnumerable().ToList() : new List<ConsumableProductEcommerce>();
+						// Always leaves an empty list rather than null when no purchasable consumables
+						// were found.
+						ConsumableProductEcommerceList = _consumableProductEcommerce?.Any() ?? false ? _consumableProductEcommerce?.AsEnumerable().ToList() : new List<ConsumableProductEcommerce>();
 
-					IsConsumableListHeaderTextVisible = ConsumableProductEcommerceList?.Count > 0;
+						IsConsumableListHeaderTextVisible = ConsumableProductEcommerceList?.Count > 0;
 
-					if (productDetailFirst.Videos != null && productDetailFirst.Videos.Any())
-					{
-						SupportVideos = productDetailFirst.Videos;
-						ContainerHowToIsVisible = true;
-					}
-
-					if (productDetailFirst.UserGuides != null && productDetailFirst.UserGuides.Any())
-					{
-						UserGuides = productDetailFirst.UserGuides.Select(userGuide =>
+						if (productDetailFirst.Videos != null && productDetailFirst.Videos.Any())
 						{
-							var iconPath = "icon_pdf";
+							SupportVideos = productDetailFirst.Videos;
+							ContainerHowToIsVisible = true;
+						}
 
-							return new SupportProductSelectedUserGuideViewModel
+						if (productDetailFirst.UserGuides != null && productDetailFirst.UserGuides.Any())
+						{
+							UserGuides = productDetailFirst.UserGuides.Select(userGuide =>
 							{
-								ImageSource = Xamarin.Forms.ImageSource.FromFile(iconPath),
-								UserGuideUrl = userGuide.Url,
-								Name = userGuide.Title,
-								SelectUserGuideCommand = SelectUserGuideCommand
-							};
-						}).ToList();
-						ContainerUserGuideIsVisible = true;
+								var iconPath = "icon_pdf";
+
+								return new SupportProductSelectedUserGuideViewModel
+								{
+									ImageSource = Xamarin.Forms.ImageSource.FromFile(iconPath),
+									UserGuideUrl = userGuide.Url,
+									Name = userGuide.Title,
+									SelectUserGuideCommand = SelectUserGuideCommand
+								};
+							}).ToList();
+							ContainerUserGuideIsVisible = true;
+						}
 					}
 				}
+			}
+			catch (Exception error)
+			{
+				StructuredLogger.Error($"Error in {nameof(LoadDevice)} - {error}");
 			}
 		}
 
