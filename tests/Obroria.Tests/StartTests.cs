@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Obroria.Views;
@@ -19,6 +20,26 @@ namespace Obroria.Tests
             app.WaitForPage<WelcomePage>();
             var log = app.Log.ToString();
             Assert.True(log.IndexOf("page: Obroria.Views.SpinnerPage", StringComparison.Ordinal) < log.IndexOf("page: Obroria.Views.WelcomePage", StringComparison.Ordinal), log);
+        }
+
+        /// <summary>A phone set to a language with no region (a neutral culture such as "de") starts as any other.</summary>
+        [Fact]
+        public void PhoneLanguageWithoutRegionStarts()
+        {
+            var (culture, uiCulture) = (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture);
+            var (current, currentUi) = (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture);
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture
+                = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("de");
+            try
+            {
+                using var app = RunningApp.Start();
+                app.WaitForPage<WelcomePage>();
+            }
+            finally
+            {
+                (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture) = (culture, uiCulture);
+                (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture) = (current, currentUi);
+            }
         }
 
         /// <summary>A newer version of the app is published: the start offers it, and goes on once it is put off.</summary>
