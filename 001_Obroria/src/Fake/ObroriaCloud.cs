@@ -57,7 +57,7 @@ namespace Obroria.Fake
                     name,
                     true,
                     Guid.NewGuid().ToString(),
-                    (OperationStatusType)Enum.Parse(typeof(OperationStatusType), _operationModes.PickRandom()),
+                    Enum.GetValues(typeof(OperationStatusType)).Cast<OperationStatusType>().ToList().PickRandom(),
                     Enum.GetValues(typeof(FanSpeedType)).Cast<FanSpeedType>().ToList().PickRandom(),
                     _cleanDurations.PickRandom(),
                     new Dictionary<string, RecurringCleaning>(),
@@ -65,7 +65,7 @@ namespace Obroria.Fake
                     (CleanPatternType) Enum.Parse(typeof(CleanPatternType), _cleanPatterns.PickRandom().ToString()),
                     DateTime.Now.AddHours(-new Random().Next(24)).ToString(),
                     DateTime.Now.AddHours(new Random().Next(24)).ToString(),
-                    (BatteryState) Enum.Parse(typeof(BatteryState), _batteryStatuses.PickRandom()),
+                    Enum.GetValues(typeof(BatteryState)).Cast<BatteryState>().ToList().PickRandom(),
                     new Random().Next(100),
                     new DeviceServiceRecord()
                     {
