@@ -47,6 +47,30 @@ namespace Obroria.Tests
             app.WaitForPage<ProductControlPage>();
         }
 
+        /// <summary>A product taken off the account elsewhere leaves the home page on a refresh; the other one's live status still shows.</summary>
+        [Fact]
+        public void HomeKeepsLiveStatusAfterAProductLeavesTheAccount()
+        {
+            Thing gone = null;
+            var (app, thing, landing) = SignedInOwner("2291", V1Robot("idle"), (store, t) =>
+            {
+                gone = store.AddProduct(store.Users["u1"], "2291");
+                gone.Reported = (JsonObject)t.Reported.DeepClone();
+            });
+            using var _ = app;
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Count(c => c.DurableConnectivityStatus) == 2, "both robots are shown online");
+            lock (app.Cloud.Store.Gate)
+                app.Cloud.Store.Things.Remove(gone.Name);
+            app.OnUi(() => landing.ViewModel.UserRefreshedCommand.Execute().Subscribe());
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Count == 1, "the removed robot leaves the home page");
+            lock (app.Cloud.Store.Gate)
+            {
+                app.Cloud.Store.SetOperatingState(thing, "cleaning");
+                app.Cloud.Store.Announce(thing);
+            }
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Single().DurableOperationStatus == "ROBOT_CLEANING_STATUS", "the card shows the robot cleaning");
+        }
+
         static Obroria.Ui.Hamburger.MenuPageViewModel Menu() => ((Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout).ViewModel;
 
         static string State(RunningApp app, Thing thing, string holder = "status")
