@@ -71,6 +71,18 @@ namespace Obroria.Tests
             app.WaitUntil(() => landing.ViewModel.DurableCardList.Single().DurableOperationStatus == "ROBOT_CLEANING_STATUS", "the card shows the robot cleaning");
         }
 
+        /// <summary>A CrossWave whose status carries no battery block is still shown online on the home page.</summary>
+        [Fact]
+        public void CrossWaveReportingNoBatteryIsShownOnline()
+        {
+            var (app, thing, landing) = SignedInOwner("9003", new JsonObject
+            {
+                ["status"] = new JsonObject { ["connected"] = true, ["version"] = new JsonObject { ["wifi"] = "1.0" }, ["dirtBin"] = new JsonObject() }
+            });
+            using var _ = app;
+            app.WaitUntil(() => landing.ViewModel.DurableCardList.Any(c => c.DurableConnectivityStatus), "the CrossWave is shown online");
+        }
+
         static Obroria.Ui.Hamburger.MenuPageViewModel Menu() => ((Obroria.Ui.Hamburger.MenuPage)((FlyoutPage)Application.Current.MainPage).Flyout).ViewModel;
 
         static string State(RunningApp app, Thing thing, string holder = "status")
