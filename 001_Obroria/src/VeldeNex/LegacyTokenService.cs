@@ -56,7 +56,7 @@ namespace Obroria.VeldeNex
                 RefreshToken = refreshToken,
             };
 
-            StructuredLogger.Info($"POST {uri} serializing payload:\n{tokenPayload}");
+            StructuredLogger.Info($"POST {uri} serializing payload");
             string json = JsonConvert.SerializeObject(tokenPayload);
             StringContent content = new StringContent(json, Encoding.UTF8, _appConfiguration.GetJsonContentType());
             HttpRequestMessage request = new HttpRequestMessage
@@ -83,7 +83,7 @@ namespace Obroria.VeldeNex
                 try
                 {
                     parsedObject = JsonConvert.DeserializeObject<LogInResult>(responseString);
-                    StructuredLogger.Info($"POST {uri} response {(int)response.StatusCode} parsed:\n{parsedObject}");
+                    StructuredLogger.Info($"POST {uri} response {(int)response.StatusCode} parsed");
                 }
                 catch (Exception ex)
                 {
