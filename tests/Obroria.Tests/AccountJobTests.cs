@@ -55,6 +55,25 @@ namespace Obroria.Tests
             app.Restart();
             app.WaitForPage<LandingPage>();
         }
+
+        /// <summary>Signed in, the app's log (which a debug log upload sends) tells of its requests but holds no access
+        /// token they carry.</summary>
+        [Fact]
+        public void SignedInRequestsLeaveNoAccessTokenInTheLog()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            app.WaitForWelcome();
+            var lines = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            NLog.LogManager.Configuration.AddRuleForAllLevels(new NLog.Targets.MethodCallTarget("lines", (e, _) => lines.Enqueue(e.FormattedMessage)));
+            NLog.LogManager.ReconfigExistingLoggers();
+            SignIn(app);
+            app.WaitForPage<LandingPage>();
+            Assert.Contains(lines, l => l.StartsWith("HttpClient call"));
+            lock (app.Cloud.Store.Gate)
+                foreach (var session in app.Cloud.Store.Sessions.Values.Where(s => s.UserId == user.Id))
+                    Assert.DoesNotContain(lines, l => l.Contains(session.AccessToken));
+        }
     
         static void SignIn(RunningApp app, string email = "ann@example.com", string password = "secret1!")
         {
