@@ -279,6 +279,18 @@ namespace Obroria.Tests
         }
 
         [Fact]
+        public void FirmwarePageOpenedDuringACloudUpdateShowsItsProgress()
+        {
+            var (app, thing, settings) = SettingsOfOutdatedRobot();
+            using var _ = app;
+            lock (app.Cloud.Store.Gate)
+                thing.Job = new JsonObject { ["date"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), ["status"] = "IN_PROGRESS", ["jobId"] = "job1", ["progress"] = "40" };
+            app.OnUi(() => settings.ViewModel.FirmwareSelectedCommand.Execute().Subscribe());
+            var firmware = app.WaitForPage<ProductFirmwarePage>();
+            app.WaitUntil(() => firmware.ViewModel.UpdateStatus == UpdateStatusType.InProgress && firmware.ViewModel.PercentComplete == 40, "the running update shown");
+        }
+
+        [Fact]
         public void RobotLanguageIsChanged()
         {
             var (app, thing, settings) = SettingsOfOutdatedRobot(new JsonObject { ["ui"] = new JsonObject { ["language"] = "en-us" } });
