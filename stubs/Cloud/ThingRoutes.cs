@@ -249,7 +249,7 @@ namespace Obroria.Stubs.Cloud
                 // The robot then reports the version it runs in its shadow's version block.
                 else store.ApplyToRobot(t, new JsonObject { [Store.StatusKey(t)] = new JsonObject { ["version"] = new JsonObject { [type] = new JsonObject { ["app"] = t.Firmware[type] } } } });
                 var jobId = Guid.NewGuid().ToString("N");
-                t.Job = new JsonObject { ["date"] = DateTime.UtcNow.ToString("o"), ["status"] = "SUCCEEDED", ["jobId"] = jobId, ["progress"] = "100" };
+                t.Job = new JsonObject { ["date"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), ["status"] = "SUCCEEDED", ["jobId"] = jobId, ["progress"] = "100" };
                 return Json.Ok(new JsonObject { ["jobId"] = jobId });
             });
             app.On(store, "GET", "/firmware/update/{t}", r => Owned(r) is Thing t ? Json.Ok(t.Job ?? new JsonObject()) : Json.Error(404, "No such thing"));
