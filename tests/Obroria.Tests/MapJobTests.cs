@@ -140,6 +140,36 @@ namespace Obroria.Tests
                 Assert.Equal("at7,ai4", app.Cloud.Store.Maps[thing.Name].Areas.Single().Header.FrameId);
             Assert.True(app.OnUi(() => edit.ViewModel.KeepInsRemainingCount == 10 && edit.ViewModel.KeepOutsRemainingCount == 10 && edit.ViewModel.VirtualWallsRemainingCount == 10));
         }
+
+        [Fact]
+        public void RemoveAllDeletesEveryScheduleOfTheRemovedZonesOnly()
+        {
+            JsonObject Cleaning(int area) => new JsonObject { ["enable"] = true, ["start"] = "07:00", ["days"] = new JsonArray("1"), ["areaid"] = area };
+            var (app, thing, landing) = SignedInOwner("3377", new JsonObject
+            {
+                ["sv"] = "3.0",
+                ["state"] = new JsonObject { ["state"] = "docked", ["connected"] = true, ["battery"] = new JsonObject { ["level"] = 90, ["state"] = "normal" } },
+                ["settings"] = new JsonObject { ["cleanings"] = new JsonObject { ["a"] = Cleaning(1), ["b"] = Cleaning(1), ["c"] = Cleaning(5) } }
+            });
+            using var _ = app;
+            lock (app.Cloud.Store.Gate)
+            {
+                var map = app.Cloud.Store.MapOf(thing);
+                map.Areas.Add(Area(1, 1, 0.5f, 0.5f, 0.5f, 0.8f, 0.8f, 0.8f, 0.8f, 0.5f));
+                map.Areas.Add(Area(9, 5, 1.2f, 0.5f, 1.2f, 0.8f, 1.5f, 0.8f, 1.5f, 0.5f));
+            }
+            var view = OpenRobot(app, landing);
+            app.WaitUntil(() => view.ViewModel.AreaListData?.CleanSpotPolygonsStamped.Count == 1 && view.ViewModel.AreaListData?.CleanAreaDryPolygonsStamped.Count == 1, "the robot's zone and clean spot are shown");
+            TapWithMapSettled(app, thing, view, () => view.ViewModel.EditCommand.Execute().Subscribe());
+            var edit = app.WaitForPage<MappingEditPage>();
+            LaidOut(app, edit);
+            app.OnUi(() => edit.ViewModel.RemoveAllCommand.Execute().Subscribe());
+            var confirm = app.WaitForPage<Obroria.Ui.Modals.MultiOptionModal>();
+            app.OnUi(() => confirm.ViewModel.Options[0].Command.Execute(null));
+            WaitForCloud(app, () => Cleanings(app, thing).Count == 1, "the removed zone's schedules deleted");
+            // The clean spot stays on the robot, and so does its schedule.
+            Assert.Equal("c", Cleanings(app, thing).Single().Key);
+        }
     
         [Fact]
         public void OneTimeZoneIsCleanedWithoutBeingKept()
