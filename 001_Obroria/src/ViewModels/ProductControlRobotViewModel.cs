@@ -415,9 +415,9 @@ namespace Obroria.ViewModels
 			DismissAlertBannerCommand = ReactiveCommand.Create(DismissAlert);
 
 			// This needs at least one device update to have arrived, because it dereferences
-			// CurrentConnectedDevice and its ProductType.
+			// CurrentConnectedDevice.
 			RobotStopCommand = ReactiveCommand.Create(
-				() => _store.Dispatch(new StopButtonRequest(CurrentConnectedDevice.ThingName, CurrentConnectedDevice.ProductType.ModelType))
+				() => _store.Dispatch(new StopButtonRequest(CurrentConnectedDevice.ThingName, _currentModelType))
 			);
 
 			DockRobotCommand = ReactiveCommand.Create(
@@ -688,7 +688,7 @@ namespace Obroria.ViewModels
 			_store.Dispatch(new UpdateDeviceRequested(
 				newMode,
 				CurrentConnectedDevice.ThingName,
-				CurrentConnectedDevice.ProductType.ModelType,
+				_currentModelType,
 				cleanWhenCanceled: false,
 				badScheduleOverride: false,
 				fromUser: true));
