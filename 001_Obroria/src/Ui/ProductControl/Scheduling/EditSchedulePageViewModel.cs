@@ -462,6 +462,8 @@ namespace Obroria.Ui.ProductControl.Scheduling
                     DaySelections[day] = true;
                 }
             }
+
+            this.RaisePropertyChanged(nameof(DaySelections));
         }
 
         public List<string> GetSelectedDays()
