@@ -691,7 +691,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
                             break;
                     }
 
-                    if (!(dataPoints.Count < xAxisValuePosition))
+                    if (!(dataPoints.Count <= xAxisValuePosition))
                     {
                         dataPoints[xAxisValuePosition].Height += dataPointRunTime;
 
