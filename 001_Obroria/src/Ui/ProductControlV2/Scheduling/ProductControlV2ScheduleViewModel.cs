@@ -135,8 +135,11 @@ namespace Obroria.Ui.ProductControlV2.Scheduling
 
                             foreach (var item in scheduledCleanings)
                             {                              
-                                // DateTime.Parse throws if StartTime cannot be parsed.
-                                item.CleanTime = DateTime.Parse(item.CleanTime).ToString(_dateUtilsInterface.GetDeviceTimeFormat());
+                                // A start time that cannot be read is shown as the device reported it.
+                                if (DateTime.TryParse(item.CleanTime, out var cleanTime))
+                                {
+                                    item.CleanTime = cleanTime.ToString(_dateUtilsInterface.GetDeviceTimeFormat());
+                                }
                                 // Disabled schedules are drawn in the inactive colour.
                                 item.TextColor = item.Enabled ? Color.White : ObroriaColor.InactiveWhite;
                                 ToggleItemTrackingList.Add(item.Id, item.Enabled);
