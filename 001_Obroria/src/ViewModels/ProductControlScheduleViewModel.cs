@@ -97,7 +97,11 @@ namespace Obroria.ViewModels
                             CheckSchedulesForConflicts(_schedules);
                             foreach (var schedule in _schedules)
                             {
-                                schedule.CleanTime = DateTime.Parse(schedule.CleanTime).ToString(_dateUtilsInterface.GetDeviceTimeFormat());
+                                // A start time that cannot be read is shown as the device reported it.
+                                if (DateTime.TryParse(schedule.CleanTime, out var cleanTime))
+                                {
+                                    schedule.CleanTime = cleanTime.ToString(_dateUtilsInterface.GetDeviceTimeFormat());
+                                }
                                 schedule.TextColor = schedule.Enabled ? Color.White : ObroriaColor.InactiveWhite;
                                 // This records each schedule's enabled state as it was loaded. Ids
                                 // come from the dictionary keys, so Add never sees a duplicate.
