@@ -91,7 +91,7 @@ namespace Obroria.Views
                         v => v.ConsumablesList.ItemsSource)
                     .DisposeWith(disposable);
 
-                ViewModel.LoadingSpinnerObservable.BindTo(this, v => v.LoadingSpinner.IsVisible);
+                ViewModel.LoadingSpinnerObservable.BindTo(this, v => v.LoadingSpinner.IsVisible).DisposeWith(disposable);
                 // These subscriptions produce no values of their own. They keep the view model's
                 // observables running while the page is active.
                 ViewModel.CurrentDeviceObservable.Subscribe().DisposeWith(disposable);
