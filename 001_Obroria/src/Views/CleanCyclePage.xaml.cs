@@ -90,7 +90,8 @@ namespace Obroria.Views
                 // The spinner starts visible in the XAML and covers the whole page until this
                 // observable emits.
                 ViewModel.LoadingSpinnerVisibleObservable
-                    .BindTo(this, v => v.LoadingSpinner.IsVisible);
+                    .BindTo(this, v => v.LoadingSpinner.IsVisible)
+                    .DisposeWith(disposable);
 
                 ViewModel.LoadingSpinnerVisibleObservable
                     .Subscribe()
