@@ -327,6 +327,22 @@ namespace Obroria.Tests
             app.WaitUntil(() => !page.Navigation.NavigationStack.Contains(page), "back on the account page");
         }
     
+        /// <summary>A profile saved before without a state or postal code is saved again as it was read.</summary>
+        [Fact]
+        public void ContactProfileWithoutStateAndPostalCodeIsSaved()
+        {
+            using var app = RunningApp.Start();
+            var user = AddUser(app);
+            user.ContactProfile = (System.Text.Json.Nodes.JsonObject)System.Text.Json.Nodes.JsonNode.Parse(@"{""firstname"":""Ann"",""lastname"":""Berg"",""email"":""ann@example.com"",
+                ""billToAddress"":{""address1"":""1 Main St"",""city"":""Springfield""}}");
+            var account = OpenAccount(app, user);
+            app.OnUi(() => account.ViewModel.AccountInformationCommand.Execute().Subscribe());
+            var page = app.WaitForPage<AccountInformationPage>();
+            app.WaitUntil(() => page.ViewModel.City == "Springfield", "profile read");
+            app.OnUi(() => page.ViewModel.SaveChangesCommand.Execute().Subscribe());
+            app.WaitUntil(() => !page.Navigation.NavigationStack.Contains(page), "saved and back on the account page");
+        }
+
         [Fact]
         public void LanguagePreferenceIsSaved()
         {
