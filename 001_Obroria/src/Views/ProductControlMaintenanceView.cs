@@ -47,7 +47,7 @@ namespace Obroria.Views
         /// </summary>
         /// <summary>
         /// One maintenance row (wheel, labels, reset button and replacement parts), built by the
-        /// template loader in ProductControlMaintenanceView.4.
+        /// template loader in ProductControlMaintenanceView.ConsumableItemTemplate.
         /// </summary>
         object CreateConsumableItem() => new dk { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
 
