@@ -6,7 +6,7 @@ namespace Obroria.Views {
     /// </summary>
     public partial class ProductControlMaintenanceView {
         
-        private sealed partial class dk {
+        private sealed partial class ConsumableItemTemplate {
 
             internal object[] parentValues;
             internal ProductControlMaintenanceView root;
@@ -337,7 +337,7 @@ namespace Obroria.Views {
                 }
                 {
                     global::Xamarin.Forms.DataTemplate template = new global::Xamarin.Forms.DataTemplate();
-                    dl templateLoader = new dl();
+                    ConsumableWidgetTemplate templateLoader = new ConsumableWidgetTemplate();
                     // The array holds four new entries plus everything already in parentValues, so
                     // each consumable item template can resolve resources and names up the whole
                     // chain. With three inherited parents the array has seven slots.
@@ -374,7 +374,7 @@ namespace Obroria.Views {
             /// <summary>
             /// The loader of each replacement part in a row's consumables list.
             /// </summary>
-            private sealed class dl {
+            private sealed class ConsumableWidgetTemplate {
                 internal object[] parentValues;
                 internal ProductControlMaintenanceView root;
                 internal object LoadDataTemplate() => MaintenanceItemTemplates.CreateConsumableWidget();

@@ -49,7 +49,7 @@ namespace Obroria.Views
         /// One maintenance row (wheel, labels, reset button and replacement parts), built by the
         /// template loader in ProductControlMaintenanceView.ConsumableItemTemplate.
         /// </summary>
-        object CreateConsumableItem() => new dk { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+        object CreateConsumableItem() => new ConsumableItemTemplate { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
 
         void InitializeComponent()
         {
