@@ -38,47 +38,47 @@ namespace Obroria.Views {
                 // StyleId falls back to the registered name only when nothing else set it. Any
                 // value assigned earlier is kept.
                 if ((MaintenanceWheel.StyleId == null)) {
-                    MaintenanceWheel.StyleId = ((string)("MaintenanceWheel"));
+                    MaintenanceWheel.StyleId = "MaintenanceWheel";
                 }
                 namescope.RegisterName("TypeIcon", TypeIcon);
                 if ((TypeIcon.StyleId == null)) {
-                    TypeIcon.StyleId = ((string)("TypeIcon"));
+                    TypeIcon.StyleId = "TypeIcon";
                 }
                 namescope.RegisterName("PercentageLabel", PercentageLabel);
                 if ((PercentageLabel.StyleId == null)) {
-                    PercentageLabel.StyleId = ((string)("PercentageLabel"));
+                    PercentageLabel.StyleId = "PercentageLabel";
                 }
                 namescope.RegisterName("TypeLabel", TypeLabel);
                 if ((TypeLabel.StyleId == null)) {
-                    TypeLabel.StyleId = ((string)("TypeLabel"));
+                    TypeLabel.StyleId = "TypeLabel";
                 }
                 namescope.RegisterName("InformationButton", InformationButton);
                 if ((InformationButton.StyleId == null)) {
-                    InformationButton.StyleId = ((string)("InformationButton"));
+                    InformationButton.StyleId = "InformationButton";
                 }
                 namescope.RegisterName("TypeDesc", TypeDesc);
                 if ((TypeDesc.StyleId == null)) {
-                    TypeDesc.StyleId = ((string)("TypeDesc"));
+                    TypeDesc.StyleId = "TypeDesc";
                 }
                 namescope.RegisterName("ResetButton", ResetButton);
                 if ((ResetButton.StyleId == null)) {
-                    ResetButton.StyleId = ((string)("ResetButton"));
+                    ResetButton.StyleId = "ResetButton";
                 }
                 namescope.RegisterName("ResetGesture", ResetGesture);
                 if ((ResetGesture.StyleId == null)) {
-                    ResetGesture.StyleId = ((string)("ResetGesture"));
+                    ResetGesture.StyleId = "ResetGesture";
                 }
                 namescope.RegisterName("AvailableConsumables", AvailableConsumables);
                 if ((AvailableConsumables.StyleId == null)) {
-                    AvailableConsumables.StyleId = ((string)("AvailableConsumables"));
+                    AvailableConsumables.StyleId = "AvailableConsumables";
                 }
                 namescope.RegisterName("AvailableConsumablesLabel", AvailableConsumablesLabel);
                 if ((AvailableConsumablesLabel.StyleId == null)) {
-                    AvailableConsumablesLabel.StyleId = ((string)("AvailableConsumablesLabel"));
+                    AvailableConsumablesLabel.StyleId = "AvailableConsumablesLabel";
                 }
                 namescope.RegisterName("ConsumablesList", ConsumablesList);
                 if ((ConsumablesList.StyleId == null)) {
-                    ConsumablesList.StyleId = ((string)("ConsumablesList"));
+                    ConsumablesList.StyleId = "ConsumablesList";
                 }
                 ProductControlMaintenanceViewRoot.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, 0D);
                 {
