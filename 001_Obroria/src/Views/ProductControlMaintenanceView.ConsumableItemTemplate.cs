@@ -82,10 +82,10 @@ namespace Obroria.Views {
                 }
                 ProductControlMaintenanceViewRoot.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, 0D);
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.StringFormat = "Container_{0}";
-                    duplicateExtension.Path = "AutomationId";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.StringFormat = "Container_{0}";
+                    bindingExtension.Path = "AutomationId";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     // The AutomationId of the row is built from the bound item's AutomationId,
                     // e.g. an item id of "Filter" gives "Container_Filter". UI tests rely on these
                     // prefixes, so renaming a prefix breaks the tests that look it up.
@@ -103,25 +103,25 @@ namespace Obroria.Views {
                 MaintenanceWheel.SetValue(global::Xamarin.Forms.RelativeLayout.HeightRequestProperty, 87D);
                 MaintenanceWheel.SetValue(global::Xamarin.Forms.RelativeLayout.WidthRequestProperty, 87D);
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "Percentage";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "Percentage";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     // The wheel's fill follows the item's Percentage. It animates only when
                     // ShouldAnimate is true, so turning animation off still shows the right value.
                     MaintenanceWheel.SetBinding(global::Obroria.Controls.MaintenanceWheel.PercentageProperty, bindingBase);
                 }
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "ShouldAnimate";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "ShouldAnimate";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     MaintenanceWheel.SetBinding(global::Obroria.Controls.MaintenanceWheel.AnimateProperty, bindingBase);
                 }
                 // The wheel is added before the icon, so the icon draws on top of it.
                 ((global::System.Collections.Generic.ICollection<global::Xamarin.Forms.View>)container.Children).Add(MaintenanceWheel);
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "ImageSource";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "ImageSource";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     TypeIcon.SetBinding(global::Xamarin.Forms.Image.SourceProperty, bindingBase);
                 }
                 // The icon takes half the container's width and height and starts a quarter in
@@ -161,25 +161,25 @@ namespace Obroria.Views {
                 // row is built, not when it is drawn.
                 PercentageLabel.FontFamily = ((string)(((global::Xamarin.Forms.Xaml.IMarkupExtension)new global::Xamarin.Forms.Xaml.StaticResourceExtension { Key = "Font_Montserrat_Bold" }).ProvideValue(CreateServiceProvider(namescope, global::Xamarin.Forms.Label.FontFamilyProperty, 85, 95, PercentageLabel, type, left, stackLayout6, ProductControlMaintenanceViewRoot))));
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "PercentageText";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "PercentageText";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     PercentageLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, bindingBase);
                 }
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "PercentageTextColor";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "PercentageTextColor";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     PercentageLabel.SetBinding(global::Xamarin.Forms.Label.TextColorProperty, bindingBase);
                 }
                 // NoWrap keeps the percentage on one line, so the type label and info icon stay
                 // beside it on the same row.
                 PercentageLabel.SetValue(global::Xamarin.Forms.Label.LineBreakModeProperty, global::Xamarin.Forms.LineBreakMode.NoWrap);
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.StringFormat = "ConsumableUsageStatus_{0}";
-                    duplicateExtension.Path = "AutomationId";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.StringFormat = "ConsumableUsageStatus_{0}";
+                    bindingExtension.Path = "AutomationId";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     // Each automation prefix differs per element while sharing the same item id,
                     // so tests can address every part of one row separately.
                     PercentageLabel.SetBinding(global::Xamarin.Forms.Element.AutomationIdProperty, bindingBase);
@@ -188,9 +188,9 @@ namespace Obroria.Views {
                 TypeLabel.FontFamily = ((string)(((global::Xamarin.Forms.Xaml.IMarkupExtension)new global::Xamarin.Forms.Xaml.StaticResourceExtension { Key = "Font_Montserrat_SemiBold" }).ProvideValue(CreateServiceProvider(namescope, global::Xamarin.Forms.Label.FontFamilyProperty, 87, 75, TypeLabel, type, left, stackLayout6, ProductControlMaintenanceViewRoot))));
                 TypeLabel.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, ((global::Xamarin.Forms.IExtendedTypeConverter)(new global::Xamarin.Forms.FontSizeConverter())).ConvertFromInvariantString("13", CreateServiceProvider(namescope, global::Xamarin.Forms.Label.FontSizeProperty, 87, 130, TypeLabel, type, left, stackLayout6, ProductControlMaintenanceViewRoot)));
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "TypeLabelText";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "TypeLabelText";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     TypeLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, bindingBase);
                 }
                 // Text colour is fixed to white here, unlike the percentage label, whose colour is
@@ -198,19 +198,19 @@ namespace Obroria.Views {
                 TypeLabel.SetValue(global::Xamarin.Forms.Label.TextColorProperty, global::Xamarin.Forms.Color.White);
                 TypeLabel.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, global::Xamarin.Forms.LayoutOptions.Center);
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.StringFormat = "TypeLabelText_{0}";
-                    duplicateExtension.Path = "AutomationId";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.StringFormat = "TypeLabelText_{0}";
+                    bindingExtension.Path = "AutomationId";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     TypeLabel.SetBinding(global::Xamarin.Forms.Element.AutomationIdProperty, bindingBase);
                 }
                 type.Children.Add(TypeLabel);
                 InformationButton.SetValue(global::Xamarin.Forms.Image.SourceProperty, new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("icon_info_cyan"));
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.StringFormat = "ResetPageInfoLink_{0}";
-                    duplicateExtension.Path = "AutomationId";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.StringFormat = "ResetPageInfoLink_{0}";
+                    bindingExtension.Path = "AutomationId";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     InformationButton.SetBinding(global::Xamarin.Forms.Element.AutomationIdProperty, bindingBase);
                 }
                 {
@@ -218,9 +218,9 @@ namespace Obroria.Views {
                     // triggers it.
                     tapGestureRecognizer.SetValue(Xamarin.Forms.TapGestureRecognizer.NumberOfTapsRequiredProperty, 1);
                     {
-                        global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                        duplicateExtension.Path = "InformationCommand";
-                        global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                        global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                        bindingExtension.Path = "InformationCommand";
+                        global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                         tapGestureRecognizer.SetBinding(global::Xamarin.Forms.TapGestureRecognizer.CommandProperty, bindingBase);
                     }
                     InformationButton.GestureRecognizers.Add(tapGestureRecognizer);
@@ -231,9 +231,9 @@ namespace Obroria.Views {
                 left.Children.Add(type);
                 TypeDesc.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, ((global::Xamarin.Forms.IExtendedTypeConverter)(new global::Xamarin.Forms.FontSizeConverter())).ConvertFromInvariantString("14", CreateServiceProvider(namescope, global::Xamarin.Forms.Label.FontSizeProperty, 96, 52, TypeDesc, left, stackLayout6, ProductControlMaintenanceViewRoot)));
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "TypeDescription";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "TypeDescription";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     TypeDesc.SetBinding(global::Xamarin.Forms.Label.TextProperty, bindingBase);
                 }
                 TypeDesc.FontFamily = ((string)(((global::Xamarin.Forms.Xaml.IMarkupExtension)new global::Xamarin.Forms.Xaml.StaticResourceExtension { Key = "Font_Montserrat_Regular" }).ProvideValue(CreateServiceProvider(namescope, global::Xamarin.Forms.Label.FontFamilyProperty, 98, 52, TypeDesc, left, stackLayout6, ProductControlMaintenanceViewRoot))));
@@ -259,10 +259,10 @@ namespace Obroria.Views {
                     ResetButton.Style = (global::Xamarin.Forms.Style)resource;
                 }
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.StringFormat = "ResetConsumable_{0}";
-                    duplicateExtension.Path = "AutomationId";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.StringFormat = "ResetConsumable_{0}";
+                    bindingExtension.Path = "AutomationId";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     ResetButton.SetBinding(global::Xamarin.Forms.Element.AutomationIdProperty, bindingBase);
                 }
                 ResetButton.SetValue(global::Xamarin.Forms.View.VerticalOptionsProperty, global::Xamarin.Forms.LayoutOptions.Center);
@@ -270,9 +270,9 @@ namespace Obroria.Views {
                 // button click. This gesture is the only way to trigger a reset from this row.
                 ResetGesture.SetValue(global::Xamarin.Forms.TapGestureRecognizer.NumberOfTapsRequiredProperty, 1);
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "ResetUsageCommand";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "ResetUsageCommand";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     ResetGesture.SetBinding(global::Xamarin.Forms.TapGestureRecognizer.CommandProperty, bindingBase);
                 }
                 ResetButton.GestureRecognizers.Add(ResetGesture);
@@ -284,18 +284,18 @@ namespace Obroria.Views {
                 AvailableConsumables.SetValue(global::Xamarin.Forms.View.MarginProperty, new global::Xamarin.Forms.Thickness(0D, 20D, 0D, 0D));
                 AvailableConsumables.SetValue(global::Xamarin.Forms.StackLayout.SpacingProperty, 20D);
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "HasConsumables";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "HasConsumables";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     // The whole block, header included, is hidden when HasConsumables is false, so
                     // an empty list never shows a bare heading.
                     AvailableConsumables.SetBinding(global::Xamarin.Forms.VisualElement.IsVisibleProperty, bindingBase);
                 }
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.StringFormat = "AvailableConsumablesContainer_{0}";
-                    duplicateExtension.Path = "AutomationId";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.StringFormat = "AvailableConsumablesContainer_{0}";
+                    bindingExtension.Path = "AutomationId";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     AvailableConsumables.SetBinding(global::Xamarin.Forms.Element.AutomationIdProperty, bindingBase);
                 }
                 {
@@ -305,34 +305,34 @@ namespace Obroria.Views {
                     AvailableConsumablesLabel.Style = (global::Xamarin.Forms.Style)resource;
                 }
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "ConsumableLabelHeaderText";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "ConsumableLabelHeaderText";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     AvailableConsumablesLabel.SetBinding(global::Xamarin.Forms.Label.TextProperty, bindingBase);
                 }
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.StringFormat = "AvailableConsumables_{0}";
-                    duplicateExtension.Path = "AutomationId";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.StringFormat = "AvailableConsumables_{0}";
+                    bindingExtension.Path = "AutomationId";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     AvailableConsumablesLabel.SetBinding(global::Xamarin.Forms.Element.AutomationIdProperty, bindingBase);
                 }
                 AvailableConsumables.Children.Add(AvailableConsumablesLabel);
                 // A stride of 1 is set for the consumables list.
                 ConsumablesList.SetValue(global::Obroria.Controls.GridViewList.StrideProperty, 1);
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.Path = "Consumables";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.Path = "Consumables";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     // Items are bound from Consumables. Each one is built by the item template set
                     // below.
                     ConsumablesList.SetBinding(global::Obroria.Controls.GridViewList.ItemsSourceProperty, bindingBase);
                 }
                 {
-                    global::Xamarin.Forms.Xaml.BindingExtension duplicateExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
-                    duplicateExtension.StringFormat = "ConsumableList_{0}";
-                    duplicateExtension.Path = "AutomationId";
-                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)duplicateExtension).ProvideValue(null);
+                    global::Xamarin.Forms.Xaml.BindingExtension bindingExtension = new global::Xamarin.Forms.Xaml.BindingExtension();
+                    bindingExtension.StringFormat = "ConsumableList_{0}";
+                    bindingExtension.Path = "AutomationId";
+                    global::Xamarin.Forms.BindingBase bindingBase = ((global::Xamarin.Forms.Xaml.IMarkupExtension<global::Xamarin.Forms.BindingBase>)bindingExtension).ProvideValue(null);
                     ConsumablesList.SetBinding(global::Xamarin.Forms.Element.AutomationIdProperty, bindingBase);
                 }
                 {
