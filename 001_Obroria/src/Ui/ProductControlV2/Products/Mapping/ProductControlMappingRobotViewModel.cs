@@ -786,9 +786,9 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
         {
             if (MajorMapUpdateTimer == null)
             {
-                // Runs every 3 s, the same value as MAJOR_MAP_UPDATE_THROTTLE_RATE_SECONDS. A
+                // Runs every MAJOR_MAP_UPDATE_THROTTLE_RATE_SECONDS (3 s). A
                 // refresh happens only when a size change has flagged one.
-                MajorMapUpdateTimer = Observable.Interval(TimeSpan.FromSeconds(3))
+                MajorMapUpdateTimer = Observable.Interval(TimeSpan.FromSeconds(MAJOR_MAP_UPDATE_THROTTLE_RATE_SECONDS))
                                                 .Do
                                                 (
                                                     async value =>
