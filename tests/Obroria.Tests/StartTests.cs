@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Obroria.Tests
 {
-    /// <summary>Job 0: MainActivity through the Android host stand-in starts the app.</summary>
+    /// <summary>MainActivity through the Android host stand-in starts the app.</summary>
     public class StartTests
     {
         [Fact]
