@@ -26,11 +26,11 @@ namespace Obroria.ViewModels
             set => this.RaiseAndSetIfChanged(ref _r5BumperButtonVisible, value);
         }
 
-        private bool _letsBeginButtonVisible;
-        public bool LetsBeginButtonVisible
+        private bool _letsBeginButtonHidden;
+        public bool LetsBeginButtonHidden
         {
-            get => _letsBeginButtonVisible;
-            set => this.RaiseAndSetIfChanged(ref _letsBeginButtonVisible, value);
+            get => _letsBeginButtonHidden;
+            set => this.RaiseAndSetIfChanged(ref _letsBeginButtonHidden, value);
         }
 
         private string _powerOnTitle;
@@ -112,13 +112,13 @@ namespace Obroria.ViewModels
 
             PowerOnDetails = _stringNameForModelType.GetProductSpecificTextForModelType(StringNameForModelType.StringName.PowerOnDescription, _modelType);
 
-            // Only SpinWave2 shows the small image, the bumper button and the begin button. These
-            // three flags always move together.
+            // Only SpinWave2 shows the small image and the bumper button, which takes the begin
+            // button's place. These three flags always move together.
             IsSmallImageVisible = modelType == ModelType.SpinWave2;
 
             R5BumperButtonVisible = modelType == ModelType.SpinWave2;
 
-            LetsBeginButtonVisible = modelType == ModelType.SpinWave2;
+            LetsBeginButtonHidden = modelType == ModelType.SpinWave2;
         }
         
         #endregion

@@ -37,7 +37,7 @@ namespace Obroria.Views
                     .DisposeWith(disposable);
                 this.OneWayBind(ViewModel, vm => vm.R5BumperButtonVisible, v => v.LetsBeginButton2.IsVisible)
                     .DisposeWith(disposable);
-                this.OneWayBind(ViewModel, vm => vm.LetsBeginButtonVisible, v => v.LetsBeginButton.IsVisible, show => !show)
+                this.OneWayBind(ViewModel, vm => vm.LetsBeginButtonHidden, v => v.LetsBeginButton.IsVisible, hidden => !hidden)
                     .DisposeWith(disposable);
                 this.OneWayBind(ViewModel, vm => vm.PowerOnDetails, v => v.PowerOnDetails.Text)
                     .DisposeWith(disposable);
