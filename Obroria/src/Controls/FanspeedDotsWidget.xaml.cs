@@ -30,8 +30,7 @@ namespace Obroria.Controls
             set
             {
                 SetValue(FanModeProperty, value);
-                FanControlDotsToggleButton.IsSelected = value == AirFanPowerLevel.Auto;
-                UpdateFanDots(value);
+                ApplyFanMode(value);
             }
         }
 
