@@ -158,6 +158,25 @@ namespace Obroria.Tests
         }
 
         [Fact]
+        public void HistoryChartMarksWhereTheAirLeavesThePoorAndModerateBands()
+        {
+            var (app, _, page) = OpenedPurifier((store, thing) =>
+            {
+                thing.Sessions.Add(new CleanSession { Start = DateTime.UtcNow.AddMinutes(-61), End = DateTime.UtcNow.AddMinutes(-1) });
+                foreach (var voc in new int?[] { 2, 0, 1, null, 2, null })
+                    store.Telemetry(thing, 10, voc);
+            });
+            using var _ = app;
+            var history = app.ShowTab<AirCareHistoryView>(page, ProductControlPages.history);
+            var series = app.WaitForView<Syncfusion.SfChart.XForms.SfChart>(history, c => c.Series.FirstOrDefault()?.ItemsSource?.Cast<Obroria.Models.HistoryChartDataPoint>().Count(p => !p.GeneratedForTransition) == 6).Series.Single();
+            var points = app.OnUi(() => series.ItemsSource.Cast<Obroria.Models.HistoryChartDataPoint>().ToList());
+            // Poor to good, moderate to none, good to poor and poor to none each get their band edges, and the line takes each band's colour.
+            Assert.Equal(new int?[] { 0, -1, 2, 0, -1 }, points.Where(p => p.GeneratedForTransition).Select(p => p.PointValue));
+            var (poor, moderate, good) = (Obroria.Utils.Aircare280GraphingUtils.POOR_AIR_QUALITY_COLOR, Obroria.Utils.Aircare280GraphingUtils.MODERATE_AIR_QUALITY_COLOR, Obroria.Utils.Aircare280GraphingUtils.GOOD_AIR_QUALITY_COLOR);
+            Assert.Equal(new[] { poor, good, good, moderate, good, good, poor, poor, good, good, good, Color.Green }, app.OnUi(() => series.ColorModel.CustomBrushes));
+        }
+
+        [Fact]
         public void Air280HistoryShowsTheAverageVocLevel()
         {
             var (app, _, page) = OpenedPurifier(RanAndSentReadings, "2847");

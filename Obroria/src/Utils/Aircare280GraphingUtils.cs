@@ -139,16 +139,16 @@ namespace Obroria.Utils
                     // A missing previous value counts as 0 here and in CreatePointBetween.
                     int prevPpmValue = data[i - 1].PointValue.GetValueOrDefault();
 
-                    // WORSENING INTO POOR FROM GOOD (Graph Line Green->Red)
+                    // WORSENING INTO POOR FROM MODERATE (Graph Line Yellow->Red)
                     if (prevPpmValue < WORSENING_VOC_ENTRANCE_THRESHOLD_POOR
                         && currentPpmValue > WORSENING_VOC_ENTRANCE_THRESHOLD_POOR
-                        && prevLineColor == GOOD_AIR_QUALITY_COLOR)
+                        && prevLineColor == MODERATE_AIR_QUALITY_COLOR)
                     {
                         // Add worsening point
                         graphData.Add(CreatePointBetween(data[i - 1], data[i], WORSENING_VOC_ENTRANCE_THRESHOLD_POOR + 1));
                     }
 
-                    // WORSENING INTO MODERATE FROM GOOD (Graph Line Green->Yellow)
+                    // WORSENING INTO MODERATE INTO POOR FROM GOOD (Graph Line Green->Yellow->Red)
                     else if (prevPpmValue < WORSENING_VOC_ENTRANCE_THRESHOLD_POOR
                              && currentPpmValue > WORSENING_VOC_ENTRANCE_THRESHOLD_POOR
                              && prevLineColor == GOOD_AIR_QUALITY_COLOR)
@@ -172,7 +172,7 @@ namespace Obroria.Utils
                     // IMPROVING FROM POOR INTO Graphing into GOOD (Graph Line Red->Green)
                     else if (prevPpmValue > IMPROVING_VOC_EXIT_THRESHOLD_POOR
                              && currentPpmValue < IMPROVING_VOC_EXIT_THRESHOLD_MODERATE
-                             && prevLineColor == GOOD_AIR_QUALITY_COLOR)
+                             && prevLineColor == POOR_AIR_QUALITY_COLOR)
                     {
                         // Add improving point
                         graphData.Add(CreatePointBetween(data[i - 1], data[i], IMPROVING_VOC_EXIT_THRESHOLD_POOR - 1));
@@ -184,7 +184,7 @@ namespace Obroria.Utils
                     // IMPROVING INTO MODERATE INTO GOOD (Graph Line Red->Moderate(Yellow)->Good(Green))
                     else if (prevPpmValue > IMPROVING_VOC_EXIT_THRESHOLD_POOR
                              && currentPpmValue < IMPROVING_VOC_EXIT_THRESHOLD_POOR
-                             && prevLineColor == GOOD_AIR_QUALITY_COLOR)
+                             && prevLineColor == POOR_AIR_QUALITY_COLOR)
                     {
                         // Add improving point
                         graphData.Add(CreatePointBetween(data[i - 1], data[i], IMPROVING_VOC_EXIT_THRESHOLD_POOR - 1));
@@ -193,7 +193,7 @@ namespace Obroria.Utils
                     // IMPROVING INTO GOOD (Graph Line Moderate->Good)
                     else if (prevPpmValue > IMPROVING_VOC_EXIT_THRESHOLD_MODERATE
                              && currentPpmValue < IMPROVING_VOC_EXIT_THRESHOLD_MODERATE
-                             && prevLineColor == GOOD_AIR_QUALITY_COLOR)
+                             && prevLineColor == MODERATE_AIR_QUALITY_COLOR)
                     {
                         // Add improving point
                         graphData.Add(CreatePointBetween(data[i - 1], data[i], IMPROVING_VOC_EXIT_THRESHOLD_MODERATE - 1));
