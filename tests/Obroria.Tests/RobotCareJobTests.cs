@@ -137,6 +137,29 @@ namespace Obroria.Tests
             Assert.Equal(("30", strings.GetString("history_chart_duration_units_minutes")), app.OnUi(() => (detail.ViewModel.SessionSummary.ColumnOneValue, detail.ViewModel.SessionSummary.ColumnOneDescriptor)));
         }
 
+        /// <summary>The maintenance tab left for the robot's tab: the robot's later report reaches the robot's view, not the
+        /// maintenance view taken off screen.</summary>
+        [Fact]
+        public void MappingMaintenanceLeftForAnotherTabNoLongerFollowsTheRobot()
+        {
+            var (app, thing) = Opened("3377", MappingRobot);
+            using var _ = app;
+            var page = app.WaitForPage<ProductControlPageV2>();
+            var maintenance = app.ShowTab<MappingMaintenanceView>(page, "MAINTENANCE");
+            var image = app.OnUi(() => maintenance.FindByName<Image>("MaintenanceImage"));
+            app.WaitUntil(() => image.Source != null, "the robot's maintenance image shown");
+            var shown = app.OnUi(() => image.Source);
+            var robot = app.ShowTab<Obroria.Ui.ProductControlV2.Products.Mapping.ProductControlMappingRobotView>(page, "SPINWAVE2");
+            var before = app.OnUi(() => robot.ViewModel.CurrentConnectedDevice);
+            lock (app.Cloud.Store.Gate)
+            {
+                app.Cloud.Store.SetOperatingState(thing, "paused");
+                app.Cloud.Store.Announce(thing);
+            }
+            app.WaitUntil(() => robot.ViewModel.CurrentConnectedDevice != before, "the robot's report shown");
+            Assert.Same(shown, app.OnUi(() => image.Source));
+        }
+
         [Fact]
         public void MappingRobotPageOutlivesTheAppGoingToTheBackground()
         {

@@ -33,18 +33,14 @@ namespace Obroria.Views
 
             xamarinFormsDevice = app.GetRegisteredInstance<XamarinFormsDevice>();
 
-            var productController = app.GetRegisteredInstance<Ui.ProductControlV2.IProductController>();
-
             this.WhenActivated(d =>
             {
-                // Bindings below go to the product controller's disposable, not to the activation's
-                // `d`, so they stay live after deactivation until that controller is disposed. It is
-                // read at each activation: the product page gives the controller a new one each time
-                // it comes back on screen.
-                var wireUpEventsDisposible = productController.Disposable;
+                // Bindings below end with this activation, so a view that leaves the screen (the
+                // carousel shows another tab, or the product page goes) lets go of its view model,
+                // and the next activation binds again.
+                var wireUpEventsDisposible = d;
 
-                // Logs only when the product controller's disposable is disposed, not when this
-                // view deactivates.
+                // Logs when this view deactivates.
                 Disposable.Create(() => StructuredLogger.Trace("Disposing of product control maintenance view",
                     StructuredLog.SLogProductFamily.Unknown, StructuredLog.SLogSubComponent.Unknown, StructuredLog.SLogCode.Unknown)).DisposeWith(wireUpEventsDisposible);
 
