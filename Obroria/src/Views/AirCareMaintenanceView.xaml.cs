@@ -30,17 +30,14 @@ namespace Obroria.Views
             ViewModel = application.GetRegisteredInstance<AirCareMaintenanceViewModel>();
             stringProvider = application.GetRegisteredInstance<IStringProvider>();
             xamarinFormsDevice = application.GetRegisteredInstance<IXamarinFormsDevice>();
-            var productController = application.GetRegisteredInstance<IProductController>();
             
-            // Every binding below is disposed with the product controller's disposable rather than
-            // d, so it is torn down only when the product controller disposes it, not when this
-            // view deactivates. The controller gets a new one each time the product page
-            // activates, so it is read as the view activates.
+            // Every binding below ends with this activation, so a view that leaves the screen (the
+            // carousel shows another tab, or the product page goes) lets go of its view model, and
+            // the next activation binds again.
             this.WhenActivated(d =>
             {
-                var disposable = productController.Disposable;
-                // Logs when the product controller's disposable is disposed, which is when these
-                // bindings end.
+                var disposable = d;
+                // Logs when this view deactivates, which is when these bindings end.
                 Disposable.Create(() => StructuredLogger.Trace("Disposing of product control maintenance view"))
                     .DisposeWith(disposable);
 
