@@ -205,6 +205,27 @@ namespace Obroria.Tests
             app.WaitUntil(() => Descendants(view).OfType<Label>().Any(l => l.AutomationId == "ConsumableUsageStatus_PMFILTER" && l.Text == "100%"), "the filter's row on screen shows it new");
         }
     
+        /// <summary>The maintenance tab left for the purifier's tab: the purifier's later report reaches the purifier's view,
+        /// not the maintenance view taken off screen.</summary>
+        [Fact]
+        public void MaintenanceLeftForAnotherTabNoLongerFollowsThePurifier()
+        {
+            var (app, thing, page) = OpenedPurifier();
+            using var _ = app;
+            var maintenance = app.ShowTab<AirCareMaintenanceView>(page, ProductControlPages.maintenance);
+            var image = app.WaitForView<Image>(maintenance, i => i.AutomationId == "MaintenanceImage" && i.Source != null);
+            var shown = app.OnUi(() => image.Source);
+            var control = app.ShowTab<ProductControlAirCareView>(page, ProductControlPages.airControl);
+            var fan = app.OnUi(() => control.ViewModel.CurrentFanSpeed);
+            lock (app.Cloud.Store.Gate)
+            {
+                thing.Reported["state"]["mode"] = new JsonObject { ["fan"] = "mode3" };
+                app.Cloud.Store.Announce(thing);
+            }
+            app.WaitUntil(() => control.ViewModel.CurrentFanSpeed != fan, "the purifier's report shown");
+            Assert.Same(shown, app.OnUi(() => image.Source));
+        }
+
         [Fact]
         public void Air280MoreInfoOpensTheMaintenanceTab()
         {
