@@ -85,7 +85,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Crosswave7
 
         public ProductControlPages GetProductControlPageType()
         {
-            return ProductControlPages.mappingHistory;
+            return ProductControlPages.multisurfaceHistory;
         }
 
 		public void OnItemSelectStatusChangedInCarousel(bool isTabSelected)
