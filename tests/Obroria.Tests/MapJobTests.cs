@@ -192,5 +192,17 @@ namespace Obroria.Tests
                 Assert.Empty(app.Cloud.Store.MapOf(thing).Areas);
             }
         }
+
+        [Fact]
+        public void AreaSettingsCaptionTheNoWetModeApartFromTheWetMode()
+        {
+            var (app, thing, landing) = SignedInWithMappingRobot();
+            using var _ = app;
+            var view = OpenRobot(app, landing);
+            TapWithMapSettled(app, thing, view, () => view.ViewModel.EditCommand.Execute().Subscribe());
+            var edit = app.WaitForPage<MappingEditPage>();
+            string Caption(string id) => app.OnUi(() => Descendants(edit).OfType<Label>().Single(l => l.AutomationId == id).Text);
+            Assert.NotEqual(Caption("WetModeLabel"), Caption("NoWetModeLabel"));
+        }
     }
 }

@@ -407,7 +407,7 @@ namespace Obroria.Ui.ProductControlV2.Products.Mapping
             NoWetModeGestureRecognizer = new TapGestureRecognizer();
             NoWetModeButton = CreateModeImage("NoWetModeButton", "button_no_wet_mode", false, Aspect.AspectFill);
             NoWetModeButtonSelected = CreateModeImage("NoWetModeButtonSelected", "button_no_wet_mode_selected", true, Aspect.AspectFill);
-            NoWetModeLabel = CreateModeLabel("NoWetModeLabel", "wet_mode_label");
+            NoWetModeLabel = CreateModeLabel("NoWetModeLabel", "no_wet_mode_label");
             NoWetModeLayout = CreateModeLayout("NoWetModeLayout", 0, NoWetModeGestureRecognizer, NoWetModeButton, NoWetModeButtonSelected, NoWetModeLabel);
             AreaSettingsGrid.Children.Add(NoWetModeLayout);
 
