@@ -59,8 +59,6 @@ namespace Obroria.Views
 				v => v.CleanCycleButton.IsVisible, featureEnabled => featureEnabled == false);
 			this.OneWayBind(ViewModel, vm => vm.CWHistoryFeatureEnabled,
 				v => v.CleanDataFrame.IsVisible);
-			this.Bind(ViewModel, vm => vm.NumberOfCleans, v => v.CleanNumberLabel.Text).DisposeWith(disposable);
-			this.Bind(ViewModel, vm => vm.NumberOfCycles, v => v.CycleNumberLabel.Text).DisposeWith(disposable);
 			this.BindCommand(ViewModel,
 				vm => vm.ShowCleanCycleCommand,
 				v => v.CleanCycleGesture).DisposeWith(disposable);
