@@ -442,5 +442,31 @@ namespace Obroria.Tests
             app.WaitUntil(() => AlertText(alert) == TranslateExtension.StringProviderService.GetString("social_sign_in_preparing_internal_error_message"), "the social sign-in error");
             Assert.DoesNotContain(app.VisiblePages(), p => p is CreateAccountPage || p is LandingPage);
         }
+
+        /// <summary>Back from the sign-in page tells analytics of no sign-in; a sign-in then tells of one.</summary>
+        [Fact]
+        public void SignInLeftWithBackIsNotTrackedAsASignIn()
+        {
+            using var app = RunningApp.Start();
+            AddUser(app);
+            int Tracked(string name) => Com.Adobe.Marketing.Mobile.ACPCore.Tracked.ToArray().Count(t => t.name == name);
+            var (signIns, visits) = (Tracked(Obroria.RobotCore.AnalyticsConstants.Auth.LoggedIn), Tracked("SignInPage was visited."));
+            var page = OpenSignIn(app);
+            app.OnUi(() => page.Navigation.PopAsync());
+            var modal = app.WaitForPage<SignInModalPage>();
+            app.OnUi(() => modal.ViewModel.ObroriaLoginCommand.Execute().Subscribe());
+            // The page's second visit is tracked well after its first leaving.
+            app.WaitUntil(() => Tracked("SignInPage was visited.") == visits + 2, "the sign-in page shown again");
+            Assert.Equal(signIns, Tracked(Obroria.RobotCore.AnalyticsConstants.Auth.LoggedIn));
+            page = app.WaitForPage<SignInPage>();
+            app.OnUi(() =>
+            {
+                page.ViewModel.Email = "ann@example.com";
+                page.ViewModel.Password = "secret1!";
+                page.ViewModel.SignInCommand.Execute().Subscribe();
+            });
+            app.WaitForPage<LandingPage>();
+            app.WaitUntil(() => Tracked(Obroria.RobotCore.AnalyticsConstants.Auth.LoggedIn) == signIns + 1, "the sign-in tracked");
+        }
     }
 }

@@ -1,6 +1,7 @@
 using Obroria.Controls;
 using Obroria.Extensions;
 using Obroria.RobotCore;
+using Obroria.RobotCore.Auth;
 using Obroria.Styles;
 using Obroria.VeldeNex;
 using Obroria.Ui;
@@ -19,11 +20,13 @@ namespace Obroria.Views
     {
         private readonly IAnalyticsService _analyticsService;
         private readonly IAppStore _appStore;
+        private readonly ICredentialsService _credentialsService;
 
-        public SignInPage(SignInViewModel viewModel, IAnalyticsService analyticsService, IAppStore appStore)
+        public SignInPage(SignInViewModel viewModel, IAnalyticsService analyticsService, IAppStore appStore, ICredentialsService credentialsService)
         {
             InitializeComponent();
             _appStore = appStore;
+            _credentialsService = credentialsService;
 
             _analyticsService = analyticsService;
 
@@ -74,11 +77,13 @@ namespace Obroria.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            _analyticsService.TrackEvent(
-              eventCategory: AnalyticsConstants.Auth.Category,
-              action: AnalyticsConstants.Auth.LoggedIn,
-              label: null,
-              value: null);
+            // Only a sign-in stores credentials; going back, or on to the forgot-password page, stores none.
+            if (_credentialsService.DoCredentialsExist())
+                _analyticsService.TrackEvent(
+                  eventCategory: AnalyticsConstants.Auth.Category,
+                  action: AnalyticsConstants.Auth.LoggedIn,
+                  label: null,
+                  value: null);
             // The loading state is cleared whenever the page leaves, not only after a sign-in.
             _appStore.Dispatch(new LoadingComplete());
         }
