@@ -468,5 +468,17 @@ namespace Obroria.Tests
             app.WaitForPage<LandingPage>();
             app.WaitUntil(() => Tracked(Obroria.RobotCore.AnalyticsConstants.Auth.LoggedIn) == signIns + 1, "the sign-in tracked");
         }
+
+        [Fact]
+        public void NotificationPreferencesShowTheCrossWaveAndAirCareSections()
+        {
+            var (app, _, _) = RunningApp.SignedInOwner("9003", null, (store, t) => store.AddProduct(store.Users["u1"], "3138"));
+            using var _ = app;
+            app.OnUi(() => ((MenuPage)((Xamarin.Forms.FlyoutPage)Xamarin.Forms.Application.Current.MainPage).Flyout).ViewModel.OpenAccountScreenCommand.Execute().Subscribe());
+            var account = app.WaitForPage<AccountPage>();
+            app.OnUi(() => account.ViewModel.NotificationsCommand.Execute().Subscribe());
+            var page = app.WaitForPage<NotificationPreferencesPage>();
+            app.WaitUntil(() => ((Xamarin.Forms.View)page.FindByName("CrossWaveToggles")).IsVisible && ((Xamarin.Forms.View)page.FindByName("AirToggles")).IsVisible, "the CrossWave and AirCare sections shown");
+        }
     }
 }

@@ -120,12 +120,21 @@ namespace Obroria.Ui.Account
                             if (device?.ProductType?.ModelType is ModelType modelType)
                                 switch (modelType)
                                 {
-                                    // Vacuum, DryVacuum and CleanView count as robots. Other model
-                                    // types leave the flags unchanged.
+                                    // Vacuum, DryVacuum and CleanView count as robots, the CrossWave
+                                    // models as CrossWave and the AirCare models as AirCare. Other
+                                    // model types leave the flags unchanged.
                                     case ModelType.Vacuum:
                                     case ModelType.DryVacuum:
                                     case ModelType.CleanView:
                                         HasRobot = true;
+                                        break;
+                                    case ModelType.CrossWave3:
+                                    case ModelType.CrossWaveX7:
+                                        HasCrosswave = true;
+                                        break;
+                                    case ModelType.Air320:
+                                    case ModelType.Air280:
+                                        HasAirCare = true;
                                         break;
                                 }
                         });
