@@ -202,8 +202,8 @@ namespace Obroria.Ui.Provisioning
 
             switch (status)
             {
-                // Only NotWhitelisted fills in the title and body tokens. Other statuses leave
-                // both null.
+                // Only NotWhitelisted has title and body tokens. Other statuses have no text for
+                // this modal, so none is shown.
                 case Status.NotWhitelisted:
                     titleToken = _stringNameForModelType.GetTokenForModelType(
                         StringNameForModelType.StringName.RobotNotWhiteListedTitle,
@@ -212,6 +212,8 @@ namespace Obroria.Ui.Provisioning
                         StringNameForModelType.StringName.RobotNotWhiteListedMessage,
                         modelType);
                     break;
+                default:
+                    return;
             }
 
             var actionToken = await _modalPresenter.PresentMultiOptionModal(new ModalOptions
@@ -275,7 +277,7 @@ namespace Obroria.Ui.Provisioning
                             await _durableWifiConnectionService.ConnectToDurablesWifi(durableInfo, pairingType,_connectionResult);
                         // A success or a user cancel shows no modal, nor does a failure the
                         // service has already handled (its alert is shown). Every other status
-                        // goes to the error modal.
+                        // goes to PresentErrorModal, which has a modal only for NotWhitelisted.
                         if (_connectionResult.status != Status.Success &&
                             _connectionResult.status != Status.Cancelled &&
                             _connectionResult.status != Status.ErrorHandled)
