@@ -291,18 +291,16 @@ namespace Obroria.ViewModels
 					.ThingObservable(thingName)
 					.Do(device => {
 							CurrentConnectedDevice = device;
-							// UpdateDeviceSettingsButton and UpdateControlIconsAndStatus read
-							// _currentModelType, which is only refreshed a few lines below. They
-							// see the previous update's model type, or IconPet on the first
-							// update.
+							// Falls back to IconPet when the device has no product type. Set first,
+							// because UpdateDeviceSettingsButton and UpdateControlIconsAndStatus
+							// read it.
+							_currentModelType = CurrentConnectedDevice?.ProductType?.ModelType ?? ModelType.IconPet;
 							UpdateDeviceSettingsButton(device);
 							UpdateControlIconsAndStatus(device.OperationMode);
 							DeviceError = new DeviceError(device);
 							UpdateAlertBanner(device);
 
 							RobotBatteryIcon = ConnectedDevice.GetBatteryStateImage(device.IsCharging, device.BatteryStatus, true);
-							// Falls back to IconPet when the device has no product type.
-							_currentModelType = CurrentConnectedDevice?.ProductType?.ModelType ?? ModelType.IconPet;
 							IsSpinwave = _currentModelType == ModelType.SpinWave;
 
 							if(IsSpinwave) 
