@@ -308,5 +308,31 @@ namespace Obroria.Tests
             app.WaitUntil(() => { lock (app.Cloud.Store.Gate) return app.Cloud.Store.Users["u1"].Drs.Count == 0; }, "the registration removed");
             Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(app.Log.ToString(), "alert: " + title).Count);
         }
+
+        /// <summary>The cloud goes out of reach while Ann fills in the e-mail form: Submit falls back to a mail to the
+        /// chosen line's customer care, and the form closes.</summary>
+        [Fact]
+        public void EmailForm_CloudOutOfReachFallsBackToAMail()
+        {
+            using var app = SignedIn();
+            var menu = Menu(app);
+            app.OnUi(() => menu.ViewModel.OpenSupportScreenCommand.Execute().Subscribe());
+            var support = app.WaitForPage<SupportPage>();
+            app.OnUi(() => support.ViewModel.ContactUsCommand.Execute().Subscribe());
+            var contact = app.WaitForPage<ContactUsPage>();
+            app.OnUi(() => contact.ViewModel.EmailCustomerCareCommand.Execute().Subscribe());
+            var email = app.WaitForPage<EmailSupportPage>();
+            app.WaitUntil(() => email.ViewModel.AvailablePhoneSupportLanguages?.Count > 0, "the support languages");
+            app.Cloud.Dispose();
+            app.OnUi(() =>
+            {
+                email.ViewModel.PhoneNumber = "2025550123";
+                email.ViewModel.SelectedTopic = 2;
+                email.ViewModel.UserComments = "The app hangs";
+            });
+            app.Press(email, "SubmitFormButton");
+            app.WaitUntil(() => App.Navigator.CurrentNavigationPage.CurrentPage is ContactUsPage, "back on Contact us");
+            Assert.Contains("mailto:care-en-us@", app.Log.ToString());
+        }
     }
 }

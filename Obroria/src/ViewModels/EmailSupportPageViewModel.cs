@@ -390,7 +390,7 @@ namespace Obroria.ViewModels
             }
 
             // Any exception in this block, including the language lookup, leads to the e-mail
-            // fallback.
+            // fallback, and so does a call the cloud does not take.
             try
             {
                 var selectedPhoneSupportLanguage = AvailablePhoneSupportLanguages[SelectedPhoneSupportLanguageIndex];
@@ -410,7 +410,10 @@ namespace Obroria.ViewModels
                     Comment = UserComments
                 };
 
-                await _obroriaApi.SendConsumerCareData(customerCareEmailPayload);
+                if (!await _obroriaApi.SendConsumerCareData(customerCareEmailPayload))
+                {
+                    throw new Exception("Customer care data not sent");
+                }
             }
             catch (Exception e)
             {
@@ -422,9 +425,9 @@ namespace Obroria.ViewModels
         private async Task SendEmailToConsumerCare(bool isProductTopicSelected)
         {
             // The recipient comes from the chosen support language, so each language can route to
-            // its own address.
-            var selectedPhoneSupportLanguage = AvailablePhoneSupportLanguages[SelectedPhoneSupportLanguageIndex];
-            var emailAddress = selectedPhoneSupportLanguage.Email;
+            // its own address. With no language loaded or chosen the mail has no recipient.
+            var selectedPhoneSupportLanguage = AvailablePhoneSupportLanguages?.ElementAtOrDefault(SelectedPhoneSupportLanguageIndex);
+            var emailAddress = selectedPhoneSupportLanguage?.Email;
             var subject = _stringProvider.GetString("contact_us_email_subject");
             var pleaseDoNotEditBody = _stringProvider.GetString("contact_us_email_please_do_not_edit");
             var commentBody = _stringProvider.GetString("contact_us_email_body");
@@ -435,8 +438,8 @@ namespace Obroria.ViewModels
 "User ID: " + UserContactProfile?.Email +
 "\nUser Name: " + UserContactProfile?.FirstName + " " + UserContactProfile?.LastName +
 "\nUser Phone Number: " + UserContactProfile?.PhoneNumber +
-"\nCountry: " + (UserInformation.CountryIso ?? UserInformation.LanguagePreference?.Region) +
-" \nSupport Language: " + selectedPhoneSupportLanguage.LanguageIso +
+"\nCountry: " + (UserInformation?.CountryIso ?? UserInformation?.LanguagePreference?.Region) +
+" \nSupport Language: " + selectedPhoneSupportLanguage?.LanguageIso +
 " \nPhone Model: " + _deviceInfo?.PhoneModel +
 "\nPhone OS: " + _deviceInfo.Os + " " + _deviceInfo.OsVersion +
 "\nApp Version: " + _deviceInfo.AppVersion + " (" + _deviceInfo.AppBuild + ")" +
