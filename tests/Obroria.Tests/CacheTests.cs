@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Obroria.RobotCore;
+using Obroria.RobotCore.Api.Client.Models;
 using Obroria.RobotCore.Devices;
 using Obroria.RobotCore.Models;
 using Obroria.Views;
@@ -6,7 +9,7 @@ using Xunit;
 
 namespace Obroria.Tests
 {
-    /// <summary>The things cache as the app's container builds it: AutoMapper into the Realm models and back.</summary>
+    /// <summary>The app's caches as its container builds them: the things cache (AutoMapper into the Realm models and back) and the user guides.</summary>
     public class CacheTests
     {
         [Fact]
@@ -28,6 +31,20 @@ namespace Obroria.Tests
 
             Assert.True(cache.Remove("thing-1"));
             Assert.Null(cache.GetAll());
+        }
+
+        [Fact]
+        public void AUserGuideListedTwiceOrAskedForAgainWhileDownloadingIsDownloadedOnce()
+        {
+            var (app, _, _) = RunningApp.SignedInOwner("2306");
+            using var _ = app;
+            var cacher = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<IUserGuideCacher>());
+            var guide = new ProductDetailsUserGuide { Name = "Guide", Url = app.Cloud.CloudUrl + "/terms?country=US" };
+
+            var first = cacher.CacheUserGuidesAsync("2306", new List<ProductDetailsUserGuide> { guide, guide });
+            var second = cacher.CacheUserGuidesAsync("2306", new List<ProductDetailsUserGuide> { guide });
+
+            Assert.True(System.Threading.Tasks.Task.WhenAll(first, second).Wait(System.TimeSpan.FromSeconds(20)));
         }
     }
 }

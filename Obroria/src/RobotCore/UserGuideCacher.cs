@@ -12,13 +12,15 @@ namespace Obroria.RobotCore
 {
     /// <summary>
     /// Downloads user-guide PDFs into the user guides folder, naming each file after its guide's
-    /// URL. In-flight downloads are shared through IUserGuideRepository.
+    /// URL. A download still running for a URL is shared by later requests for it; finished ones
+    /// are also recorded in IUserGuideRepository.
     /// </summary>
     public class UserGuideCacher : IUserGuideCacher
     {
         private readonly IObroriaApi _api;
         private readonly IFileSystemService _fileSystemService;
         private readonly IUserGuideRepository _userGuideRepository;
+        private readonly Dictionary<string, Task<DownloadedUserGuide>> _downloadsByUrl = new Dictionary<string, Task<DownloadedUserGuide>>();
         public string TempDirectory = string.Empty;
         public string UserGuidesDirectory = string.Empty;
 
@@ -41,18 +43,29 @@ namespace Obroria.RobotCore
             // To kick off all the requests in parallel, we can't do anything inside of this .Select() that requires an await statement.  
             var downloadTasks = userGuides.Select(productDocument =>
             {
-                if (_userGuideRepository.HasDownloadedUserGuide(productDocument.Url))
+                lock (_downloadsByUrl)
                 {
-                    return _userGuideRepository.GetDownloadedUserGuideAsync(productDocument.Url);
+                    if (_userGuideRepository.HasDownloadedUserGuide(productDocument.Url))
+                    {
+                        return _userGuideRepository.GetDownloadedUserGuideAsync(productDocument.Url);
+                    }
+
+                    // The repository knows only finished downloads: one still running for the URL
+                    // is shared, and only a failed one is started again.
+                    if (_downloadsByUrl.TryGetValue(productDocument.Url, out var running) && !running.IsFaulted)
+                    {
+                        return running;
+                    }
+
+                    var task = DownloadUserGuideAsync(productDocument);
+
+                    // Records the in-flight task under its URL before returning it, so the checks
+                    // above can find it when the same URL is requested later.
+                    _downloadsByUrl[productDocument.Url] = task;
+                    _userGuideRepository.DownloadingUserGuide(productDocument.Url, task);
+
+                    return task;
                 }
-
-                var task = DownloadUserGuideAsync(productDocument);
-
-                // Records the in-flight task under its URL before returning it, so the check above
-                // can find it when the same URL is requested later.
-                _userGuideRepository.DownloadingUserGuide(productDocument.Url, task);
-
-                return task;
             });
 
             var userGuidesWithFilePaths = await Task.WhenAll(downloadTasks);
