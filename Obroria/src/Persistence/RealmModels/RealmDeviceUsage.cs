@@ -5,9 +5,9 @@ namespace Obroria.Persistence.RealmModels
     public class RealmDeviceUsage : RealmObject
     {
         /// <summary>
-        /// Keyed by UsageType alone, so usage rows are not scoped per device.
+        /// Not a primary key: each device's UsageList holds its own rows, so two devices with the
+        /// same usage type do not share one.
         /// </summary>
-        [PrimaryKey]
         public string UsageType { get; set; }
 
         public decimal Current { get; set; }
