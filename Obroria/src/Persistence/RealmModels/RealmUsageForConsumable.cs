@@ -15,10 +15,9 @@ namespace Obroria.Persistence.RealmModels
     public class RealmUsageConsumableItem : RealmObject
     {
         /// <summary>
-        /// Name is unique across the whole realm, so items from different devices cannot share a
-        /// name.
+        /// Not a primary key: each device's UsageConsumableList holds its own items, so two devices
+        /// with a consumable of the same name do not share one.
         /// </summary>
-        [PrimaryKey]
         public string Name { get; set; }
 
         public double Current { get; set; }
