@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Android.App;
@@ -18,8 +19,8 @@ namespace Obroria.Droid.Utils
     {
         /// <summary>
         /// The sweep runs first so the kernel ARP table holds every neighbour that answered. Each
-        /// raw line of /proc/net/arp, header row included, becomes one entry with only MacAddress
-        /// set.
+        /// row of /proc/net/arp after its header becomes one entry of the row's IP address (first
+        /// column) and HW address (fourth column).
         /// </summary>
         public async Task<IEnumerable<IPMacPair>> ScanNetwork()
         {
@@ -28,10 +29,11 @@ namespace Obroria.Droid.Utils
             await InitializeNetwork();
 
             var arpList = System.IO.File.ReadAllLines("/proc/net/arp");
-            foreach (var oneLine in arpList)
+            foreach (var oneLine in arpList.Skip(1))
             {
                 Console.WriteLine(oneLine);
-                ipMacList.Add(new IPMacPair() { MacAddress = oneLine });
+                var columns = oneLine.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                ipMacList.Add(new IPMacPair() { IPAddress = columns[0], MacAddress = columns[3] });
             }
 
             return ipMacList;
