@@ -8,7 +8,7 @@ namespace Obroria.RobotCore.Devices
     /// Asynchronous counterpart of IThingsCacheRepository: every member here returns a Task, while
     /// the cache members are synchronous.
     /// </summary>
-    public interface IThingsApiRepository
+    public partial interface IThingsApiRepository
     {
         Task<bool> UpdateFriendlyName(string thingName, string newName);
 

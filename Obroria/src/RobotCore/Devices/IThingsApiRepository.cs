@@ -9,7 +9,7 @@ namespace Obroria.RobotCore.Devices
     /// Cloud-side device operations. Keeping their results locally is handled by
     /// IThingsCacheRepository, not by this interface.
     /// </summary>
-    public interface IThingsApiRepository
+    public partial interface IThingsApiRepository
     {
         Task<bool> UpdateFriendlyName(string thingName, string newName);
 
