@@ -46,5 +46,17 @@ namespace Obroria.Tests
 
             Assert.True(System.Threading.Tasks.Task.WhenAll(first, second).Wait(System.TimeSpan.FromSeconds(20)));
         }
+
+        [Fact]
+        public void AUserGuideWhoseUrlAnswersAnErrorIsNotKeptAsTheGuide()
+        {
+            var (app, _, _) = RunningApp.SignedInOwner("2306");
+            using var _ = app;
+            var cacher = app.OnUi(() => ((App)Application.Current).GetRegisteredInstance<IUserGuideCacher>());
+            var guide = new ProductDetailsUserGuide { Name = "Guide", Url = app.Cloud.CloudUrl + "/no-such-guide" };
+
+            Assert.Throws<System.AggregateException>(() => cacher.CacheUserGuidesAsync("2306", new List<ProductDetailsUserGuide> { guide }).Wait(System.TimeSpan.FromSeconds(20)));
+            Assert.Empty(System.IO.Directory.GetFiles(((UserGuideCacher)cacher).UserGuidesDirectory, $"*_{new System.Uri(guide.Url).Port}_no-such-guide*"));
+        }
     }
 }

@@ -122,6 +122,13 @@ namespace Obroria.RobotCore
                 {
                     var getUserGuide = await _api.GetUserGuide(userGuide.Url);
 
+                    // An error answer's body is not the guide, and kept at the final path it would
+                    // count as cached for good.
+                    if (!getUserGuide.IsSuccess)
+                    {
+                        throw new System.Net.Http.HttpRequestException($"The user guide request answered {getUserGuide.StatusCode}");
+                    }
+
                     using (var userGuideStream = getUserGuide.Result.Value)
                     {
                         // The PDF is written to the temp folder and moved only after the copy
