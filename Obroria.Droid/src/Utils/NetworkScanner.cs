@@ -32,7 +32,7 @@ namespace Obroria.Droid.Utils
             foreach (var oneLine in arpList.Skip(1))
             {
                 Console.WriteLine(oneLine);
-                var columns = oneLine.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                var columns = oneLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 ipMacList.Add(new IPMacPair() { IPAddress = columns[0], MacAddress = columns[3] });
             }
 
