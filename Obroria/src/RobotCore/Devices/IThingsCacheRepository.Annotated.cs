@@ -8,7 +8,7 @@ namespace Obroria.RobotCore.Devices
     /// Synchronous local store for things; the Save and Remove members report their outcome as a
     /// bool.
     /// </summary>
-    public interface IThingsCacheRepository
+    public partial interface IThingsCacheRepository
     {
         /// <summary>
         /// markAsConnecting defaults to true, so a plain GetAll() call takes the connecting path;

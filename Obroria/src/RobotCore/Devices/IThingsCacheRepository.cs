@@ -5,7 +5,7 @@ using Obroria.RobotCore.Models.Things;
 
 namespace Obroria.RobotCore.Devices
 {
-    public interface IThingsCacheRepository
+    public partial interface IThingsCacheRepository
     {
 
         /// <summary>
